@@ -1,0 +1,9 @@
+namespace ADV{
+	/// <summary>
+	/// The default value 0 is eFADE.
+	/// </summary>
+	public enum EInOutType{
+		eFADE,
+		eMOVE,
+	};
+}

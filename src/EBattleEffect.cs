@@ -1,0 +1,128 @@
+public enum EBattleEffect
+{
+	/// <summary>
+	/// eNONE is -1, so eHIT_SLASH_NORMAL gets 0 and the real effects can index a zero-based table.
+	/// </summary>
+	eNONE = -1,
+	/// <summary>
+	/// Every later member is numbered implicitly, so inserting one anywhere shifts all the values
+	/// after it.
+	/// </summary>
+	eHIT_SLASH_NORMAL,
+	eHIT_STRIKE_NORMAL,
+	eHIT_THRUST_NORMAL,
+	eHIT_MAGIC_NORMAL,
+	eHIT_SLASH_HEAVY_LEFT,
+	eHIT_SLASH_HEAVY_UP,
+	eHIT_SLASH_HEAVY_DOWN,
+	eENEMY_DEAD_NORMAL,
+	eSTAN,
+	eKNOCKBACK,
+	eSKILL_MAGIC_FIRE,
+	eSKILL_ALLOW,
+	eBOSS_FIRE,
+	eBOSS_PART_DESTROY,
+	eHIT_HAMMER_HEAVY_UP,
+	eFLICK_CHARGE,
+	eFLICK_SWORD_LEFT,
+	eFLICK_SWORD_UP,
+	eFLICK_BLADE_LEFT,
+	eFLICK_BLADE_UP,
+	eFLICK_HAMMER_LEFT,
+	eFLICK_HAMMER_UP,
+	eFLICK_RANCE_LEFT,
+	eFLICK_RANCE_UP,
+	eHEAL,
+	eRIVIVAL,
+	eRECOVER,
+	eTERRAIN_VOLCANO,
+	eTERRAIN_VOLCANO_DAMAGE,
+	eTERRAIN_SNOW,
+	eALIMENT_STATUS,
+	eALIMENT_POISON,
+	eALIMENT_BURN,
+	eALIMENT_CURSE,
+	eALIMENT_PARALYSIS,
+	eALIMENT_FROZEN_END,
+	eALIMENT_SLOW,
+	eALIMENT_DARKNESS,
+	eALIMENT_SEALED,
+	eALIMENT_ROCK_END,
+	/// <summary>
+	/// The bullet, hit and flick-hit groups each list none, fire, water, earth, light, dark, the
+	/// same order as EElement. The group start plus an element gives its variant:
+	/// eMAGIC_BULLET_NONE (40) + eWATER (2) = eMAGIC_BULLET_WATER (42).
+	/// </summary>
+	eMAGIC_BULLET_NONE,
+	eMAGIC_BULLET_FIRE,
+	eMAGIC_BULLET_WATER,
+	eMAGIC_BULLET_EARTH,
+	eMAGIC_BULLET_LIGHT,
+	eMAGIC_BULLET_DARK,
+	eMAGIC_HIT_NONE,
+	eMAGIC_HIT_FIRE,
+	eMAGIC_HIT_WATER,
+	eMAGIC_HIT_EARTH,
+	eMAGIC_HIT_LIGHT,
+	eMAGIC_HIT_DARK,
+	eSHIELD_BREAK,
+	eSHIELD_GUARD,
+	eHIT_FLICK_HIT_NONE,
+	eHIT_FLICK_HIT_FIRE,
+	eHIT_FLICK_HIT_WATER,
+	eHIT_FLICK_HIT_EARTH,
+	eHIT_FLICK_HIT_LIGHT,
+	eHIT_FLICK_HIT_DARK,
+	eFLICK_HAMMER_18,
+	eFLICK_HAMMER_19,
+	eFLICK_HARP_UP,
+	eFLICK_HARP_LEFT,
+	eFLICK_RAIPER_LEFT,
+	eFLICK_GUN_LEFT,
+	eFLICK_MAGIC_LEFT,
+	eWEAPON_BREAK,
+	eREDDRAGON_ATK1,
+	eREDDRAGON_ATK2,
+	eREDDRAGON_ATK3,
+	/// <summary>
+	/// eSTYLE_ADD and eSTYLE_ADD_L each begin with a plain entry followed by the five elements in
+	/// EElement order.
+	/// </summary>
+	eSTYLE_ADD,
+	eSTYLE_ADD_FIRE,
+	eSTYLE_ADD_WATER,
+	eSTYLE_ADD_EARTH,
+	eSTYLE_ADD_LIGHT,
+	eSTYLE_ADD_DARK,
+	eSTYLE_ADD_L,
+	eSTYLE_ADD_FIRE_L,
+	eSTYLE_ADD_WATER_L,
+	eSTYLE_ADD_EARTH_L,
+	eSTYLE_ADD_LIGHT_L,
+	eSTYLE_ADD_DARK_L,
+	/// <summary>
+	/// These groups run fire through dark with no leading none entry, so the element offset is one
+	/// less than EElement's value.
+	/// </summary>
+	eHIT_SLASH_FIRE,
+	eHIT_SLASH_WATER,
+	eHIT_SLASH_EARTH,
+	eHIT_SLASH_LIGHT,
+	eHIT_SLASH_DARK,
+	eHIT_STRIKE_FIRE,
+	eHIT_STRIKE_WATER,
+	eHIT_STRIKE_EARTH,
+	eHIT_STRIKE_LIGHT,
+	eHIT_STRIKE_DARK,
+	eHIT_THRUST_FIRE,
+	eHIT_THRUST_WATER,
+	eHIT_THRUST_EARTH,
+	eHIT_THRUST_LIGHT,
+	eHIT_THRUST_DARK,
+	eHIT_SHOOT_NORMAL,
+	eHIT_SHOOT_FIRE,
+	eHIT_SHOOT_WATER,
+	eHIT_SHOOT_EARTH,
+	eHIT_SHOOT_LIGHT,
+	eHIT_SHOOT_DARK
+}

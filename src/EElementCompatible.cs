@@ -1,0 +1,10 @@
+public enum EElementCompatible
+{
+	/// <summary>
+	/// eSTRONG is 0, so an unset value reads as strong rather than normal.
+	/// </summary>
+	eSTRONG,
+	eNORMAL,
+	eWEAK,
+	eWEAKEST
+}

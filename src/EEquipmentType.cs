@@ -1,0 +1,26 @@
+public enum EEquipmentType
+{
+	/// <summary>
+	/// Here the order is not grouped by weapon kind, unlike EEquipType.
+	/// </summary>
+	eNONE,
+	eSWORD,
+	eHAMMER,
+	eMACE,
+	eROD,
+	eBLADE,
+	eSTAFF,
+	eDUALSWORD,
+	eBOW,
+	eRANCE,
+	eSPEAR,
+	eRAPIER,
+	eKNUKCLE,
+	eGUN,
+	eRIFLE,
+	eHARP,
+	eSHIELD,
+	eHELM,
+	eBODY,
+	eACCESSORY
+}

@@ -1,0 +1,29 @@
+/// <summary>
+/// The hundreds digit names the group, for example 503 / 100 = 5, the ticket group.
+/// </summary>
+public enum EItemType
+{
+	eALL = 0,
+	eMONEY_UNDEFINED = 100,
+	eMONEY = 101,
+	eMONEY_GAME = 102,
+	eCONSUMABLE_UNDEFINED = 200,
+	eCONSUMABLE = 201,
+	eCONSUMABLE_EVENT = 202,
+	eAI = 203,
+	eBATTLE = 204,
+	eCONSUMABLE_BOOST = 205,
+	eCOLLECTION_UNDEFINED = 300,
+	eUNLOCK_UNDEFINED = 400,
+	eUNLOCK_QUEST = 401,
+	eUNLOCK_ITEMSLOT = 402,
+	eUNLOCK_EVENT = 403,
+	eUNLOCK_ROOT = 404,
+	eTICKET_UNDEFINED = 500,
+	eTICKET_EXCHANGE = 503,
+	eTICKET_GACHA = 504,
+	eBOOST_USER = 601,
+	eBOOST_CHARACTER = 602,
+	eBOOST_DROP = 603,
+	eDUNGEON_KEY = 901
+}

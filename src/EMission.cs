@@ -1,0 +1,7 @@
+public enum EMission
+{
+	/// <summary>
+	/// eREVIEW is pinned at 1, so 0 names no mission.
+	/// </summary>
+	eREVIEW = 1
+}

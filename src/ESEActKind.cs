@@ -1,0 +1,36 @@
+public enum ESEActKind
+{
+	eNONE,
+	eSHIELD_BREAK,
+	eSTATE_POISON,
+	eSTATE_BURN,
+	eSTATE_PARALYSIS,
+	eSTATE_FREEZE,
+	eSTATE_FREEZE_END,
+	eSTATE_CURSE,
+	eSTATE_SLOW,
+	eSTATE_DARKNESS,
+	eSTATE_SEAL,
+	eSTATE_ROCK,
+	eATTACK_UP,
+	eATTACK_DOWN,
+	eSPECIAL_UP,
+	eSPECIAL_DOWN,
+	eITEM_USE,
+	eCHAOS_AULA,
+	eCHAOS_SPORE,
+	eATTACK_BRESS,
+	eMISS_N,
+	eMISS_H,
+	eJUMP,
+	eSKILL_CHARGE,
+	eSKILL_CHARGE_MAX,
+	eSKILL_CUTIN,
+	eTARGET_LOCK_ON,
+	eTARGET_LINE,
+	/// <summary>
+	/// eNUM is 28. The same names recur in ESEAdvKind from 4000, so the value maps as
+	/// ESEAdvKind.eACT_NONE + (int)ESEActKind. For example, eSHIELD_BREAK 1 becomes 4001.
+	/// </summary>
+	eNUM
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+/**
+ 	装備リスト
+ */
+public class EquipMixWindow : EquipListWindow
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// One tip text line from the server.
+/// </summary>
+public class TipsInfo {
+	public string message { get; set; }
+}
