@@ -1,0 +1,96 @@
+// Stand-in for the Unity engine's serialization: what a scene or prefab would have set. New
+// components get Unity's defaults for serialized fields (empty strings, arrays and lists); blank
+// placeholders (scene roots, loaded assets) get blank child objects for unset object references;
+// Instantiate copies serialized fields and points references inside the copied tree at the copies.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	static class SerializedFields
+	{
+		/// <summary>How deep blank placeholder objects are nested before references stay unset.</summary>
+		internal const int MaxPlaceholderDepth = 3;
+
+		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
+
+		internal static FieldInfo[] Fields(Type type)
+		{
+			FieldInfo[] result;
+			if (s_fields.TryGetValue(type, out result)) return result;
+			var list = new List<FieldInfo>();
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsNotSerialized && !f.IsInitOnly && !f.IsLiteral)
+						list.Add(f);
+			return s_fields[type] = list.ToArray();
+		}
+
+		static bool IsObjectType(Type t) { return typeof(GameObject).IsAssignableFrom(t) || typeof(Component).IsAssignableFrom(t); }
+
+		internal static void InitDefaults(object c)
+		{
+			foreach (FieldInfo f in Fields(c.GetType()))
+			{
+				if (f.GetValue(c) != null) continue;
+				Type t = f.FieldType;
+				if (t == typeof(string)) f.SetValue(c, string.Empty);
+				else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+			}
+		}
+
+		internal static void FillPlaceholders(Component c, int depth)
+		{
+			if (depth > MaxPlaceholderDepth) return;
+			foreach (FieldInfo f in Fields(c.GetType()))
+			{
+				Type t = f.FieldType;
+				if (!IsObjectType(t) || t.IsAbstract || (Object)f.GetValue(c) != null) continue;
+				f.SetValue(c, Blank(t, f.Name, c.transform, depth));
+			}
+		}
+
+		/// <summary>A blank child object that stands for what a scene or prefab would have held.</summary>
+		internal static Object Blank(Type t, string name, Transform parent, int depth)
+		{
+			var go = new GameObject(name, false);
+			go.m_placeholderDepth = depth;
+			go.transform.SetParent(parent, false);
+			go.m_inScene = parent != null && parent.gameObject.m_inScene;
+			if (t == typeof(GameObject)) return go;
+			if (t == typeof(Transform)) return go.transform;
+			return go.AddComponent(t);
+		}
+
+		internal static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+		{
+			foreach (FieldInfo f in Fields(from.GetType())) f.SetValue(to, Copy(f.GetValue(from), map));
+		}
+
+		static object Copy(object v, Dictionary<Object, Object> map)
+		{
+			if (v is Object)
+			{
+				Object o;
+				return map.TryGetValue((Object)v, out o) ? o : v;
+			}
+			if (v is Array)
+			{
+				var a = (Array)((Array)v).Clone();
+				for (int i = 0; i < a.Length; i++) a.SetValue(Copy(a.GetValue(i), map), i);
+				return a;
+			}
+			if (v is IList && v.GetType().IsGenericType)
+			{
+				var l = (IList)Activator.CreateInstance(v.GetType());
+				foreach (object e in (IList)v) l.Add(Copy(e, map));
+				return l;
+			}
+			return v;
+		}
+	}
+}
