@@ -92,6 +92,10 @@ namespace UnityEngine
 			get { return m_parent == null ? localPosition : m_parent.TransformPoint(localPosition); }
 			set { localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value); }
 		}
+		public Matrix4x4 localToWorldMatrix
+		{
+			get { Matrix4x4 local = Matrix4x4.TRS(localPosition, localRotation, localScale); return m_parent == null ? local : m_parent.localToWorldMatrix * local; }
+		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
