@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Galvitia;
 
 /// <summary>
 /// One party slot on the battle screen: portrait, name, level, life gauge, skill gauge and ailment

@@ -1,15 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Live2D;
-using Gsc.App.GachaScene;
-using Gsc.App.GachaMain;
-using Gsc.UI;
-using Gsc.Navigation;
-using Gsc.App;
-using Gsc.Core;
 using Master;
-using Shop;
 
 /// <summary>
 /// Debug list of base-rarity equipment for one type, with category toggles that switch the list.

@@ -2,15 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Live2D;
-using Gsc.App.GachaScene;
-using Gsc.App.GachaMain;
-using Gsc.UI;
-using Gsc.Navigation;
-using Gsc.App;
-using Gsc.Core;
 using Master;
-using Shop;
 
 /// <summary>
 /// Debug preview of a character model. Each equipment slot's ID is picked from bundled prefabs or

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 
-using Extensions;
 
 /// <summary>
 /// ゲーム内業務ロジック関数クラス.

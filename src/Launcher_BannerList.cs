@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DownloadMessage;
 using P31RestKit;
 using Master;
-using Toolbox;
 
 /// <summary>
 /// バナー表示に使用される画像で構成される物

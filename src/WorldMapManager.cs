@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Master;
-using CompanyVisitor;
 
 /**
  * メニュー全体の動きを管理する.
