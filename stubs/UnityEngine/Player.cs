@@ -208,6 +208,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Application.ApplyPendingLoads();
+			DestroyDue();	// what a scene's Awake destroyed goes before Start, as in Unity
 			Input.BeginFrame();
 			foreach (MonoBehaviour b in Behaviours())
 				if (!b.m_started && b.m_awoken) { b.m_started = true; Call(b, "Start", null); }
@@ -221,13 +222,18 @@ namespace UnityEngine
 			RunCoroutines(false);
 			foreach (MonoBehaviour b in Behaviours()) if (b.m_started) Call(b, "LateUpdate", null);
 			RunCoroutines(true);
+			DestroyDue();
+			Input.EndFrame();
+			Time.Advance();
+		}
+
+		static void DestroyDue()
+		{
 			foreach (var p in s_destroyQueue.Where(p => p.Value <= Time.time).ToList())
 			{
 				s_destroyQueue.Remove(p);
 				DestroyNow(p.Key);
 			}
-			Input.EndFrame();
-			Time.Advance();
 		}
 
 		static List<MonoBehaviour> Behaviours()
