@@ -71,7 +71,10 @@ namespace UnityEngine
 			foreach (FieldInfo f in Fields(from.GetType())) f.SetValue(to, Copy(f.GetValue(from), map));
 		}
 
-		static object Copy(object v, Dictionary<Object, Object> map)
+		/// <summary>How deep serializable classes inside serializable classes are copied (Unity stops too).</summary>
+		const int MaxCopyDepth = 7;
+
+		static object Copy(object v, Dictionary<Object, Object> map, int depth = 0)
 		{
 			if (v is Object)
 			{
@@ -81,14 +84,25 @@ namespace UnityEngine
 			if (v is Array)
 			{
 				var a = (Array)((Array)v).Clone();
-				for (int i = 0; i < a.Length; i++) a.SetValue(Copy(a.GetValue(i), map), i);
+				for (int i = 0; i < a.Length; i++) a.SetValue(Copy(a.GetValue(i), map, depth), i);
 				return a;
 			}
 			if (v is IList && v.GetType().IsGenericType)
 			{
 				var l = (IList)Activator.CreateInstance(v.GetType());
-				foreach (object e in (IList)v) l.Add(Copy(e, map));
+				foreach (object e in (IList)v) l.Add(Copy(e, map, depth));
 				return l;
+			}
+			Type t = v != null ? v.GetType() : null;
+			if (t != null && t.IsClass && t.IsSerializable && !(v is string) && !(v is Delegate)
+				&& (t.Namespace == null || !t.Namespace.StartsWith("System")) && depth < MaxCopyDepth)
+			{
+				// A serializable class (an NGUI EventDelegate...) is copied field by field, as Unity does,
+				// so that its references into the copied tree point at the copies.
+				object c = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+				foreach (FieldInfo f in Fields(t)) f.SetValue(c, Copy(f.GetValue(v), map, depth + 1));
+				return c;
 			}
 			return v;
 		}
