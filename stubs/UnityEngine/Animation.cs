@@ -45,7 +45,7 @@ namespace UnityEngine
 				if (!enabled) return false;
 				WrapMode w = wrapMode != WrapMode.Default ? wrapMode : m_owner.wrapMode;
 				if (w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever) return true;
-				return speed >= 0f ? time < length : time > -length;
+				return speed >= 0f ? time < length : time > 0f;
 			}
 		}
 	}
