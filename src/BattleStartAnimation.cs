@@ -114,7 +114,7 @@ public class BattleStartAnimation : MonoBehaviour {
 		//アビリティ表示設定
 		{
 			UILabel label = m_ability[0].GetComponentInChildren<UILabel>();
-			CharaInfo chara = MasterData.Chara.Find (leaderId);
+			Master.CharaInfo chara = MasterData.Chara.Find (leaderId);
 			AbilityInfo  abilityInfo = MasterData.Ability.FindLeaderAbility(chara.ability);
 			if (abilityInfo != null) {
 				label.text = abilityInfo.name;
@@ -135,7 +135,7 @@ public class BattleStartAnimation : MonoBehaviour {
 			if(assists &&  0 < assistId)
 			{
 				label = m_ability[1].GetComponentInChildren<UILabel>();
-				CharaInfo chara2 = MasterData.Chara.Find (assistId);
+				Master.CharaInfo chara2 = MasterData.Chara.Find (assistId);
 				abilityInfo = MasterData.Ability.FindLeaderAbility(chara2.ability);
 				if (abilityInfo != null) {
 					label.text = abilityInfo.name;

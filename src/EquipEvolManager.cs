@@ -71,7 +71,7 @@ public class EquipEvolManager : MonoBehaviour {
 
  public void decidedEquipBase() {
   m_baseEquip = m_baseIconInfo.m_equip;
-  List<Master.RecipeEquipInfo> recipe = Master.MasterData.Recipe.Find(m_baseEquip.m_masterData.cn);
+  List<Master.RecipeEquipInfo> recipe = MasterData.Recipe.Find(m_baseEquip.m_masterData.cn);
   // A piece with no recipe stays selected but nothing opens.
   if(recipe.Count <= 0) {
    return;
@@ -91,7 +91,7 @@ public class EquipEvolManager : MonoBehaviour {
 
  public void OnOpenRandomRecipeList() {
   m_baseEquip = m_baseIconInfo.m_equip;
-  List<Master.RecipeEquipInfo> recipe = Master.MasterData.Recipe.Find(m_baseEquip.m_masterData.cn);
+  List<Master.RecipeEquipInfo> recipe = MasterData.Recipe.Find(m_baseEquip.m_masterData.cn);
   if(recipe.Count <= 0) {
    return;
   }

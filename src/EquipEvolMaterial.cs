@@ -129,7 +129,7 @@ public class EquipEvolMaterial : MonoBehaviour
         addMate.Add(mat);
       }
       // Each extra item needs 1 and shows the amount the player holds.
-      mat.SetParam( Master.MasterData.Item.Find( id ), 1,GameStateManager.GetInventoryItemNum( id ), false );
+      mat.SetParam( MasterData.Item.Find( id ), 1,GameStateManager.GetInventoryItemNum( id ), false );
       mat.gameObject.SetActive( true );
     }
     m_materials.AddRange(addMate);

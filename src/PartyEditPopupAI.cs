@@ -14,7 +14,7 @@ public class PartyEditPopupAI : MonoBehaviour {
 		// One entry per AI-type item in master data.
 		UIGrid grid = GetComponentInChildren<UIGrid>();
 		var sortedItems =
-			(from x in MasterData.Item.list where x.type == EItemType.eAI select x)
+			(from x in MasterData.Item.list where x.type == (int)EItemType.eAI select x)
 			.ToArray();
 		for(var i = 0; i < sortedItems.Length; i++){
 			//オブジェクトを生成

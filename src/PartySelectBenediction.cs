@@ -20,8 +20,8 @@ public class PartySelectBenediction : MonoBehaviour
 		// hides it.
 		if (GameStateManager.Benediction != null && 0 < GameStateManager.Benediction.count)
 		{
-			Master.BenedictionInfo info = Master.MasterData.Benediction.Find(GameStateManager.Benediction.cn);
-			Master.PriceInfo price = Master.MasterData.Price.Find(info.price_cn);
+			Master.BenedictionInfo info = MasterData.Benediction.Find(GameStateManager.Benediction.cn);
+			Master.PriceInfo price = MasterData.Price.Find(info.price_cn);
 			// The icon comes from the first item of the blessing's price entry.
 			m_sPriceIcon.spriteName = GameStateManager.GetItemIconSpriteName(price.item[0].cn);
 

@@ -82,8 +82,8 @@ public class PartySelectPartyInfo : MonoBehaviour
 					CharaInfo charadata = GameStateManager.CharaList.Find(info.chara[i].cn);
 					if (charadata != null)
 					{
-						Master.CharaInfo chara = Master.MasterData.Chara.Find(charadata.cn);
-						Master.AbilityInfo leader = Master.MasterData.Ability.FindLeaderAbility(chara.ability);
+						Master.CharaInfo chara = MasterData.Chara.Find(charadata.cn);
+						Master.AbilityInfo leader = MasterData.Ability.FindLeaderAbility(chara.ability);
 						if (leader != null)
 						{
 							m_sLeaderAbillity.text = leader.name;
@@ -148,7 +148,7 @@ public class PartySelectPartyInfo : MonoBehaviour
 
 				// 上限値の確認.
 				CharaInfo chara = GameStateManager.CharaList.Find(party.chara[i].cn);
-				Master.CharaInfo info = Master.MasterData.Chara.Find(party.chara[i].cn);
+				Master.CharaInfo info = MasterData.Chara.Find(party.chara[i].cn);
 				Master.LevelInfo level = info.GetLevelInfo(chara.level);
 				int top = level.equip_capacity;
 				// レベルブースターの期間が残っている場合
@@ -209,8 +209,8 @@ public class PartySelectPartyInfo : MonoBehaviour
 		m_sAssist = m_asParty[m_iAssistPosi];
 
 		{
-			Master.CharaInfo chara = Master.MasterData.Chara.Find(info.chara.cn);
-			Master.AbilityInfo leader = Master.MasterData.Ability.FindLeaderAbility(chara.ability);
+			Master.CharaInfo chara = MasterData.Chara.Find(info.chara.cn);
+			Master.AbilityInfo leader = MasterData.Ability.FindLeaderAbility(chara.ability);
 			if (leader != null)
 			{
 				m_sAssistAbillity.gameObject.SetActive(true);

@@ -56,7 +56,7 @@ public class QuestResultBook : QuestResultBase {
 	/// </summary>
 	void CreateKizunaQuestList()
 	{
-		CharaInfo chara = null;
+		Master.CharaInfo chara = null;
 		for (int i=0; i< MasterData.Chara.list.Length; i++)
 		{
 			for (int j=0; j< MasterData.Chara.list[i].quest.Length; j++)

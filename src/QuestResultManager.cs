@@ -125,18 +125,18 @@ public class QuestResultManager : MonoBehaviour {
 	{
 		Sound_Manager.VO.ReleaseAdvVo();
 
-		List<int> unlocKLIdList = Master.UnlockManager.FindUnlockIdByQuestClear(Master.QuestManager.Info.cn);
-		Master.QuestManager.UnlockCorrelationChara = Master.UnlockManager.FindUnlockCorrelationChara(unlocKLIdList);
-		Master.QuestManager.UnlockCorrelationArrow = Master.UnlockManager.FindUnlockCorrelationArrow(unlocKLIdList);
+		List<int> unlocKLIdList = UnlockManager.FindUnlockIdByQuestClear(QuestManager.Info.cn);
+		QuestManager.UnlockCorrelationChara = UnlockManager.FindUnlockCorrelationChara(unlocKLIdList);
+		QuestManager.UnlockCorrelationArrow = UnlockManager.FindUnlockCorrelationArrow(unlocKLIdList);
 
-		if (Master.QuestManager.UnlockCorrelationChara.Count > 0 ||
-		    Master.QuestManager.UnlockCorrelationArrow.Count > 0)
+		if (QuestManager.UnlockCorrelationChara.Count > 0 ||
+		    QuestManager.UnlockCorrelationArrow.Count > 0)
 		{
 			SceneChanger.Request(ESceneID.eCORRELATIONDIAGRAM);
 		}
 		else
 		{
-			Master.QuestManager.SceneChangeToPrev();
+			QuestManager.SceneChangeToPrev();
 		}
 		m_eState = EState.eEND;
 	}

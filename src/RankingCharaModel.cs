@@ -50,7 +50,7 @@ public class RankingCharaModel : MonoBehaviour {
 		// The weapon type comes from the main weapon's master data, or from the character's
 		// default weapon when the main weapon is not found.
 		EEquipmentType equipType = EEquipmentType.eSWORD;
-		Master.EquipInfo wpn = Master.MasterData.Equip.Find(m_sUserInfo.chara.equip.wpn_m.cn);
+		Master.EquipInfo wpn = MasterData.Equip.Find(m_sUserInfo.chara.equip.wpn_m.cn);
 		if (wpn != null)
 		{
 			equipType = GameUtil.EquipTypeToEquipmentType((EEquipType)wpn.type);

@@ -14,12 +14,12 @@ public class WhaleListItem : MonoBehaviour
 	public UILabel					m_sPrice;
 	public UIButton					m_sButton;
 	private bool						m_bBuy		= false;
-	private BenedictionInfo			m_sInfo;
+	private Master.BenedictionInfo			m_sInfo;
 
 	/**
 	 * 初期設定.
 	 */
-	public void Init(BenedictionInfo info)
+	public void Init(Master.BenedictionInfo info)
 	{
 		m_sInfo			= info;
 		m_sName.text	= m_sInfo.name;

@@ -119,7 +119,7 @@ public class WhaleManager : MonoBehaviour
 	}
 
 	//! 加護
-	public void Blessing( BenedictionInfo info )
+	public void Blessing( Master.BenedictionInfo info )
 	{
 		PriceInfo sPrice = MasterData.Price.Find( info.price_cn );
 		// Only the first price entry is sent, so the price must hold at least one item.

@@ -188,4 +188,82 @@ namespace Master {
 			return check;
 		}
 	};
+
+	/// <summary>
+	/// One level of a correlation (bond) entry: reached once its unlock condition is met.
+	/// </summary>
+	public class CorrelationLevel {
+		public int level { set; get; }
+		public int unlock_cn { set; get; }
+		public int color { set; get; }
+		public string text { set; get; }
+	}
+
+	public class CorrelationChara {
+		public int cn { set; get; }
+		public CorrelationLevel[] level { set; get; }
+	}
+
+	public class CorrelationLine {
+		public int cn { set; get; }
+		public CorrelationLevel[] level { set; get; }
+	}
+
+	/// <summary>
+	/// 相関図
+	/// </summary>
+	public class Correlation {
+		public CorrelationChara[] chara { set; get; }
+		public CorrelationLine[] line { set; get; }
+	}
+
+	public class MasterChara : MasterBase {
+		// The hero is character 1; the player's name replaces its master name.
+		public const int HERO_CN = 1;
+
+		public CharaInfo[] list { set; get; }
+
+		public Correlation correlation { set; get; }
+
+
+		/// <summary>
+		/// Returns the first character with this cn, or null. The list must be loaded.
+		/// </summary>
+		public CharaInfo Find( int cn ) {
+			for ( int i = 0; i < list.Length; i++ ) {
+				if ( list[ i ].cn == cn ) {
+					return list[ i ];
+				}
+			}
+
+			return null;
+		}
+
+		/// <summary>
+		/// The cn of the first character whose related quests hold this quest, or 0.
+		/// </summary>
+		public int GetRelatedQuestChara( int questCn ) {
+			for ( int i = 0; i < list.Length; i++ ) {
+				if ( list[ i ].IsRelatedQuest( questCn ) ) {
+					return list[ i ].cn;
+				}
+			}
+
+			return 0;
+		}
+
+		/// <summary>
+		/// Gives the hero the player's name. An empty name (no user yet) keeps the master name.
+		/// </summary>
+		public void SetHeroName( string name ) {
+			if ( list == null || string.IsNullOrEmpty( name ) ) {
+				return;
+			}
+
+			CharaInfo hero = Find( HERO_CN );
+			if ( hero != null ) {
+				hero.name = name;
+			}
+		}
+	}
 }
