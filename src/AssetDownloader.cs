@@ -283,14 +283,14 @@ public class AssetDownloaderEx : AssetDownloader {
         this.m_fProgress = 0f;
 
         // バージョン情報チェック
-        AssetVersionChecker.UpdateRequest();
+        AssetDownloader_VersionInfo.UpdateRequest();
         // Waits for the version lists before reading GameStateManager.VersionDataList.
-        while (!AssetVersionChecker.IsEnd) {
+        while (!AssetDownloader_VersionInfo.Instance.IsEnd) {
             yield return true;
         }
-        if (AssetVersionChecker.Result != EDownloadResult.eSUCCESS) {
+        if (AssetDownloader_VersionInfo.DownloadResult != EDownloadResult.eSUCCESS) {
             this.m_bExec = false;
-            this.SetResult(AssetVersionChecker.Result);
+            this.SetResult(AssetDownloader_VersionInfo.DownloadResult);
             yield break;
         }
 

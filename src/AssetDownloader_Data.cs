@@ -281,16 +281,16 @@ public class AssetDownloader_Data : AssetDownloader
 	 */
 	public IEnumerator UpdateVersionInfo()
 	{
-		AssetVersionChecker.UpdateRequest();
+		AssetDownloader_VersionInfo.UpdateRequest();
 		
 		do
 		{
 			// This polls once per frame until the checker reports it has finished.
 			yield return true;
 		}
-		while (!AssetVersionChecker.IsEnd);
+		while (!AssetDownloader_VersionInfo.Instance.IsEnd);
 		
-		m_eResult = AssetVersionChecker.Result;
+		m_eResult = AssetDownloader_VersionInfo.DownloadResult;
 		yield break;
 	}
 

@@ -104,7 +104,7 @@ public class DownloadAllWindow : MonoBehaviour {
 		case EState.eCHECKING_HEADER:
             if (m_sLoader.IsEnd) {
                 //終わったのでダウンロード開始
-                if (m_sLoader.Result == AssetDownloader.EResult.SUCCESS) {
+                if (m_sLoader.Result == EDownloadResult.eSUCCESS) {
                     m_sLoader.Download();
                     m_eState    = EState.eDOWNLOAD;
 				} else {
@@ -120,7 +120,7 @@ public class DownloadAllWindow : MonoBehaviour {
             // P2 formats progress as a percentage with two decimals, such as 0.5 becoming 50.00 %.
             m_sStatus.text			= "ダウンロード中...(" +m_sLoader.Progress.ToString( "P2" ) + ")";
             if (m_sLoader.IsEnd) {
-                if (m_sLoader.Result == AssetDownloader.EResult.SUCCESS) {
+                if (m_sLoader.Result == EDownloadResult.eSUCCESS) {
                     // 削除
                     Destroy(m_sLoader);
                     m_sStatus.text      = "完了";

@@ -272,7 +272,7 @@ public class DownloadManager : MonoBehaviour {
 		case 2:
 			m_iDownloadNow	= m_sAssetDownloader.CompleteNum;
             if (m_sAssetDownloader.IsEnd) {
-                if (m_sAssetDownloader.Result != AssetDownloader.EResult.SUCCESS) {
+                if (m_sAssetDownloader.Result != EDownloadResult.eSUCCESS) {
                     // 削除
                     Destroy(m_sAssetDownloader);
 					// On failure the whole flow restarts from InitWait.
@@ -394,7 +394,7 @@ public class DownloadManager : MonoBehaviour {
 			else
 			{
 				// 終った
-				if( m_sMasterDownloader.Result == AssetDownloader.EResult.SUCCESS )
+				if( m_sMasterDownloader.Result == EDownloadResult.eSUCCESS )
 				{
 					m_iDownloadComplete	+= m_iDownloadNow;
 					this.SetStep( EStep.eDOWNLOAD_USERDATA );
@@ -425,7 +425,7 @@ public class DownloadManager : MonoBehaviour {
 			else
 			{
 				// 終った
-				if( m_sUserDataDownloader.Result == AssetDownloader.EResult.SUCCESS )
+				if( m_sUserDataDownloader.Result == EDownloadResult.eSUCCESS )
 				{
 					m_iDownloadComplete	+= m_iDownloadNow;
 					this.SetStep( EStep.eLOAD_SCENE );

@@ -1,4 +1,7 @@
 using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
 
 // ボリューム情報
 
@@ -127,9 +130,88 @@ public class Sound_Base : MonoBehaviour
 
     protected virtual void UpdateVolume()
     {
+        foreach (CriAtomSource src in m_vPlaying) src.volume = Mute ? 0.0f : Volume;
     }
 
     protected virtual void UpdateMute()
     {
+        UpdateVolume();
+    }
+
+    ///////////////////////////////////////////////////////////////////////
+    // キューシート再生（効果音・ボイス）
+    ///////////////////////////////////////////////////////////////////////
+
+    private List<string> m_vSheet = new List<string>();                 //< 読み込んだキューシート
+    private List<CriAtomSource> m_vPlaying = new List<CriAtomSource>(); //< 再生中の音
+
+    // キューシート読み込み（アセットの sound/シート名.dat）
+    protected void LoadSheet(string sheet)
+    {
+        if ( false == Application.HasProLicense() ) return;
+        string acbPathName = GameDefine.GetAssetFullPath("sound/" + sheet + ".dat");
+        // A sheet already loaded or not downloaded is left as it is.
+        if (m_vSheet.Contains(sheet) || !File.Exists(acbPathName)) return;
+        CriAtom.AddCueSheet(sheet, acbPathName, sheet + ".awb", null);
+        m_vSheet.Add(sheet);
+    }
+
+    // キューシート解放（名前が prefix で始まるもの全て）
+    protected void ReleaseSheet(string prefix)
+    {
+        foreach (string sheet in m_vSheet.FindAll(x => x.StartsWith(prefix)))
+        {
+            CriAtom.RemoveCueSheet(sheet);
+            m_vSheet.Remove(sheet);
+        }
+    }
+
+    // キュー再生。鳴っている間だけ存在するハンドルを返す（破棄すると止まる）
+    protected GameObject PlayCue(string sheet, int cue, bool loop)
+    {
+        if ( false == Application.HasProLicense() ) return null;
+        LoadSheet(sheet);
+        // Kind 0 is eNONE, and a sheet that isn't there plays nothing.
+        if (0 >= cue || !m_vSheet.Contains(sheet)) return null;
+
+        GameObject handle = new GameObject(sheet + "_" + cue);
+        handle.transform.parent = transform;
+        CriAtomSource src = handle.AddComponent<CriAtomSource>();
+        src.cueSheet = sheet;
+        src.loop = loop;
+        src.volume = Mute ? 0.0f : Volume;
+        src.Play(cue);
+        m_vPlaying.Add(src);
+        StartCoroutine(WaitCueEnd(src));
+        return handle;
+    }
+
+    // 止まった音のハンドルを破棄する
+    private IEnumerator WaitCueEnd(CriAtomSource src)
+    {
+        while (src != null && src.status != CriAtomSource.Status.PlayEnd && src.status != CriAtomSource.Status.Error)
+        {
+            yield return null;
+        }
+        m_vPlaying.Remove(src);
+        if (src != null) Destroy(src.gameObject);
+    }
+
+    // 全ての音を止める
+    public void Stop()
+    {
+        foreach (CriAtomSource src in m_vPlaying.ToArray()) Destroy(src.gameObject);
+        m_vPlaying.Clear();
+    }
+
+    // 一時停止・再開
+    public void Suspend()
+    {
+        foreach (CriAtomSource src in m_vPlaying) src.Pause(true);
+    }
+
+    public void Resume()
+    {
+        foreach (CriAtomSource src in m_vPlaying) src.Pause(false);
     }
 }

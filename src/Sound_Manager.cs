@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class Sound_Manager : MonoBehaviour {
-    public Sound_Music_Manager  m_sMusic;     //< 音楽管理クラス
+    public Sound_Music          m_sMusic;     //< 音楽管理クラス
     public Sound_Se             m_sSe;        //< 効果音管理クラス
     public Sound_VO             m_sVO;        //< ボイス管理クラス
 
@@ -14,7 +14,7 @@ public class Sound_Manager : MonoBehaviour {
     public static bool IsInstance { get { return null != g_srcInst; } }
 
     // 各クラスのアクセサー
-    public static Sound_Music_Manager  BGM { get { return g_srcInst.m_sMusic; } }
+    public static Sound_Music          BGM { get { return g_srcInst.m_sMusic; } }
     public static Sound_Se             SE { get { return g_srcInst.m_sSe; } }
     public static Sound_VO             VO { get { return g_srcInst.m_sVO; } }
 

@@ -27,7 +27,7 @@ public class Sound_Music : Sound_Base
     protected override void Awake()
     {
         // Without a Pro license no source is created here, and base.Awake, which restores saved
-        // settings, does not run.
+        // settings, does not run; playing, stopping and pausing then do nothing.
         if ( false == Application.HasProLicense() ) return;
 
         if (m_sAtomSource == null)
@@ -80,6 +80,7 @@ public class Sound_Music : Sound_Base
     // 音楽再生
     public void Play(string path, float fFade = 0.0f, bool bLoop = true, bool inApp=false)
     {
+        if ( false == Application.HasProLicense() ) return;
         if( IsPlayingSameAudio(path) == true )
         {
             Dbg.Log(EDbgTag.eSound, "Already play music" + " -> " + path);
@@ -156,6 +157,7 @@ public class Sound_Music : Sound_Base
     // 音楽停止（指定した秒数分フェードアウトしてから止まる）
     public void Stop(float fSec = 0.0f)
     {
+        if ( false == Application.HasProLicense() ) return;
         Dbg.Log(EDbgTag.eSound, "Stop music. " + fSec + " fadeout");
         
         // Stopping by name works only because both coroutines are started by name.
@@ -181,6 +183,7 @@ public class Sound_Music : Sound_Base
     // 音楽再生再開
     public void Resume()
     {
+        if ( false == Application.HasProLicense() ) return;
         Dbg.Log(EDbgTag.eSound, "Suspend music.");
         m_sAtomSource.Pause(false);
         m_bSuspend = false;
@@ -189,6 +192,7 @@ public class Sound_Music : Sound_Base
     // 音楽一時停止
     public void Suspend()
     {
+        if ( false == Application.HasProLicense() ) return;
         Dbg.Log(EDbgTag.eSound, "Suspend music.");
         m_sAtomSource.Pause(true);
         m_bSuspend = true;

@@ -226,7 +226,7 @@ public partial class TitleManager : MonoBehaviour
 			if( !m_sAssetDownloader.IsExec )
 			{
 				// ダウンロード失敗
-				if (m_sAssetDownloader.Result != AssetDownloader.EResult.OK)
+				if (m_sAssetDownloader.Result != EDownloadResult.eSUCCESS)
 				{
 					Destroy(m_sAssetDownloader);
 					InitWait();
@@ -260,7 +260,7 @@ public partial class TitleManager : MonoBehaviour
 			m_sDownloadMessage = m_sAssetDownloader.Info;
 			if( m_sAssetDownloader.IsEnd )
 			{
-				if (m_sAssetDownloader.Result != AssetDownloader.EResult.OK)
+				if (m_sAssetDownloader.Result != EDownloadResult.eSUCCESS)
 				{
 					Destroy(m_sAssetDownloader);
 					InitWait();
@@ -452,7 +452,7 @@ public partial class TitleManager : MonoBehaviour
 			}
 			// Any result other than SUCCESS returns to the title screen. DownloadCheck rebuilds
 			// the loaders on the next start.
-			if( m_sMasterDownloader.Result == TitleDownload.SUCCESS )
+			if( m_sMasterDownloader.Result == EDownloadResult.eSUCCESS )
 			{
 				m_iDownloadComplete += m_iDownloadNow;
 
@@ -492,7 +492,7 @@ public partial class TitleManager : MonoBehaviour
 			{
 				break;
 			}
-			if( m_sUserDataDownloader.Result == TitleDownload.SUCCESS )
+			if( m_sUserDataDownloader.Result == EDownloadResult.eSUCCESS )
 			{
 				m_iDownloadComplete += m_iDownloadNow;
 
