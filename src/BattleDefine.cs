@@ -477,8 +477,8 @@ public static bool IsDebugBattle { get; set; }
     {
         // The check is a range test on the enum's declared order. Any ability inserted between
         // these two members counts as a leader ability, and any moved outside them stops counting.
-        if (EEffectAbility.ChangeAbilityHpRateUp <= effect
-            && effect <= EEffectAbility.GainResistiveInvincibleSpUsedSecondTimeAttackUp)
+        if (EEffectAbility.eSKILLGAUGE_DIS <= effect
+            && effect <= EEffectAbility.eLOW_HP_ATK_UP)
         {
             return true;
         }

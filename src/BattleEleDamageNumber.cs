@@ -57,7 +57,7 @@ public class BattleEleDamageNumber : MonoBehaviour
 		m_sAnim = gameObject.GetComponentInChildren<Animation>();
 	}
 	
-	public static void Spawn( GameObject target,int num,bool critical,EElement atkElement=EElement.ELEMENT_NEUTRAL, EElementCompatible comp=EElementCompatible.eNORMAL )
+	public static void Spawn( GameObject target,int num,bool critical,EElement atkElement=EElement.eNONE, EElementCompatible comp=EElementCompatible.eNORMAL )
 	{
 		//ダメージ表示.
 		GameObject o = Instantiate(Resources.Load( "Battle/hp_num_damege")) as GameObject;

@@ -34,35 +34,35 @@ public class BattleEnemyParam : CharaParamBase{
 	/// <summary>
 	/// One slot per weapon kind, indexed by the enum's integer value.
 	/// </summary>
-	public	float[]	m_damageRate = new float[(int)EEquipmentType.MAX];
+	public	float[]	m_damageRate = new float[(int)EEquipmentType.eMAX];
 	/// <summary>
 	/// Slots not assigned below keep their previous value; m_damageRateSet marks that master data
 	/// was applied.
 	/// </summary>
 	public	void	SetDamageRate( MasterEnemyAddDatainfo data )
 	{
-		m_damageRate[(int)EEquipmentType.NONE]		= data.m_rate_none;
-		m_damageRate[(int)EEquipmentType.SWORD]		= data.m_rate_sword;
-		m_damageRate[(int)EEquipmentType.HAMMER]	= data.m_rate_hammer;
-		m_damageRate[(int)EEquipmentType.MACE]		= data.m_rate_mace;
-		m_damageRate[(int)EEquipmentType.ROD]		= data.m_rate_rod;
-		m_damageRate[(int)EEquipmentType.BLADE]		= data.m_rate_blade;
-		m_damageRate[(int)EEquipmentType.STAFF]		= data.m_rate_staff;
-		m_damageRate[(int)EEquipmentType.DUALSWORD]	= data.m_rate_dualsword;
-		m_damageRate[(int)EEquipmentType.BOW]		= data.m_rate_bow;
-		m_damageRate[(int)EEquipmentType.RANCE]		= data.m_rate_rance;
-		m_damageRate[(int)EEquipmentType.SPEAR]		= data.m_rate_spear;
-		m_damageRate[(int)EEquipmentType.RAPIER]	= data.m_rate_rapier;
-		m_damageRate[(int)EEquipmentType.KNUCKLE]	= data.m_rate_knukcle;
-		m_damageRate[(int)EEquipmentType.GUN]		= data.m_rate_gun;
-		m_damageRate[(int)EEquipmentType.RIFLE]		= data.m_rate_rifle;
-		m_damageRate[(int)EEquipmentType.HARP]		= data.m_rate_harp;
+		m_damageRate[(int)EEquipmentType.eNONE]		= data.m_rate_none;
+		m_damageRate[(int)EEquipmentType.eSWORD]		= data.m_rate_sword;
+		m_damageRate[(int)EEquipmentType.eHAMMER]	= data.m_rate_hammer;
+		m_damageRate[(int)EEquipmentType.eMACE]		= data.m_rate_mace;
+		m_damageRate[(int)EEquipmentType.eROD]		= data.m_rate_rod;
+		m_damageRate[(int)EEquipmentType.eBLADE]		= data.m_rate_blade;
+		m_damageRate[(int)EEquipmentType.eSTAFF]		= data.m_rate_staff;
+		m_damageRate[(int)EEquipmentType.eDUALSWORD]	= data.m_rate_dualsword;
+		m_damageRate[(int)EEquipmentType.eBOW]		= data.m_rate_bow;
+		m_damageRate[(int)EEquipmentType.eRANCE]		= data.m_rate_rance;
+		m_damageRate[(int)EEquipmentType.eSPEAR]		= data.m_rate_spear;
+		m_damageRate[(int)EEquipmentType.eRAPIER]	= data.m_rate_rapier;
+		m_damageRate[(int)EEquipmentType.eKNUKCLE]	= data.m_rate_knukcle;
+		m_damageRate[(int)EEquipmentType.eGUN]		= data.m_rate_gun;
+		m_damageRate[(int)EEquipmentType.eRIFLE]		= data.m_rate_rifle;
+		m_damageRate[(int)EEquipmentType.eHARP]		= data.m_rate_harp;
 		m_damageRateSet = true;
 	}
 	public	float	GetDamageRate( EEquipmentType type )
 	{
 		// Kinds at or past MAX have no slot; returning 1.0 avoids indexing out of range.
-		if( type >= EEquipmentType.MAX ){
+		if( type >= EEquipmentType.eMAX ){
 			return 1.0f;
 		}
 		return m_damageRate[(int)type];

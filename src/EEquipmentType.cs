@@ -22,5 +22,9 @@ public enum EEquipmentType
 	eSHIELD,
 	eHELM,
 	eBODY,
-	eACCESSORY
+	eACCESSORY,
+	/// <summary>
+	/// The count of the kinds, for tables with a slot for each (BattleEnemyParam's damage rates).
+	/// </summary>
+	eMAX
 }

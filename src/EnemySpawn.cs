@@ -528,7 +528,7 @@ public class EnemySpawn : UnityEngine.MonoBehaviour
             param.m_weapon = aType;
         }
         // Without an attack equip type, the enemy is melee with a strike attack.
-        if (aType == EEquipmentType.NONE)
+        if (aType == EEquipmentType.eNONE)
         {
             param.m_battleStyle = EBattleStyle.eNEAR;
             param.m_atkType = EAttackType.eSTRIKE;
