@@ -7,6 +7,9 @@ using System.Collections.Generic;
 /// </summary>
 public class BattleSlotScroll : MonoBehaviour {
 
+	// 表示するリール数 (BattleSlotManager's three slot results)
+	public static readonly int scMaxSlotView = 3;
+
 	/// <summary>
 	/// スロット回転のステップ
 	/// </summary>

@@ -209,6 +209,15 @@ public class GameEffectManager : MonoBehaviour {
 		return effe;
 	}
 
+	// エフェクト生成（位置指定）
+	public EffectObject CreateEffect( EBattleEffect effect, Vector3 pos, GameObject parent = null ) {
+		EffectObject effe = CreateEffect(effect, parent);
+		if(effe){
+			effe.SetPosition( pos );
+		}
+		return effe;
+	}
+
 	public EffectObject CreateEffect(EBattleEffect effect, GameObject parent = null) {
 	 	GameObject obj = null;
 		EffectObject effe = null;

@@ -34,6 +34,7 @@ namespace UnityEngine
 		public Renderer renderer { get { return m_gameObject.renderer; } }
 		public AudioSource audio { get { return m_gameObject.audio; } }
 		public Camera camera { get { return m_gameObject.camera; } }
+		public Rigidbody rigidbody { get { return m_gameObject.rigidbody; } }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessage(methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, null, options); }

@@ -178,6 +178,7 @@ namespace UnityEngine
 		public float startSpeed { get; set; }
 		public float startSize { get; set; } = 1f;
 		public float startLifetime { get; set; } = 1f;
+		public float startRotation { get; set; }
 		public Color startColor { get; set; } = Color.white;
 		public float playbackSpeed { get; set; } = 1f;
 		public float time { get { return m_started < 0f ? 0f : (Time.time - m_started) * playbackSpeed; } set { m_started = Time.time - value; } }
