@@ -20,15 +20,15 @@ public class ArcherStateIdle : BattleStateBase
             m_chara.m_idleTime = 0.0f;
 
             // On normal ground it attacks; elsewhere it walks back to its last ground, but only
-            // before the battle reaches eMOVE_BATTLE_END.
-            if (m_chara.m_onGround.GetGroundType() == BattleBG_GroundData.EType.eNORMAL)
+            // before the battle reaches eWIN.
+            if (m_chara.m_onGround.GetGroundType() == BattleGround.EGroundType.ePLAYER_ZONE)
             {
                 m_chara.SetDirection(BattleCharacter.EDir.eLEFT);
                 m_chara.SetState(BattleCharacter.EState.eATTACK);
             }
             else
             {
-                if ((m_battleMain.m_state < BattleMainInGame.EStep.eMOVE_BATTLE_END) &&
+                if ((m_battleMain.m_state < BattleMain.EState.eWIN) &&
                     m_chara.m_onGroundId != m_chara.m_lastGroundId)
                 {
                     m_chara.SetMoveToGround(m_battleMain.m_ground[m_chara.m_lastGroundId]);

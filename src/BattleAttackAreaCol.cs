@@ -15,7 +15,7 @@ public class BattleAttackAreaCol : BattleTargetAreaCol {
       BattleEnemy damageEnemy = other.GetComponent<BattleEnemy>();
 
       // ターゲット登録
-      if(m_type == EAreaType.eLEFT)
+      if(m_type == EAreaType.eFLICK_L)
       {
         foreach (FlickTargetInfo info in m_chara.m_flickLeftList)
         {
@@ -118,7 +118,7 @@ public class BattleAttackAreaCol : BattleTargetAreaCol {
 
     if (other.CompareTag("BattleEnemy"))
     {
-      if (m_type == EAreaType.eLEFT)
+      if (m_type == EAreaType.eFLICK_L)
       {
         // If the enemy is still in the other list, its marker returns to the single type and is
         // kept; otherwise it is destroyed.

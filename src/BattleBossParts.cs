@@ -241,7 +241,7 @@ public class BattleBossParts : BattleEnemy
 			m_param.m_shield = enemyInfo.defence.type == 1001 ? true : false;
 			m_param.m_baseDef = lvInfo.def;
 
-			for( int i = 0; i < (int)EElementPriority.eMAX; i++ )
+			for( int i = 0; i < (int)EElementPriority.eNUM; i++ )
 			{
 				// Null entries leave that element slot at its previous value.
 				EnemyElementInfo info = enemyInfo.defence.GetElementInfo( (EElementPriority)i, m_param.m_lv );

@@ -30,7 +30,7 @@ public class BattleBossPartsRedDragon : BattleEnemy
 		// ダメージ表示
 		bool critical = false;
 		int damage = CalcDamage( (SDamageInfo)info, out critical );
-		BattleDamageNumber.Spawn( this.gameObject, -damage, critical );
+		BattleEleDamageNumber.Spawn( this.gameObject, -damage, critical );
 		if( m_lifeGauge )
 		{
 			m_lifeGauge.Add( -info.damage );

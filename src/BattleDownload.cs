@@ -164,7 +164,7 @@ public class BattleDownload : MonoBehaviour
                 m_step = EStep.eENEMY_DATA;
                 // Tower battles load the boss table in place of the ordinary enemy visual table.
                 // Both branches lead to the weapon table, so eENEMY_DATA covers either path.
-                if (QuestManager.Battle.type == (int)EBattleType.eTOWER)
+                if (QuestManager.Battle.type == (int)EBattleType.eBOSS)
                 {
                     //ボスの時.
                     RequestBossDetailData();
@@ -842,7 +842,7 @@ public class BattleDownload : MonoBehaviour
 
 	void LoadEnemy()
 	{
-        if (QuestManager.Battle.type == (int)EBattleType.eTOWER)
+        if (QuestManager.Battle.type == (int)EBattleType.eBOSS)
         {
             //タワー.
             Master.BattleInfo btl = QuestManager.Battle;
@@ -1266,18 +1266,18 @@ public class BattleDownload : MonoBehaviour
                 break;
         }
 
-        for (int i = 1; i < (int)CharaModel.EMotion.eMAX; ++i)
+        for (int i = 1; i < (int)CharaModel.ECharaMotion.eNUM; ++i)
         {
             string name = "motion/chara/" + motionPath + CharaModel.scCharaMotionName[i];
             // The skill and passive motion slots are not loaded by name. They come from the
             // weapon's flick ids: left for the skill and up for the passive, each with its own
             // motion and effect bundles.
-            if (i == (int)CharaModel.EMotion.eSKILL)
+            if (i == (int)CharaModel.ECharaMotion.eFLICK_L)
             {
                 DownloadFlickMotion(skill);
                 DownloadFlickData(skill);
             }
-            else if (i == (int)CharaModel.EMotion.ePASSIVE)
+            else if (i == (int)CharaModel.ECharaMotion.eFLICK_U)
             {
                 DownloadFlickMotion(passive);
                 DownloadFlickData(passive);
@@ -1423,7 +1423,7 @@ public class BattleDownload : MonoBehaviour
             // In tower battles the boss controller bundle must be loaded before eASSET, because
             // LoadEnemy instantiates it directly through AssetBundleManager.Get to read its attack
             // list. eBOSS_INFO waits for that load to finish.
-            if (QuestManager.Battle.type == (int)EBattleType.eTOWER)
+            if (QuestManager.Battle.type == (int)EBattleType.eBOSS)
             {
                 //ボスイベント.
                 Master.BattleInfo btl = QuestManager.Battle;

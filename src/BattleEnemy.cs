@@ -46,7 +46,7 @@ public class BattleEnemy : BattleCharacter
 	// アサインを持っているかどうか
 	public bool IsAssign()
 	{
-		if( m_assign == EEnemyAssign.eNORMAL || m_assign == EEnemyAssign.eINITIAL_NORMAL ){ return false; }
+		if( m_assign == EEnemyAssign.eNORMAL || m_assign == EEnemyAssign.eNONE ){ return false; }
 		return true;
 	}
 
@@ -91,7 +91,7 @@ public class BattleEnemy : BattleCharacter
 
 		// Weapon-holding types take their attack span and damage frame from the weapon table, not
 		// from the enemy parameters.
-		if( IsWeaponEquip(m_param.m_detailType) && m_param.m_weapon != EWeaponApperance.NON )
+		if( IsWeaponEquip(m_param.m_detailType) && m_param.m_weapon != EEquipmentType.eNONE )
 		{
 			m_attackSpan	= BattlePlayer.scWeaponInfo[(int)m_param.m_weapon].attackSpan;
 			m_attackFrame	= BattlePlayer.scWeaponInfo[(int)m_param.m_weapon].damageFrameA;
@@ -409,7 +409,7 @@ public class BattleEnemy : BattleCharacter
 		}
 
 		// 命中SE
-		if( info.hitSe != ESE.SE_NON ){ Sound_Manager.SE.PlaySE( info.hitSe ); }
+		if( info.hitSe != ESEWpnKind.eNONE ){ Sound_Manager.SE.PlaySE( info.hitSe ); }
 
 		return damage;
 	}
@@ -595,7 +595,7 @@ public class BattleEnemy : BattleCharacter
 		// 武器を持つタイプの場合
 		if( IsWeaponEquip( m_param.m_detailType ) )
 		{
-			if( m_param.m_weapon != EWeaponApperance.NON )
+			if( m_param.m_weapon != EEquipmentType.eNONE )
 			{
 				if( string.IsNullOrEmpty( m_param.m_weaponName ) )
 				{

@@ -34,7 +34,7 @@ public class BattleHealAreaCol : BattleTargetAreaCol
 			// Every check below depends on the object tagged BattleChara carrying BattlePlayer.
 			BattlePlayer player = other.GetComponent<BattlePlayer>();
 
-			if( EFlickType.eLEFT == m_type )
+			if( EAreaType.eFLICK_L == m_type )
 			{
 				//既に左フリックで登録したキャラクターなら何もしない
 				foreach( FlickTargetInfo info in m_chara.m_flickLeftList )
@@ -196,7 +196,7 @@ public class BattleHealAreaCol : BattleTargetAreaCol
 		bool findChara = false;
 		if( true == other.CompareTag( "BattleChara" ) )
 		{
-			if( EFlickType.eLEFT == m_type )
+			if( EAreaType.eFLICK_L == m_type )
 			{
 				foreach( FlickTargetInfo info in m_chara.m_flickUpList )
 				{

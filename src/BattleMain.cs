@@ -1534,7 +1534,7 @@ public class BattleMain : MonoBehaviour
 					BattleGround ground = obj.GetComponent<BattleGround>();
 	
 					//プレイヤーは移動エリアのみ(敵は制限なし)
-					if (ground.GetGroundType() == BattleGround.EGroundType.eMOVE)
+					if (ground.GetGroundType() == BattleGround.EGroundType.ePLAYER_ZONE)
 					{
 						m_selectedChara.SetMoveToGround( ground );
 						m_groundMarker.SetTarget( ground );
@@ -1816,7 +1816,7 @@ public class BattleMain : MonoBehaviour
 							BattleGround ground = obj.GetComponent<BattleGround>();
 							if (ground)
 							{
-								if (ground.GetGroundType() == BattleGround.EGroundType.eMOVE)
+								if (ground.GetGroundType() == BattleGround.EGroundType.ePLAYER_ZONE)
 								{
 									m_groundMarker.SetTarget( ground );
 								}
@@ -1886,7 +1886,7 @@ public class BattleMain : MonoBehaviour
 				
 						BattleGround obj_ground = obj.GetComponent<BattleGround>();
 						
-						if (obj_ground.GetGroundType() != BattleGround.EGroundType.eMOVE)
+						if (obj_ground.GetGroundType() != BattleGround.EGroundType.ePLAYER_ZONE)
 						{
 							m_selectedChara.UnTarget();
 							

@@ -899,9 +899,9 @@ public class BattlePlayer : BattleCharacter
 		EElementCompatible elementComp = BattleDefine.GetElementCompatible(damageInfo.element[0].m_element,GetDefElement(EElementPriority.eMAIN));
 		BattleEleDamageNumber.Spawn(gameObject, -damage, damageInfo.critical, damageInfo.element[0].m_element, elementComp);
 
-		m_model.SetShake();
+		m_model.SetShake(0.3f);
 		// m_freezeModel is used here without a null check, unlike in SetDirection.
-		m_freezeModel.SetShake();
+		m_freezeModel.SetShake(0.3f);
 		
 		// Order on death: leave charge input first, because SetState on eHEAVY_ATTACK_INPUT
 		// cancels the long press. Then clear ailments and stun, set the dead state, drop the
@@ -1699,7 +1699,7 @@ public class BattlePlayer : BattleCharacter
 			return;
 		}
 		
-		if(ground.GetGroundType() == BattleGround.EZoneType.eFIELD){
+		if(ground.GetGroundType() == BattleGround.EGroundType.ePLAYER_ZONE){
 			//現在のグラウンドを保管する
 			m_lastGroundId = ground.GetGroundId();
 		}
@@ -2274,7 +2274,7 @@ public class BattlePlayer : BattleCharacter
 		if( m_onGround == null ) {
 			return false;
 		}
-		if( m_onGround.GetGroundType() == BattleGround.EZoneType.eFIELD ) {
+		if( m_onGround.GetGroundType() == BattleGround.EGroundType.ePLAYER_ZONE ) {
 			return true;
 		}
 		return false;

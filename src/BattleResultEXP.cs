@@ -85,7 +85,7 @@ public class BattleResultEXP : BattleResultBase
         m_partyChara = m_resultManager.GetPartyChara();
 
         //経験値ブーストの適用
-        BoostData boost = GameStateManager.Boost.Find((int)UIDefine.EBOOST_TYPE.EXP);
+        BoostData boost = GameStateManager.Boost.Find((int)EBoostType.eBATTLE_EXP);
         // The EXP boost label stays hidden unless a boost record exists and its close date has not
         // passed.
         if (boost != null && !GameStateManager.CheckCloseDate(boost.close_date))

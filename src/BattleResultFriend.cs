@@ -97,7 +97,7 @@ public class BattleResultFriend : MonoBehaviour
 			foreach (var container in assistUser.container.item)
 			{
 				Master.ItemInfo item = MasterData.Item.Find (container.item_cn);
-				if (item != null && item.type == (int)GameDefine.EItemType.ExploreMap)
+				if (item != null && item.type == (int)EItemType.eDUNGEON_KEY)
 				{
 					string displayName = item.name;
 					// The line break is placed before the suffix so that long map names wrap onto

@@ -46,7 +46,7 @@ public class BattleResultFriendMap : BattleResultBase
             Master.ItemInfo itemInfo = MasterData.Item.Find (item.cn);
             if (itemInfo != null)
             {
-                if ((int)GameDefine.EItemType.ExploreMap == itemInfo.type)
+                if ((int)EItemType.eDUNGEON_KEY == itemInfo.type)
                 {
                     isGetMap = true;
                 }
@@ -81,7 +81,7 @@ public class BattleResultFriendMap : BattleResultBase
             itemInfo = MasterData.Item.Find (item.item_cn);
             if (itemInfo != null)
             {
-                if ((int)GameDefine.EItemType.ExploreMap == itemInfo.type)
+                if ((int)EItemType.eDUNGEON_KEY == itemInfo.type)
                 {
                     m_sGetMap = itemInfo;
                     break;

@@ -56,7 +56,7 @@ public class BattleStateDefaultAI : BattleStateBase
                             // Only when standing on a ground does it move to
                             // m_ground[m_lastGroundId]; m_lastGroundId must be a valid index
                             // there.
-                            if( m_chara.m_onGround.GetGroundType() != BattleGround.EGroundType.eNONE )
+                            if( m_chara.m_onGround.GetGroundType() != BattleGround.EGroundType.ePLAYER_ZONE )
                             {
                                 m_chara.SetMoveToGround( m_battleMain.m_ground[m_chara.m_lastGroundId] );
                             }

@@ -25,8 +25,8 @@ public class BattleStateKnightAI : BattleStateBase
             case BattlePlayer.EAIState.eINIT:
             {
                 // While standing on a ground, INIT keeps moving the character to its last ground.
-                // EXEC starts only once the ground type reads eNONE, facing left.
-                if( m_chara.m_onGround.GetGroundType() != BattleGround.EGroundType.eNONE )
+                // EXEC starts only once the ground type reads ePLAYER_ZONE, facing left.
+                if( m_chara.m_onGround.GetGroundType() != BattleGround.EGroundType.ePLAYER_ZONE )
                 {
                     m_chara.SetMoveToGround( m_battleMain.m_ground[m_chara.m_lastGroundId] );
                 }

@@ -25,8 +25,8 @@ public class BattleStateKnightAIArcher : BattleStateBase
             case BattlePlayer.EAIState.eINIT:
             {
                 // INIT keeps moving the character to its last ground while it stands on one. EXEC
-                // begins, facing left, only when the ground type is eNONE.
-                if( m_chara.m_onGround.GetGroundType() != BattleGround.EGroundType.eNONE )
+                // begins, facing left, only when the ground type is ePLAYER_ZONE.
+                if( m_chara.m_onGround.GetGroundType() != BattleGround.EGroundType.ePLAYER_ZONE )
                 {
                     m_chara.SetMoveToGround( m_battleMain.m_ground[m_chara.m_lastGroundId] );
                 }

@@ -25,8 +25,8 @@ public class BattleStateWarriorAI : BattleStateBase
             case BattlePlayer.EAIState.eINIT:
             {
                 // INIT moves the character to its last ground while it stands on one. EXEC starts,
-                // facing left, only when the ground type is eNONE.
-                if( m_chara.m_onGround.GetGroundType() != BattleGround.EGroundType.eNONE )
+                // facing left, only when the ground type is ePLAYER_ZONE.
+                if( m_chara.m_onGround.GetGroundType() != BattleGround.EGroundType.ePLAYER_ZONE )
                 {
                     m_chara.SetMoveToGround( m_battleMain.m_ground[m_chara.m_lastGroundId] );
                 }

@@ -22,8 +22,8 @@ public class BattleStateWarriorAIArcher : BattleStateBase
             case BattlePlayer.EAIState.eINIT:
             {
                 // While on a ground, INIT keeps moving to the last ground; EXEC starts facing left
-                // once the ground type is eNONE.
-                if( m_chara.m_onGround.GetGroundType() != BattleGround.EGroundType.eNONE )
+                // once the ground type is ePLAYER_ZONE.
+                if( m_chara.m_onGround.GetGroundType() != BattleGround.EGroundType.ePLAYER_ZONE )
                 {
                     m_chara.SetMoveToGround( m_battleMain.m_ground[m_chara.m_lastGroundId] );
                 }

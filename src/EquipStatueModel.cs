@@ -791,11 +791,11 @@ public class EquipStatueModel : MonoBehaviour {
 
 	public void SetDirection(BattleCharacter.EDir dir)
 	{
-		if(dir == BattleCharacter.EDir.eL) {
+		if(dir == BattleCharacter.EDir.eLEFT) {
 			Quaternion quat = Quaternion.Euler(Vector3.zero);
 			gameObject.transform.localRotation = quat;
 		} else {
-			// Any direction other than eL turns the model -90 degrees about Y.
+			// Any direction other than eLEFT turns the model -90 degrees about Y.
 			Quaternion quat = Quaternion.Euler(new Vector3(0f, -90f, 0f));
 			gameObject.transform.localRotation = quat;
 		}

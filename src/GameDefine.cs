@@ -67,6 +67,21 @@ public class GameDefine
 	/// </summary>
 	public const int MODIFIER_NUM = 10000000;
 
+	// バトルに出るパーティの人数 (party slots 1 to 4; the helper comes apart)
+	public const int scMAX_BATTLE_JOIN_MEMBER = 4;
+
+	// 補助キャラとの相関 (AssistCandidateUserInfo.correlation)
+	public enum EFriendCorrelation
+	{
+		nonfriend = 0,
+	}
+
+	// 補助キャラの一時結束 (AssistCandidateUserInfo.bind_status: 1 is bindable)
+	public enum EUserStatus
+	{
+		Bind = 1,
+	}
+
 	/// <summary>
 	/// クライアント用定義.
 	/// </summary>
