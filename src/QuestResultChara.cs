@@ -18,7 +18,7 @@ public class QuestResultChara : QuestResultBase {
 	
 	private bool m_bTouch = false;
 
-	private List<Network.ResponseGet.GetCharaInfo> m_vChara;
+	private List<ResponseGet.GetCharaInfo> m_vChara;
 	private int m_iIndex = 0;
 
 	private GameObject m_voHandle = null;
@@ -26,7 +26,7 @@ public class QuestResultChara : QuestResultBase {
 	/// <summary>
 	/// The list must not be empty; m_iIndex starts at the first entry.
 	/// </summary>
-	public void Init(List<Network.ResponseGet.GetCharaInfo> chara)
+	public void Init(List<ResponseGet.GetCharaInfo> chara)
 	{
 		m_vChara = chara;
 		Init(m_vChara[m_iIndex].cn);

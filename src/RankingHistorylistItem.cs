@@ -11,10 +11,10 @@ public class RankingHistorylistItem : MonoBehaviour {
 	public UILabel m_sName;
 	public UILabel m_sSpan;
 
-	private RankingInfo m_sMaster = null;
-	public RankingInfo Master{get{return m_sMaster;}}
+	private global::Master.RankingInfo m_sMaster = null;
+	public global::Master.RankingInfo Master{get{return m_sMaster;}}
 
-	public void Init(RankingInfo master)
+	public void Init(global::Master.RankingInfo master)
 	{
 		m_sMaster = master;
 

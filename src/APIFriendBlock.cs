@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using LitJson;
+
+/// <summary>
+/// Blocks the given users. UpdateInfo takes the new friend list in.
+/// </summary>
+public class APIFriendBlock : APIBase
+{
+    class Info
+    {
+        public List<int> target { get; set; } = new List<int>();
+    }
+    Info m_sInfo = new Info();
+
+    public APIFriendBlock() : base() { }
+
+    public void Init(int[] target)
+    {
+        m_sInfo.target.AddRange(target);
+    }
+
+    public override string GetResJson() {
+        return JsonMapper.ToJson(m_sInfo);
+    }
+
+    public override string GetURL() {
+        return "friend/Block";
+    }
+}
