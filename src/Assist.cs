@@ -44,6 +44,8 @@ public class AssistCandidateUserInfo {
 	/// </summary>
 	public int type { set; get; }
 
+	public enum EType { eFRIEND = 1, eGUILD = 2, eBIND = 3 }
+
 	/// <summary>
 	/// フレンド相関
 	/// </summary>
