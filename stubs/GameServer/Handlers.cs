@@ -28,7 +28,7 @@ namespace GameServer
 				{ "notice/List", (r, a) => a["notice"] = new JsonObject { ["bunner"] = new JsonArray() } },	// this server runs no notices
 				// user/
 				{ "user/CheckAccount", (r, a) => CheckAccount(s, r, a) },
-				{ "user/Create", (r, a) => { s.Player = Player.New(s.Player.Id + 1, r.Str("guid"), s.Player.Clock); a["user"] = s.Player.UserJson(1); } },
+				{ "user/Create", (r, a) => { s.Player = PlayerState.New(s.Player.Id + 1, r.Str("guid"), s.Player.Clock); a["user"] = s.Player.UserJson(1); } },
 				{ "user/Login", (r, a) => Login(s, r, a) },
 				{ "user/Status", (r, a) => a["user"] = s.Player.UserJson(0) },
 				{ "user/NameUpdate", (r, a) => { s.Player.Name = r.Str("handle_name") ?? string.Empty; a["user"] = s.Player.UserJson(0); } },
@@ -66,13 +66,13 @@ namespace GameServer
 		static void CheckAccount(Server s, Request r, JsonObject a)
 		{
 			bool known = s.Player.Id > 0 && r.Int("user_id") == s.Player.Id && r.Str("guid") == s.Player.Guid;
-			a["user"] = (known ? s.Player : new Player { Clock = s.Player.Clock }).UserJson(known ? 1 : 2);
+			a["user"] = (known ? s.Player : new PlayerState { Clock = s.Player.Clock }).UserJson(known ? 1 : 2);
 		}
 
 		/// <summary>A new session for the player named in json_ses; an unknown one is sent back to the title.</summary>
 		static void Login(Server s, Request r, JsonObject a)
 		{
-			Player p = s.Player;
+			PlayerState p = s.Player;
 			int id = r.Ses["user_id"] is JsonValue v && v.TryGetValue(out int i) ? i : 0;
 			if (p.Id == 0 || id != p.Id || r.Str("guid") != p.Guid)
 			{
@@ -91,18 +91,18 @@ namespace GameServer
 		}
 
 		/// <summary>One recovery item (if held) fills AP up.</summary>
-		static void RecoveryAp(Player p, Request r, JsonObject a)
+		static void RecoveryAp(PlayerState p, Request r, JsonObject a)
 		{
 			int cn = r.Int("item_cn"), held;
 			if (!p.Items.TryGetValue(cn, out held) || held <= 0) { Fail(a); return; }
 			p.Items[cn] = held - 1;
-			p.SetAp(Player.ApMax);
+			p.SetAp(PlayerState.ApMax);
 			a["user"] = p.UserJson(0);
 			a["inventory"] = p.InventoryJson();
 		}
 
 		/// <summary>Sets the transfer password (twice the same) and issues the code to move the account with.</summary>
-		static void TransferPassword(Player p, Request r, JsonObject a)
+		static void TransferPassword(PlayerState p, Request r, JsonObject a)
 		{
 			string pass = r.Str("trs_pass");
 			if (string.IsNullOrEmpty(pass) || pass != r.Str("cnf_pass")) { Fail(a); return; }
@@ -112,7 +112,7 @@ namespace GameServer
 		}
 
 		/// <summary>Moves the account to the device whose guid comes with the right code and password.</summary>
-		static void Transfer(Player p, Request r, JsonObject a)
+		static void Transfer(PlayerState p, Request r, JsonObject a)
 		{
 			if (p.TransferCode.Length == 0 || r.Str("trs_id") != p.TransferCode || r.Str("trs_pass") != p.TransferPass) { Fail(a); return; }
 			p.Guid = r.Str("guid");
@@ -126,8 +126,8 @@ namespace GameServer
 		{
 			int cn = r.Int("mission_cn");
 			if (s.Master.Table("mission") != null && s.Master.Row("mission", cn) == null) { Fail(a); return; }
-			Player.Mission m;
-			if (!s.Player.Missions.TryGetValue(cn, out m)) s.Player.Missions[cn] = m = new Player.Mission();
+			PlayerState.Mission m;
+			if (!s.Player.Missions.TryGetValue(cn, out m)) s.Player.Missions[cn] = m = new PlayerState.Mission();
 			m.Count++;
 			m.Clear++;
 			a["mission"] = s.Player.MissionJson();
@@ -136,7 +136,7 @@ namespace GameServer
 		/// <summary>A treasure opens once; it holds the item of its own catalog number, when the item master has one.</summary>
 		static void OpenTreasure(Server s, Request r, JsonObject a)
 		{
-			Player p = s.Player;
+			PlayerState p = s.Player;
 			int cn = r.Int("treasure_cn");
 			if (p.Treasures.ContainsKey(cn)) { Fail(a); return; }
 			p.Treasures[cn] = 1;

@@ -40,7 +40,7 @@ namespace GameServer
 		public string ApiUrl { get { return "http://127.0.0.1:" + Port + "/cod/"; } }
 		public string AssetUrl { get { return "http://127.0.0.1:" + Port + "/asset/"; } }
 		/// <summary>The one player this server keeps.</summary>
-		public Player Player { get; set; } = new Player();
+		public PlayerState Player { get; set; } = new PlayerState();
 		public MasterFiles Master { get; }
 		/// <summary>Where calls, unknown paths and errors are reported.</summary>
 		public Action<string> Log = Console.WriteLine;

@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer
 {
-	public sealed class Player
+	public sealed class PlayerState
 	{
 		public sealed class Quest { public int Clear; public readonly SortedDictionary<int, Section> Sections = new SortedDictionary<int, Section>(); }
 		public sealed class Section { public int Clear, Chal, BattleClear; }
@@ -42,9 +42,9 @@ namespace GameServer
 		public readonly List<Party> PartyList = new List<Party>();
 
 		/// <summary>A new player: the hero alone, in the first of the parties, full AP.</summary>
-		public static Player New(int id, string guid, Func<DateTime> clock)
+		public static PlayerState New(int id, string guid, Func<DateTime> clock)
 		{
-			var p = new Player { Id = id, Guid = guid, Clock = clock };
+			var p = new PlayerState { Id = id, Guid = guid, Clock = clock };
 			p.SetAp(ApMax);
 			p.Charas.Add(new Chara { Cn = HeroCn });
 			for (int no = 1; no <= Parties; no++) p.PartyList.Add(new Party { No = no });
