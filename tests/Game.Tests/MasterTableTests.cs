@@ -81,7 +81,7 @@ namespace Game.Tests
 			Assert.Equal(1, world.FindAreaNo(101));
 			Assert.Null(world.FindArea(1, 1, 9));
 
-			RankingInfo ranking = Load<MasterRanking>("ranking").Find(1);
+			var ranking = Load<MasterRanking>("ranking").Find(1);
 			Assert.Equal(new[] { 0, 1, 2 }, new[] { ranking.GetRewardRank(1), ranking.GetRewardRank(11), ranking.GetRewardRank(101) });
 
 			var enemy = Load<MasterEnemy>("enemy2").Find(1);
