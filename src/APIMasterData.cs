@@ -105,14 +105,17 @@ public class APIMasterData : APIBase
     }
 
     /// <summary>
-    /// Writes the table as plain JSON, the form MasterDataLoader parses. A table that cannot be
-    /// written is only kept in memory.
+    /// Writes the table as plain JSON, the form MasterDataLoader parses: its instance members only
+    /// (LitJson's writer would add constants such as MasterChara.HERO_CN, which its reader then
+    /// cannot set). A table that cannot be written is only kept in memory.
     /// </summary>
+    static readonly System.Text.Json.JsonSerializerOptions s_sJsonOption = new System.Text.Json.JsonSerializerOptions() { IncludeFields = true };
+
     static void Save(string path, object table)
     {
         try {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, JsonMapper.ToJson(table));
+            File.WriteAllText(path, System.Text.Json.JsonSerializer.Serialize(table, table.GetType(), s_sJsonOption));
         }
         catch (Exception ex) {
             Debug.LogWarning("マスターデータを保存できませんでした " + path + "\r\n" + ex.Message);

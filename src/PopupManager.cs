@@ -75,6 +75,52 @@ public class PopupManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// 購入確認 (はい / いいえ) for a shop row paid with entry priceIndex of its price.
+	/// </summary>
+	public static GameObject CreateBuyConfirm( Master.ShopInfo info, int priceIndex, Result del )
+	{
+		return CreateBuyConfirmSimple( info, MasterData.Price.Find( info.price_cn ).item[ priceIndex ], del );
+	}
+
+	/// <summary>
+	/// 購入確認 (はい / いいえ) for a shop row paid with price; はい only when enough is held.
+	/// </summary>
+	public static GameObject CreateBuyConfirmSimple( Master.ShopInfo info, Master.PriceItem price, Result del )
+	{
+		int held = HeldCount( price.cn );
+		string message = string.Format( "「{0}」を購入しますか？\r\n{1}×{2} (所持数 {3})", info.name, ItemName( price.cn ), price.count, held );
+		GameObject obj = CreateYesNo( message, del );
+		obj.GetComponent<PopupManager>().SetButtonEnable( 0, price.count <= held );
+		return obj;
+	}
+
+	/// <summary>
+	/// 使用確認 (はい / いいえ) for one of an item; はい only while one is held.
+	/// </summary>
+	public static GameObject CreateUseConfirm( int itemCn, Result del )
+	{
+		int held = HeldCount( itemCn );
+		GameObject obj = CreateYesNo( string.Format( "「{0}」を使用しますか？\r\n(所持数 {1})", ItemName( itemCn ), held ), del );
+		obj.GetComponent<PopupManager>().SetButtonEnable( 0, 0 < held );
+		return obj;
+	}
+
+	static int HeldCount( int itemCn )
+	{
+		if ( GameStateManager.Inventory == null ) {
+			return 0;
+		}
+		// Counted as the game counts a price: with what is held under the item's alias.
+		return ( MasterData.Item.Find( itemCn ) != null ) ? GameStateManager.GetInventoryItemNum( itemCn ) : GameStateManager.Inventory.GetItemCount( itemCn );
+	}
+
+	static string ItemName( int itemCn )
+	{
+		Master.ItemInfo item = MasterData.Item.Find( itemCn );
+		return ( item != null ) ? item.name : string.Empty;
+	}
+
+	/// <summary>
 	/// The messages one after another; each close goes to each, and end runs after the last one
 	/// (at once when there is none).
 	/// </summary>

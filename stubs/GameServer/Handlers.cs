@@ -28,7 +28,7 @@ namespace GameServer
 				{ "notice/List", (r, a) => a["notice"] = new JsonObject { ["bunner"] = new JsonArray() } },	// this server runs no notices
 				// user/
 				{ "user/CheckAccount", (r, a) => CheckAccount(s, r, a) },
-				{ "user/Create", (r, a) => { s.Player = PlayerState.New(s.Player.Id + 1, r.Str("guid"), s.Player.Clock); a["user"] = s.Player.UserJson(1); } },
+				{ "user/Create", (r, a) => { s.Player = PlayerState.New(s.Player.Id + 1, r.Str("guid"), s.Player.Clock, ApMax(s, 1)); a["user"] = s.Player.UserJson(1); } },
 				{ "user/Login", (r, a) => Login(s, r, a) },
 				{ "user/Status", (r, a) => a["user"] = s.Player.UserJson(0) },
 				{ "user/NameUpdate", (r, a) => { s.Player.Name = r.Str("handle_name") ?? string.Empty; a["user"] = s.Player.UserJson(0); } },
@@ -61,6 +61,12 @@ namespace GameServer
 		static void Fail(JsonObject a) { a["api"]["status"] = ERROR; }
 
 		static void Count(IDictionary<int, int> table, int key) { int n; table.TryGetValue(key, out n); table[key] = n + 1; }
+
+		/// <summary>The AP a rank holds (user master), 50 when the master has no row for it.</summary>
+		static int ApMax(Server s, int rank)
+		{
+			return MasterFiles.Int(s.Master.Rows("user").FirstOrDefault(row => MasterFiles.Int(row, "rank") == rank), "ap_max", 50);
+		}
 
 		/// <summary>Account 1 when the id and guid are this server's player, 2 when not.</summary>
 		static void CheckAccount(Server s, Request r, JsonObject a)
@@ -96,7 +102,7 @@ namespace GameServer
 			int cn = r.Int("item_cn"), held;
 			if (!p.Items.TryGetValue(cn, out held) || held <= 0) { Fail(a); return; }
 			p.Items[cn] = held - 1;
-			p.SetAp(PlayerState.ApMax);
+			p.SetAp(p.ApMax);
 			a["user"] = p.UserJson(0);
 			a["inventory"] = p.InventoryJson();
 		}

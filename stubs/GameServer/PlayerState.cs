@@ -17,8 +17,10 @@ namespace GameServer
 		public sealed class Member { public int No, Cn, Position, Behavior; public long[] Equip = new long[6]; }
 		public sealed class Party { public int No, Leader = 1; public readonly List<Member> Members = new List<Member>(); }
 
-		/// <summary>AP comes back one point every ApInterval seconds up to ApMax.</summary>
-		public const int ApInterval = 300, ApMax = 50, Parties = 3, HeroCn = 1;
+		/// <summary>AP comes back one point every ApInterval seconds up to ApMax (the user master's
+		/// ap_max of the player's rank).</summary>
+		public const int ApInterval = 300, Parties = 3, HeroCn = 1;
+		public int ApMax = 50;
 
 		/// <summary>The server's clock (a test may set it).</summary>
 		public Func<DateTime> Clock = () => DateTime.Now;
@@ -42,10 +44,10 @@ namespace GameServer
 		public readonly List<Party> PartyList = new List<Party>();
 
 		/// <summary>A new player: the hero alone, in the first of the parties, full AP.</summary>
-		public static PlayerState New(int id, string guid, Func<DateTime> clock)
+		public static PlayerState New(int id, string guid, Func<DateTime> clock, int apMax)
 		{
-			var p = new PlayerState { Id = id, Guid = guid, Clock = clock };
-			p.SetAp(ApMax);
+			var p = new PlayerState { Id = id, Guid = guid, Clock = clock, ApMax = apMax };
+			p.SetAp(apMax);
 			p.Charas.Add(new Chara { Cn = HeroCn });
 			for (int no = 1; no <= Parties; no++) p.PartyList.Add(new Party { No = no });
 			p.PartyList[0].Members.Add(new Member { No = 1, Cn = HeroCn, Position = 4 });
