@@ -1,11 +1,14 @@
 // Stand-in for the game's server: the HTTP side. Every call is a form POST to <ApiUrl><group>/<Verb>
 // with the fields json_ses, json_req, json_opt, json_chk and json_dbg; every answer is plain JSON
 // with server, session and api plus what the path's handler puts in. Bound to 127.0.0.1 only.
+// (json_opt asks for gzip only with common.gz > 0, which the client never sets; json_dbg carries
+// the client's debug switches, which this server does not honour.)
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -117,26 +120,44 @@ namespace GameServer
 		JsonObject Answer(string path, Dictionary<string, string> form)
 		{
 			var r = new Request { Path = path, Ses = Field(form, "json_ses"), Req = Field(form, "json_req"), Opt = Field(form, "json_opt"), Dbg = Field(form, "json_dbg") };
-			if (r.SesId != null) Player.SessionCounter = r.Ses["ses_cnt"] is JsonValue c && c.TryGetValue(out int n) ? n : Player.SessionCounter;
 			var reply = new JsonObject
 			{
 				["server"] = new JsonObject { ["mode"] = 5, ["time"] = Player.Now.ToString("yyyy-MM-dd HH:mm:ss"), ["type"] = "stand-in" },
 				["api"] = new JsonObject { ["status"] = Handlers.OK, ["seq"] = ++m_seq },
 			};
 			Action<Request, JsonObject> handler;
-			if (r.SesId != null && r.SesId != Player.SessionId)
+			string req, chk;
+			form.TryGetValue("json_req", out req);
+			form.TryGetValue("json_chk", out chk);
+			if (chk != Check(req ?? string.Empty))
+			{
+				// json_chk is the SHA-1 of json_req and the client's salt: a request that does not carry it is refused.
+				Log(path + ": json_chk does not match json_req");
+				reply["api"]["status"] = Handlers.ERROR;
+			}
+			else if (r.SesId != null && r.SesId != Player.SessionId)
 			{
 				// A session this server did not give (or no longer holds): nothing is done.
 				Log(path + ": unknown session " + r.SesId);
 				reply["api"]["status"] = Handlers.ERROR;
 			}
-			else if (m_routes.TryGetValue(path, out handler)) { Log(path); handler(r, reply); }
-			else Log(path + ": no handler here, answered ok");
+			else
+			{
+				if (r.Ses["ses_cnt"] is JsonValue c && c.TryGetValue(out int count)) Player.SessionCounter = count;
+				if (m_routes.TryGetValue(path, out handler)) { Log(path); handler(r, reply); }
+				else Log(path + ": no handler here, answered ok");
+			}
 			// A call that sent a session gets it back only while it is the current one; without it
 			// the client logs in again before its next call.
 			if (Player.SessionId > 0 && (r.SesId == null || r.SesId == Player.SessionId))
 				reply["session"] = new JsonObject { ["id"] = Player.SessionId, ["counter"] = Player.SessionCounter, ["status"] = 1 };
 			return reply;
+		}
+
+		/// <summary>What the client sends as json_chk: SHA-1 of json_req + salt, lowercase hex.</summary>
+		static string Check(string req)
+		{
+			return Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(req + "YOUR_REQUEST_SALT"))).ToLowerInvariant();
 		}
 
 		static JsonObject Field(Dictionary<string, string> form, string key)
