@@ -79,16 +79,25 @@ namespace UnityEngine
 		public Object asset { get; internal set; }
 	}
 
+	/// <summary>A bundle of blank placeholders. Its file (art is not here) is a plain list, one asset a
+	/// line: "Texture2D", "GameObject", "AnimationClip 0042_idle"...; LoadAll gives one placeholder of
+	/// each, or one blank object for a file that lists nothing.</summary>
 	public class AssetBundle : Object
 	{
 		readonly Dictionary<string, Object> m_assets = new Dictionary<string, Object>();
+		string[] m_contents = new string[0];
 
-		public static AssetBundle CreateFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null; }
+		public static AssetBundle CreateFromFile(string path) { return File.Exists(path) ? CreateFromMemoryImmediate(File.ReadAllBytes(path)) : null; }
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
 		{
-			return new AssetBundleCreateRequest { m_done = true, assetBundle = binary == null ? null : new AssetBundle() };
+			return new AssetBundleCreateRequest { m_done = true, assetBundle = CreateFromMemoryImmediate(binary) };
 		}
-		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return binary == null ? null : new AssetBundle(); }
+		public static AssetBundle CreateFromMemoryImmediate(byte[] binary)
+		{
+			if (binary == null) return null;
+			string text = System.Text.Encoding.UTF8.GetString(binary);
+			return new AssetBundle { m_contents = text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries) };
+		}
 
 		public Object mainAsset { get { return Load(name); } }
 		public bool Contains(string name) { return true; }
@@ -104,8 +113,20 @@ namespace UnityEngine
 		public Object LoadAsset(string name, Type type) { return Load(name, type); }
 		public T LoadAsset<T>(string name) where T : Object { return Load<T>(name); }
 		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { m_done = true, asset = Load(name, type) }; }
-		public Object[] LoadAll() { return new Object[0]; }
-		public Object[] LoadAll(Type type) { return (Object[])Array.CreateInstance(type, 0); }
+		public Object[] LoadAll() { return LoadAll(typeof(Object)); }
+		public Object[] LoadAll(Type type)
+		{
+			var list = new List<Object>();
+			foreach (string line in m_contents.DefaultIfEmpty("GameObject"))
+			{
+				string[] part = line.Trim().Split(new[] { ' ' }, 2);
+				Type t = typeof(Object).Assembly.GetType("UnityEngine." + part[0]);
+				if (t != null && type.IsAssignableFrom(t)) list.Add(Load(part.Length > 1 ? part[1] : part[0], t));
+			}
+			var result = (Object[])Array.CreateInstance(type, list.Count);
+			list.ToArray().CopyTo(result, 0);
+			return result;
+		}
 		public void Unload(bool unloadAllLoadedObjects) { m_assets.Clear(); }
 	}
 }
