@@ -91,6 +91,7 @@ public class GameDefine
 	//--- 起動時参照パス ---
 	public static string DefaultPath {
 		get{ return _DefaultPath; }
+		set{ _DefaultPath = value; }
 	}
 	/// <summary>
 	/// Static initializers run in textual order, so this copies _APIPath's initial value. A later

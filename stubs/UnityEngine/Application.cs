@@ -24,6 +24,7 @@ namespace UnityEngine
 	{
 		static string s_root = Path.Combine(Path.GetTempPath(), "unity-standin");
 		static readonly Dictionary<string, Type[]> s_scenes = new Dictionary<string, Type[]>(StringComparer.OrdinalIgnoreCase);
+		static readonly Dictionary<string, Action<Component[]>> s_setups = new Dictionary<string, Action<Component[]>>(StringComparer.OrdinalIgnoreCase);
 		static readonly List<KeyValuePair<string, AsyncOperation>> s_pending = new List<KeyValuePair<string, AsyncOperation>>();
 		static readonly List<string> s_additive = new List<string>();
 
@@ -57,7 +58,13 @@ namespace UnityEngine
 
 		// Scenes
 		/// <summary>Registers a scene: loading it builds one root object a component type, as the scene would hold them.</summary>
-		public static void RegisterScene(string name, params Type[] rootComponents) { s_scenes[name] = rootComponents; }
+		public static void RegisterScene(string name, params Type[] rootComponents) { RegisterScene(name, null, rootComponents); }
+		/// <summary>As above; setup then sets what the scene would have set on its root components, before they wake.</summary>
+		public static void RegisterScene(string name, Action<Component[]> setup, params Type[] rootComponents)
+		{
+			s_scenes[name] = rootComponents;
+			s_setups[name] = setup;
+		}
 		public static string loadedLevelName { get; private set; } = string.Empty;
 		public static int loadedLevel { get; private set; }
 		public static int levelCount { get { return s_scenes.Count; } }
@@ -103,15 +110,15 @@ namespace UnityEngine
 
 		static void BuildScene(string name)
 		{
-			var roots = new List<GameObject>();
+			var roots = new List<Component>();
 			foreach (Type t in s_scenes[name])
 			{
 				var go = new GameObject(t.Name, false);
 				go.m_placeholderDepth = 0;
-				go.AddComponent(t);
-				roots.Add(go);
+				roots.Add(go.AddComponent(t));
 			}
-			foreach (GameObject go in roots) go.PutInScene();
+			s_setups[name]?.Invoke(roots.ToArray());
+			foreach (Component c in roots) c.gameObject.PutInScene();
 		}
 
 		internal static void ResetScenes() { s_pending.Clear(); loadedLevelName = string.Empty; }

@@ -30,6 +30,9 @@ namespace UnityEngine
 		static readonly HttpClient s_client = new HttpClient();
 		/// <summary>Called with each request's URL as it starts (the host prints server calls).</summary>
 		public static Action<string> OnRequest;
+		static int s_pending;
+		/// <summary>How many requests are on their way.</summary>
+		public static int pending { get { return s_pending; } }
 
 		volatile bool m_done;
 		byte[] m_bytes = new byte[0];
@@ -43,6 +46,7 @@ namespace UnityEngine
 		{
 			this.url = url;
 			OnRequest?.Invoke(url);
+			System.Threading.Interlocked.Increment(ref s_pending);
 			Task.Run(() => Fetch(postData));
 		}
 
@@ -70,7 +74,7 @@ namespace UnityEngine
 				if (!res.IsSuccessStatusCode) m_error = (int)res.StatusCode + " " + res.ReasonPhrase;
 			}
 			catch (Exception e) { m_error = e.InnerException != null ? e.InnerException.Message : e.Message; }
-			finally { m_done = true; }
+			finally { m_done = true; System.Threading.Interlocked.Decrement(ref s_pending); }
 		}
 
 		public string url { get; private set; }
