@@ -39,7 +39,7 @@ public class PopupManager : MonoBehaviour
 	/// </summary>
 	public static GameObject Create( string message, EAction act, Result del, ESEMenuKind se )
 	{
-		PopupManager popup = Open<PopupManager>( "UI/Common/Popup", string.Empty, message, del );
+		PopupManager popup = Open<PopupManager>( "UI/Common/Popup", string.Empty, message, del, se );
 		popup.SetAction( 0, act, string.Empty );
 		return popup.gameObject;
 	}
@@ -49,7 +49,7 @@ public class PopupManager : MonoBehaviour
 	/// </summary>
 	public static GameObject Create( DispPopupInfo info, Result del, ESEMenuKind se = ESEMenuKind.eWINDOW_OPEN )
 	{
-		PopupManager popup = Open<PopupManager>( "UI/Common/Popup", info.title, info.message, del );
+		PopupManager popup = Open<PopupManager>( "UI/Common/Popup", info.title, info.message, del, se );
 		if ( info.button == null || info.button.Count == 0 ) {
 			popup.SetAction( 0, EAction.ePROGRESS, string.Empty );
 		} else {
@@ -68,7 +68,7 @@ public class PopupManager : MonoBehaviour
 	/// </summary>
 	public static GameObject CreateYesNo( string message, Result del, ESEMenuKind se = ESEMenuKind.eWINDOW_OPEN )
 	{
-		PopupManager popup = Open<PopupManager>( "UI/Common/Popup", string.Empty, message, del );
+		PopupManager popup = Open<PopupManager>( "UI/Common/Popup", string.Empty, message, del, se );
 		popup.SetAction( 0, EAction.ePROGRESS, string.Empty );
 		popup.SetAction( 1, EAction.eCANCEL, string.Empty );
 		return popup.gameObject;
@@ -146,7 +146,7 @@ public class PopupManager : MonoBehaviour
 	/// </summary>
 	public static GameObject CreateRecoverAP( Result del, ESEMenuKind se = ESEMenuKind.eALEAT )
 	{
-		return PopupRecovAP.Create( PopupRecovAP.EMode.eRECOVER_AP, del );
+		return PopupRecovAP.Create( PopupRecovAP.EMode.eRECOVER_AP, del, se );
 	}
 
 	/// <summary>
@@ -154,14 +154,18 @@ public class PopupManager : MonoBehaviour
 	/// </summary>
 	public static GameObject CreateBattleContinue( Result del )
 	{
-		return PopupRecovAP.Create( PopupRecovAP.EMode.eCONTINUE, del );
+		return PopupRecovAP.Create( PopupRecovAP.EMode.eCONTINUE, del, ESEMenuKind.eALEAT );
 	}
 
 	/// <summary>
-	/// Instantiates the prefab at path and fills in title, message and delegate.
+	/// Instantiates the prefab at path, fills in title, message and delegate, and plays the opening
+	/// sound se.
 	/// </summary>
-	protected static T Open<T>( string path, string title, string message, Result del ) where T : PopupManager
+	protected static T Open<T>( string path, string title, string message, Result del, ESEMenuKind se ) where T : PopupManager
 	{
+		if ( se != ESEMenuKind.eNONE && Sound_Manager.IsInstance ) {
+			Sound_Manager.SE.PlaySE( se );
+		}
 		GameObject obj = Instantiate( Resources.Load( path ) ) as GameObject;
 		obj.name = System.IO.Path.GetFileName( path );
 		T popup = obj.GetComponent<T>();

@@ -17,11 +17,11 @@ public class PopupRecovAP : PopupManager
 	/// </summary>
 	public static int UseItem = 0;
 
-	public static GameObject Create( EMode mode, Result del )
+	public static GameObject Create( EMode mode, Result del, ESEMenuKind se )
 	{
 		int held = ( GameStateManager.Inventory != null ) ? GameStateManager.Inventory.GetItemCount( (int)EItem.eSTAMINA ) : 0;
 		string message = ( mode == EMode.eRECOVER_AP ) ? "APが足りません。\r\nAP回復薬を使って回復しますか？" : "コンティニューしますか？\r\nAP回復薬を1つ使います。";
-		PopupRecovAP popup = Open<PopupRecovAP>( "UI/Common/PopupRecovAP", string.Empty, message + "\r\n(所持数 " + held + ")", null );
+		PopupRecovAP popup = Open<PopupRecovAP>( "UI/Common/PopupRecovAP", string.Empty, message + "\r\n(所持数 " + held + ")", null, se );
 		popup.SetAction( 0, EAction.ePROGRESS, string.Empty );
 		popup.SetButtonName( 0, "使う" );
 		popup.SetButtonEnable( 0, 0 < held );
