@@ -98,7 +98,16 @@ namespace GameServer
 
 		void Serve(HttpListenerContext ctx)
 		{
-			string path = ctx.Request.Url.AbsolutePath;
+			string path = Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath);
+			if (path.StartsWith("/asset/Android/"))
+			{
+				byte[] file = Assets.Get(DataFolder, path.Substring("/asset/Android/".Length));
+				Log("asset " + path.Substring("/asset/Android/".Length) + (file == null ? ": not found" : ""));
+				ctx.Response.StatusCode = file == null ? 404 : 200;
+				if (file != null) ctx.Response.OutputStream.Write(file, 0, file.Length);
+				ctx.Response.Close();
+				return;
+			}
 			if (!path.StartsWith("/cod/"))
 			{
 				ctx.Response.StatusCode = 404;
