@@ -7,9 +7,9 @@ using System.Collections.Generic;
 /// </summary>
 public class BattleResultBonus : MonoBehaviour
 {
-	public UISprite[] m_icon;		// ボーナスアイコン
-	public GameObject[] m_clear;	// 達成マーク
-	public UILabel[] m_rate;		// 加算割合
+	public UISprite[] m_icon = new UISprite[0];		// ボーナスアイコン
+	public GameObject[] m_clear = new GameObject[0];	// 達成マーク
+	public UILabel[] m_rate = new UILabel[0];		// 加算割合
 
 	public void SetClear(List<BattleResultRank.BattleBonusInfo> bonusList)
 	{

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 /// </summary>
 public class BattleResultManager : MonoBehaviour
 {
-	public BattleResultBase[] m_resultList;		// 表示順 (ランク, 経験値, アイテム, ...)
+	public BattleResultBase[] m_resultList = new BattleResultBase[0];		// 表示順 (ランク, 経験値, アイテム, ...)
 	public BattleResultFriend m_friend;			// フレンド申請
 	public GameObject m_touchScreen;			// 画面タッチの受付
 

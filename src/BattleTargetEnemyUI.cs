@@ -14,7 +14,7 @@ public class BattleTargetEnemyUI : MonoBehaviour
 		eFLICK_LU,
 	}
 
-	public GameObject[] m_type;		// ETargetType order
+	public GameObject[] m_type = new GameObject[0];		// ETargetType order
 	public UISprite m_element;		// 属性アイコン
 
 	public static GameObject Spawn(GameObject target, EElement element, ETargetType type)

@@ -8,7 +8,7 @@ public class BattleTargetMarker : MonoBehaviour
 {
 	public GameObject m_normal;			// 通常の選択
 	public GameObject m_flick;			// フリック入力中
-	public GameObject[] m_element;		// 属性 (EElement order)
+	public GameObject[] m_element = new GameObject[0];		// 属性 (EElement order)
 
 	private bool m_bFlick;
 	private Transform m_defaultParent;

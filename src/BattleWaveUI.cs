@@ -8,8 +8,8 @@ using System.Collections.Generic;
 public class BattleWaveUI : MonoBehaviour
 {
 	public List<int> m_iconList = new List<int>();	// ウェーブ毎のアイコンの種類
-	public UISprite[] m_icon;						// ウェーブアイコン
-	public string[] m_iconName;						// 種類毎のスプライト名
+	public UISprite[] m_icon = new UISprite[0];						// ウェーブアイコン
+	public string[] m_iconName = new string[0];						// 種類毎のスプライト名
 	public GameObject m_cursor;						// 現在のウェーブ
 	public UILabel m_waveLabel;
 
