@@ -1,0 +1,7 @@
+using UnityEngine;
+/**
+ 	強化されるベース装備のリスト
+ */
+public class EquipBaseWindow : EquipListWindow
+{
+}
