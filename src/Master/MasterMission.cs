@@ -3,6 +3,9 @@ namespace Master {
 		public int cn { set; get; }
 		public string name { set; get; }
 		public string detail { set; get; }
+		// EMissionType
+		public int type { set; get; }
+
 		public int icon { set; get; }
 
 		// 報酬の数
