@@ -220,7 +220,7 @@ public class AssistSelectItem : MonoBehaviour
 	{
 		// Stays null until Init finds a leader ability, so the button does nothing before then.
 		if (null != m_sAbility) {
-			PopupAbility.CreateAbility ((EAbilityType)m_sAbility.type, m_sAbility.name, m_sAbility.detail);
+			PopupAbility.CreateAbility ((EBattleAbilityType)m_sAbility.type, m_sAbility.name, m_sAbility.detail);
 		}
 	}
 

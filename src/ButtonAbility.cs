@@ -57,7 +57,7 @@ public class ButtonAbility : MonoBehaviour {
 			return;
 		}
 
-		PopupAbility.CreateAbility((EAbilityType)m_info.type, m_info.name, m_info.detail, null);
+		PopupAbility.CreateAbility((EBattleAbilityType)m_info.type, m_info.name, m_info.detail, null);
 	}
 
 	/// <summary>

@@ -16,7 +16,7 @@ public class EquipViewerLocalManager : MonoBehaviour
 	[System.NonSerialized]
 	public int m_iCharaID = 1;
 	private EEquipCategory m_selectCategory = EEquipCategory.eWEAPON;
-	private CharaModelLocal.ECharaMotion m_eMotion = CharaModelLocal.ECharaMotion.eSTAY;
+	private CharaModel.ECharaMotion m_eMotion = CharaModel.ECharaMotion.eSTAY;
 
 	public UIInput m_sInputID;
 	public UIInput m_sInputChara;
@@ -26,7 +26,7 @@ public class EquipViewerLocalManager : MonoBehaviour
 
 	public GameObject m_goListPrefab;
 
-	public CharaModelLocal m_sModel;
+	public CharaModel m_sModel;
 
 	public int m_iHelm = 0;
 	public int m_iBody = 0;
@@ -176,11 +176,11 @@ public class EquipViewerLocalManager : MonoBehaviour
 
 	public void ChangeMotion()
 	{
-		CharaModelLocal.ECharaMotion randomMotion = m_eMotion;
+		CharaModel.ECharaMotion randomMotion = m_eMotion;
 		do {
 			// The upper bound 18 is excluded, so the result is 1..17. It redraws until the motion
 			// differs from the current one.
-			randomMotion = (CharaModelLocal.ECharaMotion)UnityEngine.Random.Range( 1, 18 );
+			randomMotion = (CharaModel.ECharaMotion)UnityEngine.Random.Range( 1, 18 );
 		} while( m_eMotion == randomMotion );
 		m_eMotion = randomMotion;
 		m_sModel.SetMotion( m_eMotion, true );

@@ -220,7 +220,7 @@ public class PartyEditSelectUnitInfo : MonoBehaviour
 	{
 		if (m_sLeaderAbility != null)
 		{
-			GameObject ret = PopupAbility.CreateAbility((EAbilityType)m_sLeaderAbility.type, m_sLeaderAbility.name, m_sLeaderAbility.detail, null);
+			GameObject ret = PopupAbility.CreateAbility((EBattleAbilityType)m_sLeaderAbility.type, m_sLeaderAbility.name, m_sLeaderAbility.detail, null);
 			Vector3 pos = Vector3.zero;
 			pos.z = -10.0f;
 			ret.transform.localPosition = pos;

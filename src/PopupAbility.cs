@@ -8,7 +8,7 @@ public class PopupAbility : PopupManager
 	public UILabel			m_labAbilityType;
 	public UILabel			m_labAbilityName;
 
-	public static GameObject CreateAbility( EAbilityType type, string name, string description, PopupManager.Result del = null )
+	public static GameObject CreateAbility( EBattleAbilityType type, string name, string description, PopupManager.Result del = null )
 	{
 		// 生成
 		GameObject obj = Instantiate( Resources.Load( "UI/Common/PopupSkill" ) ) as GameObject;
@@ -28,7 +28,7 @@ public class PopupAbility : PopupManager
 		// Only leader abilities get their own label; other types use the generic name.
 		switch( type )
 		{
-		case EAbilityType.eLEADER:		menuType = "リーダーアビリティ";		break;
+		case EBattleAbilityType.eLEADER:		menuType = "リーダーアビリティ";		break;
 		}
 		popup.m_labAbilityType.text = menuType;
 
