@@ -666,7 +666,7 @@ public class CorrelationManager : MonoBehaviour
 		int counter = m_animationObjectList[view].Count;
 		for (int i = 0; i < m_animationObjectList[view].Count;i++ )
 		{
-			if (m_animationObjectList[view][i].GetIconType() != CorrelationBase.EIconType.ePLAYER)
+			if (m_animationObjectList[view][i].GetIconType() != CorrelationBase.EType.eICON)
 			{
 				continue;
 			}

@@ -7,24 +7,24 @@ public class MenuCharaModel : MonoBehaviour
 
 
 	/// <summary>
-	/// equipList is indexed by EEquipType and must cover eBODY, eHEAD, eMAIN and eSUB.
+	/// equipList is indexed by EEquipmentPart and must cover eBODY, eHEAD, eMAIN_WEAPON and eSUB_WEAPON.
 	/// </summary>
 	public void CreateCharaModel(int[] equipList)
 	{
 		// モデルを設定
 		m_charaModel.Init();
 		m_charaModel.MenuModel = true;
-        m_charaModel.SetupBody(equipList[(int)EEquipType.eBODY]);
-        m_charaModel.SetupHelm(equipList[(int)EEquipType.eHEAD]);
+        m_charaModel.SetupBody(equipList[(int)EEquipmentPart.eBODY]);
+        m_charaModel.SetupHelm(equipList[(int)EEquipmentPart.eHEAD]);
         m_charaModel.SetupFace();
         m_charaModel.SetupHair();
-        m_charaModel.SetupMainWeapon(equipList[(int)EEquipType.eMAIN]);
+        m_charaModel.SetupMainWeapon(equipList[(int)EEquipmentPart.eMAIN_WEAPON]);
 		// The weapon type comes from the main weapon just set up; dual swords and knuckles skip
 		// the sub weapon, so the main weapon must be set up first.
 		if( this.GetWeapon() != EEquipmentType.eDUALSWORD &&
 			this.GetWeapon() != EEquipmentType.eKNUKCLE )
 		{
-			m_charaModel.SetupSubWeapon(equipList[(int)EEquipType.eSUB]);
+			m_charaModel.SetupSubWeapon(equipList[(int)EEquipmentPart.eSUB_WEAPON]);
 		}
 
         // Created

@@ -394,9 +394,9 @@ public class PartyEditPartyInfo : MonoBehaviour {
 				if( 1 == m_sPartyInfo.chara[i].no ){
 					CharaInfo chara = GameStateManager.CharaList.Find( m_sPartyInfo.chara[i].cn );
 					if( null != chara ){
-						Master.CharaInfo info = MasterData.Chara.Find( chara.cn );
-						if( null != info ){
-							Master.AbilityInfo ability = MasterData.Ability.FindLeaderAbility( info.ability );
+						Master.CharaInfo master = MasterData.Chara.Find( chara.cn );
+						if( null != master ){
+							Master.AbilityInfo ability = MasterData.Ability.FindLeaderAbility( master.ability );
 							if( null != ability ){
 								GameStateManager.SetAbillityText( m_sLeaderAbillity,ability.name, ability.type );
 								m_sLeaderAbillityDetail.text = ability.detail;

@@ -217,7 +217,7 @@ public class PartySelectPartyInfo : MonoBehaviour
 				m_sAssistAbillity.text = leader.name;
 				m_sAssistAbillityDetail.text = leader.detail;
 			}
-			if (info.type != (int)AssistCandidateUserInfo.TYPE.FRIEND)
+			if (info.type != (int)AssistCandidateUserInfo.EType.eFRIEND)
 			{
 				// For a helper who is not a friend the ability name still shows, but the detail
 				// says it works only once they become a friend.

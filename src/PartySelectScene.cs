@@ -21,7 +21,7 @@ public class PartySelectScene : MonoBehaviour
 		m_sQuestInfo.Init(QuestManager.ID, QuestManager.Section, false);
 		m_sQuestDiag.Init();
 
-		m_sPartyWindow.Init(QuestManager.ID, QuestManager.Section);
+		m_sPartyWindow.Init(QuestManager.ID, QuestManager.Section, QuestManager.AssistID);
 		m_sPartyWindow.Blingin();
 		if (0 >= QuestManager.AssistID)
 		{
