@@ -22,7 +22,8 @@ public class PlanListWindow : PageListBase
 	{
 		List<Master.ModifierInfo> list = new List<Master.ModifierInfo>();
 		int total = 0;
-		foreach( InventoryModifier have in GameStateManager.Inventory.modifier )
+		InventoryModifier[] haves = ( GameStateManager.Inventory.modifier != null ) ? GameStateManager.Inventory.modifier : new InventoryModifier[0];
+		foreach( InventoryModifier have in haves )
 		{
 			Master.ModifierInfo info = MasterData.Modifier.Find( have.cn );
 			if( info == null || have.count <= 0 )
