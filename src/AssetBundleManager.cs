@@ -51,21 +51,23 @@ public class AssetBundleManager : MonoBehaviour
 
 	/// <summary>
 	/// Starts loading a bundle; the callback runs once it is loaded. A bundle already loaded or
-	/// loading is not loaded twice.
+	/// loading is not loaded twice: a loaded one's objects are returned, otherwise null.
 	/// </summary>
-	public static void Load( string path, System.Action callback = null )
+	public static Object[] Load( string path, System.Action callback = null )
 	{
 		AssetBundleManager self = Instance;
 		if( IsLoad( path ) )
 		{
 			if( null != callback ) callback();
-			return;
+			return Get( path );
 		}
-		if( self.m_vRequest.Contains( path ) ) return;
-
-		self.m_vCancel.Remove( path );
-		self.m_vRequest.Add( path );
-		self.StartCoroutine( self.LoadBundle( path, callback ) );
+		if( !self.m_vRequest.Contains( path ) )
+		{
+			self.m_vCancel.Remove( path );
+			self.m_vRequest.Add( path );
+			self.StartCoroutine( self.LoadBundle( path, callback ) );
+		}
+		return null;
 	}
 
 	public static void UnloadAll()

@@ -345,7 +345,7 @@ public class FieldMapManager : MonoBehaviour
 		InitOldUnlock();
 
 		// ロケーションリストの初期化
-		QuestManager.LoadLocation( m_worldId);
+		QuestManager.LoadLocation( m_worldId, 0 );
 
 		// 最初のロケーションを探す
 		if( null != m_area )

@@ -57,6 +57,13 @@ public class GameDefine
 	//プレゼント警告の基準
 	public const int 							PRESENT_WARNING_NUM			  = 10;
 
+	// 助っ人との関係（AssistCandidateUserInfo.correlation、EFriendState と同じ値）
+	public enum EFriendCorrelation { nonfriend = EFriendState.eNONE }
+	// 助っ人の状態（AssistCandidateUserInfo.bind_status）：1 で探索マップを結んでいる
+	public enum EUserStatus { Bind = 1 }
+	// アイテム種別（探索マップはダンジョンの鍵）
+	public enum EItemType { ExploreMap = global::EItemType.eDUNGEON_KEY }
+
     /// <summary>
     /// 武器・盾フリックモーションの未覚醒武器ID判定下限
     /// </summary>

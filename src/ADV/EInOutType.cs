@@ -5,5 +5,6 @@ namespace ADV{
 	public enum EInOutType{
 		eFADE,
 		eMOVE,
+		eIO = eFADE,	// 出入りはフェード
 	};
 }

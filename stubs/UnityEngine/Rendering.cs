@@ -88,6 +88,7 @@ namespace UnityEngine
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
 		public void SetTextureOffset(string n, Vector2 o) { m_props[n + "_ST_offset"] = o; }
 		public void SetTextureScale(string n, Vector2 s) { m_props[n + "_ST_scale"] = s; }
+		public void CopyPropertiesFromMaterial(Material mat) { foreach (var p in mat.m_props) m_props[p.Key] = p.Value; }
 	}
 
 	public class Texture : Object

@@ -21,7 +21,7 @@ public static class NGUITools
 		return go;
 	}
 
-	public static T AddMissingComponent<T>(GameObject go) where T : Component
+	public static T AddMissingComponent<T>(this GameObject go) where T : Component
 	{
 		T c = Own<T>(go);
 		return c != null ? c : go.AddComponent<T>();
