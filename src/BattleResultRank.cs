@@ -164,7 +164,7 @@ public class BattleResultRank : BattleResultBase
                 // screen advances only when it closes.
                 if (GameStateManager.User.status.rank <= 2)
                 {
-                    string message = TextManager.GetSplit(ETextType.tutorial, 12);
+                    string[] message = TextManager.GetSplit(ETextType.tutorial, 12);
                     m_tutorialMessage.Init(message, () =>
                         {
                             SetStep(RESULT_STEP.RESULT_WAIT);

@@ -57,6 +57,13 @@ public class GameDefine
 	//プレゼント警告の基準
 	public const int 							PRESENT_WARNING_NUM			  = 10;
 
+	// 助っ人との関係（AssistCandidateUserInfo.correlation、EFriendState と同じ値）
+	public enum EFriendCorrelation { nonfriend = EFriendState.eNONE }
+	// 助っ人の状態（AssistCandidateUserInfo.bind_status）：1 で探索マップを結んでいる
+	public enum EUserStatus { Bind = 1 }
+	// アイテム種別（探索マップはダンジョンの鍵）
+	public enum EItemType { ExploreMap = global::EItemType.eDUNGEON_KEY }
+
     /// <summary>
     /// 武器・盾フリックモーションの未覚醒武器ID判定下限
     /// </summary>
@@ -69,18 +76,6 @@ public class GameDefine
 
 	// バトルに出るパーティの人数 (party slots 1 to 4; the helper comes apart)
 	public const int scMAX_BATTLE_JOIN_MEMBER = 4;
-
-	// 補助キャラとの相関 (AssistCandidateUserInfo.correlation)
-	public enum EFriendCorrelation
-	{
-		nonfriend = 0,
-	}
-
-	// 補助キャラの一時結束 (AssistCandidateUserInfo.bind_status: 1 is bindable)
-	public enum EUserStatus
-	{
-		Bind = 1,
-	}
 
 	/// <summary>
 	/// クライアント用定義.
