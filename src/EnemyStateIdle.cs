@@ -9,6 +9,8 @@ public class EnemyStateIdle : BattleEnemyStateBase
 	{
 		if (m_enemy.IsAssign()) {
 			m_enemy.SetMoveToAssignArea();
+		} else if (m_enemy.CheckEndZone()) {
+			CheckLose();
 		} else {
 			m_enemy.SetMoveToEndline();
 		}
