@@ -7,5 +7,6 @@ public enum EEquipCategory
 	eSHIELD,
 	eHEAD,
 	eBODY,
-	eACCESSORY
+	eACCESSORY,
+	eVIEWABLE,	// モデルに反映しない区分
 }

@@ -24,4 +24,6 @@ public enum EShopKind
 	/// </summary>
 	eEVENT_PURCHASE_EQUIPMIX = 12,
 	eEVOLUTION_ITEM	= 12,
+	eTRADE_MONEY	= eTRADE_EQUIP,			// 武器交換所（通常）
+	eCATALIST		= eEVENT_TRADE_EQUIP,	// 武器交換所（イベント）
 }

@@ -28,4 +28,14 @@ public class EquipInfoList {
 	public EquipItemInfo body { get; set; }
 	public EquipItemInfo acce1 { get; set; }
 	public EquipItemInfo acce2 { get; set; }
+
+	/// <summary>
+	/// 何も装備していない一式（各部位 cn 0）
+	/// </summary>
+	public static EquipInfoList CreateEmpty() {
+		return new EquipInfoList {
+			wpn_m = new EquipItemInfo(), wpn_s = new EquipItemInfo(), head = new EquipItemInfo(),
+			body = new EquipItemInfo(), acce1 = new EquipItemInfo(), acce2 = new EquipItemInfo(),
+		};
+	}
 }

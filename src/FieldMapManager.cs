@@ -715,7 +715,7 @@ public class FieldMapManager : MonoBehaviour
 			var links = new FieldMap_ObjectBase[] { root.m_linkLeft, root.m_linkRight };
 			foreach (var link in links)
 			{
-				if (link != null && link.m_status != FieldMap_ObjectBase.EStatus.eDISABLE) {
+				if (link != null && link.m_status != FieldMap_ObjectBase.EStatus.eNONE) {
 					ret.Add(link);
 				}
 			}
@@ -1166,7 +1166,7 @@ public class FieldMapManager : MonoBehaviour
 
 		foreach(Master.QuestList info in questList)
 		{
-			if(info.type != (int)QuestManager.EQuestType.eStory)
+			if(info.type != (int)QuestManager.EQuestType.eMain)
 			{
 				continue;
 			}

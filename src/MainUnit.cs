@@ -16,4 +16,9 @@ public class MainUnit {
 	/// 装備
 	/// </summary>
 	public EquipInfoList equip { get; set; }
+
+	/// <summary>
+	/// 行動（AI）設定
+	/// </summary>
+	public int behavioral { get; set; }
 }

@@ -20,6 +20,7 @@ public static class QuestManager
     public enum EQuestType
     {
         eNone = 0,
+        eTutorial = 100,            //! チュートリアル
         eMain = 101,
         eSide = 102,
         eItem = 103,

@@ -13,6 +13,11 @@ public class RankingUser {
 	public int point { get; set; }
 
 	/// <summary>
+	/// ユーザーID
+	/// </summary>
+	public int user_id { get; set; }
+
+	/// <summary>
 	/// プレイヤー名
 	/// </summary>
 	public string user_name { get; set; }

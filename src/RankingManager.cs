@@ -120,7 +120,7 @@ public class RankingManager : MonoBehaviour
 			ERankingCloseState	state	= (ERankingCloseState)m_sInfo.status;
 
 			switch( state ) {
-			case	ERankingCloseState.eREADY :
+			case	ERankingCloseState.eAGGREGATE :
 				m_sReady.gameObject.SetActive( true );
 				break;
 			}
