@@ -3,7 +3,7 @@
 using System;
 using UnityEngine;
 
-static class Scenes
+public static class Scenes
 {
 	/// <summary>The first scene of the build: it checks the expansion files, then loads "Logo".</summary>
 	public const string First = "Boot";
@@ -13,7 +13,7 @@ static class Scenes
 		Application.RegisterScene(First, typeof(LogoManager_Android));
 		// The start scenes set up the system objects without asking for a session first.
 		Application.RegisterScene("Logo", StartScene, typeof(BootStrap), typeof(LogoManager));
-		Application.RegisterScene("Title", StartScene, typeof(BootStrap), typeof(TitleManager));
+		Application.RegisterScene("Title", roots => { StartScene(roots); Title((TitleManager)roots[1]); }, typeof(BootStrap), typeof(TitleManager), typeof(UICamera));
 		Application.RegisterScene("Movie", StartScene, typeof(BootStrap), typeof(MovieSceneManager));
 		Application.RegisterScene("Login", StartScene, typeof(BootStrap), typeof(LoginManager));
 		Application.RegisterScene("Download", typeof(DownloadManager));
@@ -22,6 +22,13 @@ static class Scenes
 		Application.RegisterScene("Home", GameScene, typeof(BootStrap), typeof(LauncherManager));
 		Application.RegisterScene("LoadADV", GameScene, typeof(BootStrap), typeof(ADV.ADVDownload));
 		Application.RegisterScene("ADV", GameScene, typeof(BootStrap), typeof(ADV.ADVManager));
+	}
+
+	/// <summary>The title's touch area covers the screen, and a touch on it starts the game.</summary>
+	static void Title(TitleManager title)
+	{
+		NGUITools.AddMissingComponent<BoxCollider>(title.m_sTouchScreen.gameObject).size = new Vector3(Screen.width, Screen.height, 0f);
+		title.m_sTouchScreen.onClick.Add(new EventDelegate(title.OnGotoHome));
 	}
 
 	static void StartScene(Component[] roots)

@@ -1,6 +1,8 @@
 // Stand-in for NGUI's UICamera: the event system that turns touches into messages to the touched
-// object. There is no hit test (nothing is drawn): the host's `click` command and tests name the
-// object instead, through UICamera.Click.
+// object. Nothing is drawn, so the only shapes a touch can hit are box colliders: a touch that ends
+// on the box of an active collider (the UI root at the screen's centre, one unit a pixel) clicks
+// the front-most such object (highest widget depth). The host's `click` command and tests can also
+// name the object, through UICamera.Click.
 //
 // UICamera.Click(go) does what a touch on that object does in NGUI. The object must be active and,
 // if it has colliders, one of them on (a UIButton that is not isEnabled has its collider off, so
@@ -34,6 +36,24 @@ public class UICamera : MonoBehaviour
 
 	/// <summary>The first UICamera in the scene: the one that handles events.</summary>
 	public static UICamera eventHandler { get { return FindObjectOfType<UICamera>(); } }
+
+	void Update()
+	{
+		if (!useTouch || Input.touchCount == 0 || Input.GetTouch(0).phase != TouchPhase.Ended || eventHandler != this) return;
+		Vector2 p = Input.GetTouch(0).position - new Vector2(Screen.width / 2f, Screen.height / 2f);
+		GameObject hit = null;
+		int depth = int.MinValue;
+		foreach (BoxCollider box in FindObjectsOfType<BoxCollider>())
+		{
+			if (!box.enabled) continue;
+			Vector3 c = box.transform.TransformPoint(box.center), e = Vector3.Scale(box.transform.lossyScale, box.size) / 2f;
+			if (Mathf.Abs(p.x - c.x) > Mathf.Abs(e.x) || Mathf.Abs(p.y - c.y) > Mathf.Abs(e.y)) continue;
+			UIWidget w = box.GetComponent<UIWidget>();
+			int d = w != null ? w.depth : 0;
+			if (d >= depth) { depth = d; hit = box.gameObject; }
+		}
+		if (hit != null) Click(hit);
+	}
 
 	/// <summary>A touch on the object; false when it could not be touched.</summary>
 	public static bool Click(GameObject go)
