@@ -106,7 +106,15 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type) { return Player.FindObjects(type).ToArray(); }
+		/// <summary>As Unity, the array is of the asked type, so a caller may cast it (GameObject[]).</summary>
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			Object[] found = Player.FindObjects(type).ToArray();
+			if (!typeof(Object).IsAssignableFrom(type)) return found;
+			var typed = (Object[])Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return typed;
+		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return Player.FindObjects(typeof(T)).Cast<T>().ToArray(); }
 	}
 }
