@@ -40,7 +40,7 @@ public static class Scenes
 	/// <summary>BootStrap's system prefabs: what the first scene builds once and keeps.</summary>
 	static void GameScene(Component[] roots)
 	{
-		((BootStrap)roots[0]).m_asSystemPrefabPath = new[] { Prefab(typeof(Sound_Manager)), Prefab(typeof(TextManager)), Prefab(typeof(NoahHandler)) };
+		((BootStrap)roots[0]).m_asSystemPrefabPath = new[] { Prefab(typeof(Sound_Manager)), Prefab(typeof(TextManager)), Prefab(typeof(FadeController)), Prefab(typeof(NoahHandler)) };
 	}
 
 	static GameObject Prefab(Type component)

@@ -20,7 +20,10 @@ namespace Game.Tests
 			m_server = new Server(Path.Combine(Application.rootFolder, "data"));
 			m_server.Log = line => { lock (m_calls) m_calls.Add(line); };
 			m_server.Start();
-			GameStateManager.Init();
+			// The start scene builds the system objects (BootStrap) as the program does.
+			Scenes.Register();
+			Application.LoadLevel("Logo");
+			Player.Frame();
 			GameDefine.APIPath = m_server.ApiUrl;
 		}
 
@@ -63,7 +66,6 @@ namespace Game.Tests
 		[Fact]
 		public void AServerPopupWaitsForTheChoiceAndTheTitleButtonDropsTheQueue()
 		{
-			Application.RegisterScene("LOGO");
 			GameStateManager.UserID = 5;	// a user this server does not know: the login is refused with a popup
 			NetworkManager.Instance.Add(QuestList());
 			Run();
@@ -76,7 +78,7 @@ namespace Game.Tests
 			Assert.False(NetworkManager.IsExec());
 			Assert.Empty(m_results);
 			Assert.DoesNotContain("quest/List", m_calls);
-			Assert.Equal("LOGO", Application.loadedLevelName);
+			Assert.Equal("Logo", Application.loadedLevelName);
 		}
 
 		[Fact]
