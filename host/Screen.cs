@@ -1,6 +1,7 @@
 // The renderer's stand-in for the host's "screen" command: the active objects that show
 // something (a label's text, a sprite's name, a button), each by its path.
 using System;
+using System.Linq;
 using UnityEngine;
 
 static class Screen_
@@ -15,11 +16,12 @@ static class Screen_
 	{
 		if (!t.gameObject.activeInHierarchy) return;
 		string show = string.Empty;
-		UILabel label = t.GetComponent<UILabel>();
+		// GetComponents: a blank placeholder would answer GetComponent by adding one.
+		UILabel label = t.GetComponents<UILabel>().FirstOrDefault();
 		if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) show += " \"" + label.text.Replace("\n", "\\n").Replace("\r", "") + "\"";
-		UISprite sprite = t.GetComponent<UISprite>();
+		UISprite sprite = t.GetComponents<UISprite>().FirstOrDefault();
 		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) show += " [" + sprite.spriteName + "]";
-		UIButton button = t.GetComponent<UIButton>();
+		UIButton button = t.GetComponents<UIButton>().FirstOrDefault();
 		if (button != null) show += button.isEnabled ? " (button)" : " (button, off)";
 		if (show.Length > 0) Console.WriteLine(path + show);
 		foreach (Transform child in t) Print(child, path + "/" + child.name);

@@ -12,7 +12,7 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		float m_started = -1f;
+		float m_playStarted = -1f;
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
@@ -20,12 +20,12 @@ namespace UnityEngine
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public int priority { get; set; } = 128;
-		public float time { get { return m_started < 0f ? 0f : Time.time - m_started; } set { m_started = Time.time - value; } }
-		public bool isPlaying { get { return m_started >= 0f && clip != null && (loop || time < clip.length); } }
-		public void Play() { m_started = Time.time; }
+		public float time { get { return m_playStarted < 0f ? 0f : Time.time - m_playStarted; } set { m_playStarted = Time.time - value; } }
+		public bool isPlaying { get { return m_playStarted >= 0f && clip != null && (loop || time < clip.length); } }
+		public void Play() { m_playStarted = Time.time; }
 		public void Play(ulong delay) { Play(); }
-		public void Stop() { m_started = -1f; }
-		public void Pause() { m_started = -1f; }
+		public void Stop() { m_playStarted = -1f; }
+		public void Pause() { m_playStarted = -1f; }
 		public void PlayOneShot(AudioClip c) { }
 		public void PlayOneShot(AudioClip c, float volumeScale) { }
 	}

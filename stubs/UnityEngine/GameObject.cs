@@ -66,7 +66,7 @@ namespace UnityEngine
 		}
 
 		// Components
-		internal Component CreateComponent(Type type)
+		internal Component CreateComponent(Type type, bool fill = true)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
@@ -75,7 +75,7 @@ namespace UnityEngine
 			c.m_gameObject = this;
 			m_components.Add(c);
 			SerializedFields.InitDefaults(c);
-			if (m_placeholderDepth >= 0) SerializedFields.FillPlaceholders(c, m_placeholderDepth + 1);
+			if (fill && m_placeholderDepth >= 0) SerializedFields.FillPlaceholders(c, m_placeholderDepth + 1);
 			return c;
 		}
 		public Component AddComponent(Type type)

@@ -80,7 +80,7 @@ namespace UnityEngine
 			foreach (Component c in src.m_components)
 			{
 				if (c is Transform) continue;
-				Component n = dst.CreateComponent(c.GetType());
+				Component n = dst.CreateComponent(c.GetType(), false);	// its fields are copied below
 				if (c is Behaviour) ((Behaviour)n).m_enabled = ((Behaviour)c).m_enabled;
 				map[c] = n;
 			}

@@ -24,7 +24,7 @@ namespace UnityEngine
 			var list = new List<FieldInfo>();
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsNotSerialized && !f.IsInitOnly && !f.IsLiteral)
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && !f.IsLiteral)
 						list.Add(f);
 			return s_fields[type] = list.ToArray();
 		}
@@ -94,7 +94,7 @@ namespace UnityEngine
 				return l;
 			}
 			Type t = v != null ? v.GetType() : null;
-			if (t != null && t.IsClass && t.IsSerializable && !(v is string) && !(v is Delegate)
+			if (t != null && t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !(v is string) && !(v is Delegate)
 				&& (t.Namespace == null || !t.Namespace.StartsWith("System")) && depth < MaxCopyDepth)
 			{
 				// A serializable class (an NGUI EventDelegate...) is copied field by field, as Unity does,
