@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 
 namespace Master {
@@ -200,7 +201,22 @@ namespace Master {
 		}
 	}
 
-	public partial class MasterQuest : MasterBase {
+	/// <summary>
+	/// A fixed helper of a battle (BattleAssist.AssistGuest).
+	/// </summary>
+	public class BattleNPC {
+		public int cn { set; get; }
+		public string name { set; get; }
+		public int chara_cn { set; get; }
+		public int level { set; get; }
+		public int behavioral { set; get; }
+		public int bind_status { set; get; }
+
+		// null なら装備なし
+		public EquipInfoList equip { set; get; }
+	}
+
+	public class MasterQuest : MasterBase {
 		// QuestManager.EQuestType.eMain / eSide
 		const int MAIN = 101;
 		const int SIDE = 102;
@@ -210,6 +226,7 @@ namespace Master {
 		public BattleType[] battle_type { set; get; }
 		public WaveInfo[] wave { set; get; }
 		public PartyInfo[] party { set; get; }
+		public BattleNPC[] npc { set; get; }
 
 
 		/// <summary>
@@ -328,6 +345,36 @@ namespace Master {
 
 		static long Order( QuestList q ) {
 			return (long)q.chapter * 100000 + q.section;
+		}
+
+		public BattleNPC FindNPC( int cn ) {
+			if ( npc != null ) {
+				for ( int i = 0; i < npc.Length; i++ ) {
+					if ( npc[ i ].cn == cn ) {
+						return npc[ i ];
+					}
+				}
+			}
+
+			return null;
+		}
+
+		/// <summary>
+		/// True when the player's record has every scenario of the quest cleared (for a quest the
+		/// table lacks, when the record is cleared). False without a record.
+		/// </summary>
+		public bool IsComplete( QuestInfo info ) {
+			if ( info == null ) {
+				return false;
+			}
+
+			QuestList master = Find( info.cn );
+			if ( master == null || master.scenario == null ) {
+				return 0 < info.clear;
+			}
+
+			int cleared = ( info.scenario != null ) ? info.scenario.Count( x => 0 < x.clear ) : 0;
+			return master.scenario.Length <= cleared;
 		}
 	}
 }

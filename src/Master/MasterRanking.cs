@@ -93,7 +93,7 @@ namespace Master {
 		}
 	}
 
-	public partial class MasterRanking : MasterBase {
+	public class MasterRanking : MasterBase {
 		public RankingInfo[] list { set; get; }
 
 
@@ -108,6 +108,14 @@ namespace Master {
 			}
 
 			return null;
+		}
+
+		/// <summary>
+		/// True while the ranking is in its viewing period; false for a ranking the table lacks.
+		/// </summary>
+		public bool IsEnableView( int cn ) {
+			RankingInfo info = Find( cn );
+			return info != null && GameStateManager.CheckEnableDate( info.view_start_date, info.view_end_date, true );
 		}
 	}
 }
