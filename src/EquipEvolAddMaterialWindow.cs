@@ -21,33 +21,18 @@ public class EquipEvolAddMaterialWindow : MonoBehaviour
 	public void Open( CatalogNo[] items, List<EquipEvolMaterialListItem> current, System.Action<int[]> add )
 	{
 		m_dAdd = add;
-		foreach( ItemUsePopupInfo row in m_vList )
-		{
-			row.gameObject.SetActive( false );
-			Destroy( row.gameObject );
-		}
-		m_vList.Clear();
-
+		List<int> addable = new List<int>();
 		if( items != null )
 		{
 			foreach( CatalogNo item in items )
 			{
-				if( MasterData.Item.Find( item.cn ) == null || IsAdded( item.cn, current ) )
+				if( MasterData.Item.Find( item.cn ) != null && !IsAdded( item.cn, current ) )
 				{
-					continue;
+					addable.Add( item.cn );
 				}
-				ItemUsePopupInfo row = Object.Instantiate( m_goPrefab ) as ItemUsePopupInfo;
-				m_sGrid.AddChild( row.transform );
-				row.transform.localScale = Vector3.one;
-				row.gameObject.SetActive( true );
-				row.name = m_vList.Count.ToString( "D3" );
-				row.Set( item.cn );
-				m_vList.Add( row );
 			}
 		}
-		m_goPrefab.gameObject.SetActive( false );
-		m_goEmpty.SetActive( m_vList.Count <= 0 );
-		m_sGrid.Reposition();
+		ItemUsePopupInfo.MakeList( m_goPrefab, m_sGrid, m_vList, addable, m_goEmpty );
 
 		gameObject.SetActive( true );
 		m_sAnim.ResetTweenForward();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// One item row of the item popups: icon, name, detail and the count held. A tap goes to the
@@ -49,5 +50,52 @@ public class ItemUsePopupInfo : MonoBehaviour
 		{
 			gameObject.SendMessageUpwards( "OnSelect", m_iCn, SendMessageOptions.DontRequireReceiver );
 		}
+	}
+
+	/// <summary>
+	/// The items held, each once, in display order (priority, then catalogue number).
+	/// </summary>
+	public static List<int> Held( IEnumerable<InventoryItemInfo> inventory )
+	{
+		List<Master.ItemInfo> items = new List<Master.ItemInfo>();
+		foreach( InventoryItemInfo have in inventory )
+		{
+			Master.ItemInfo item = MasterData.Item.Find( have.cn );
+			if( item != null && 0 < have.count && !items.Contains( item ) )
+			{
+				items.Add( item );
+			}
+		}
+		items.Sort( ( a, b ) => ( a.display_priority != b.display_priority ) ? a.display_priority - b.display_priority : a.cn - b.cn );
+		return items.ConvertAll( item => item.cn );
+	}
+
+	/// <summary>
+	/// Replaces a list's rows with one row an item, cloned from the prefab into the grid; the
+	/// prefab stays hidden, and the empty mark shows when there is no row.
+	/// </summary>
+	public static void MakeList( ItemUsePopupInfo prefab, UIGrid grid, List<ItemUsePopupInfo> rows, IEnumerable<int> items, GameObject empty )
+	{
+		foreach( ItemUsePopupInfo row in rows )
+		{
+			// Hidden at once, since Destroy waits for the end of the frame.
+			row.gameObject.SetActive( false );
+			Destroy( row.gameObject );
+		}
+		rows.Clear();
+
+		foreach( int cn in items )
+		{
+			ItemUsePopupInfo row = Object.Instantiate( prefab ) as ItemUsePopupInfo;
+			grid.AddChild( row.transform );
+			row.transform.localScale = Vector3.one;
+			row.gameObject.SetActive( true );
+			row.name = rows.Count.ToString( "D3" );
+			row.Set( cn );
+			rows.Add( row );
+		}
+		prefab.gameObject.SetActive( false );
+		empty.SetActive( rows.Count <= 0 );
+		grid.Reposition();
 	}
 }

@@ -30,38 +30,7 @@ public class PopupUseItemList : MonoBehaviour
 
 	private void MakeList()
 	{
-		foreach( ItemUsePopupInfo row in m_vList )
-		{
-			// Hidden at once, since Destroy waits for the end of the frame.
-			row.gameObject.SetActive( false );
-			Destroy( row.gameObject );
-		}
-		m_vList.Clear();
-
-		List<Master.ItemInfo> items = new List<Master.ItemInfo>();
-		foreach( InventoryItemInfo have in GameStateManager.Inventory.GetItemList( m_itemType ) )
-		{
-			Master.ItemInfo item = MasterData.Item.Find( have.cn );
-			if( 0 < have.count && !items.Contains( item ) )
-			{
-				items.Add( item );
-			}
-		}
-		items.Sort( ( a, b ) => ( a.display_priority != b.display_priority ) ? a.display_priority - b.display_priority : a.cn - b.cn );
-
-		foreach( Master.ItemInfo item in items )
-		{
-			ItemUsePopupInfo row = Object.Instantiate( m_goPrefab ) as ItemUsePopupInfo;
-			m_sGrid.AddChild( row.transform );
-			row.transform.localScale = Vector3.one;
-			row.gameObject.SetActive( true );
-			row.name = m_vList.Count.ToString( "D3" );
-			row.Set( item.cn );
-			m_vList.Add( row );
-		}
-		m_goPrefab.gameObject.SetActive( false );
-		m_goEmpty.SetActive( m_vList.Count <= 0 );
-		m_sGrid.Reposition();
+		ItemUsePopupInfo.MakeList( m_goPrefab, m_sGrid, m_vList, ItemUsePopupInfo.Held( GameStateManager.Inventory.GetItemList( m_itemType ) ), m_goEmpty );
 	}
 
 	/// <summary>
