@@ -3,7 +3,7 @@
 using System;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	/// <summary>The first scene of the build: it checks the expansion files, then loads "Logo".</summary>
 	public const string First = "Boot";
@@ -29,6 +29,22 @@ public static class Scenes
 	{
 		NGUITools.AddMissingComponent<BoxCollider>(title.m_sTouchScreen.gameObject).size = new Vector3(Screen.width, Screen.height, 0f);
 		title.m_sTouchScreen.onClick.Add(new EventDelegate(title.OnGotoHome));
+	}
+
+	/// <summary>A button of the scene that calls handler, a public method of the manager that nothing
+	/// in src/ calls: the manager's own button field where one is meant for it, else a blank child of
+	/// the manager named after the handler, with a UIButton and a box collider.</summary>
+	public static UIButton Wire(MonoBehaviour manager, string handler, UIButton button = null)
+	{
+		if (button == null)
+		{
+			var child = new GameObject(handler);
+			child.transform.SetParent(manager.transform, false);
+			button = child.AddComponent<UIButton>();
+		}
+		NGUITools.AddMissingComponent<BoxCollider>(button.gameObject);
+		button.onClick.Add(new EventDelegate(manager, handler));
+		return button;
 	}
 
 	static void StartScene(Component[] roots)

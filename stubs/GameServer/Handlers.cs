@@ -9,7 +9,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer
 {
-	public static class Handlers
+	public static partial class Handlers
 	{
 		/// <summary>api.status values (the client's EAPIState).</summary>
 		public const int OK = 1, ERROR = -1;
@@ -18,7 +18,7 @@ namespace GameServer
 
 		public static Dictionary<string, Action<Request, JsonObject>> Routes(Server s)
 		{
-			return new Dictionary<string, Action<Request, JsonObject>>
+			var routes = new Dictionary<string, Action<Request, JsonObject>>
 			{
 				// server/, tips/, url/, notice/
 				{ "server/GetPath", (r, a) => a["path"] = new JsonObject { ["api"] = s.ApiUrl, ["asset"] = s.AssetUrl } },
@@ -56,6 +56,8 @@ namespace GameServer
 				{ "event/List", (r, a) => a["actv"] = Events() },
 				{ "gacha/Status", (r, a) => a["gacha"] = s.Player.GachaJson() },
 			};
+			// Each area's paths, from its own file (Handlers.<Area>.cs).
+			return routes;
 		}
 
 		static void Fail(JsonObject a) { a["api"]["status"] = ERROR; }

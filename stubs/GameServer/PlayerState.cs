@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer
 {
-	public sealed class PlayerState
+	public sealed partial class PlayerState
 	{
 		public sealed class Quest { public int Clear; public readonly SortedDictionary<int, Section> Sections = new SortedDictionary<int, Section>(); }
 		public sealed class Section { public int Clear, Chal, BattleClear; }

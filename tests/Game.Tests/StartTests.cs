@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -11,46 +8,9 @@ namespace Game.Tests
 {
 	// The start as the program runs it: the host's scene table on the engine loop, against the
 	// server stand-in serving data/.
-	public class StartTests : EngineTest
+	public class StartTests : SceneTest
 	{
-		readonly Server m_server;
-		readonly List<string> m_calls = new List<string>();
-		readonly List<string> m_scenes = new List<string>();
-
-		public StartTests()
-		{
-			string data = Path.GetDirectoryName(MasterTableTests.DataFolder());
-			m_server = new Server(data);
-			m_server.Log = line => { lock (m_calls) m_calls.Add(line); };
-			m_server.Start();
-			Resources.folder = data;
-			GameDefine.DefaultPath = GameDefine.APIPath = m_server.ApiUrl;
-			MasterData.IsLoad = false;
-			Application.OnLevelLoad = (name, additive) => m_scenes.Add(name);
-			Scenes.Register();
-		}
-
-		public override void Dispose()
-		{
-			Application.OnLevelLoad = null;
-			m_server.Stop();
-			base.Dispose();
-		}
-
-		/// <summary>Runs frames until the condition holds (bounded), leaving the worker threads a moment each frame.</summary>
-		static void RunUntil(Func<bool> done)
-		{
-			for (int i = 0; i < 6000 && !done(); i++)
-			{
-				Player.Frame();
-				Thread.Sleep(1);
-			}
-			Assert.True(done());
-		}
-
 		static bool TitleWaits() { return GameObject.Find("TitleManager/m_sTouchScreen") != null; }
-
-		int Calls(string path) { lock (m_calls) return m_calls.Count(c => c == path); }
 
 		[Fact]
 		public void ANewPlayerTapsThroughLogoAndTitleToTheFirstQuestsScenario()
