@@ -1,5 +1,5 @@
 // The renderer's stand-in for the host's "screen" command: the active objects that show
-// something (a label's text, a sprite's name, a button), each by its path. Siblings of one name
+// something (a label's text, a sprite's name, a button, a field object's screen point), each by its path. Siblings of one name
 // get their index ("Item[1]"), and Find takes the same paths back for "click".
 using System;
 using System.Collections.Generic;
@@ -23,6 +23,14 @@ public static class Screen_
 		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) show += " [" + sprite.spriteName + "]";
 		UIButton button = t.GetComponents<UIButton>().FirstOrDefault();
 		if (button != null) show += button.isEnabled ? " (button)" : " (button, off)";
+		// A touchable object of the 3D field (no widget) shows where the field's camera puts it.
+		Collider body = t.GetComponents<Collider>().FirstOrDefault(c => c.enabled);
+		Camera field = body != null && button == null && t.GetComponents<UIWidget>().Length == 0 ? Camera.main : null;
+		if (field != null && field.tag == "MainCamera")
+		{
+			Vector3 at = field.WorldToScreenPoint(body.bounds.center);
+			if (at.x >= 0f && at.x <= Screen.width && at.y >= 0f && at.y <= Screen.height) show += string.Format(" (at {0:0} {1:0})", at.x, at.y);
+		}
 		if (show.Length > 0) Console.WriteLine(path + show);
 		foreach (var child in Named(Children(t))) Print(child.Key, path + "/" + child.Value);
 	}

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine's input: the host's typed commands stand in for the touch screen.
-// A tap is a touch (and a mouse-button press) that begins in one frame and ends in the next.
+// A tap is a touch (and a mouse-button press) that begins in one frame and ends in the next; a
+// press puts the finger down and holds it still until the next touch, which lifts it first, or,
+// for a drag from where it is held, moves it on.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -22,6 +24,7 @@ namespace UnityEngine
 		static readonly Queue<Touch[]> s_queue = new Queue<Touch[]>();
 		static readonly Queue<KeyCode> s_keys = new Queue<KeyCode>();
 		static Touch[] s_touches = new Touch[0];
+		static Vector2? s_held;
 		static KeyCode s_keyDown, s_keyUp;
 
 		public static bool multiTouchEnabled { get; set; } = true;
@@ -43,13 +46,15 @@ namespace UnityEngine
 		/// <summary>Queues a tap at a screen point: it begins in the next frame and ends in the one after.</summary>
 		public static void Tap(Vector2 position)
 		{
+			Lift();
 			s_queue.Enqueue(new[] { new Touch { position = position, phase = TouchPhase.Began, tapCount = 1, deltaTime = Time.deltaTime } });
 			s_queue.Enqueue(new[] { new Touch { position = position, phase = TouchPhase.Ended, tapCount = 1, deltaTime = Time.deltaTime } });
 		}
 		/// <summary>Queues a drag from one point to another over the given number of frames.</summary>
 		public static void Drag(Vector2 from, Vector2 to, int frames)
 		{
-			s_queue.Enqueue(new[] { new Touch { position = from, phase = TouchPhase.Began } });
+			if (s_held != from) { Lift(); s_queue.Enqueue(new[] { new Touch { position = from, phase = TouchPhase.Began } }); }
+			s_held = null;
 			Vector2 last = from;
 			for (int i = 1; i <= frames; i++)
 			{
@@ -59,18 +64,32 @@ namespace UnityEngine
 			}
 			s_queue.Enqueue(new[] { new Touch { position = to, phase = TouchPhase.Ended } });
 		}
+		/// <summary>Puts a finger down at a screen point and holds it there, still, until the next touch.</summary>
+		public static void Press(Vector2 position)
+		{
+			Lift();
+			s_queue.Enqueue(new[] { new Touch { position = position, phase = TouchPhase.Began, deltaTime = Time.deltaTime } });
+			s_held = position;
+		}
+		/// <summary>The held finger, if any, lifts.</summary>
+		static void Lift()
+		{
+			if (s_held != null) s_queue.Enqueue(new[] { new Touch { position = s_held.Value, phase = TouchPhase.Ended, deltaTime = Time.deltaTime } });
+			s_held = null;
+		}
 		/// <summary>Queues a key press (Escape is the device's back button) for one frame.</summary>
 		public static void PressKey(KeyCode key) { s_keys.Enqueue(key); }
 		public static bool HasPendingInput { get { return s_queue.Count > 0 || s_keys.Count > 0; } }
 
 		internal static void BeginFrame()
 		{
-			s_touches = s_queue.Count > 0 ? s_queue.Dequeue() : new Touch[0];
+			s_touches = s_queue.Count > 0 ? s_queue.Dequeue()
+				: s_held != null ? new[] { new Touch { position = s_held.Value, phase = TouchPhase.Stationary, deltaTime = Time.deltaTime } } : new Touch[0];
 			if (s_touches.Length > 0) mousePosition = s_touches[0].position;
 			s_keyDown = s_keys.Count > 0 ? s_keys.Dequeue() : KeyCode.None;
 		}
 		internal static void EndFrame() { s_keyUp = s_keyDown; }
-		internal static void Reset() { s_queue.Clear(); s_keys.Clear(); s_touches = new Touch[0]; s_keyDown = s_keyUp = KeyCode.None; }
+		internal static void Reset() { s_queue.Clear(); s_keys.Clear(); s_touches = new Touch[0]; s_held = null; s_keyDown = s_keyUp = KeyCode.None; }
 	}
 
 	public static class Screen

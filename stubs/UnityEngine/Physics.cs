@@ -1,5 +1,11 @@
-// Stand-in for the Unity engine's physics (colliders, rigid bodies, raycasts): state holders that
-// hit nothing.
+// Stand-in for the Unity engine's physics (colliders, rigid bodies, raycasts). Nothing is
+// simulated; shapes are their axis-aligned boxes in the world: a ray hits the nearest enabled
+// collider on its way, and each frame a trigger that overlaps another collider sends
+// OnTriggerEnter, then OnTriggerStay while they overlap, and OnTriggerExit when they part, to the
+// scripts of both objects.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
 	public struct Ray
@@ -39,28 +45,117 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(ray, out hitInfo); }
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return new RaycastHit[0]; }
+		public const int DefaultRaycastLayers = ~(1 << 2);
+		static HashSet<KeyValuePair<Collider, Collider>> s_touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			RaycastHit[] hits = RaycastAll(ray, distance, layerMask);
+			hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
+			return hits.Length > 0;
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit hit; return Raycast(new Ray(origin, direction), out hit); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(new Ray(origin, direction), out hitInfo, distance); }
+		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
+		/// <summary>The enabled colliders on the ray within distance, nearest first.</summary>
+		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
+		{
+			var hits = new List<RaycastHit>();
+			foreach (Collider c in Colliders())
+			{
+				RaycastHit hit;
+				if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out hit, distance)) hits.Add(hit);
+			}
+			return hits.OrderBy(h => h.distance).ToArray();
+		}
 		public static void IgnoreCollision(Collider a, Collider b) { }
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
+
+		static List<Collider> Colliders() { return Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList(); }
+
+		/// <summary>The physics step of a frame: trigger messages for what overlaps now and what overlapped before.</summary>
+		internal static void Step()
+		{
+			List<Collider> all = Colliders();
+			var now = new HashSet<KeyValuePair<Collider, Collider>>();
+			foreach (Collider t in all.Where(c => c.isTrigger))
+				foreach (Collider c in all)
+				{
+					if (c.gameObject == t.gameObject || (c.isTrigger && c.GetInstanceID() < t.GetInstanceID()) || !t.bounds.Intersects(c.bounds)) continue;
+					var pair = new KeyValuePair<Collider, Collider>(t, c);
+					now.Add(pair);
+					Send(pair, s_touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
+				}
+			foreach (var pair in s_touching)
+				if (!now.Contains(pair) && pair.Key && pair.Value && pair.Key.gameObject.activeInHierarchy && pair.Value.gameObject.activeInHierarchy) Send(pair, "OnTriggerExit");
+			s_touching = now;
+		}
+
+		static void Send(KeyValuePair<Collider, Collider> pair, string message)
+		{
+			if (pair.Key && pair.Value) pair.Key.gameObject.SendMessage(message, pair.Value, SendMessageOptions.DontRequireReceiver);
+			if (pair.Key && pair.Value) pair.Value.gameObject.SendMessage(message, pair.Key, SendMessageOptions.DontRequireReceiver);
+		}
+
+		internal static void Reset() { s_touching.Clear(); }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		/// <summary>The shape's box in the world (rotation aside).</summary>
+		public Bounds bounds
+		{
+			get { Vector3 s = Vector3.Scale(transform.lossyScale, Size); return new Bounds(transform.TransformPoint(Center), new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z))); }
+		}
+		internal virtual Vector3 Center { get { return Vector3.zero; } }
+		internal virtual Vector3 Size { get { return Vector3.zero; } }
 		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
+		/// <summary>Where the ray enters the shape's box, within distance.</summary>
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+		{
+			hitInfo = new RaycastHit();
+			Bounds b = bounds;
+			float near = 0f, far = distance;
+			for (int i = 0; i < 3; i++)
+			{
+				float o = ray.origin[i], d = ray.direction[i], lo = b.min[i], hi = b.max[i];
+				if (Mathf.Abs(d) < 1e-6f) { if (o < lo || o > hi) return false; continue; }
+				float t1 = (lo - o) / d, t2 = (hi - o) / d;
+				near = Mathf.Max(near, Mathf.Min(t1, t2));
+				far = Mathf.Min(far, Mathf.Max(t1, t2));
+				if (near > far) return false;
+			}
+			hitInfo = new RaycastHit { collider = this, distance = near, point = ray.GetPoint(near) };
+			return true;
+		}
 	}
-	public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } = Vector3.one; }
-	public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; }
-	public class CapsuleCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; public int direction { get; set; } = 1; }
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+		internal override Vector3 Center { get { return center; } }
+		internal override Vector3 Size { get { return size; } }
+	}
+	public class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		internal override Vector3 Center { get { return center; } }
+		internal override Vector3 Size { get { return Vector3.one * radius * 2f; } }
+	}
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+		public int direction { get; set; } = 1;
+		internal override Vector3 Center { get { return center; } }
+		internal override Vector3 Size { get { Vector3 s = Vector3.one * radius * 2f; s[direction] = Mathf.Max(height, radius * 2f); return s; } }
+	}
 	public class MeshCollider : Collider { }
 
 	public class Rigidbody : Component

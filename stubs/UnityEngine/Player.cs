@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop. A host drives it: Player.Frame() runs one frame
-// (Start, Update, invokes, coroutines, LateUpdate, end of frame, destruction, scene loads).
+// (Start, FixedUpdate and the trigger messages, Update, invokes, coroutines, LateUpdate, end of frame, destruction, scene loads).
 // Messages (Awake, OnEnable, Start, Update...) reach scripts by reflection, as Unity sends them.
 using System;
 using System.Collections;
@@ -202,6 +202,7 @@ namespace UnityEngine
 			Application.ResetScenes();
 			Time.Reset();
 			Input.Reset();
+			Physics.Reset();
 		}
 
 		/// <summary>Runs one frame of the game.</summary>
@@ -212,6 +213,9 @@ namespace UnityEngine
 			Input.BeginFrame();
 			foreach (MonoBehaviour b in Behaviours())
 				if (!b.m_started && b.m_awoken) { b.m_started = true; Call(b, "Start", null); }
+			// One fixed step a frame, then its trigger messages.
+			foreach (MonoBehaviour b in Behaviours()) if (b.m_started) Call(b, "FixedUpdate", null);
+			Physics.Step();
 			foreach (MonoBehaviour b in Behaviours()) if (b.m_started) Call(b, "Update", null);
 			foreach (InvokeEntry i in s_invokes.Where(i => i.time <= Time.time).ToList())
 			{

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's serialization: what a scene or prefab would have set. New
 // components get Unity's defaults for serialized fields (empty strings, arrays and lists); blank
 // placeholders (scene roots, loaded assets) get blank child objects for unset object references;
-// Instantiate copies serialized fields and points references inside the copied tree at the copies.
+// Instantiate copies serialized fields (and an engine component's properties) and points references
+// inside the copied tree at the copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -69,6 +70,18 @@ namespace UnityEngine
 		internal static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
 			foreach (FieldInfo f in Fields(from.GetType())) f.SetValue(to, Copy(f.GetValue(from), map));
+			foreach (FieldInfo f in EngineState(from.GetType())) f.SetValue(to, Copy(f.GetValue(from), map));
+		}
+
+		/// <summary>What an engine component keeps in its properties (a collider's size, a camera's
+		/// view...): Unity serializes it with the component.</summary>
+		static FieldInfo[] EngineState(Type type)
+		{
+			var list = new List<FieldInfo>();
+			for (Type t = type; t != null && t.Assembly == typeof(Object).Assembly && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (f.Name.EndsWith(">k__BackingField") && !f.IsInitOnly) list.Add(f);
+			return list.ToArray();
 		}
 
 		/// <summary>How deep serializable classes inside serializable classes are copied (Unity stops too).</summary>
