@@ -25,7 +25,7 @@ public class EventDelegate
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
 	[NonSerialized] Callback mCallback;
-	[NonSerialized] Parameter[] mParameters;
+	[SerializeField] Parameter[] mParameters;	// a copy's references point into the copy, as the target's do
 
 	public EventDelegate() { }
 	public EventDelegate(Callback call) { mCallback = call; }
