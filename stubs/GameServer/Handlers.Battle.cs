@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the battle's paths (issue 12). A battle starts from a quest's
 // scenario (its AP or the quest's price paid), ends won (the points, drops and clear go into the
 // player's state), given up or continued (paid with the item the client names); a shop buy takes
-// the price and gives the goods, from the shop and price masters.
+// the price and gives the goods, from the shop and price masters; a friend request is kept.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +25,8 @@ namespace GameServer
 			routes["quest/BattleContinue"] = (r, a) => BattleContinue(s.Player, r, a);
 			routes["quest/BattleGiveUp"] = (r, a) => { if (Run(s.Player, r) == null) Fail(a); else s.Player.Battle = null; };
 			routes["shop/Buy"] = (r, a) => ShopBuy(s, r, a);
+			// A friend request (to the battle's helper): the users asked are kept.
+			routes["friend/Request"] = (r, a) => { foreach (JsonNode id in r.Arr("target")) if (id is JsonValue v && v.TryGetValue(out int user)) s.Player.FriendRequested.Add(user); };
 		}
 
 		/// <summary>The battle in progress, when the request names its quest and scenario.</summary>

@@ -1,4 +1,6 @@
 // Stand-in for the game's server: the player's battle in progress (issue 12).
+using System.Collections.Generic;
+
 namespace GameServer
 {
 	public sealed partial class PlayerState
@@ -8,5 +10,7 @@ namespace GameServer
 		public sealed class BattleRun { public int Quest, Scenario, Party, Assist, Npc, Continues; }
 
 		public BattleRun Battle;
+		/// <summary>The users the player asked to be friends.</summary>
+		public readonly SortedSet<int> FriendRequested = new SortedSet<int>();
 	}
 }
