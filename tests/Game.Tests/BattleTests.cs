@@ -277,7 +277,7 @@ namespace Game.Tests
 			BattleEnemy first = main.m_enemyArray.Single();
 			Assert.Equal(7, first.m_startGroundId);
 			Assert.Equal(new[] { 1, 2 }, spawn.m_waveArray.Select(w => w.Length));
-			Assert.Equal(5f, spawn.m_waveArray[1][1].m_generateTime);
+			Assert.Equal(15f, spawn.m_waveArray[1][1].m_generateTime);
 
 			// Beaten, it ends the wave: the slot, then the next wave, whose enemies jump in by their timing.
 			first.OnDamage(Blow());
@@ -286,7 +286,7 @@ namespace Game.Tests
 			RunUntil(() => { Tips(main); return main.m_enemyArray.Count == 1; });
 			float jumped = Time.time;
 			RunUntil(() => { Tips(main); return main.m_enemyArray.Count == 2; });
-			Assert.InRange(Time.time - jumped, 4.5f, 5.5f);
+			Assert.InRange(Time.time - jumped, 14.5f, 15.5f);
 			Assert.Equal(new[] { 7, 15 }, main.m_enemyArray.Select(e => e.m_startGroundId));
 		}
 
