@@ -14,7 +14,7 @@ public static partial class Scenes
 		// The start scenes set up the system objects without asking for a session first.
 		Application.RegisterScene("Logo", StartScene, typeof(BootStrap), typeof(LogoManager));
 		Application.RegisterScene("Title", roots => { StartScene(roots); Title((TitleManager)roots[1]); }, typeof(BootStrap), typeof(TitleManager), typeof(UICamera));
-		Application.RegisterScene("Movie", StartScene, typeof(BootStrap), typeof(MovieSceneManager));
+		Application.RegisterScene("Movie", roots => { StartScene(roots); Movie((MovieSceneManager)roots[1]); }, typeof(BootStrap), typeof(MovieSceneManager));
 		Application.RegisterScene("Login", StartScene, typeof(BootStrap), typeof(LoginManager));
 		Application.RegisterScene("Download", typeof(DownloadManager));
 		Application.RegisterScene("Loading", typeof(LoadingManager), typeof(LoadAssetManager));
@@ -24,16 +24,39 @@ public static partial class Scenes
 		Application.RegisterScene("ADV", GameScene, typeof(BootStrap), typeof(ADV.ADVManager));
 	}
 
-	/// <summary>The title's touch area covers the screen, and a touch on it starts the game.</summary>
+	/// <summary>The title's touch area covers the screen, and a touch on it starts the game; its
+	/// other buttons open the rules, reset the cache, transfer the account, play the movie and show
+	/// the ad banner. The back key's object covers the screen behind them.</summary>
 	static void Title(TitleManager title)
 	{
 		NGUITools.AddMissingComponent<BoxCollider>(title.m_sTouchScreen.gameObject).size = new Vector3(Screen.width, Screen.height, 0f);
 		title.m_sTouchScreen.onClick.Add(new EventDelegate(title.OnGotoHome));
+		Wire(title, "OpenRuleURL", title.m_sOpenRuleButton);
+		Wire(title, "OnReset", title.m_sResetButton);
+		Wire(title, "OnSelectTransfer", title.m_sTransferButton);
+		Wire(title, "StartMovie", title.m_sMovieButton);
+		Wire(title, "OnNoahConnect");
+		BackKey(title.m_quitKey);
+	}
+
+	/// <summary>The movie object plays the opening on the scene's movie player.</summary>
+	static void Movie(MovieSceneManager movie)
+	{
+		movie.m_movieObject.SetActive(false);
+		movie.m_movieObject.AddComponent<CriMovie>().m_criMana = movie.m_manaPlayer;
+	}
+
+	/// <summary>A back-key object covers the screen behind the widgets, so that its camera's ray hits it.</summary>
+	public static void BackKey(BaseEscKey key)
+	{
+		NGUITools.AddMissingComponent<BoxCollider>(key.gameObject).size = new Vector3(Screen.width, Screen.height, 0f);
+		key.transform.localPosition = new Vector3(0f, 0f, 1f);
 	}
 
 	/// <summary>A button of the scene that calls handler, a public method of the manager that nothing
 	/// in src/ calls: the manager's own button field where one is meant for it, else a blank child of
-	/// the manager named after the handler, with a UIButton and a box collider.</summary>
+	/// the manager named after the handler, with a UIButton and a box collider. Its place and size
+	/// are the scene's art: the box has no size, so `click` reaches it and a tap does not.</summary>
 	public static UIButton Wire(MonoBehaviour manager, string handler, UIButton button = null)
 	{
 		if (button == null)
@@ -42,7 +65,7 @@ public static partial class Scenes
 			child.transform.SetParent(manager.transform, false);
 			button = child.AddComponent<UIButton>();
 		}
-		NGUITools.AddMissingComponent<BoxCollider>(button.gameObject);
+		NGUITools.AddMissingComponent<BoxCollider>(button.gameObject).size = Vector3.zero;
 		button.onClick.Add(new EventDelegate(manager, handler));
 		return button;
 	}
@@ -56,7 +79,7 @@ public static partial class Scenes
 	/// <summary>BootStrap's system prefabs: what the first scene builds once and keeps.</summary>
 	static void GameScene(Component[] roots)
 	{
-		((BootStrap)roots[0]).m_asSystemPrefabPath = new[] { Prefab(typeof(Sound_Manager)), Prefab(typeof(TextManager)), Prefab(typeof(FadeController)), Prefab(typeof(NoahHandler)) };
+		((BootStrap)roots[0]).m_asSystemPrefabPath = new[] { Prefab(typeof(Sound_Manager)), Prefab(typeof(TextManager)), Prefab(typeof(FadeController)), Prefab(typeof(NoahHandler)), Prefab(typeof(WebViewNP)) };
 	}
 
 	static GameObject Prefab(Type component)

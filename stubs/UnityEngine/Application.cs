@@ -121,6 +121,6 @@ namespace UnityEngine
 			foreach (Component c in roots) c.gameObject.PutInScene();
 		}
 
-		internal static void ResetScenes() { s_pending.Clear(); loadedLevelName = string.Empty; }
+		internal static void ResetScenes() { s_pending.Clear(); loadedLevelName = string.Empty; isQuitting = false; }
 	}
 }

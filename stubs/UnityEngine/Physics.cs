@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's physics (colliders, rigid bodies, raycasts): state holders that
-// hit nothing.
+// Stand-in for the Unity engine's physics (colliders, rigid bodies, raycasts): state holders; a ray
+// hits the boxes of active box colliders (the nearest first), other shapes hit nothing.
 namespace UnityEngine
 {
 	public struct Ray
@@ -39,11 +39,21 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(ray, out hitInfo); }
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, -1); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, -1); }
+		/// <summary>The nearest active box collider on the layers of the mask that the ray meets within distance.</summary>
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+			{
+				RaycastHit hit;
+				if ((layerMask & (1 << box.gameObject.layer)) != 0 && box.Raycast(ray, out hit, distance) && (hitInfo.collider == null || hit.distance < hitInfo.distance)) hitInfo = hit;
+			}
+			return hitInfo.collider != null;
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit hit; return Raycast(new Ray(origin, direction), out hit); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(new Ray(origin, direction), out hitInfo, distance); }
 		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
 		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return new RaycastHit[0]; }
 		public static void IgnoreCollision(Collider a, Collider b) { }
@@ -56,9 +66,33 @@ namespace UnityEngine
 		public bool isTrigger { get; set; }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
+		public virtual bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
 	}
-	public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } = Vector3.one; }
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+
+		/// <summary>The ray against the box (axis-aligned, at the object's position and scale), from its origin on.</summary>
+		public override bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+		{
+			hitInfo = new RaycastHit();
+			if (!enabled || !gameObject.activeInHierarchy) return false;
+			Vector3 c = transform.TransformPoint(center), e = Vector3.Scale(transform.lossyScale, size) / 2f;
+			float near = 0f, far = distance;
+			for (int i = 0; i < 3; i++)
+			{
+				float o = ray.origin[i], d = ray.direction[i], lo = c[i] - Mathf.Abs(e[i]), hi = c[i] + Mathf.Abs(e[i]);
+				if (d == 0f) { if (o < lo || o > hi) return false; continue; }
+				float t1 = (lo - o) / d, t2 = (hi - o) / d;
+				near = Mathf.Max(near, Mathf.Min(t1, t2));
+				far = Mathf.Min(far, Mathf.Max(t1, t2));
+				if (near > far) return false;
+			}
+			hitInfo = new RaycastHit { collider = this, distance = near, point = ray.GetPoint(near), normal = -ray.direction };
+			return true;
+		}
+	}
 	public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; }
 	public class CapsuleCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; public float height { get; set; } = 2f; public int direction { get; set; } = 1; }
 	public class MeshCollider : Collider { }

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UICamera: the event system that turns touches into messages to the touched
 // object. Nothing is drawn, so the only shapes a touch can hit are box colliders: a touch that ends
-// on the box of an active collider (the UI root at the screen's centre, one unit a pixel) clicks
-// the front-most such object (highest widget depth). The host's `click` command and tests can also
+// on the box of an active collider (a box of no size is hit by nothing; the UI root at the screen's centre, one unit a pixel) clicks
+// the front-most such object (highest widget depth, then nearest the camera). The host's `click` command and tests can also
 // name the object, through UICamera.Click.
 //
 // UICamera.Click(go) does what a touch on that object does in NGUI. The object must be active and,
@@ -43,14 +43,16 @@ public class UICamera : MonoBehaviour
 		Vector2 p = Input.GetTouch(0).position - new Vector2(Screen.width / 2f, Screen.height / 2f);
 		GameObject hit = null;
 		int depth = int.MinValue;
+		float z = float.MaxValue;
 		foreach (BoxCollider box in FindObjectsOfType<BoxCollider>())
 		{
 			if (!box.enabled) continue;
 			Vector3 c = box.transform.TransformPoint(box.center), e = Vector3.Scale(box.transform.lossyScale, box.size) / 2f;
-			if (Mathf.Abs(p.x - c.x) > Mathf.Abs(e.x) || Mathf.Abs(p.y - c.y) > Mathf.Abs(e.y)) continue;
+			if (e.x == 0f || e.y == 0f || Mathf.Abs(p.x - c.x) > Mathf.Abs(e.x) || Mathf.Abs(p.y - c.y) > Mathf.Abs(e.y)) continue;
 			UIWidget w = box.GetComponent<UIWidget>();
 			int d = w != null ? w.depth : 0;
-			if (d >= depth) { depth = d; hit = box.gameObject; }
+			// Of equal depth, the one nearer the camera (the smaller z; the later one on a tie).
+			if (d > depth || (d == depth && c.z <= z)) { depth = d; z = c.z; hit = box.gameObject; }
 		}
 		if (hit != null) Click(hit);
 	}
