@@ -1,6 +1,7 @@
 // The renderer's stand-in for the host's "screen" command: the active objects that show
-// something (a label's text, a sprite's name, a button), each by its path. Siblings of one name
-// get their index ("Item[1]"), and Find takes the same paths back for "click".
+// something (a label's text, a sprite's name, a button), each by its path (a part that its out
+// animation took away is off the screen). Siblings of one name get their index ("Item[1]"), and
+// Find takes the same paths back for "click".
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,12 +44,18 @@ public static class Screen_
 
 	static IEnumerable<Transform> Roots()
 	{
-		return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.gameObject.activeInHierarchy);
+		return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && Shown(t));
 	}
 
 	static IEnumerable<Transform> Children(Transform t)
 	{
-		foreach (Transform child in t) if (child.gameObject.activeInHierarchy) yield return child;
+		foreach (Transform child in t) if (Shown(child)) yield return child;
+	}
+
+	/// <summary>Active, and not a window or part that its out animation has taken off the screen.</summary>
+	static bool Shown(Transform t)
+	{
+		return t.gameObject.activeInHierarchy && !t.GetComponents<AnimationController>().Any(a => a.enabled && a.IsOutAnimationEnd());
 	}
 
 	/// <summary>Each object with its name, and its index among the siblings of the same name where there are several.</summary>

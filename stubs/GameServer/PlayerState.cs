@@ -12,8 +12,8 @@ namespace GameServer
 		public sealed class Quest { public int Clear; public readonly SortedDictionary<int, Section> Sections = new SortedDictionary<int, Section>(); }
 		public sealed class Section { public int Clear, Chal, BattleClear; }
 		public sealed class Mission { public int Count, Clear, RewardGet; }
-		public sealed class Equip { public long Id; public int Cn, Level = 1, Custody; }
-		public sealed class Chara { public int Cn, Level = 1, Exp, Behavior; }
+		public sealed partial class Equip { public long Id; public int Cn, Level = 1, Custody; }
+		public sealed partial class Chara { public int Cn, Level = 1, Exp, Behavior; }
 		public sealed class Member { public int No, Cn, Position, Behavior; public long[] Equip = new long[6]; }
 		public sealed class Party { public int No, Leader = 1; public readonly List<Member> Members = new List<Member>(); }
 
@@ -123,7 +123,7 @@ namespace GameServer
 			return new JsonObject
 			{
 				["item"] = Array(Items, i => new JsonObject { ["id"] = i.Key, ["cn"] = i.Key, ["count"] = i.Value }),
-				["equip"] = Array(Equips, e => new JsonObject { ["id"] = e.Id, ["cn"] = e.Cn, ["level"] = e.Level, ["custody"] = e.Custody }),
+				["equip"] = Array(Equips, EquipJson),
 				["equip_stamp"] = new JsonArray(),
 				["material"] = Array(Materials, m => new JsonObject { ["id"] = m.Key, ["cn"] = m.Key, ["count"] = m.Value }),
 				["modifier"] = Array(Modifiers, m => new JsonObject { ["cn"] = m.Key, ["count"] = m.Value }),
@@ -137,7 +137,8 @@ namespace GameServer
 			{
 				["list"] = Array(Charas, c => new JsonObject
 				{
-					["cn"] = c.Cn, ["level"] = c.Level, ["level_exp"] = c.Exp, ["behavior"] = c.Behavior, ["playable"] = 1, ["equip_myset"] = new JsonArray(),
+					["cn"] = c.Cn, ["level"] = c.Level, ["level_exp"] = c.Exp, ["behavior"] = c.Behavior, ["playable"] = 1, ["equip_myset"] = MysetJson(c),
+					["extend"] = c.Extend, ["extend_expire"] = c.ExtendExpire == default(DateTime) ? null : Date(c.ExtendExpire),
 				}),
 			};
 		}

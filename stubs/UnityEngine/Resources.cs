@@ -54,10 +54,17 @@ namespace UnityEngine
 		}
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		/// <summary>The asset at path; untyped, the one already loaded there as its own type (a
+		/// scene table names a texture's type so), else a blank placeholder.</summary>
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			string key = path + "|" + systemTypeInstance.FullName;
 			Object o;
+			if (systemTypeInstance == typeof(Object) && !s_assets.ContainsKey(key))
+			{
+				o = s_assets.Where(a => a.Key.StartsWith(path + "|") && a.Value).Select(a => a.Value).FirstOrDefault();
+				if (o) return o;
+			}
 			if (!s_assets.TryGetValue(key, out o) || !o) s_assets[key] = o = Placeholder(path, systemTypeInstance);
 			return o;
 		}
