@@ -39,18 +39,16 @@ public static partial class Scenes
 		SubScene("MaterialSell", EHomeType.eMATERIALSELL, typeof(HomeManager), r => MaterialSell((MaterialSellManager)r[2]), typeof(MaterialSellManager));
 	}
 
-	/// <summary>The smithy's root: the smith (the mix, the evolution) and the creator's workshop, each
-	/// with its stall's buttons to those screens (the launcher's), and the buttons that call each out.</summary>
+	/// <summary>The smithy's root: the smith and the creator (their models' places, a button that
+	/// calls each out), and the buttons to the mix, the evolution and the creator (the launcher's).</summary>
 	static void MixRoot(LauncherManager launcher, EquipMixRoot root)
 	{
 		root.m_campaign = Pieces<UISprite>(root, "campaign", 3).Select(c => { c.gameObject.SetActive(false); return c.gameObject; }).ToArray();
 		root.m_goCharaLive2D = new[] { Piece<Transform>(root, "smith").gameObject, Piece<Transform>(root, "creator").gameObject };
 		root.m_charaMessage = Pieces<UILabel>(root, "message", 2);
-		Relink(ref root.m_smithRootAnim, root.m_goCharaLive2D[0].AddComponent<AnimationController>());
-		Relink(ref root.m_creatorRootAnim, root.m_goCharaLive2D[1].AddComponent<AnimationController>());
-		Wire(launcher, "OnPressEquipMix", Piece<UIButton>(root.m_smithRootAnim, "OnPressEquipMix"));
-		Wire(launcher, "OnPressEquipEvol", Piece<UIButton>(root.m_smithRootAnim, "OnPressEquipEvol"));
-		Wire(launcher, "GotoCreator", Piece<UIButton>(root.m_creatorRootAnim, "GotoCreator"));
+		Wire(launcher, "OnPressEquipMix", Piece<UIButton>(root, "OnPressEquipMix"));
+		Wire(launcher, "OnPressEquipEvol", Piece<UIButton>(root, "OnPressEquipEvol"));
+		Wire(launcher, "GotoCreator", Piece<UIButton>(root, "GotoCreator"));
 		Wire(root, "OnBlacksmith");
 		Wire(root, "OnCreator");
 	}
@@ -78,7 +76,8 @@ public static partial class Scenes
 		Relink(ref evol.m_evolWindowAnim, evol.m_materialWindow.gameObject.AddComponent<AnimationController>());
 		EquipList(evol.m_baseWIndow, evol, "selectEquipBase", EquipSort.ESaveGroup.eEVOL_BASE);
 		evol.m_materialWindow.m_materialPage.transform.SetParent(evol.m_materialWindow.m_scrollView.transform, false);
-		ListRow<EquipEvolMaterialListItem>(ref evol.m_materialWindow.m_listItemPrefab, row => { });
+		ListRow<EquipEvolMaterialListItem>(ref evol.m_materialWindow.m_listItemPrefab, row => MaterialIconParts(row.m_icon));
+		evol.m_materialWindow.gameObject.SetActive(false);
 		Relink(ref evol.m_btnBack, Wire(evol, "ChangeBaseWindow", Piece<UIButton>(evol.m_materialWindow, "ChangeBaseWindow")));
 		Wire(evol, "OnButtonExec", evol.m_cost.m_btmExec);
 		Show(evol.m_rootManager);
@@ -135,7 +134,19 @@ public static partial class Scenes
 	/// <summary>A material's row: its touch picks it.</summary>
 	static void MaterialRow(MaterialIcon icon)
 	{
+		MaterialIconParts(icon);
 		Wire(icon, "OnButtonClick", icon.m_btnIcon);
+	}
+
+	/// <summary>A material's icon: its rarity's stars and its sale price's mark.</summary>
+	static MaterialIcon MaterialIconParts(MaterialIcon icon)
+	{
+		icon.m_rarity = new MaterialIcon.Rarity { obj = Piece<UIGrid>(icon, "rarity") };
+		icon.m_rarity.stars = Pieces<UISprite>(icon.m_rarity.obj, "star", 5);
+		icon.m_sell = new MaterialIcon.Sell { obj = Piece<TweenAlpha>(icon, "sell") };
+		icon.m_sell.item = Piece<UISprite>(icon.m_sell.obj, "item");
+		icon.m_sell.num = Piece<UILabel>(icon.m_sell.obj, "num");
+		return icon;
 	}
 
 	/// <summary>A list of equipment (a page of rows, a touch on one sends it to the screen's handler)
@@ -161,7 +172,7 @@ public static partial class Scenes
 	static void Confirm(EquipMixConfirm confirm)
 	{
 		ListRow<EquipIcon>(ref confirm.m_goArmorIconPrefab, icon => { });
-		ListRow<MaterialIcon>(ref confirm.m_goMaterialIconPrefab, icon => { });
+		ListRow<MaterialIcon>(ref confirm.m_goMaterialIconPrefab, icon => MaterialIconParts(icon));
 		ListRow<PlanIcon>(ref confirm.m_goCreatorIconPrefab, icon => { });
 		Wire(confirm, "OnExecButton");
 		Wire(confirm, "OnCancelButton");
@@ -308,7 +319,11 @@ public static partial class Scenes
 	/// presets' window (its eight panels), the cost extension's item popup, and the buttons.</summary>
 	static void Equip(EquipMenuManager equip, EquipMenuChara model)
 	{
-		foreach (PartyEditEquipElementTable table in new[] { equip.m_sAtkElement, equip.m_sDefElement, equip.m_sMysetWindow.m_sAtkElement, equip.m_sMysetWindow.m_sDefElement })
+		PartyEditEquipSelect myset = equip.m_sMysetWindow;
+		Renew(ref myset.m_sSkillInfo);
+		Renew(ref myset.m_sAbilityInfo);
+		Relink(ref myset.m_sModel, model.m_charaModel);	// the presets show the screen's character
+		foreach (PartyEditEquipElementTable table in new[] { equip.m_sAtkElement, equip.m_sDefElement, Renew(ref myset.m_sAtkElement), Renew(ref myset.m_sDefElement) })
 			ElementTable(table);
 		Relink(ref equip.m_status.m_charaModel, model);
 		Relink(ref equip.m_animCharaModel, model.gameObject.AddComponent<AnimationController>());
@@ -358,7 +373,6 @@ public static partial class Scenes
 		Wire(list, "OnResetEquipTap");
 
 		// The presets: eight panels (a set each) in a scrolling view; a touch on one centres it.
-		PartyEditEquipSelect myset = equip.m_sMysetWindow;
 		Relink(ref myset.m_sInOut, myset.gameObject.AddComponent<AnimationController>());
 		myset.m_sGrid.transform.SetParent(myset.m_sView.transform, false);
 		Relink(ref myset.m_sCenter, myset.m_sGrid.gameObject.AddComponent<UICenterOnChild>());
@@ -414,6 +428,7 @@ public static partial class Scenes
 	{
 		popup.AddComponent<TweenAlpha>().enabled = false;
 		UIPlayTween close = popup.AddComponent<UIPlayTween>();
+		close.tweenTarget = popup;
 		close.trigger = AnimationOrTween.Trigger.OnActivate;
 		close.playDirection = AnimationOrTween.Direction.Reverse;
 		close.disableWhenFinished = AnimationOrTween.DisableCondition.DisableAfterReverse;
@@ -471,7 +486,7 @@ public static partial class Scenes
 	static void PopupEvolConfirm(GameObject popup)
 	{
 		var confirm = popup.AddComponent<EquipEvolConfirm>();
-		ListRow<MaterialIcon>(ref confirm.m_goMaterialIconPrefab, icon => { });
+		ListRow<MaterialIcon>(ref confirm.m_goMaterialIconPrefab, icon => MaterialIconParts(icon));
 		Wire(confirm, "OnExecButton");
 		Wire(confirm, "OnCancelButton");
 	}

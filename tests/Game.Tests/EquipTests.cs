@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -17,16 +18,18 @@ namespace Game.Tests
 		readonly PlayerState m_player;
 
 		/// <summary>A player past the tutorial: three characters (the hero alone in the main party), a
-		/// long sword (id 1), a mithril sword (id 2) and a shield (id 3), alchemy points, iron ore, AI
+		/// long sword (id 1), a mithril sword (id 2) and a shield (id 3), magic stones, alchemy points, iron ore, AI
 		/// books, a cost extension and modifier stones.</summary>
 		public EquipTests()
 		{
+			PlayerPrefs.DeleteAll();
 			m_player = PlayerState.New(7, "device-guid", () => DateTime.Now, 50);
 			for (int cn = 1; cn <= 18; cn++) m_player.Tutorial[cn] = 1;
 			m_player.Charas.Add(new PlayerState.Chara { Cn = 2 });
 			m_player.Charas.Add(new PlayerState.Chara { Cn = 3 });
 			foreach (int cn in new[] { 100001, 100004, 100002 }) m_player.AddEquip(cn);
 			m_player.Items[Handlers.ALCHEMY_POINT] = 5000;
+			m_player.Items[1] = 10;
 			m_player.Items[20] = 1;
 			m_player.Items[500] = 1;
 			m_player.Materials[1] = 5;
@@ -58,7 +61,20 @@ namespace Game.Tests
 			RunUntil(() => (quiet = Application.isLoadingLevel || SceneChanger.IsExec || NetworkManager.IsExec() ? 0 : quiet + 1) > 60);
 		}
 
-		static void Tap(string path) { Wait(() => Click(path)); }
+		/// <summary>A click as the host's, then the wait; a path not on the screen fails with what the screen shows.</summary>
+		static void Tap(string path)
+		{
+			if (Screen_.Find(path) == null)
+			{
+				var screen = new System.IO.StringWriter();
+				TextWriter output = Console.Out;
+				Console.SetOut(screen);
+				Screen_.Print();
+				Console.SetOut(output);
+				Assert.Fail("not on the screen: " + path + "\n" + screen);
+			}
+			Wait(() => Click(path));
+		}
 
 		static string Text(string path) { return Screen_.Find(path).GetComponent<UILabel>().text; }
 
@@ -131,7 +147,7 @@ namespace Game.Tests
 		public void TheForgeSpendsTheMaterialAndPointsAndLevelsTheBaseUp()
 		{
 			Open(l => l.GotoEquipMixRoot());
-			Tap("HomeManager/EquipMixRoot/smith/OnPressEquipMix");
+			Tap("HomeManager/EquipMixRoot/OnPressEquipMix");
 			Tap(Smith + "m_btnBaseSelect");
 			Tap(Smith + "m_baseWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon");	// the long sword
 			Tap(Smith + "m_materialWindow/m_centerGridWindow/m_prefabPage(Clone)/1/m_icon");	// the mithril sword
@@ -149,6 +165,146 @@ namespace Game.Tests
 			Assert.Equal(new long[] { 1, 3 }, m_player.Equips.Select(e => e.Id));
 			Assert.Equal(150, m_player.Equips[0].Exp);
 			Assert.Equal(4900, m_player.Items[Handlers.ALCHEMY_POINT]);
+		}
+
+		/// <summary>The equipment screen of the main party's leader, through party edit's equipment tab.</summary>
+		void OpenEquipment()
+		{
+			Open(l => l.GotoPartyEdit());
+			Tap(Edit + "tab[1]");
+			Tap(Edit + "m_sEquipInfo/m_sGrid/chara_01/OnGotoEquip");
+		}
+
+		void ChooseWeapon(int row)
+		{
+			Tap(Menu + "m_status/types/MAIN_WEAPON/OnTap");
+			if (row < 0) Tap(Menu + "m_equipChoice/OnWeaponNone");
+			else Tap(Menu + "m_equipChoice/m_window/m_centerGridWindow/m_prefabPage(Clone)/" + row + "/m_icon");
+			Tap(Menu + "m_equipChoice/OnChoiceEquipTap");
+		}
+
+		[Fact]
+		public void APresetKeepsTheEquipmentAndLoadsItBack()
+		{
+			OpenEquipment();
+			ChooseWeapon(1);
+			Tap(Menu + "OnMysetSave");
+			Tap(Menu + "m_sMysetWindow/m_sDecideBtn");	// the first set
+			Assert.Equal(new long[] { 2, 0, 0, 0, 0, 0 }, m_player.Charas[0].Myset[1]);
+
+			ChooseWeapon(-1);
+			Assert.Equal("0/", Text(Menu + "m_status/m_totalCost"));
+			Tap(Menu + "OnMysetLoad");
+			Tap(Menu + "m_sMysetWindow/m_sDecideBtn");
+			Assert.Equal("5/", Text(Menu + "m_status/m_totalCost"));
+		}
+
+		[Fact]
+		public void ACostExtensionItemRaisesTheCharactersCostLimitForADay()
+		{
+			OpenEquipment();
+			Tap(Menu + "m_status/m_costExtendButton");
+			Tap(Menu + "m_status/m_itemUsePopup/m_grid/000500000500/m_sButton");
+			Tap("Popup/m_sButtonGrid/Button0");
+			Assert.Equal("20", Text(Menu + "m_status/m_limitCost"));
+			Assert.StartsWith("コスト拡張中　あと23時間", Text(Menu + "m_status/m_costExtendExpire"));
+			Assert.False(Shown(Menu + "m_status/m_itemUsePopup"));
+			Assert.Equal(Handlers.EXTEND_COST, m_player.Charas[0].Extend);
+			Assert.False(m_player.Items.ContainsKey(500));
+		}
+
+		/// <summary>The smithy's root, and one of its screens by its stall's button.</summary>
+		void OpenSmithy(string button)
+		{
+			Open(l => l.GotoEquipMixRoot());
+			Tap("HomeManager/EquipMixRoot/" + button);
+		}
+
+		[Fact]
+		public void EvolutionTurnsTheBaseIntoTheRecipesResultForItsMaterialsAndPrice()
+		{
+			OpenSmithy("OnPressEquipEvol");
+			const string Evol = "HomeManager/EquipEvolManager/";
+			Tap(Evol + "m_baseWIndow/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon");	// the long sword
+			Assert.Equal("ミスリルソード", Text(Evol + "m_baseStatus/m_sResultName"));
+			Assert.Equal("500", Text(Evol + "m_cost/m_cost"));
+			Tap(Evol + "m_cost/m_btmExec");
+			Tap("PopupEquipMix01(Clone)/OnExecButton");
+			RunUntil(() => Shown(Evol + "m_rootManager/m_goTouchScreen"));
+			Wait(() => Input.Tap(Vector2.zero));
+
+			Assert.Equal(100004, m_player.Equips[0].Cn);
+			Assert.Equal(2, m_player.Materials[1]);
+			Assert.Equal(4500, m_player.Items[Handlers.ALCHEMY_POINT]);
+		}
+
+		[Fact]
+		public void TheCreatorPutsAModifierStoneOnAPiece()
+		{
+			OpenSmithy("GotoCreator");
+			const string Creator = "HomeManager/CreatorManager/";
+			Tap(Creator + "m_baseWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon");	// the long sword
+			Tap(Creator + "m_palnWindow/m_centerGridWindow/m_prefabPage(Clone)/0/OnButtonClick");
+			Assert.Equal("氷の紋章", Text(Creator + "m_status/m_sModifierName"));
+			Assert.Equal("300", Text(Creator + "m_cost/m_cost"));
+			Tap(Creator + "m_cost/m_btmExec");
+			Tap(Creator + "m_confirm/OnExecButton");
+			RunUntil(() => Shown(Creator + "m_mixBackManager/m_goTouchScreen"));
+			Wait(() => Input.Tap(Vector2.zero));
+
+			Assert.Equal(2, m_player.Equips[0].Modifier);
+			Assert.False(m_player.Modifiers.ContainsKey(2));
+			Assert.Equal(4700, m_player.Items[Handlers.ALCHEMY_POINT]);
+		}
+
+		[Fact]
+		public void ShortAlchemyPointsOfferTheShopsPacks()
+		{
+			m_player.Items[Handlers.ALCHEMY_POINT] = 40;
+			OpenSmithy("OnPressEquipMix");
+			Tap(Smith + "m_btnBaseSelect");
+			Tap(Smith + "m_baseWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon");
+			Tap(Smith + "m_materialWindow/m_centerGridWindow/m_prefabPage(Clone)/1/m_icon");
+			Tap(Smith + "m_mixCost/m_btmExec");
+			Assert.StartsWith("錬金ポイントが60足りません。", Text("PopupAddRenkin(Clone)/m_sMessage"));
+			Tap("PopupAddRenkin(Clone)/OnBuy");
+			Assert.Equal("錬金ポイント1000", Text("PopupShopItem(Clone)/m_sGrid/00010/m_sItemName"));
+			Tap("PopupShopItem(Clone)/m_sGrid/00010/Buy");
+			Tap("Popup/m_sButtonGrid/Button0");
+			Assert.Contains(m_calls, c => c.StartsWith("shop/Buy"));
+		}
+
+		[Fact]
+		public void TheMaterialListShowsWhatIsHeldAndASaleGivesTheVendPrice()
+		{
+			OpenHome();
+			Wait(() => Application.LoadLevelAdditive("MaterialList"));
+			Assert.Equal("×5", Text("HomeManager/MaterialListManager/m_materialWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_num"));
+			UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<HomeManager>().gameObject);
+
+			Wait(() => Application.LoadLevelAdditive("MaterialSell"));
+			const string Sell = "HomeManager/MaterialSellManager/";
+			Tap(Sell + "m_materialWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_btnIcon");
+			Tap(Sell + "m_materialInfo/digit[0]/up");
+			Assert.Equal("20", Text(Sell + "m_materialInfo/m_addPoint"));
+			Tap(Sell + "m_materialInfo/m_btnReady");
+			Tap(Sell + "m_materialReady/OnSellExecute");
+			Assert.Equal(3, m_player.Materials[1]);
+			Assert.Equal(5020, m_player.Items[Handlers.ALCHEMY_POINT]);
+			Assert.Equal("×3", Text(Sell + "m_materialWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_num"));
+		}
+
+		[Fact]
+		public void TheSortPopupOrdersAListAndKeepsTheChoice()
+		{
+			OpenSmithy("OnPressEquipMix");
+			Tap(Smith + "m_btnBaseSelect");
+			Tap(Smith + "m_baseWindow/OnSortPopup");
+			Tap("PopupSort(Clone)/sort/ATK_DESC");
+			Tap("PopupSort(Clone)/OnDecide");
+			Assert.Equal("ATK", Text(Smith + "m_baseWindow/sort"));
+			Assert.Equal("60", Text(Smith + "m_baseWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon/m_sStatus"));
+			Assert.Equal(EquipSort.ESortType.eATK_DESC, EquipSort.LoadParam(EquipSort.ESaveGroup.eMIX_BASE).m_sortType);
 		}
 	}
 }
