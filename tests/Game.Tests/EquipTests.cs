@@ -306,5 +306,81 @@ namespace Game.Tests
 			Assert.Equal("60", Text(Smith + "m_baseWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon/m_sStatus"));
 			Assert.Equal(EquipSort.ESortType.eATK_DESC, EquipSort.LoadParam(EquipSort.ESaveGroup.eMIX_BASE).m_sortType);
 		}
+
+		/// <summary>A formation of the main party with the hero alone wearing the piece as main weapon, as party edit sends it.</summary>
+		static void SendFormation(long weapon)
+		{
+			var api = new APICharaPartyFormation();
+			var hero = new FormationInfo.CharaInfo(1, 1, 0, 4, new CharaEquipInfo(new[] { weapon }));
+			api.Init(1, new FormationInfo { party_no = 1, leader_no = 1, chara = new System.Collections.Generic.List<FormationInfo.CharaInfo> { hero } });
+			Wait(() => NetworkManager.Regist(api));
+		}
+
+		[Fact]
+		public void EquipmentOverTheCostLimitIsNotSavedUnlessAnExtensionRuns()
+		{
+			long great = m_player.AddEquip(100005).Id;	// cost 12 against the hero's 10
+			var byCost = new EquipSort.EquipSortFilter { m_sortType = EquipSort.ESortType.eCOST_DESC };
+			EquipSort.SaveParam(EquipSort.ESaveGroup.eEQUIP_MENU, byCost);
+			OpenEquipment();
+			ChooseWeapon(0);
+			Assert.Equal("12/", Text(Menu + "m_status/m_totalCost"));
+			Assert.False(Screen_.Find(Menu + "m_status/m_equipSetButton").GetComponent<UIButton>().isEnabled);
+			Tap(Menu + "OnExit");
+			Assert.Equal("コストオーバーしています。\r\n保存せずに戻りますか？", Text("Popup/m_sContent"));
+
+			// The server refuses it too, until the hero's cost is extended (while the extension lasts).
+			SendFormation(great);
+			Assert.Equal(0, m_player.PartyList[0].Members[0].Equip[0]);
+			m_player.Charas[0].Extend = Handlers.EXTEND_COST;
+			m_player.Charas[0].ExtendExpire = DateTime.Now.AddSeconds(-1);
+			SendFormation(great);
+			Assert.Equal(0, m_player.PartyList[0].Members[0].Equip[0]);
+			m_player.Charas[0].ExtendExpire = DateTime.Now.AddHours(1);
+			SendFormation(great);
+			Assert.Equal(great, m_player.PartyList[0].Members[0].Equip[0]);
+		}
+
+		[Fact]
+		public void EvolutionWithoutTheRecipesMaterialsIsRefused()
+		{
+			m_player.Materials[1] = 2;	// the recipe asks for 3
+			OpenSmithy("OnPressEquipEvol");
+			const string Evol = "HomeManager/EquipEvolManager/";
+			Tap(Evol + "m_baseWIndow/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon");
+			Tap(Evol + "m_cost/m_btmExec");
+			Assert.Equal("進化できません", Text("Popup/m_sContent"));
+			Assert.Equal(100001, m_player.Equips[0].Cn);
+			Assert.Equal(2, m_player.Materials[1]);
+			Assert.Equal(5000, m_player.Items[Handlers.ALCHEMY_POINT]);
+		}
+
+		[Fact]
+		public void ASaleCountsNoMoreThanIsHeld()
+		{
+			OpenHome();
+			Wait(() => Application.LoadLevelAdditive("MaterialSell"));
+			const string Sell = "HomeManager/MaterialSellManager/";
+			Tap(Sell + "m_materialWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_btnIcon");
+			Tap(Sell + "m_materialInfo/digit[1]/up");	// ten asked, five held
+			Assert.Equal("50", Text(Sell + "m_materialInfo/m_addPoint"));
+
+			Wait(() => NetworkManager.InventorySellMaterial(new InventoryMaterialInfo { cn = 1, count = 6 }));
+			Assert.Equal(5, m_player.Materials[1]);
+			Assert.Equal(5000, m_player.Items[Handlers.ALCHEMY_POINT]);
+		}
+
+		[Fact]
+		public void ASwitchChangesTheMembersItNamesAndTheMainParty()
+		{
+			OpenHome();
+			Wait(() => NetworkManager.SwitchEnableAI(1, 1, 20));
+			Wait(() => NetworkManager.SetMainParty(2));
+			PlayerState.Member hero = m_player.PartyList[0].Members.Single();
+			Assert.Equal(20, hero.Behavior);
+			Assert.Equal(4, hero.Position);
+			Assert.Equal(2, m_player.MainParty);
+			Assert.Equal(2, GameStateManager.Party.main_no);
+		}
 	}
 }
