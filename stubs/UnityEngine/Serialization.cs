@@ -31,7 +31,7 @@ namespace UnityEngine
 
 		static bool IsObjectType(Type t) { return typeof(GameObject).IsAssignableFrom(t) || typeof(Component).IsAssignableFrom(t); }
 
-		internal static void InitDefaults(object c)
+		internal static void InitDefaults(object c, int depth = 0)
 		{
 			foreach (FieldInfo f in Fields(c.GetType()))
 			{
@@ -40,6 +40,14 @@ namespace UnityEngine
 				if (t == typeof(string)) f.SetValue(c, string.Empty);
 				else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+				else if (t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t)
+					&& (t.Namespace == null || !t.Namespace.StartsWith("System")) && t.GetConstructor(Type.EmptyTypes) != null && depth < MaxCopyDepth)
+				{
+					// A serializable class of the game's own is always there, with its own defaults (Unity's serializer makes it).
+					object v = Activator.CreateInstance(t);
+					InitDefaults(v, depth + 1);
+					f.SetValue(c, v);
+				}
 			}
 		}
 
@@ -94,12 +102,12 @@ namespace UnityEngine
 				return l;
 			}
 			Type t = v != null ? v.GetType() : null;
-			if (t != null && t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !(v is string) && !(v is Delegate)
+			if (t != null && (t.IsClass || t.IsValueType && !t.IsPrimitive && !t.IsEnum) && t.IsDefined(typeof(SerializableAttribute), false) && !(v is string) && !(v is Delegate)
 				&& (t.Namespace == null || !t.Namespace.StartsWith("System")) && depth < MaxCopyDepth)
 			{
-				// A serializable class (an NGUI EventDelegate...) is copied field by field, as Unity does,
-				// so that its references into the copied tree point at the copies.
-				object c = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				// A serializable class or struct (an NGUI EventDelegate...) is copied field by field, as Unity
+				// does, so that its references into the copied tree point at the copies.
+				object c = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				foreach (FieldInfo f in Fields(t)) f.SetValue(c, Copy(f.GetValue(v), map, depth + 1));
 				return c;

@@ -25,7 +25,7 @@ public class EventDelegate
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
 	[NonSerialized] Callback mCallback;
-	[NonSerialized] Parameter[] mParameters;
+	[SerializeField] Parameter[] mParameters;	// kept with the delegate, so a copy (Instantiate) calls with the copies' values
 
 	public EventDelegate() { }
 	public EventDelegate(Callback call) { mCallback = call; }

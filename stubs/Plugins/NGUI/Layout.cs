@@ -261,6 +261,16 @@ public class UICenterOnChild : MonoBehaviour
 	}
 }
 
+/// <summary>A touch on a child of a centred list centres it.</summary>
+public class UICenterOnClick : MonoBehaviour
+{
+	void OnClick()
+	{
+		UICenterOnChild center = NGUITools.FindInParents<UICenterOnChild>(gameObject);
+		if (center != null && center.enabled) center.CenterOn(transform);
+	}
+}
+
 /// <summary>An endless list: children sit itemSize apart along the scroll direction and the ones
 /// that leave one end of the clip region come back at the other.</summary>
 public class UIWrapContent : MonoBehaviour

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UICamera: the event system that turns touches into messages to the touched
-// object. Nothing is drawn, so the only shapes a touch can hit are box colliders: a touch that ends
-// on the box of an active collider (the UI root at the screen's centre, one unit a pixel) clicks
-// the front-most such object (highest widget depth). The host's `click` command and tests can also
+// object. Nothing is drawn, so the only shapes a touch can hit are box colliders: a touch that
+// begins and ends on the box of the same active collider (the UI root at the screen's centre, one
+// unit a pixel), the front-most such object (highest widget depth), clicks it. The host's `click` command and tests can also
 // name the object, through UICamera.Click.
 //
 // UICamera.Click(go) does what a touch on that object does in NGUI. The object must be active and,
@@ -37,10 +37,24 @@ public class UICamera : MonoBehaviour
 	/// <summary>The first UICamera in the scene: the one that handles events.</summary>
 	public static UICamera eventHandler { get { return FindObjectOfType<UICamera>(); } }
 
+	GameObject mPressed;
+
+	/// <summary>A touch presses the object under it as it begins and clicks it as it ends there.</summary>
 	void Update()
 	{
-		if (!useTouch || Input.touchCount == 0 || Input.GetTouch(0).phase != TouchPhase.Ended || eventHandler != this) return;
-		Vector2 p = Input.GetTouch(0).position - new Vector2(Screen.width / 2f, Screen.height / 2f);
+		if (!useTouch || Input.touchCount == 0 || eventHandler != this) return;
+		TouchPhase phase = Input.GetTouch(0).phase;
+		if (phase == TouchPhase.Began) mPressed = Hit(Input.GetTouch(0).position);
+		if (phase != TouchPhase.Ended) return;
+		GameObject hit = Hit(Input.GetTouch(0).position);
+		if (hit != null && hit == mPressed) Click(hit);
+		mPressed = null;
+	}
+
+	/// <summary>The front-most active box collider's object at a screen point, or null.</summary>
+	static GameObject Hit(Vector2 point)
+	{
+		Vector2 p = point - new Vector2(Screen.width / 2f, Screen.height / 2f);
 		GameObject hit = null;
 		int depth = int.MinValue;
 		foreach (BoxCollider box in FindObjectsOfType<BoxCollider>())
@@ -52,7 +66,7 @@ public class UICamera : MonoBehaviour
 			int d = w != null ? w.depth : 0;
 			if (d >= depth) { depth = d; hit = box.gameObject; }
 		}
-		if (hit != null) Click(hit);
+		return hit;
 	}
 
 	/// <summary>A touch on the object; false when it could not be touched.</summary>

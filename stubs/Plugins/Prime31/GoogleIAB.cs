@@ -1,9 +1,10 @@
 // Stand-in for the Prime31 Google in-app billing plug-in (GoogleIAB, GoogleIABManager's events,
 // GooglePurchase, GoogleSkuInfo, Prime31.Utils, namespace P31RestKit). Written from the scripts'
-// calls. It answers unpaid: billing is there, but the store sells nothing (an inventory query
-// lists no product details and only the purchases it holds), a purchase is never paid (it ends
-// as cancelled, -1005) and so no purchase completes by itself. Only a test's own call to
-// GoogleIAB.TestPurchase may set one. Answers come on a later frame, as the native plug-in's do.
+// calls. It answers unpaid: billing is there and the store lists the products asked for (with no
+// price: it knows none), but it sells nothing: an inventory query gives only the purchases it
+// holds, a purchase is never paid (it ends as cancelled, -1005) and so none completes by itself.
+// Only a test's own call to GoogleIAB.TestPurchase may set one. Answers come on a later frame, as
+// the native plug-in's do.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -69,7 +70,8 @@ public static class GoogleIAB
 	{
 		var wanted = new HashSet<string>(skus ?? new string[0]);
 		List<GooglePurchase> owned = s_owned.Where(p => wanted.Contains(p.productId)).ToList();
-		NativeCallbacks.Later(() => GoogleIABManager.QueryInventorySucceeded(owned, new List<GoogleSkuInfo>()));
+		List<GoogleSkuInfo> listed = wanted.Select(id => new GoogleSkuInfo { productId = id, price = string.Empty }).ToList();
+		NativeCallbacks.Later(() => GoogleIABManager.QueryInventorySucceeded(owned, listed));
 	}
 
 	public static void purchaseProduct(string sku, string developerPayload)
