@@ -543,6 +543,9 @@ public partial class TitleManager : MonoBehaviour
 	/// </summary>
 	private void LoadScene()
 	{
+		// A purchase left under way when the game last ended is restored first; its end comes back here.
+		if (PurchaseRestoration.Create(LoadScene)) { SetStep( EStep.eEND ); return; }
+
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Sound_Manager.SE.LoadMenuSE();
 
