@@ -61,6 +61,14 @@ namespace Game.Tests
 
 		int Held(int cn) { int n; return m_server.Player.Items.TryGetValue(cn, out n) ? n : 0; }
 
+		/// <summary>A player with 100 stones at the bazaar's gacha.</summary>
+		void Gacha()
+		{
+			Home((1, 100));
+			Go(l => l.GotoShop(), "Shop");
+			Press("GachaManager/Open");
+		}
+
 		/// <summary>Draws with a gacha's first price (one, or the set), skips the reveal to its list.</summary>
 		static void Draw(string gacha, string button)
 		{
@@ -73,10 +81,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheShopOpensOnItsMasterDataAndHistoryAndListsTheGachas()
 		{
-			Home((1, 100));
-			Go(l => l.GotoShop(), "Shop");
-			Assert.Equal(1, Calls("shop/History"));
-			Press("GachaManager/Open");
+			Gacha();
+			Assert.Equal(new[] { 17, 1 }, new[] { Calls("master/Data"), Calls("shop/History") });	// the title's 16 and the shop's tables
 			Assert.Equal("あと20回引けます", Text("GachaManager/m_sNormalGacha/m_sRemain"));
 			Assert.Equal("あと4回引けます", Text("GachaManager/m_sCountryGacha/m_sRemain"));
 		}
@@ -84,9 +90,7 @@ namespace Game.Tests
 		[Fact]
 		public void AGachaDrawsOneOrTheSetOfTenPaysItsPriceAndRevealsWhatCame()
 		{
-			Home((1, 100));
-			Go(l => l.GotoShop(), "Shop");
-			Press("GachaManager/Open");
+			Gacha();
 			Draw("m_sNormalGacha/Price", "m_sLotteryBtn");
 			Assert.Equal(95, Held(1));
 			Assert.Single(m_server.Player.Equips);
@@ -106,9 +110,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheLineupShowsThePickupFirstAndEachClassesRate()
 		{
-			Home((1, 100));
-			Go(l => l.GotoShop(), "Shop");
-			Press("GachaManager/Open");
+			Gacha();
 			Press("GachaManager/m_sCountryGacha/OnDispLineup");
 			Assert.Equal("ドラゴンソード", Text("GachaPickupWindow/m_sTable/1001/m_sCardInfo/m_sName"));
 			Assert.Equal("炎の紋章", Text("GachaPickupWindow/m_sTable/3001/m_sName"));
@@ -119,9 +121,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheRevealsSellButtonLeadsToTheEquipmentSale()
 		{
-			Home((1, 100));
-			Go(l => l.GotoShop(), "Shop");
-			Press("GachaManager/Open");
+			Gacha();
 			Draw("m_sCountryGacha/Price", "m_sLotteryBtn");
 			Click("GachaEffectManager/m_sCardList/OnSell");
 			RunUntil(() => Application.loadedLevelName == "EquipSell");
@@ -171,7 +171,7 @@ namespace Game.Tests
 			Home();
 			Go(l => l.GotoShop(), "Shop");
 			Press("ShopManager/OnOpenCashWindow");
-			Assert.Null(Screen_.Find(Cash + "Noah"));	// the ad stand-in has no offer wall
+			Assert.False(UnityEngine.Object.FindObjectOfType<PurchaseShopManager>().m_sNoahButton.transform.parent.gameObject.activeSelf);	// the ad stand-in has no offer wall
 			Press(Cash + "m_goMain/m_sScrollView/m_sGrid/PurchaseListItem(Clone)[1]/Buy");
 			Press(Age + "m_sYearGridView/m_sYearGrid/AgeYear(Clone)[30]");
 			Press(Age + "OnSelectYear");
