@@ -19,9 +19,9 @@ public static partial class Scenes
 		Application.RegisterScene("Download", typeof(DownloadManager));
 		Application.RegisterScene("Loading", typeof(LoadingManager), typeof(LoadAssetManager));
 		// The other scenes go to "Download" first when there is no session.
-		Application.RegisterScene("Home", GameScene, typeof(BootStrap), typeof(LauncherManager));
 		Application.RegisterScene("LoadADV", GameScene, typeof(BootStrap), typeof(ADV.ADVDownload));
 		Application.RegisterScene("ADV", GameScene, typeof(BootStrap), typeof(ADV.ADVManager));
+		RegisterHome();
 	}
 
 	/// <summary>The title's touch area covers the screen, and a touch on it starts the game.</summary>
@@ -56,7 +56,7 @@ public static partial class Scenes
 	/// <summary>BootStrap's system prefabs: what the first scene builds once and keeps.</summary>
 	static void GameScene(Component[] roots)
 	{
-		((BootStrap)roots[0]).m_asSystemPrefabPath = new[] { Prefab(typeof(Sound_Manager)), Prefab(typeof(TextManager)), Prefab(typeof(FadeController)), Prefab(typeof(NoahHandler)) };
+		((BootStrap)roots[0]).m_asSystemPrefabPath = new[] { Prefab(typeof(Sound_Manager)), Prefab(typeof(TextManager)), Prefab(typeof(FadeController)), Prefab(typeof(NoahHandler)), Prefab(typeof(WebViewNP)) };
 	}
 
 	static GameObject Prefab(Type component)

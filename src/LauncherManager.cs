@@ -254,6 +254,11 @@ public class LauncherManager : MonoBehaviour
 		m_bBusy = false;
 		// Runs after the busy flag clears, so tutorial steps see the newly loaded menu.
 		CheckTutorial();
+		// The home base collects the day's login bonus (its card, then the news and the missions).
+		if ( EHomeType.eHOMEBASE == home )
+		{
+			LoginBonusChecker.Check();
+		}
 	}
 
 	/// <summary>

@@ -25,12 +25,11 @@ namespace GameServer
 				{ "server/Status", (r, a) => { } },
 				{ "tips/List", (r, a) => a["tips"] = new JsonObject { ["list"] = Tips(s.DataFolder) } },
 				{ "url/List", (r, a) => a["url"] = new JsonObject { ["list"] = Urls(s) } },
-				{ "notice/List", (r, a) => a["notice"] = new JsonObject { ["bunner"] = new JsonArray() } },	// this server runs no notices
 				// user/
 				{ "user/CheckAccount", (r, a) => CheckAccount(s, r, a) },
 				{ "user/Create", (r, a) => { s.Player = PlayerState.New(s.Player.Id + 1, r.Str("guid"), s.Player.Clock, ApMax(s, 1)); a["user"] = s.Player.UserJson(1); } },
 				{ "user/Login", (r, a) => Login(s, r, a) },
-				{ "user/Status", (r, a) => a["user"] = s.Player.UserJson(0) },
+				{ "user/Status", (r, a) => { a["user"] = s.Player.UserJson(0); BoxStatus(s, a); } },
 				{ "user/NameUpdate", (r, a) => { s.Player.Name = r.Str("handle_name") ?? string.Empty; a["user"] = s.Player.UserJson(0); } },
 				{ "user/BirthdayUpdate", (r, a) => { s.Player.BirthYear = r.Str("birth_year"); s.Player.BirthMonth = r.Str("birth_month"); } },
 				{ "user/RecoveryAp", (r, a) => RecoveryAp(s.Player, r, a) },
@@ -57,6 +56,7 @@ namespace GameServer
 				{ "gacha/Status", (r, a) => a["gacha"] = s.Player.GachaJson() },
 			};
 			// Each area's paths, from its own file (Handlers.<Area>.cs).
+			HomeRoutes(s, routes);
 			return routes;
 		}
 
@@ -129,15 +129,24 @@ namespace GameServer
 			a["user"] = p.UserJson(1);
 		}
 
-		/// <summary>A mission of the master (any, when there is no mission table) counts one clear.</summary>
+		/// <summary>A mission of the master (any, when there is no mission table) counts one step, and
+		/// is cleared at its accomplish_count; a cleared one whose reward waits gives its reward (the
+		/// goods of its common icon) to the present box instead.</summary>
 		static void Accomplish(Server s, Request r, JsonObject a)
 		{
 			int cn = r.Int("mission_cn");
-			if (s.Master.Table("mission") != null && s.Master.Row("mission", cn) == null) { Fail(a); return; }
+			JsonObject row = s.Master.Row("mission", cn);
+			if (s.Master.Table("mission") != null && row == null) { Fail(a); return; }
 			PlayerState.Mission m;
 			if (!s.Player.Missions.TryGetValue(cn, out m)) s.Player.Missions[cn] = m = new PlayerState.Mission();
-			m.Count++;
-			m.Clear++;
+			if (m.Clear > 0 && m.RewardGet == 0)
+			{
+				m.RewardGet = 1;
+				int icon = MasterFiles.Int(row, "icon");
+				s.Player.AddPresent(icon / 10000 == 2 ? PlayerState.PRESENT_MATERIAL : PlayerState.PRESENT_ITEM, icon % 10000, MasterFiles.Int(row, "reward", 1), "ミッション報酬");
+				a["present"] = s.Player.PresentJson();
+			}
+			else if (++m.Count >= MasterFiles.Int(row, "accomplish_count", 1)) m.Clear++;
 			a["mission"] = s.Player.MissionJson();
 		}
 

@@ -51,6 +51,7 @@ namespace GameServer
 			p.Charas.Add(new Chara { Cn = HeroCn });
 			for (int no = 1; no <= Parties; no++) p.PartyList.Add(new Party { No = no });
 			p.PartyList[0].Members.Add(new Member { No = 1, Cn = HeroCn, Position = 4 });
+			p.AddWelcomePresents();
 			return p;
 		}
 

@@ -40,17 +40,31 @@ namespace UnityEngine
 				if (t == typeof(string)) f.SetValue(c, string.Empty);
 				else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+				else if (IsSerializableClass(t) && t.GetConstructor(Type.EmptyTypes) != null) { object v = Activator.CreateInstance(t); InitDefaults(v); f.SetValue(c, v); }
 			}
 		}
 
-		internal static void FillPlaceholders(Component c, int depth)
+		/// <summary>A class of the game's that Unity serializes in place (never null in a component).</summary>
+		static bool IsSerializableClass(Type t)
+		{
+			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+				&& t != typeof(string) && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+		}
+
+		internal static void FillPlaceholders(Component c, int depth) { FillPlaceholders(c, c, depth, string.Empty); }
+
+		/// <summary>The references of c, and of the serializable classes that it holds in place (their
+		/// placeholders named field.subfield), get blank children of owner.</summary>
+		static void FillPlaceholders(object c, Component owner, int depth, string prefix)
 		{
 			if (depth > MaxPlaceholderDepth) return;
 			foreach (FieldInfo f in Fields(c.GetType()))
 			{
 				Type t = f.FieldType;
-				if (!IsObjectType(t) || t.IsAbstract || (Object)f.GetValue(c) != null) continue;
-				f.SetValue(c, Blank(t, f.Name, c.transform, depth));
+				object v = f.GetValue(c);
+				if (v != null && IsSerializableClass(t) && prefix.Length == 0) FillPlaceholders(v, owner, depth, f.Name + ".");
+				if (!IsObjectType(t) || t.IsAbstract || (Object)v != null) continue;
+				f.SetValue(c, Blank(t, prefix + f.Name, owner.transform, depth));
 			}
 		}
 

@@ -1,0 +1,160 @@
+// The scene table's Home area: the launcher scene "Home" (LauncherManager with its buttons, badges,
+// user panel and mission window) and the screens it loads additively by EHomeType, each with the
+// menu (HomeManagerBase) that the launcher finds, closes and destroys, and the screen's manager
+// under it; the login bonus that Home adds over itself.
+using System;
+using UnityEngine;
+using EHomeType = LauncherManager.EHomeType;
+
+public static partial class Scenes
+{
+	static void RegisterHome()
+	{
+		Application.RegisterScene("Home", roots => { GameScene(roots); Launcher((LauncherManager)roots[1]); }, typeof(BootStrap), typeof(LauncherManager));
+		Menu("HomeBase", EHomeType.eHOME, typeof(HomeManager), null);
+		Menu("Friend", EHomeType.eFRIEND, typeof(HomeManager), null, typeof(FriendManager));
+		Menu("Present", EHomeType.ePRESENT, typeof(HomeManager), r => Present((PresentManager)r[1]), typeof(PresentManager));
+		Menu("MenuList", EHomeType.eMENULIST, typeof(HomeManager), null, typeof(MenuListManager));
+		Menu("MaterialList", EHomeType.eMATERIALLIST, typeof(HomeManager), null, typeof(MaterialListManager));
+		Menu("MaterialSell", EHomeType.eMATERIALSELL, typeof(HomeManager), null, typeof(MaterialSellManager));
+		Menu("NameChange", EHomeType.eNAMECHANGE, typeof(HomeManager), null, typeof(NameChangeManager));
+		Menu("Ranking", EHomeType.eRANKING, typeof(HomeManager), null, typeof(RankingManager));
+		// Screens whose scripts are not in src/: the menu alone.
+		foreach (EHomeType type in new[] { EHomeType.eGACHA, EHomeType.eCOMBINE, EHomeType.eLIST, EHomeType.eEQUIPROOT, EHomeType.eMODIFIERLIST, EHomeType.eMODIFIERSALE })
+			Menu(type.ToString().Substring(1), type, typeof(HomeManagerBase), null);
+		Application.RegisterScene("LoginBonus", roots => LoginBonus((LoginBonusManager)roots[0]), typeof(LoginBonusManager));
+	}
+
+	/// <summary>The present box: its list (the first grid and scroll view under the manager), a row
+	/// a present with its receive button; the card reveal stays hidden until it plays.</summary>
+	static void Present(PresentManager present)
+	{
+		present.m_gacha.gameObject.SetActive(false);
+		Transform list = Child<UIScrollView>(present.transform, "list").transform;
+		list.SetAsFirstSibling();
+		Child<UIGrid>(list, "grid");
+		Row<PresentListItem>(present.m_goListItemPrefab, "OnReceiveButton");
+		Wire(present, "OnAllReceive");
+		Wire(present, "OnAllReceiveWithoutCard");
+	}
+
+	/// <summary>A list row's prefab (hidden, as prefabs are) with its buttons.</summary>
+	static T Row<T>(GameObject prefab, params string[] handlers) where T : MonoBehaviour
+	{
+		prefab.SetActive(false);
+		T row = prefab.GetComponent<T>();
+		foreach (string handler in handlers) Wire(row, handler);
+		return row;
+	}
+
+	/// <summary>The login bonus card: a stamp slot a day of the month (and the month's complete
+	/// stamp), each with its caption, item and box icons; a touch on the card closes it.</summary>
+	static void LoginBonus(LoginBonusManager bonus)
+	{
+		for (int no = 1; no <= bonus.m_MaxStampCount; no++) Stamp(bonus.m_stampTable.transform, string.Format("05_stamp_{0:00}", no));
+		bonus.m_completeIcon = Stamp(bonus.transform, "05_stamp_complete");
+		bonus.m_LoginBonusInfo.gameObject.SetActive(false);
+		bonus.m_completeAnim.gameObject.SetActive(false);
+		Wire(bonus, "OnTouch");
+	}
+
+	static LoginStampItem Stamp(Transform parent, string name)
+	{
+		var stamp = Child<LoginStampItem>(parent, name);
+		stamp.gameObject.AddComponent<UISprite>();
+		stamp.gameObject.AddComponent<Animation>();
+		Child<UILabel>(stamp.transform, "lab0_number");
+		Child<UISprite>(stamp.transform, "icon_item_nomal");
+		Child<UISprite>(stamp.transform, "icon_item_takara");
+		return stamp;
+	}
+
+	/// <summary>A screen of Home: its menu of that type with the screen's managers under it (so
+	/// that the launcher's closing the menu takes the screen away).</summary>
+	static void Menu(string scene, EHomeType type, Type menu, Action<Component[]> setup, params Type[] managers)
+	{
+		var roots = new Type[managers.Length + 1];
+		roots[0] = menu;
+		managers.CopyTo(roots, 1);
+		Application.RegisterScene(scene, r =>
+		{
+			((HomeManagerBase)r[0]).m_eSceneType = type;
+			for (int i = 1; i < r.Length; i++) r[i].transform.SetParent(r[0].transform, false);
+			setup?.Invoke(r);
+		}, roots);
+	}
+
+	/// <summary>The launcher: its parts (user panel, launcher, menu, home) each with its animation,
+	/// the buttons to each screen with their badges, and the user panel that opens the user detail
+	/// and mission window.</summary>
+	static void Launcher(LauncherManager launcher)
+	{
+		int parts = Enum.GetValues(typeof(LauncherManager.ELauncherItem)).Length;
+		launcher.m_abDefaultList = new bool[parts];
+		launcher.m_asAnimationCtrl = new AnimationController[parts];
+		for (int i = 0; i < parts; i++)
+		{
+			launcher.m_abDefaultList[i] = true;
+			launcher.m_asAnimationCtrl[i] = Child<AnimationController>(launcher.transform, ((LauncherManager.ELauncherItem)i).ToString());
+		}
+		launcher.m_asLampButton = new GameObject[Enum.GetValues(typeof(LauncherManager.ELampType)).Length];
+		for (int i = 0; i < launcher.m_asLampButton.Length; i++) launcher.m_asLampButton[i] = Child<Transform>(launcher.transform, "lamp" + i).gameObject;
+		launcher.m_asLauncherButton = new[] { Child<Transform>(launcher.transform, "launcher0").gameObject, Child<Transform>(launcher.transform, "launcher1").gameObject };
+		foreach (string[] button in new[]
+		{
+			new[] { "btn_present", "GotoPresent" }, new[] { "btn_friend", "GotoFriend" }, new[] { "btn_shop", "GotoShop" },
+			new[] { "btn_CorrelationDiagram", "GotoCorrelationDiagram" }, new[] { "btn_bazar", "GotoPartyEdit" },
+			new[] { "btn_continue", "GotoContinue" }, new[] { "btn_menu", "GotoMenuList" }, new[] { "btn_ranking", "GotoRanking" },
+			new[] { "btn_home", "GotoHome" }, new[] { "btn_back", "PrevScene" }, new[] { "btn_cash", "OnPressShop" },
+		})
+		{
+			UIButton b = Wire(launcher, button[1], Child<UIButton>(launcher.transform, button[0]));
+			Child<UILabel>(b.transform, "number");
+		}
+
+		// The user panel: a touch opens the user detail window with the missions.
+		GameObject panel = launcher.m_sUserInfoButton.gameObject, window = launcher.m_sUserInfoWindow.gameObject;
+		panel.name = "btn_userinfo";
+		panel.AddComponent<Launcher_UserInfo>();
+		Wire(launcher, "OnDispMission", panel.AddComponent<UIButton>());
+		window.SetActive(false);
+		window.AddComponent<TweenAlpha>();
+		UIPlayTween open = panel.AddComponent<UIPlayTween>();
+		open.tweenTarget = window;
+		open.trigger = AnimationOrTween.Trigger.OnActivate;	// played by OnDispMission, after the window takes over the information
+		open.ifDisabledOnPlay = AnimationOrTween.EnableCondition.EnableThenPlay;
+		UIPlayTween close = Child<UIButton>(window.transform, "btn_close").gameObject.AddComponent<UIPlayTween>();
+		close.tweenTarget = window;
+		close.playDirection = AnimationOrTween.Direction.Reverse;
+		close.disableWhenFinished = AnimationOrTween.DisableCondition.DisableAfterReverse;
+
+		// The missions: the badge on the user panel counts the rewards waiting in the window's list.
+		var missions = Part<Launcher_MissionList>(launcher.transform, "missions");
+		missions.m_sBadge = Child<UILabel>(Child<Transform>(panel.transform, "badge"), "number");
+		var list = Part<Launcher_MissionInfo>(window.transform, "mission_list");
+		missions.m_asList = new[] { list };
+		missions.m_sDetail = list.m_sDetail;
+		list.m_goEmpty.SetActive(false);
+		list.m_sDetail.gameObject.SetActive(false);
+		list.m_sResult.gameObject.SetActive(false);
+		Wire(list.m_sDetail, "OnClose");
+	}
+
+	/// <summary>A blank child of parent with the component.</summary>
+	static T Child<T>(Transform parent, string name) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
+	}
+
+	/// <summary>A part of the scene as its prefab would have built it: a blank placeholder child of
+	/// parent with the component, whose own references get blank children.</summary>
+	static T Part<T>(Transform parent, string name) where T : Component
+	{
+		T part = Resources.Load<T>("Scenes/" + parent.name + "/" + name);
+		part.name = name;
+		part.transform.SetParent(parent, false);
+		return part;
+	}
+}

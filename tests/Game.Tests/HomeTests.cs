@@ -1,0 +1,103 @@
+using System;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Home and its screens as the program runs them: a player past the tutorial's first quests
+	// starts the game from the title and reaches Home.
+	public class HomeTests : SceneTest
+	{
+		/// <summary>A known player who has cleared the tutorial's main steps (the first quests, the menu and the mix).</summary>
+		protected PlayerState PastTutorial(int lastStep = (int)ETutorial.eMAIN_MIX)
+		{
+			PlayerState p = PlayerState.New(7, "device-guid", () => DateTime.Now, 50);
+			p.Name = "アルス";
+			for (int cn = 1; cn <= lastStep; cn++) p.Tutorial[cn] = 1;
+			foreach (int cn in new[] { 1, 2 }) p.Quests[cn] = new PlayerState.Quest { Clear = 1 };
+			m_server.Player = p;
+			GameStateManager.UserID = 7;
+			GameStateManager.GUID = "device-guid";
+			return p;
+		}
+
+		/// <summary>From the title to Home, its menu loaded and the game waiting.</summary>
+		protected void StartAtHome()
+		{
+			LauncherManager.Reset();
+			Application.LoadLevel("Title");
+			RunUntil(() => GameObject.Find("TitleManager/m_sTouchScreen") != null);
+			UICamera.Click(GameObject.Find("TitleManager/m_sTouchScreen"));
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManagerBase>() != null);
+			Settle();
+		}
+
+		/// <summary>Runs frames until nothing loads and nothing waits on the server.</summary>
+		protected static void Settle()
+		{
+			int quiet = 0;
+			for (int i = 0; i < 3000 && quiet < 60; i++)
+			{
+				Player.Frame();
+				System.Threading.Thread.Sleep(1);
+				quiet = Application.isLoadingLevel || WWW.pending > 0 || NetworkManager.IsExec() ? 0 : quiet + 1;
+			}
+		}
+
+		static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+		static bool Shown(string path) { return Screen_.Find(path) != null; }
+
+		[Fact]
+		public void HomeCollectsTheDaysLoginBonusThenOpensTheNewsAndTheMissions()
+		{
+			PlayerState p = PastTutorial();
+			StartAtHome();
+			Assert.Equal(new[] { "Title", "Home", "HomeBase", "LoginBonus" }, m_scenes);
+			Assert.Equal("錬金ポイント×1000をプレゼントボックスに送りました。", Text("Popup/m_sContent"));
+			Assert.Equal(1, p.BonusCount);
+			// The welcome presents and the day's bonus wait in the box; the second player asks to be friends.
+			Assert.Equal("5", Text("LauncherManager/btn_present/number"));
+			Assert.Equal("1", Text("LauncherManager/btn_friend/number"));
+
+			Click("Popup/m_sButtonGrid/Button0");
+			Settle();
+			Assert.Null(UnityEngine.Object.FindObjectOfType<LoginBonusManager>());
+			Assert.EndsWith("newsLogin", UnityEngine.Object.FindObjectOfType<Webview>().m_Url);
+			Assert.True(Shown("LauncherManager/m_sUserInfoWindow/mission_list/m_sGrid/01_0000001"));
+			Assert.Equal("000000007", Text("LauncherManager/m_sUserInfoWindow/m_sFriendCode"));
+
+			// Back at the home base the same day: nothing more to collect.
+			Click("LauncherManager/btn_present");
+			Settle();
+			Click("LauncherManager/btn_home");
+			Settle();
+			Assert.Equal(2, Calls("loginbonus/Collect"));
+			Assert.Equal(1, p.BonusCount);
+			Assert.Null(UnityEngine.Object.FindObjectOfType<LoginBonusManager>());
+		}
+
+		[Fact]
+		public void AClearedMissionsRewardIsClaimedIntoThePresentBox()
+		{
+			PlayerState p = PastTutorial();
+			p.Missions[100001] = new PlayerState.Mission { Count = 1, Clear = 1 };
+			StartAtHome();
+			Click("Popup/m_sButtonGrid/Button0");
+			Settle();
+			Assert.Equal("1", Text("LauncherManager/btn_userinfo/badge/number"));
+
+			// The cleared mission comes first; its reward button is on, the other's is off.
+			Assert.False(GameObject.Find("LauncherManager/m_sUserInfoWindow/mission_list/m_sGrid/01_0000002/m_sGetButton").GetComponent<UIButton>().isEnabled);
+			Click("LauncherManager/m_sUserInfoWindow/mission_list/m_sGrid/00_0000001/m_sGetButton");
+			Settle();
+			Assert.Equal(1, p.Missions[100001].RewardGet);
+			Assert.Contains(p.Presents, x => x.Cn == 1 && x.Count == 100);
+			Assert.Equal("×100", Text("LauncherManager/m_sUserInfoWindow/mission_list/m_sResult/m_sBonus/m_sBonusName"));
+			Assert.False(Shown("LauncherManager/m_sUserInfoWindow/mission_list/m_sGrid/00_0000001"));
+			Assert.Equal("6", Text("LauncherManager/btn_present/number"));
+		}
+	}
+}
