@@ -12,7 +12,7 @@ public static partial class Scenes
 	{
 		Application.RegisterScene("Home", roots => { GameScene(roots); Launcher((LauncherManager)roots[1]); }, typeof(BootStrap), typeof(LauncherManager));
 		Menu("HomeBase", EHomeType.eHOME, typeof(HomeManager), null);
-		Menu("Friend", EHomeType.eFRIEND, typeof(HomeManager), null, typeof(FriendManager));
+		Menu("Friend", EHomeType.eFRIEND, typeof(HomeManager), r => Friend((FriendManager)r[1]), typeof(FriendManager));
 		Menu("Present", EHomeType.ePRESENT, typeof(HomeManager), r => Present((PresentManager)r[1]), typeof(PresentManager));
 		Menu("MenuList", EHomeType.eMENULIST, typeof(HomeManager), null, typeof(MenuListManager));
 		Menu("MaterialList", EHomeType.eMATERIALLIST, typeof(HomeManager), null, typeof(MaterialListManager));
@@ -36,6 +36,53 @@ public static partial class Scenes
 		Row<PresentListItem>(present.m_goListItemPrefab, "OnReceiveButton");
 		Wire(present, "OnAllReceive");
 		Wire(present, "OnAllReceiveWithoutCard");
+	}
+
+	/// <summary>The friend screen: the friend and request lists (their rows' buttons), the search
+	/// (a code typed into its input, the found player's row) and the window that sets the map for
+	/// friends (a row a map held, and the row that takes it off).</summary>
+	static void Friend(FriendManager friend)
+	{
+		Wire(friend, "Search");
+		Wire(friend, "RejectAll", Child<UIButton>(friend.m_goAllRejectButton.transform, "RejectAll"));
+		Wire(friend, "OnClipboard");
+		Row<FriendListItem>(friend.m_sFriendInfo.goListItem, "OnDispDetail", "OnGoodbye");
+		Row<FriendListItem>(friend.m_sRequestInfo.goListItem, "OnDispDetail", "OnApproval", "OnReject");
+		FriendSearch search = friend.m_sFriendSearch;
+		UnityEngine.Object.DestroyImmediate(search.m_sInfo.gameObject);
+		search.m_sInfo = Part<FriendListItem>(search.transform, "m_sInfo");
+		UIInput code = Child<UIInput>(search.transform, "code");
+		code.label = search.m_sCodeText;
+		code.defaultText = "フレンドコード";
+		code.value = string.Empty;
+		Wire(search, "Request", Child<UIButton>(search.m_sInfo.transform, "Request"));
+		Wire(search, "Cancel", Child<UIButton>(search.m_sInfo.transform, "Cancel"));
+		InfoFriend();
+		FriendMapSetWindow map = friend.m_sMap;
+		MapRow(map, map.m_goPrefab).SetActive(false);
+		MapRow(map, map.m_goOffPrefab);
+	}
+
+	/// <summary>The prefab of a player's detail (friends, ranking): a slot a piece of equipment, and its
+	/// close button, whose out animation ends in OnCloseEnd.</summary>
+	static void InfoFriend()
+	{
+		DetailFriend detail = ((GameObject)Resources.Load("UI/Info/InfoFriend")).GetComponent<DetailFriend>();
+		if (detail.m_sEquipList.m_asStatList.Length > 0) return;
+		detail.m_sEquipList.m_asStatList = new DetailFriendEquipInfo[6];
+		for (int i = 0; i < 6; i++) detail.m_sEquipList.m_asStatList[i] = Part<DetailFriendEquipInfo>(detail.m_sEquipList.transform, "slot" + i);
+		detail.m_sAnim.m_sOutEndMethod = "OnCloseEnd";
+		Wire(detail, "OnClose");
+	}
+
+	/// <summary>A row of the map window: a touch sets its map (the row's own, none for the off row).</summary>
+	static GameObject MapRow(FriendMapSetWindow map, GameObject row)
+	{
+		FriendMapSetListItem item = row.GetComponent<FriendMapSetListItem>();
+		var decide = new EventDelegate(map, "OnDecide");
+		decide.parameters[0].value = item;
+		Child<UIButton>(row.transform, "OnDecide").onClick.Add(decide);
+		return row;
 	}
 
 	/// <summary>A list row's prefab (hidden, as prefabs are) with its buttons.</summary>

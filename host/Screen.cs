@@ -41,6 +41,14 @@ public static class Screen_
 		return found == null ? null : found.gameObject;
 	}
 
+	/// <summary>The input at a path as Print prints it: the object's own, or the one whose label it is.</summary>
+	public static UIInput Input(string path)
+	{
+		GameObject go = Find(path);
+		if (go == null) return null;
+		return go.GetComponents<UIInput>().FirstOrDefault() ?? UnityEngine.Object.FindObjectsOfType<UIInput>().FirstOrDefault(i => i.label != null && i.label.gameObject == go);
+	}
+
 	static IEnumerable<Transform> Roots()
 	{
 		return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.gameObject.activeInHierarchy);

@@ -99,5 +99,88 @@ namespace Game.Tests
 			Assert.False(Shown("LauncherManager/m_sUserInfoWindow/mission_list/m_sGrid/00_0000001"));
 			Assert.Equal("6", Text("LauncherManager/btn_present/number"));
 		}
+
+		/// <summary>Home with the login bonus card and its windows closed.</summary>
+		protected void AtHomeBase()
+		{
+			StartAtHome();
+			Click("Popup/m_sButtonGrid/Button0");
+			Settle();
+			Click("LauncherManager/m_sUserInfoWindow/btn_close");
+			Settle();
+		}
+
+		[Fact]
+		public void PresentsOpenOneAllButEquipmentAndTheRestIntoTheInventory()
+		{
+			PlayerState p = PastTutorial();
+			AtHomeBase();
+			Click("LauncherManager/btn_present");
+			Settle();
+			const string list = "HomeManager/PresentManager/list/grid/";
+			Assert.Equal("5/250", Text("HomeManager/PresentManager/m_sPresentLimit"));
+
+			Click("HomeManager/PresentManager/OnAllReceiveWithoutCard");
+			Settle();
+			// The equipment stays in the box; the items and the material are held now.
+			Assert.Equal(new[] { 100001 }, p.Presents.Select(x => x.Cn));
+			Assert.Equal(50, p.Items[1]);
+			Assert.Equal(1000, p.Items[7]);
+			Assert.Equal(3, p.Materials[2]);
+			Assert.Equal(1, GameStateManager.Inventory.GetItemCount(20));
+			Assert.Equal("ようこそ！ ロングソード", Text(list + "00002/m_sName"));
+			Assert.False(Shown(list + "00001"));
+
+			Click(list + "00002/OnReceiveButton");
+			Settle();
+			Assert.Empty(p.Presents);
+			Assert.Equal(100001, p.Equips.Single().Cn);
+			Assert.True(Shown("HomeManager/PresentManager/m_sListEmptyText"));
+			Assert.Equal("0/250", Text("HomeManager/PresentManager/m_sPresentLimit"));
+		}
+
+		[Fact]
+		public void FriendsApproveRefuseSearchAskAndSetTheMap()
+		{
+			PlayerState p = PastTutorial();
+			p.Items[20] = 1;	// a map to set for friends
+			AtHomeBase();
+			Click("LauncherManager/btn_friend");
+			Settle();
+			const string screen = "HomeManager/FriendManager/";
+			string request = screen + "m_sRequestInfo.sGrid/m_sRequestInfo.goListItem(Clone)/", friend = screen + "m_sFriendInfo.sGrid/m_sFriendInfo.goListItem(Clone)/";
+			Assert.Equal("旅の剣士", Text(request + "m_sName"));
+			Assert.Equal("0/30", Text(screen + "m_sFriendLimit"));
+
+			// Approved, the second player is a friend; parted, the two no longer know each other.
+			Click(request + "OnApproval");
+			Settle();
+			Assert.Equal(PlayerState.FRIEND, p.Friends[PlayerState.SecondId]);
+			Assert.Equal("旅の剣士", Text(friend + "m_sName"));
+			Assert.False(Shown(request + "m_sName"));
+			Assert.Equal("1/30", Text(screen + "m_sFriendLimit"));
+			Click(friend + "OnGoodbye");
+			Click("Popup/m_sButtonGrid/Button0");
+			Settle();
+			Assert.Empty(p.Friends);
+			Assert.False(Shown(friend + "m_sName"));
+
+			// Found by the code typed in, and asked: the request is kept until the other answers.
+			Screen_.Input(screen + "m_sFriendSearch/m_sCodeText").value = "000900001";
+			Click(screen + "Search");
+			Settle();
+			Assert.Equal("旅の剣士", Text(screen + "m_sFriendSearch/m_sInfo/m_sName"));
+			Click(screen + "m_sFriendSearch/m_sInfo/Request");
+			Settle();
+			Assert.Equal(PlayerState.REQUEST, p.Friends[PlayerState.SecondId]);
+
+			Click(screen + "OnClipboard");
+			Assert.Equal("000000007", ClipboardHelper.clipBoard);
+
+			Click(screen + "m_sMap/m_sGrid/m_goPrefab(Clone)/OnDecide");
+			Settle();
+			Assert.Equal(20, p.BindItem);
+			Assert.Equal("古代遺跡\r\nの地図", Text(screen + "m_sMap/m_sMapName"));
+		}
 	}
 }

@@ -25,7 +25,7 @@ public class EventDelegate
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
 	[NonSerialized] Callback mCallback;
-	[NonSerialized] Parameter[] mParameters;
+	[SerializeField] Parameter[] mParameters;	// kept in a prefab: a copy's parameters point at the copies
 
 	public EventDelegate() { }
 	public EventDelegate(Callback call) { mCallback = call; }
