@@ -17,8 +17,8 @@ public static partial class Scenes
 		Menu("MenuList", EHomeType.eMENULIST, typeof(HomeManager), null, typeof(MenuListManager));
 		Menu("MaterialList", EHomeType.eMATERIALLIST, typeof(HomeManager), null, typeof(MaterialListManager));
 		Menu("MaterialSell", EHomeType.eMATERIALSELL, typeof(HomeManager), null, typeof(MaterialSellManager));
-		Menu("NameChange", EHomeType.eNAMECHANGE, typeof(HomeManager), null, typeof(NameChangeManager));
-		Menu("Ranking", EHomeType.eRANKING, typeof(HomeManager), null, typeof(RankingManager));
+		Menu("NameChange", EHomeType.eNAMECHANGE, typeof(HomeManager), r => NameChange((NameChangeManager)r[1]), typeof(NameChangeManager));
+		Menu("Ranking", EHomeType.eRANKING, typeof(HomeManager), r => Ranking((RankingManager)r[1]), typeof(RankingManager));
 		// Screens whose scripts are not in src/: the menu alone.
 		foreach (EHomeType type in new[] { EHomeType.eGACHA, EHomeType.eCOMBINE, EHomeType.eLIST, EHomeType.eEQUIPROOT, EHomeType.eMODIFIERLIST, EHomeType.eMODIFIERSALE })
 			Menu(type.ToString().Substring(1), type, typeof(HomeManagerBase), null);
@@ -61,6 +61,52 @@ public static partial class Scenes
 		FriendMapSetWindow map = friend.m_sMap;
 		MapRow(map, map.m_goPrefab).SetActive(false);
 		MapRow(map, map.m_goOffPrefab);
+	}
+
+	/// <summary>The name change: the input shows the name in its label, which the decide button sends.</summary>
+	static void NameChange(NameChangeManager change)
+	{
+		change.m_sUserNameInput.label = change.m_sUserName;
+		Wire(change, "ChangeUserName", change.m_sDecideButton);
+	}
+
+	/// <summary>The ranking: a tab a list (top, around the player, friends; one shown at a time), a row
+	/// a player with the detail button, the player's own place, and the history and reward windows.</summary>
+	static void Ranking(RankingManager ranking)
+	{
+		InfoFriend();
+		var types = (RankingList.EType[])Enum.GetValues(typeof(RankingList.EType));
+		ranking.m_asList = new RankingList[types.Length];
+		for (int i = 0; i < types.Length; i++)
+		{
+			RankingList list = ranking.m_asList[i] = Part<RankingList>(ranking.transform, "list_" + types[i].ToString().Substring(1).ToLower());
+			list.m_eType = types[i];
+			list.gameObject.SetActive(i == 0);
+			// The character's frame of each rank group (the reward bands, and the friends' frame 4).
+			list.m_sModel.m_asRankGroupTexture = new Texture2D[5];
+			for (int frame = 0; frame < 5; frame++) list.m_sModel.m_asRankGroupTexture[frame] = new Texture2D(1, 1) { name = "rankgroup_" + (frame + 1) };
+			Row<RankingUserInfoListItem>(list.m_goListItemPrefab, "OnDispDetail");
+			UIToggle tab = Child<UIToggle>(ranking.transform, "tab_" + types[i].ToString().Substring(1).ToLower());
+			tab.group = 1;
+			tab.startsActive = i == 0;
+			tab.gameObject.AddComponent<UIButton>();
+			tab.gameObject.AddComponent<BoxCollider>();
+			tab.gameObject.AddComponent<UIToggledObjects>().activate.Add(list.gameObject);
+			var change = new EventDelegate(ranking, "OnChangeTab");
+			change.parameters[0].value = list;
+			tab.onChange.Add(change);
+		}
+		Wire(ranking, "OpenHistoryWindow");
+		Wire(ranking, "OpenRewardWindow");
+		RankingHistoryWindow history = ranking.m_sHistoryWnd;
+		history.gameObject.SetActive(false);
+		Wire(history, "OnClose");
+		RankingHistorylistItem row = Row<RankingHistorylistItem>(history.m_goListItemPrefab);
+		var select = new EventDelegate(history, "OnSelect");
+		select.parameters[0].value = row;
+		Child<UIButton>(row.transform, "OnSelect").onClick.Add(select);
+		ranking.m_sRewardWnd.gameObject.SetActive(false);
+		Wire(ranking.m_sRewardWnd, "OnClose");
 	}
 
 	/// <summary>The prefab of a player's detail (friends, ranking): a slot a piece of equipment, and its
@@ -151,7 +197,7 @@ public static partial class Scenes
 		{
 			new[] { "btn_present", "GotoPresent" }, new[] { "btn_friend", "GotoFriend" }, new[] { "btn_shop", "GotoShop" },
 			new[] { "btn_CorrelationDiagram", "GotoCorrelationDiagram" }, new[] { "btn_bazar", "GotoPartyEdit" },
-			new[] { "btn_continue", "GotoContinue" }, new[] { "btn_menu", "GotoMenuList" }, new[] { "btn_ranking", "GotoRanking" },
+			new[] { "btn_continue", "GotoContinue" }, new[] { "btn_menu", "GotoMenuList" }, new[] { "btn_ranking", "GotoRanking" }, new[] { "btn_name", "GotoNameChange" },
 			new[] { "btn_home", "GotoHome" }, new[] { "btn_back", "PrevScene" }, new[] { "btn_cash", "OnPressShop" },
 		})
 		{

@@ -40,6 +40,8 @@ namespace UnityEngine
 		{
 			string name = Path.GetFileName(path);
 			string file = FindFile(path);
+			// A picture is a texture (art is a blank placeholder of the picture's file).
+			if (file != null && (type == typeof(Object) || typeof(Texture).IsAssignableFrom(type)) && Path.GetExtension(file) == ".png") return new Texture2D(1, 1) { name = name };
 			if (file != null && (type == typeof(Object) || type == typeof(TextAsset))) return new TextAsset(File.ReadAllBytes(file)) { name = name };
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{

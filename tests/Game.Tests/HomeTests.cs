@@ -182,5 +182,51 @@ namespace Game.Tests
 			Assert.Equal(20, p.BindItem);
 			Assert.Equal("古代遺跡\r\nの地図", Text(screen + "m_sMap/m_sMapName"));
 		}
+
+		[Fact]
+		public void TheRankingListsTheServersPlayersByPointsWithItsHistoryAndRewards()
+		{
+			PlayerState p = PastTutorial();
+			p.RankingPoints[1] = 120;
+			AtHomeBase();
+			Click("LauncherManager/btn_ranking");
+			Settle();
+			const string screen = "HomeManager/RankingManager/";
+			Assert.Equal("旅の剣士", Text(screen + "list_top/m_sGrid/0000000000/m_sUserName"));
+			Assert.Equal("300", Text(screen + "list_top/m_sGrid/0000000000/m_sPoint"));
+			Assert.Equal("アルス", Text(screen + "list_top/m_sGrid/0000000001/m_sUserName"));
+			Assert.Equal("2", Text(screen + "m_sMyInfo/m_sNow.sRank"));
+
+			// The friends' tab: the player alone until the second player is a friend.
+			Click(screen + "tab_friend");
+			Settle();
+			Assert.False(Shown(screen + "list_top"));
+			Assert.Equal("アルス", Text(screen + "list_friend/m_sGrid/0000000000/m_sUserName"));
+			Assert.False(Shown(screen + "list_friend/m_sGrid/0000000001"));
+
+			Click(screen + "OpenRewardWindow");
+			Assert.True(Shown(screen + "m_sRewardWnd"));
+			Click(screen + "m_sRewardWnd/OnClose");
+			Click(screen + "OpenHistoryWindow");
+			Click(screen + "m_sHistoryWnd/m_sGrid/2020-01-01 00:00:00/OnSelect");
+			Settle();
+			Assert.Equal(1, Calls("ranking/List"));	// the ranking on screen is not asked for again
+			Assert.False(Shown(screen + "m_sHistoryWnd"));
+		}
+
+		[Fact]
+		public void TheNameChangesToTheOneTypedIn()
+		{
+			PlayerState p = PastTutorial();
+			AtHomeBase();
+			Click("LauncherManager/btn_name");
+			Settle();
+			Screen_.Input("HomeManager/NameChangeManager/m_sUserName").value = "リーナ";
+			Click("HomeManager/NameChangeManager/m_sDecideButton");
+			Settle();
+			Assert.Equal("リーナ", p.Name);
+			Assert.Equal("リーナ", Text("LauncherManager/btn_userinfo/m_sName"));
+			Assert.Equal("リーナ", MasterData.Chara.Find(1).name);
+		}
 	}
 }
