@@ -14,7 +14,7 @@ public static partial class Scenes
 		Menu("HomeBase", EHomeType.eHOME, typeof(HomeManager), null);
 		Menu("Friend", EHomeType.eFRIEND, typeof(HomeManager), r => Friend((FriendManager)r[1]), typeof(FriendManager));
 		Menu("Present", EHomeType.ePRESENT, typeof(HomeManager), r => Present((PresentManager)r[1]), typeof(PresentManager));
-		Menu("MenuList", EHomeType.eMENULIST, typeof(HomeManager), null, typeof(MenuListManager));
+		Menu("MenuList", EHomeType.eMENULIST, typeof(HomeManager), r => MenuList((MenuListManager)r[1]), typeof(MenuListManager));
 		Menu("MaterialList", EHomeType.eMATERIALLIST, typeof(HomeManager), null, typeof(MaterialListManager));
 		Menu("MaterialSell", EHomeType.eMATERIALSELL, typeof(HomeManager), null, typeof(MaterialSellManager));
 		Menu("NameChange", EHomeType.eNAMECHANGE, typeof(HomeManager), r => NameChange((NameChangeManager)r[1]), typeof(NameChangeManager));
@@ -61,6 +61,23 @@ public static partial class Scenes
 		FriendMapSetWindow map = friend.m_sMap;
 		MapRow(map, map.m_goPrefab).SetActive(false);
 		MapRow(map, map.m_goOffPrefab);
+	}
+
+	/// <summary>The menu: its buttons (item list, scenario list, equipment dictionary, links), the
+	/// windows' prefabs with their close buttons, the serial codes (a row a campaign, opening its
+	/// page) and the download of all assets.</summary>
+	static void MenuList(MenuListManager menu)
+	{
+		foreach (string handler in new[] { "OnItemList", "OnScenarioList", "OnEquipList", "OnSelectRule", "OnSelectNews", "OnSelectOfficialSite", "OnSelectHelp" }) Wire(menu, handler);
+		Row<ItemListManager>(menu.m_goItemPrefab, "OnClose");
+		Transform pages = Child<UIScrollView>(Row<ScenarioListManager>(menu.m_goScenarioPrefab, "OnClose", "Prev").transform, "pages").transform;
+		pages.gameObject.AddComponent<UIPanel>();
+		Child<UIGrid>(pages, "grid");
+		Row<EquipDictionary>(menu.m_goEquipPrefab, "OnClose");
+		SerialcodeWindow serial = Part<SerialcodeWindow>(menu.transform, "serialcode");
+		serial.m_goPrefab = Prefab<SerialcodeItem>("SerialcodeItem", "OpenURL");
+		DownloadAllWindow download = Part<DownloadAllWindow>(menu.transform, "download_all");
+		Wire(download, "OnPressBtn", download.m_sStartBtn);
 	}
 
 	/// <summary>The name change: the input shows the name in its label, which the decide button sends.</summary>
@@ -138,6 +155,15 @@ public static partial class Scenes
 		T row = prefab.GetComponent<T>();
 		foreach (string handler in handlers) Wire(row, handler);
 		return row;
+	}
+
+	/// <summary>A row's prefab as an asset (outside the scene) with its buttons.</summary>
+	static GameObject Prefab<T>(string name, params string[] handlers) where T : MonoBehaviour
+	{
+		GameObject prefab = Resources.Load<GameObject>("Scenes/Prefabs/" + name);
+		T row = prefab.GetComponent<T>();
+		foreach (string handler in handlers) if (row.transform.Find(handler) == null) Wire(row, handler);
+		return prefab;
 	}
 
 	/// <summary>The login bonus card: a stamp slot a day of the month (and the month's complete

@@ -81,6 +81,6 @@ public class TitleDownloadMaster : AssetDownloader
 		new EMasterData[]{ EMasterData.eGACHA },
 		new EMasterData[]{ EMasterData.eMISSION },
 		new EMasterData[]{ EMasterData.eRANKING },
-		new EMasterData[]{ EMasterData.eMODIFIER,EMasterData.eSKILL,EMasterData.eLANDFORM,EMasterData.eRARITY,EMasterData.eUSER,EMasterData.eBENEDICTION,EMasterData.eWEATHER,EMasterData.eRAID,EMasterData.eVEND,EMasterData.eBOOST,EMasterData.eWORDS },
+		new EMasterData[]{ EMasterData.eMODIFIER,EMasterData.eSKILL,EMasterData.eLANDFORM,EMasterData.eRARITY,EMasterData.eUSER,EMasterData.eBENEDICTION,EMasterData.eWEATHER,EMasterData.eRAID,EMasterData.eVEND,EMasterData.eBOOST,EMasterData.eWORDS,EMasterData.eSERIALCODE },
 	};
 }

@@ -119,6 +119,7 @@ namespace Game.Tests
 			Settle();
 			const string list = "HomeManager/PresentManager/list/grid/";
 			Assert.Equal("5/250", Text("HomeManager/PresentManager/m_sPresentLimit"));
+			Assert.Equal(1, p.Tutorial[(int)ETutorial.eSUB_PRESENT]);	// its tutorial shows once
 
 			Click("HomeManager/PresentManager/OnAllReceiveWithoutCard");
 			Settle();
@@ -227,6 +228,41 @@ namespace Game.Tests
 			Assert.Equal("リーナ", p.Name);
 			Assert.Equal("リーナ", Text("LauncherManager/btn_userinfo/m_sName"));
 			Assert.Equal("リーナ", MasterData.Chara.Find(1).name);
+		}
+
+		[Fact]
+		public void TheMenuListsTheItemsHeldAndOpensTheScenarioListAndTheSerialCodesCampaign()
+		{
+			PlayerState p = PastTutorial();
+			p.Items[12] = 3;
+			AtHomeBase();
+			Click("LauncherManager/btn_menu");
+			Settle();
+			Assert.Equal(1, p.Tutorial[(int)ETutorial.eSUB_MENU]);
+			Click("HomeManager/MenuListManager/OnItemList");
+			Settle();
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<ItemUsePopupInfo>(), row => row.GetComponentsInChildren<UILabel>().Any(l => l.text == "回復薬"));
+			Click("m_goItemPrefab(Clone)/OnClose");
+
+			Click("HomeManager/MenuListManager/OnScenarioList");
+			Settle();
+			Assert.Equal("メインストーリー", Text("m_goScenarioPrefab(Clone)/pages/grid/eMain/m_sTitle"));
+			Click("m_goScenarioPrefab(Clone)/OnClose");
+
+			Click("HomeManager/MenuListManager/serialcode/m_sGrid/SerialcodeItem(Clone)/OpenURL");
+			Settle();
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<Webview>(), w => w.m_Url == "https://campaign.example/serialcode");
+		}
+
+		[Fact]
+		public void BeforeTheMixTutorialHomeLeavesOnlyTheMenuButtonOn()
+		{
+			PastTutorial((int)ETutorial.eMAIN_3RD_QUEST);
+			StartAtHome();
+			Assert.True(GameObject.Find("LauncherManager/btn_menu").GetComponent<UIButton>().isEnabled);
+			Assert.False(GameObject.Find("LauncherManager/btn_present").GetComponent<UIButton>().isEnabled);
+			Assert.False(GameObject.Find("LauncherManager/btn_continue").GetComponent<UIButton>().isEnabled);
+			Assert.True(UnityEngine.Object.FindObjectOfType<LauncherManager>().m_goArrowMix.activeSelf);
 		}
 	}
 }
