@@ -19,9 +19,9 @@ public static partial class Scenes
 		Application.RegisterScene("Download", typeof(DownloadManager));
 		Application.RegisterScene("Loading", typeof(LoadingManager), typeof(LoadAssetManager));
 		// The other scenes go to "Download" first when there is no session.
-		Application.RegisterScene("Home", GameScene, typeof(BootStrap), typeof(LauncherManager));
 		Application.RegisterScene("LoadADV", GameScene, typeof(BootStrap), typeof(ADV.ADVDownload));
 		Application.RegisterScene("ADV", GameScene, typeof(BootStrap), typeof(ADV.ADVManager));
+		RegisterHome();
 	}
 
 	/// <summary>The title's touch area covers the screen, and a touch on it starts the game; its
