@@ -21,7 +21,7 @@ public static partial class Scenes
 		// The other scenes go to "Download" first when there is no session.
 		Application.RegisterScene("Home", GameScene, typeof(BootStrap), typeof(LauncherManager));
 		Application.RegisterScene("LoadADV", GameScene, typeof(BootStrap), typeof(ADV.ADVDownload));
-		Application.RegisterScene("ADV", GameScene, typeof(BootStrap), typeof(ADV.ADVManager));
+		RegisterADV();
 	}
 
 	/// <summary>The title's touch area covers the screen, and a touch on it starts the game.</summary>
@@ -45,6 +45,15 @@ public static partial class Scenes
 		NGUITools.AddMissingComponent<BoxCollider>(button.gameObject);
 		button.onClick.Add(new EventDelegate(manager, handler));
 		return button;
+	}
+
+	/// <summary>A serialized array that the code indexes by a fixed count: that many blank
+	/// placeholders under the owner, named after the field.</summary>
+	public static T[] Blanks<T>(Component owner, string field, int count) where T : UnityEngine.Object
+	{
+		var list = new T[count];
+		for (int i = 0; i < count; i++) list[i] = Application.Placeholder<T>(owner, field);
+		return list;
 	}
 
 	static void StartScene(Component[] roots)

@@ -492,7 +492,8 @@ namespace ADV{
 			// Skip is cleared each time the loop stops at a blocking command or the end, so one
 			// press skips at most up to the next blocking command.
 			m_bSkip = false;
-			if ( m_iNextExecLine >= m_sScriptTextList.Length ){
+			// The scenario ends once its last command has ended too.
+			if ( m_iNextExecLine >= m_sScriptTextList.Length && null == m_sExecScript ){
 				m_eState = EState.eEND;
 				// VOが残ってたら消しておく
 				Sound_Manager.VO.ReleaseAdvVo();
@@ -633,12 +634,11 @@ namespace ADV{
 			case "if_quest":
 				m_sExecScript = base.gameObject.AddComponent<ScriptIf_Quest>();
 				break;
-			// else and endif share the same handler.
+			// Reaching else ends the branch taken: play jumps to its endif. endif only marks the place.
 			case "else":
 				m_sExecScript = base.gameObject.AddComponent<ScriptEndif>();
 				break;
 			case "endif":
-				m_sExecScript = base.gameObject.AddComponent<ScriptEndif>();
 				break;
 
 			case "eff":

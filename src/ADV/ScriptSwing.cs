@@ -39,9 +39,12 @@ namespace ADV
 
             if( time != 0.0f )
             {
-                // When skipped, nothing is created, and with a non-zero time the command is not
-                // ended here.
-                if( !skip )
+                // When skipped, nothing is created and the command ends at once.
+                if( skip )
+                {
+                    End();
+                }
+                else
                 {
                     m_sSwing = chara.Tex.gameObject.AddMissingComponent<SwingObject>();
                     m_sSwing.Init( time, iLoop, ang, chara.Tex.gameObject );

@@ -57,6 +57,7 @@ namespace GameServer
 				{ "gacha/Status", (r, a) => a["gacha"] = s.Player.GachaJson() },
 			};
 			// Each area's paths, from its own file (Handlers.<Area>.cs).
+			QuestRoutes(s, routes);
 			return routes;
 		}
 

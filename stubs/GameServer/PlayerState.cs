@@ -138,6 +138,7 @@ namespace GameServer
 				["list"] = Array(Charas, c => new JsonObject
 				{
 					["cn"] = c.Cn, ["level"] = c.Level, ["level_exp"] = c.Exp, ["behavior"] = c.Behavior, ["playable"] = 1, ["equip_myset"] = new JsonArray(),
+					["friendly"] = Friendly.TryGetValue(c.Cn, out int friendly) ? friendly : 0,
 				}),
 			};
 		}

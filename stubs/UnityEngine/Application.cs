@@ -65,6 +65,11 @@ namespace UnityEngine
 			s_scenes[name] = rootComponents;
 			s_setups[name] = setup;
 		}
+		/// <summary>For a scene's setup: a blank placeholder of type T under owner, for what the scene holds there.</summary>
+		public static T Placeholder<T>(Component owner, string name) where T : Object
+		{
+			return (T)SerializedFields.Blank(typeof(T), name, owner.transform, Math.Max(0, owner.gameObject.m_placeholderDepth) + 1);
+		}
 		public static string loadedLevelName { get; private set; } = string.Empty;
 		public static int loadedLevel { get; private set; }
 		public static int levelCount { get { return s_scenes.Count; } }

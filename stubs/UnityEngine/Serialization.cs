@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's serialization: what a scene or prefab would have set. New
 // components get Unity's defaults for serialized fields (empty strings, arrays and lists); blank
-// placeholders (scene roots, loaded assets) get blank child objects for unset object references;
+// placeholders (scene roots, loaded assets) get blank child objects for unset object references
+// (and a blank text asset for an unset one, such as a model's data file);
 // Instantiate copies serialized fields and points references inside the copied tree at the copies.
 using System;
 using System.Collections;
@@ -49,6 +50,7 @@ namespace UnityEngine
 			foreach (FieldInfo f in Fields(c.GetType()))
 			{
 				Type t = f.FieldType;
+				if (t == typeof(TextAsset) && f.GetValue(c) == null) f.SetValue(c, new TextAsset { name = f.Name });
 				if (!IsObjectType(t) || t.IsAbstract || (Object)f.GetValue(c) != null) continue;
 				f.SetValue(c, Blank(t, f.Name, c.transform, depth));
 			}

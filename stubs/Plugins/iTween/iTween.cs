@@ -1,7 +1,8 @@
 // Stand-in for the iTween plug-in (tweens driven by a Hashtable of arguments). Written from the
 // scripts' calls: MoveTo with x/y/z, islocal, time, easetype, looptype, name, oncomplete,
 // oncompleteparams and oncompletetarget; StopByName. A tween is a component on the moved object:
-// it moves it over the engine's frames, then sends the oncomplete message to its target.
+// it moves it over the engine's frames, then sends the oncomplete message to its target; a new
+// move on the object replaces the one running.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -18,9 +19,11 @@ public class iTween : MonoBehaviour
 	EaseType m_ease;
 	Vector3 m_from, m_to;
 
-	/// <summary>Moves the object to the given x, y and/or z (the axes not given stay) over the given time.</summary>
+	/// <summary>Moves the object to the given x, y and/or z (the axes not given stay) over the given time;
+	/// a move already running on the object stops, without completion.</summary>
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
+		foreach (iTween running in target.GetComponents<iTween>()) running.StopIfNamed(running.m_name);
 		iTween tween = target.AddComponent<iTween>();
 		tween.m_args = args;
 		tween.m_name = args["name"] as string;
