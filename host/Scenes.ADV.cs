@@ -48,10 +48,11 @@ public static partial class Scenes
 		for (int i = 0; i < 5; i++) new GameObject("Position" + i.ToString("D2")).transform.SetParent(effects.transform, false);
 		Application.Placeholder<Camera>(effects, "Camera");
 
-		// The touch area behind the buttons; skip and log in a corner.
+		// The touch area behind the buttons; skip, log and exit in a corner.
 		NGUITools.AddMissingComponent<BoxCollider>(Wire(adv, "OnTap").gameObject).size = new Vector3(Screen.width, Screen.height, 0f);
 		Wire(adv, "OnSkipButton", adv.m_sSkipButton).transform.localPosition = new Vector3(450f, -250f, 0f);
 		Wire(adv, "OnLogButton", adv.m_sLogButton).transform.localPosition = new Vector3(350f, -250f, 0f);
+		Wire(adv, "ExitScenario").transform.localPosition = new Vector3(250f, -250f, 0f);
 		// The log panel covers the screen in front of the touch area; it opens with the log button
 		// and closes with its back button.
 		adv.m_sLog.gameObject.SetActive(false);

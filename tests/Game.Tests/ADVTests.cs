@@ -94,7 +94,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheLogShowsWhatWasSaidAndSkipRunsToTheNameEntry()
+		public void TheLogShowsWhatWasSaidSkipRunsToTheNameEntryAndExitLeaves()
 		{
 			Start();
 			Assert.Equal("……", TapTitle());
@@ -112,6 +112,10 @@ namespace Game.Tests
 			RunUntil(() => NameEntry() != null);
 			Assert.Equal("おはよう。君の名前は？", Text());
 			Assert.Contains("旅立ちの朝。\r\n\r\n【フラメル】\r\nおはよう。君の名前は？", Adv.m_sLog.text);
+
+			// Exit goes back to the scene the quest was started from.
+			Click("ADVManager/ExitScenario");
+			RunUntil(() => Application.loadedLevelName == "Title");
 		}
 
 		[Fact]
