@@ -28,7 +28,7 @@ public static partial class Scenes
 			for (int i = 0; i <= n; i++)
 			{
 				UIButton button = Application.Placeholder<UIButton>(select, "Select" + (i + 1));
-				button.gameObject.AddComponent<BoxCollider>();
+				button.gameObject.AddComponent<BoxCollider>().size = Vector3.zero;
 				select.m_asList[i] = new SelectManager.SelectInfo { sButton = button, sLabel = button.GetComponent<UILabel>() };
 			}
 			// A choice window closes when its out animation has ended.
@@ -48,11 +48,11 @@ public static partial class Scenes
 		for (int i = 0; i < 5; i++) new GameObject("Position" + i.ToString("D2")).transform.SetParent(effects.transform, false);
 		Application.Placeholder<Camera>(effects, "Camera");
 
-		// The touch area behind the buttons; skip, log and exit in a corner.
-		NGUITools.AddMissingComponent<BoxCollider>(Wire(adv, "OnTap").gameObject).size = new Vector3(Screen.width, Screen.height, 0f);
-		Wire(adv, "OnSkipButton", adv.m_sSkipButton).transform.localPosition = new Vector3(450f, -250f, 0f);
-		Wire(adv, "OnLogButton", adv.m_sLogButton).transform.localPosition = new Vector3(350f, -250f, 0f);
-		Wire(adv, "ExitScenario").transform.localPosition = new Vector3(250f, -250f, 0f);
+		// The touch area covers the screen behind the buttons.
+		Wire(adv, "OnTap").GetComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 0f);
+		Wire(adv, "OnSkipButton", adv.m_sSkipButton);
+		Wire(adv, "OnLogButton", adv.m_sLogButton);
+		Wire(adv, "ExitScenario");
 		// The log panel covers the screen in front of the touch area; it opens with the log button
 		// and closes with its back button.
 		adv.m_sLog.gameObject.SetActive(false);
@@ -63,15 +63,8 @@ public static partial class Scenes
 		back.transform.SetParent(adv.m_sLog.transform, false);
 		back.onClick.Add(new EventDelegate(() => adv.m_sLog.gameObject.SetActive(false)));
 
-		// The name entry popup (UI/Common/PopupName): its decide button, and its tween that brings the
-		// window in from below the screen (and takes it out again, played in reverse).
+		// The name entry popup (UI/Common/PopupName): its decide button.
 		var popup = ((GameObject)Resources.Load("UI/Common/PopupName")).GetComponent<NameEntryWindow>();
-		if (popup.m_sDecideButton.onClick.Count > 0) return;
-		Wire(popup, "OnDecide", popup.m_sDecideButton).transform.localPosition = new Vector3(0f, -150f, 0f);
-		popup.m_sAnim = popup.gameObject.AddComponent<UITweenReset>();
-		TweenPosition slide = popup.gameObject.AddComponent<TweenPosition>();
-		slide.from = new Vector3(0f, -Screen.height, 0f);
-		slide.duration = 0.3f;
-		slide.enabled = false;
+		if (popup.m_sDecideButton.onClick.Count == 0) Wire(popup, "OnDecide", popup.m_sDecideButton);
 	}
 }

@@ -126,6 +126,6 @@ namespace UnityEngine
 			foreach (Component c in roots) c.gameObject.PutInScene();
 		}
 
-		internal static void ResetScenes() { s_pending.Clear(); loadedLevelName = string.Empty; }
+		internal static void ResetScenes() { s_pending.Clear(); loadedLevelName = string.Empty; isQuitting = false; }
 	}
 }
