@@ -14,13 +14,12 @@ public static partial class Scenes
 
 	static void RegisterShop()
 	{
-		// The UI camera comes first: a touch presses what is under it before the scripts react to it.
-		Application.RegisterScene("Shop", roots => { GameScene(roots); Shop(roots); }, typeof(BootStrap), typeof(UICamera), typeof(LauncherManager), typeof(HomeManagerBase),
+		Application.RegisterScene("Shop", roots => { GameScene(roots); Shop(roots); }, typeof(BootStrap), typeof(LauncherManager), typeof(HomeManagerBase),
 			typeof(ShopManager), typeof(GachaManager), typeof(GachaConfirm), typeof(GachaPickupWindow), typeof(GachaEffectManager),
-			typeof(ItemShopManager), typeof(ItemShopManager), typeof(ItemShopManager), typeof(ItemShopManager));
-		Application.RegisterScene("Whale", roots => { GameScene(roots); Whale(roots); }, typeof(BootStrap), typeof(UICamera), typeof(LauncherManager), typeof(HomeManagerBase),
+			typeof(ItemShopManager), typeof(ItemShopManager), typeof(ItemShopManager), typeof(ItemShopManager), typeof(UICamera));
+		Application.RegisterScene("Whale", roots => { GameScene(roots); Whale(roots); }, typeof(BootStrap), typeof(LauncherManager), typeof(HomeManagerBase),
 			typeof(WhaleManager), typeof(WhaleBlessingNow), typeof(WhaleBlessingEffect), typeof(TradeShopManager), typeof(TradeEquipShopManager),
-			typeof(WhaleCardEffetcManager), typeof(GachaEffectManager));
+			typeof(WhaleCardEffetcManager), typeof(GachaEffectManager), typeof(UICamera));
 		// Where a reveal's sell and mix buttons lead: the equipment scenes (their screens are the equipment issue's).
 		Application.RegisterScene("EquipSell", GameScene, typeof(BootStrap));
 		Application.RegisterScene("EquipMix", GameScene, typeof(BootStrap));
@@ -40,14 +39,12 @@ public static partial class Scenes
 		anim(info).m_sOutEndMethod = "OnCloseEnd";
 	}
 
-	/// <summary>The launcher of a scene of its own (single mode) with the screen it shows, its badges and its way home.</summary>
+	/// <summary>The launcher of a scene of its own (single mode: the menu it shows is in the scene), as Home's.</summary>
 	static void ShopLauncher(LauncherManager launcher, HomeManagerBase menu, LauncherManager.EHomeType type)
 	{
+		Launcher(launcher);
 		launcher.m_bSingleMode = true;
 		menu.m_eSceneType = type;
-		foreach (string button in new[] { "btn_present", "btn_friend", "btn_shop", "btn_CorrelationDiagram" })
-			Child<UILabel>(Child<Transform>(launcher, button), "number");
-		Wire(launcher, "GotoHome");
 	}
 
 	static void Shop(Component[] roots)
@@ -75,8 +72,8 @@ public static partial class Scenes
 		int[] tabs = { 0, 2, 3, shop.m_sItemShop.Length };
 		shop.m_windowList = tabs.Select((count, w) =>
 		{
-			var window = new ShopManager.WindowShop { m_inTween = Child<UIPlayTween>(shop, "Window" + w) };
-			window.m_TabList = Enumerable.Range(0, count).Select(t => Child<UIToggle>(window.m_inTween, "Tab" + t)).ToArray();
+			var window = new ShopManager.WindowShop { m_inTween = Child<UIPlayTween>(shop.transform, "Window" + w) };
+			window.m_TabList = Enumerable.Range(0, count).Select(t => Child<UIToggle>(window.m_inTween.transform, "Tab" + t)).ToArray();
 			return window;
 		}).ToArray();
 
@@ -85,17 +82,15 @@ public static partial class Scenes
 		Clips(gacha.m_sAnimation, "gacha_stay_loop", "gacha_tap");
 		TouchArea(gacha.m_goTouchScreen);
 		OwnParent(gacha.m_sFreeBadge, "FreeBadge");
-		gacha.m_asFreeGachaToggleList = Enumerable.Range(0, 3).Select(i => Child<UIToggle>(gacha, "FreeTab" + i)).ToArray();
-		gacha.m_agoFreeGachaPriceList = Enumerable.Range(0, 3).Select(i => Child<Transform>(gacha, "FreePrice" + i).gameObject).ToArray();
+		gacha.m_asFreeGachaToggleList = Enumerable.Range(0, 3).Select(i => Child<UIToggle>(gacha.transform, "FreeTab" + i)).ToArray();
+		gacha.m_agoFreeGachaPriceList = Enumerable.Range(0, 3).Select(i => Child<Transform>(gacha.transform, "FreePrice" + i).gameObject).ToArray();
 		foreach (GachaPriceInfo info in new[] { gacha.m_sNormalPriceInfo, gacha.m_sPremiamPriceInfo })
 			info.m_asPricePlate = Enumerable.Range(0, 2).Select(i =>
 			{
-				Transform plate = Child<Transform>(info, "Plate" + i);
+				Transform plate = Child<Transform>(info.transform, "Plate" + i);
 				return new GachaPriceInfo.PriceInfo { sNum = Child<UILabel>(plate, "sNum"), sIcon = Child<UITexture>(plate, "sIcon") };
 			}).ToArray();
 		foreach (GachaItemBase item in new GachaItemBase[] { gacha.m_sNormalGacha, gacha.m_sEventGacha, gacha.m_sChalGacha }) OwnParent(item.m_sBadge, "Badge");
-		gacha.m_sNormalGacha.m_sOnePrice = Price(gacha.m_sNormalGacha, "Price");
-		gacha.m_sEventGacha.m_sOnePrice = Price(gacha.m_sEventGacha, "Price");
 		gacha.m_sChalGacha.m_vPriceList = new List<PriceList> { Price(gacha.m_sChalGacha, "Price0"), Price(gacha.m_sChalGacha, "Price1") };
 		foreach (MonoBehaviour kind in new MonoBehaviour[] { gacha.m_sNormalGacha, gacha.m_sEventGacha, gacha.m_sChalGacha, gacha.m_sCountryGacha, gacha.m_sPremiamEventGacha })
 			kind.gameObject.SetActive(false);
@@ -195,8 +190,8 @@ public static partial class Scenes
 		Wire(shop, "OpenTransactionURL");
 
 		// The age prompt and its confirmation, shown when a row asks for them.
-		var age = Part<PurchaseInputAge>(popup, "PurchaseInputAge");
-		var ageConfirm = Part<PurchaseInputAgeConfirm>(popup, "PurchaseInputAgeConfirm");
+		var age = Part<PurchaseInputAge>(popup.transform, "PurchaseInputAge");
+		var ageConfirm = Part<PurchaseInputAgeConfirm>(popup.transform, "PurchaseInputAgeConfirm");
 		Link(ref age.m_goYearPrefab, Template<UILabel>("AgeYear", AgeRow).gameObject);
 		Link(ref age.m_goMonthPrefab, Template<UILabel>("AgeMonth", AgeRow).gameObject);
 		foreach (UIGrid grid in new[] { age.m_sYearGrid, age.m_sMonthGrid })
@@ -209,7 +204,7 @@ public static partial class Scenes
 		// What the lists' stop does (a drag here): the centred row is the choice.
 		Wire(age, "OnSelectYear");
 		Wire(age, "OnSelectMonth");
-		UIButton next = Wire(ageConfirm, "Init", Child<UIButton>(age, "Next"));
+		UIButton next = Wire(ageConfirm, "Init", Child<UIButton>(age.transform, "Next"));
 		next.onClick[0].parameters[0].value = age.m_sYear;
 		next.onClick[0].parameters[1].value = age.m_sMonth;
 		Show(next, ageConfirm.gameObject);
@@ -218,19 +213,15 @@ public static partial class Scenes
 		ageConfirm.gameObject.SetActive(false);
 
 		// A product's row (a template in the popup): its buy button, and the age prompt it opens when the server asks for the birthday.
-		var row = Part<PurchaseListItem>(popup, "PurchaseListItem");
+		var row = Part<PurchaseListItem>(popup.transform, "PurchaseListItem");
 		Wire(row, "Buy");
-		Show(Child<Transform>(row, "AgePrompt"), age.gameObject);
+		Show(Child<Transform>(row.transform, "AgePrompt"), age.gameObject);
 		row.gameObject.SetActive(false);
 		Link(ref shop.m_goListItemPrefab, row.gameObject);
 	}
 
 	/// <summary>A year's or a month's row: a touch centres it in its list.</summary>
-	static void AgeRow(UILabel row)
-	{
-		row.gameObject.AddComponent<UICenterOnClick>();
-		NGUITools.AddMissingComponent<BoxCollider>(row.gameObject);
-	}
+	static void AgeRow(UILabel row) { row.gameObject.AddComponent<UICenterOnClick>(); }
 
 	/// <summary>An object that takes a touch anywhere on the screen, over what is under it.</summary>
 	static void TouchArea(GameObject area)
@@ -255,14 +246,6 @@ public static partial class Scenes
 		GameObject blank = reference is Component ? (reference as Component).gameObject : reference as GameObject;
 		if (blank != null && reference != value) UnityEngine.Object.DestroyImmediate(blank);
 		reference = value;
-	}
-
-	/// <summary>A part of a prefab: a blank placeholder with component T under parent.</summary>
-	static T Part<T>(GameObject parent, string name) where T : Component
-	{
-		var part = (T)Resources.Load("UI/Shop/" + name, typeof(T));
-		part.transform.SetParent(parent.transform, false);
-		return part;
 	}
 
 	/// <summary>A list row's template (a prefab that the manager instantiates), set up once.</summary>
@@ -294,8 +277,8 @@ public static partial class Scenes
 			UIButton button = Wire(row, handler);
 			object b = new B();
 			typeof(B).GetField("sButton").SetValue(b, button);
-			typeof(B).GetField("sPrice").SetValue(b, Child<UILabel>(button, "sPrice"));
-			typeof(B).GetField("sMoneyIcon").SetValue(b, Child<UISprite>(button, "sMoneyIcon"));
+			typeof(B).GetField("sPrice").SetValue(b, Child<UILabel>(button.transform, "sPrice"));
+			typeof(B).GetField("sMoneyIcon").SetValue(b, Child<UISprite>(button.transform, "sMoneyIcon"));
 			return (B)b;
 		}).ToArray();
 	}
@@ -303,16 +286,14 @@ public static partial class Scenes
 	/// <summary>An equipment card's rarity stars (five at most).</summary>
 	static void Stars(GachaCardInfo card)
 	{
-		card.m_agoRarityStar = Enumerable.Range(0, 5).Select(i => Child<Transform>(card, "Star" + i).gameObject).ToArray();
+		card.m_agoRarityStar = Enumerable.Range(0, 5).Select(i => Child<Transform>(card.transform, "Star" + i).gameObject).ToArray();
 	}
 
-	/// <summary>A gacha's price button: the currency's icon, the count, the button.</summary>
+	/// <summary>A gacha's price button (of a list of them): the currency's icon, the count, the button.</summary>
 	static PriceList Price(Component owner, string name)
 	{
-		Transform price = Child<Transform>(owner, name);
-		var button = Child<UIButton>(price, "sButton");
-		NGUITools.AddMissingComponent<BoxCollider>(button.gameObject);
-		return new PriceList { sPriceIcon = Child<UITexture>(price, "sPriceIcon"), sPriceCount = Child<UILabel>(price, "sPriceCount"), sButton = button };
+		Transform price = Child<Transform>(owner.transform, name);
+		return new PriceList { sPriceIcon = Child<UITexture>(price, "sPriceIcon"), sPriceCount = Child<UILabel>(price, "sPriceCount"), sButton = Child<UIButton>(price, "sButton") };
 	}
 
 	/// <summary>The clips the code plays by name on an animation.</summary>
@@ -327,13 +308,5 @@ public static partial class Scenes
 		Transform parent = Child<Transform>(c.transform.parent, name);
 		c.transform.SetParent(parent, false);
 		return parent;
-	}
-
-	/// <summary>A new child object of parent with a component T.</summary>
-	static T Child<T>(Component parent, string name) where T : Component
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
 	}
 }

@@ -15,7 +15,7 @@ namespace GameServer
 
 		public readonly SortedDictionary<int, int> ShopHistory = new SortedDictionary<int, int>();	// shop cn -> times bought
 		public readonly List<Purchase> Purchases = new List<Purchase>();
-		public int BenedictionCn, BenedictionCount, PresentLimit = 100;
+		public int BenedictionCn, BenedictionCount;
 
 		/// <summary>The server's dice for this player's draws (a test may seed it).</summary>
 		public Random Dice = new Random();
@@ -40,8 +40,5 @@ namespace GameServer
 		}
 
 		public JsonObject BenedictionJson() { return new JsonObject { ["cn"] = BenedictionCn, ["count"] = BenedictionCount }; }
-
-		/// <summary>The present box's fill: this server puts nothing there, the draws and buys go straight to the inventory.</summary>
-		public JsonObject PresentJson() { return new JsonObject { ["count"] = 0, ["limit"] = PresentLimit, ["list"] = new JsonArray() }; }
 	}
 }

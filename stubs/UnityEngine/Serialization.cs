@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's serialization: what a scene or prefab would have set. New
 // components get Unity's defaults for serialized fields (empty strings, arrays and lists); blank
-// placeholders (scene roots, loaded assets) get blank child objects for unset object references;
+// placeholders (scene roots, loaded assets) get blank child objects for unset object references
+// (and a blank text asset for an unset one, such as a model's data file);
 // Instantiate copies serialized fields and points references inside the copied tree at the copies.
 using System;
 using System.Collections;
@@ -31,7 +32,7 @@ namespace UnityEngine
 
 		static bool IsObjectType(Type t) { return typeof(GameObject).IsAssignableFrom(t) || typeof(Component).IsAssignableFrom(t); }
 
-		internal static void InitDefaults(object c, int depth = 0)
+		internal static void InitDefaults(object c)
 		{
 			foreach (FieldInfo f in Fields(c.GetType()))
 			{
@@ -40,25 +41,32 @@ namespace UnityEngine
 				if (t == typeof(string)) f.SetValue(c, string.Empty);
 				else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
-				else if (t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t)
-					&& (t.Namespace == null || !t.Namespace.StartsWith("System")) && t.GetConstructor(Type.EmptyTypes) != null && depth < MaxCopyDepth)
-				{
-					// A serializable class of the game's own is always there, with its own defaults (Unity's serializer makes it).
-					object v = Activator.CreateInstance(t);
-					InitDefaults(v, depth + 1);
-					f.SetValue(c, v);
-				}
+				else if (IsSerializableClass(t) && t.GetConstructor(Type.EmptyTypes) != null) { object v = Activator.CreateInstance(t); InitDefaults(v); f.SetValue(c, v); }
 			}
 		}
 
-		internal static void FillPlaceholders(Component c, int depth)
+		/// <summary>A class of the game's that Unity serializes in place (never null in a component).</summary>
+		static bool IsSerializableClass(Type t)
+		{
+			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+				&& t != typeof(string) && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+		}
+
+		internal static void FillPlaceholders(Component c, int depth) { FillPlaceholders(c, c, depth, string.Empty); }
+
+		/// <summary>The references of c, and of the serializable classes that it holds in place (their
+		/// placeholders named field.subfield), get blank children of owner.</summary>
+		static void FillPlaceholders(object c, Component owner, int depth, string prefix)
 		{
 			if (depth > MaxPlaceholderDepth) return;
 			foreach (FieldInfo f in Fields(c.GetType()))
 			{
 				Type t = f.FieldType;
-				if (!IsObjectType(t) || t.IsAbstract || (Object)f.GetValue(c) != null) continue;
-				f.SetValue(c, Blank(t, f.Name, c.transform, depth));
+				if (t == typeof(TextAsset) && f.GetValue(c) == null) f.SetValue(c, new TextAsset { name = f.Name });
+				object v = f.GetValue(c);
+				if (v != null && IsSerializableClass(t) && prefix.Length == 0) FillPlaceholders(v, owner, depth, f.Name + ".");
+				if (!IsObjectType(t) || t.IsAbstract || (Object)v != null) continue;
+				f.SetValue(c, Blank(t, prefix + f.Name, owner.transform, depth));
 			}
 		}
 

@@ -38,10 +38,22 @@ namespace Game.Tests
 			UICamera.Click(GameObject.Find("TitleManager/m_sTouchScreen"));
 		}
 
-		/// <summary>From Home to a scene the launcher goes to, once it waits for input.</summary>
-		static void Go(Action<LauncherManager> go, string scene)
+		/// <summary>From Home to the bazaar by the launcher's shop button.</summary>
+		static void Shop()
 		{
-			go(UnityEngine.Object.FindObjectOfType<LauncherManager>());
+			Click("LauncherManager/btn_shop");
+			Arrive("Shop");
+		}
+
+		/// <summary>To the whale as the field map's whale goes there (the launcher's GotoWhale).</summary>
+		static void Whale()
+		{
+			UnityEngine.Object.FindObjectOfType<LauncherManager>().GotoWhale();
+			Arrive("Whale");
+		}
+
+		static void Arrive(string scene)
+		{
 			RunUntil(() => Application.loadedLevelName == scene && !SceneChanger.IsExec);
 			Settle();
 		}
@@ -65,14 +77,14 @@ namespace Game.Tests
 		void Gacha()
 		{
 			Home((1, 100));
-			Go(l => l.GotoShop(), "Shop");
+			Shop();
 			Press("GachaManager/Open");
 		}
 
 		/// <summary>Draws with a gacha's first price (one, or the set), skips the reveal to its list.</summary>
 		static void Draw(string gacha, string button)
 		{
-			Press("GachaManager/" + gacha + "/sButton");
+			Press("GachaManager/" + gacha + "sButton");
 			Press("GachaConfirm/m_sAnim/" + button);
 			Tap();	// the bazaar waits for a touch before the reveal
 			Press("GachaEffectManager/m_goSkipObj/OnSkipAll");
@@ -91,16 +103,16 @@ namespace Game.Tests
 		public void AGachaDrawsOneOrTheSetOfTenPaysItsPriceAndRevealsWhatCame()
 		{
 			Gacha();
-			Draw("m_sNormalGacha/Price", "m_sLotteryBtn");
+			Draw("m_sNormalGacha/m_sOnePrice.", "m_sLotteryBtn");
 			Assert.Equal(95, Held(1));
 			Assert.Single(m_server.Player.Equips);
 			Tap();	// the list closes, the bazaar comes back
 			Assert.Null(Screen_.Find("GachaEffectManager"));
 			Assert.Equal("あと19回引けます", Text("GachaManager/m_sNormalGacha/m_sRemain"));
 
-			Press("GachaManager/m_sNormalGacha/Price/sButton");
+			Press("GachaManager/m_sNormalGacha/m_sOnePrice.sButton");
 			Assert.Equal("×50", Text("GachaConfirm/m_sAnim/m_sSetPrice"));
-			Draw("m_sNormalGacha/Price", "m_goSetButton/m_sSetLotteryBtn");
+			Draw("m_sNormalGacha/m_sOnePrice.", "m_goSetButton/m_sSetLotteryBtn");
 			Assert.Equal(45, Held(1));
 			Assert.Equal(11, m_server.Player.Equips.Count);
 			Assert.NotNull(Screen_.Find("GachaEffectManager/m_sCardList/m_sGrid/09"));
@@ -122,7 +134,7 @@ namespace Game.Tests
 		public void TheRevealsSellButtonLeadsToTheEquipmentSale()
 		{
 			Gacha();
-			Draw("m_sCountryGacha/Price", "m_sLotteryBtn");
+			Draw("m_sCountryGacha/Price/", "m_sLotteryBtn");
 			Click("GachaEffectManager/m_sCardList/OnSell");
 			RunUntil(() => Application.loadedLevelName == "EquipSell");
 		}
@@ -131,7 +143,7 @@ namespace Game.Tests
 		public void TheItemShopSellsARowForItsPriceUpToItsLimit()
 		{
 			Home((1, 100));
-			Go(l => l.GotoShop(), "Shop");
+			Shop();
 			const string row = "ItemShopManager[2]/m_sGrid/00003/";
 			Press("ItemShopManager[2]/Open");
 			Assert.Equal("5回まで購入可能", Text(row + "m_sRemain"));
@@ -146,7 +158,7 @@ namespace Game.Tests
 		public void TheExchangeShopsTradeAnItemAPieceAndAModifier()
 		{
 			Home((7, 1200));
-			Go(l => l.GotoWhale(), "Whale");
+			Whale();
 			Press("TradeShopManager/Open");
 			Press("TradeEquipShopManager/Open");
 			Assert.Null(Screen_.Find("TradeShopManager/m_sGrid/00001/BuyPrio2"));	// one price, one button
@@ -169,7 +181,7 @@ namespace Game.Tests
 		{
 			PlayerPrefs.DeleteKey("purchase_trying");
 			Home();
-			Go(l => l.GotoShop(), "Shop");
+			Shop();
 			Press("ShopManager/OnOpenCashWindow");
 			Assert.False(UnityEngine.Object.FindObjectOfType<PurchaseShopManager>().m_sNoahButton.transform.parent.gameObject.activeSelf);	// the ad stand-in has no offer wall
 			Press(Cash + "m_goMain/m_sScrollView/m_sGrid/PurchaseListItem(Clone)[1]/Buy");
@@ -209,7 +221,7 @@ namespace Game.Tests
 		public void TheWhaleBlessesForItsPriceAndShowsTheBlessingThatRuns()
 		{
 			Home((11, 2));
-			Go(l => l.GotoWhale(), "Whale");
+			Whale();
 			Press("WhaleManager/m_sGrid/WhaleListItem(Clone)/m_sButton");
 			Assert.Contains("経験値の祝福", GameObject.Find("Popup").GetComponent<PopupManager>().m_sContent.text);
 			Press("Button0");
