@@ -22,6 +22,7 @@ public static partial class Scenes
 		Application.RegisterScene("LoadADV", GameScene, typeof(BootStrap), typeof(ADV.ADVDownload));
 		RegisterADV();
 		RegisterHome();
+		RegisterShop();
 	}
 
 	/// <summary>The title's touch area covers the screen, and a touch on it starts the game; its

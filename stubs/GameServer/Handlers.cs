@@ -58,6 +58,7 @@ namespace GameServer
 			// Each area's paths, from its own file (Handlers.<Area>.cs).
 			QuestRoutes(s, routes);
 			HomeRoutes(s, routes);
+			ShopRoutes(s, routes);
 			return routes;
 		}
 

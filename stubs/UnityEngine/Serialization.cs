@@ -110,12 +110,12 @@ namespace UnityEngine
 				return l;
 			}
 			Type t = v != null ? v.GetType() : null;
-			if (t != null && t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !(v is string) && !(v is Delegate)
+			if (t != null && (t.IsClass || t.IsValueType && !t.IsPrimitive && !t.IsEnum) && t.IsDefined(typeof(SerializableAttribute), false) && !(v is string) && !(v is Delegate)
 				&& (t.Namespace == null || !t.Namespace.StartsWith("System")) && depth < MaxCopyDepth)
 			{
-				// A serializable class (an NGUI EventDelegate...) is copied field by field, as Unity does,
-				// so that its references into the copied tree point at the copies.
-				object c = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				// A serializable class or struct (an NGUI EventDelegate...) is copied field by field, as Unity
+				// does, so that its references into the copied tree point at the copies.
+				object c = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				foreach (FieldInfo f in Fields(t)) f.SetValue(c, Copy(f.GetValue(v), map, depth + 1));
 				return c;
