@@ -54,7 +54,7 @@ namespace Game.Tests
 		{
 			MasterDataLoader loader = PutFilesAndMakeLoader();
 			loader.DownloadStart();
-			for (int i = 0; i < 3000 && !loader.IsFinished; i++) { Player.Frame(); System.Threading.Thread.Sleep(1); } // the reads run off-thread
+			for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 60 && !loader.IsFinished; ) { Player.Frame(); System.Threading.Thread.Sleep(1); } // the reads run off-thread
 
 			Assert.True(loader.IsFinished && MasterData.IsLoad);
 			Assert.Equal(loader.FileNum, loader.CompleteNum);

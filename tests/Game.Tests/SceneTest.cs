@@ -37,10 +37,10 @@ namespace Game.Tests
 			base.Dispose();
 		}
 
-		/// <summary>Runs frames until the condition holds (bounded), leaving the worker threads a moment each frame.</summary>
+		/// <summary>Runs frames until the condition holds (for a minute at most), leaving the worker threads a moment each frame.</summary>
 		protected static void RunUntil(Func<bool> done)
 		{
-			for (int i = 0; i < 6000 && !done(); i++)
+			for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 60 && !done(); )
 			{
 				Player.Frame();
 				Thread.Sleep(1);
