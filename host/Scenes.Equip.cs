@@ -16,15 +16,13 @@ public static partial class Scenes
 
 	static void RegisterEquip()
 	{
-		Prefab("UI/Common/root_popup_AI", PopupAI);
-		Prefab("UI/Common/PopupSort", PopupSort);
-		Prefab("UI/Common/PopupAddRenkin", PopupAddRenkin);
-		Prefab("UI/Common/PopupEquipMix01", popup => Confirm(popup.AddComponent<EquipMixConfirm>()));
-		Prefab("UI/Common/PopupEquipMix02", PopupEvolConfirm);
-		Prefab("UI/Common/PopupShopItem", PopupShopItem);
-		// Textures the menu's character model loads by path alone.
-		Resources.Load<Texture2D>("Battle/rock");
-		Resources.Load<Texture2D>("Battle/destroy");
+		LoadedPrefab("UI/Common/root_popup_AI", PopupAI);
+		LoadedPrefab("UI/Common/PopupSort", PopupSort);
+		LoadedPrefab("UI/Common/PopupAddRenkin", PopupAddRenkin);
+		LoadedPrefab("UI/Common/PopupEquipMix01", popup => Confirm(popup.AddComponent<EquipMixConfirm>()));
+		LoadedPrefab("UI/Common/PopupEquipMix02", PopupEvolConfirm);
+		LoadedPrefab("UI/Common/PopupShopItem", PopupShopItem);
+		Menu("EquipRoot", EHomeType.eEQUIPROOT, typeof(HomeManager), r => EquipRoot(r[0]));
 		SubScene("PartyEdit", EHomeType.ePARTYEDIT, typeof(HomeManager_PartyEdit), r => PartyEdit((PartyEditManager)r[2], (PartyEditSelectUnit)r[3]), typeof(PartyEditManager), typeof(PartyEditSelectUnit));
 		SubScene("Equip", EHomeType.eEQUIP, typeof(HomeManager), r => Equip((EquipMenuManager)r[2], (EquipMenuChara)r[3]), typeof(EquipMenuManager), typeof(EquipMenuChara));
 		SubScene("EquipCharaSelect", EHomeType.eEQUIPCHARASELECT, typeof(HomeManager), r => EquipCharaSelect((EquipCharaUnit)r[2]), typeof(EquipCharaUnit));
@@ -57,44 +55,44 @@ public static partial class Scenes
 	/// the base's figures, the cost with its button, the confirmation and the result's show.</summary>
 	static void Mix(EquipMixManager mix)
 	{
-		Relink(ref mix.m_animBaseWindow, mix.m_baseWindow.gameObject.AddComponent<AnimationController>());
-		Relink(ref mix.m_animMixWindow, mix.m_materialWindow.gameObject.AddComponent<AnimationController>());
+		Link(ref mix.m_animBaseWindow, mix.m_baseWindow.gameObject.AddComponent<AnimationController>());
+		Link(ref mix.m_animMixWindow, mix.m_materialWindow.gameObject.AddComponent<AnimationController>());
 		EquipList(mix.m_baseWindow, mix, "selectEquipBase", EquipSort.ESaveGroup.eMIX_BASE);
 		EquipList(mix.m_materialWindow, mix, "selectEquipMix", EquipSort.ESaveGroup.eMIX_MATERIAL);
 		Wire(mix, "ChangeBaseWindow", mix.m_btnBaseSelect);
 		Wire(mix, "OnSelectReset", Piece<UIButton>(mix.m_materialWindow, "OnSelectReset"));
 		Wire(mix, "OnButtonGo", mix.m_mixCost.m_btmExec);
 		Confirm(mix.m_confirm);
-		Show(mix.m_rootManager);
+		MixShow(mix.m_rootManager);
 	}
 
 	/// <summary>The evolution: the base's list, then the recipe's materials (a row a material), the
 	/// base and its result, the cost with its button, and the result's show.</summary>
 	static void Evol(EquipEvolManager evol)
 	{
-		Relink(ref evol.m_baseWindowAnim, evol.m_baseWIndow.gameObject.AddComponent<AnimationController>());
-		Relink(ref evol.m_evolWindowAnim, evol.m_materialWindow.gameObject.AddComponent<AnimationController>());
+		Link(ref evol.m_baseWindowAnim, evol.m_baseWIndow.gameObject.AddComponent<AnimationController>());
+		Link(ref evol.m_evolWindowAnim, evol.m_materialWindow.gameObject.AddComponent<AnimationController>());
 		EquipList(evol.m_baseWIndow, evol, "selectEquipBase", EquipSort.ESaveGroup.eEVOL_BASE);
 		evol.m_materialWindow.m_materialPage.transform.SetParent(evol.m_materialWindow.m_scrollView.transform, false);
 		ListRow<EquipEvolMaterialListItem>(ref evol.m_materialWindow.m_listItemPrefab, row => MaterialIconParts(row.m_icon));
 		evol.m_materialWindow.gameObject.SetActive(false);
-		Relink(ref evol.m_btnBack, Wire(evol, "ChangeBaseWindow", Piece<UIButton>(evol.m_materialWindow, "ChangeBaseWindow")));
+		Link(ref evol.m_btnBack, Wire(evol, "ChangeBaseWindow", Piece<UIButton>(evol.m_materialWindow, "ChangeBaseWindow")));
 		Wire(evol, "OnButtonExec", evol.m_cost.m_btmExec);
-		Show(evol.m_rootManager);
+		MixShow(evol.m_rootManager);
 	}
 
 	/// <summary>The creator: the pieces' list, then the plans (a modifier stone each) that fit the
 	/// piece; the piece and the plan chosen, the cost with its button, the confirmation and the show.</summary>
 	static void Creator(CreatorManager creator)
 	{
-		Relink(ref creator.m_baseWindowAnim, creator.m_baseWindow.gameObject.AddComponent<AnimationController>());
-		Relink(ref creator.m_planWindowAnim, creator.m_palnWindow.gameObject.AddComponent<AnimationController>());
+		Link(ref creator.m_baseWindowAnim, creator.m_baseWindow.gameObject.AddComponent<AnimationController>());
+		Link(ref creator.m_planWindowAnim, creator.m_palnWindow.gameObject.AddComponent<AnimationController>());
 		EquipList(creator.m_baseWindow, creator, "OnEquipIcon", EquipSort.ESaveGroup.eCREATOR_BASE);
 		IconPages<PlanIcon>(creator.m_palnWindow, creator, "OnPlanIcon", icon => Wire(icon, "OnButtonClick", Piece<UIButton>(icon, "OnButtonClick")));
-		Relink(ref creator.m_btnBack, Wire(creator, "ChangeBaseWindow", Piece<UIButton>(creator.m_palnWindow, "ChangeBaseWindow")));
+		Link(ref creator.m_btnBack, Wire(creator, "ChangeBaseWindow", Piece<UIButton>(creator.m_palnWindow, "ChangeBaseWindow")));
 		Wire(creator, "OnConfirm", creator.m_cost.m_btmExec);
 		Confirm(creator.m_confirm);
-		Show(creator.m_mixBackManager);
+		MixShow(creator.m_mixBackManager);
 	}
 
 	/// <summary>The materials held: a row a material.</summary>
@@ -116,7 +114,7 @@ public static partial class Scenes
 			WireWith(info, "SubVendNumByObject", Piece<UIButton>(digit, "down"), digit);
 		}
 		MaterialSellReady ready = sell.m_materialReady;
-		Relink(ref sell.m_btnReady, info.m_btnReady);
+		Link(ref sell.m_btnReady, info.m_btnReady);
 		Wire(sell, "OnSellReady", info.m_btnReady);
 		Wire(ready, "Open", info.m_btnReady);
 		ready.m_openTween.tweenTarget = ready.m_closeTween.tweenTarget = ready.gameObject;
@@ -182,7 +180,7 @@ public static partial class Scenes
 	/// <summary>The show of a mix, an evolution or a creation: the cards going in (a ring of ten
 	/// places), an effect a kind, the result's card (its success marks, a tap to go on) and the
 	/// level-up's figures (a tap on them goes on); each waits on a tap of the screen.</summary>
-	static void Show(MixBackManager show)
+	static void MixShow(MixBackManager show)
 	{
 		show.m_goTouchScreen.AddComponent<UILabel>().text = "タップしてください";
 		show.m_goTouchScreen.SetActive(false);
@@ -198,18 +196,8 @@ public static partial class Scenes
 		card.m_successObjects = Pieces<Transform>(card, "success", (int)EquipMixCardGet.ESuccess.eMAX).Select(e => e.gameObject).ToArray();
 		EquipMixLevelUp levelUp = Renew(ref show.m_sLevelUp);
 		foreach (Animation clip in new[] { levelUp.m_lvUp, levelUp.m_lvOver }) clip.clip = new AnimationClip { name = clip.name };
-		levelUp.m_atk = Figure(levelUp, "atk");
-		levelUp.m_def = Figure(levelUp, "def");
-		levelUp.m_hp = Figure(levelUp, "hp");
 		Wire(levelUp, "OnTap", levelUp.m_tauchScreen.gameObject.AddComponent<UIButton>());
 		foreach (Component part in new Component[] { direction, card, levelUp }) part.gameObject.SetActive(false);
-	}
-
-	/// <summary>A figure of the level-up: the value now, what it gained.</summary>
-	static EquipMixLevelUp.Status Figure(Component parent, string name)
-	{
-		Transform root = Piece<Transform>(parent, name);
-		return new EquipMixLevelUp.Status { m_root = root.gameObject, m_now = Piece<UILabel>(root, "now"), m_add = Piece<UILabel>(root, "add"), m_addObj = Piece<Transform>(root, "up").gameObject };
 	}
 
 	/// <summary>A smithy's scene: its menu with the screen's managers under it; loaded as a scene of
@@ -239,15 +227,20 @@ public static partial class Scenes
 			}
 			else
 			{
-				launcher.m_bSingleMode = true;
-				foreach (string badge in new[] { "btn_present", "btn_friend", "btn_shop", "btn_CorrelationDiagram" })
-					Piece<UILabel>(Piece<Transform>(launcher, badge), "number");
-				Wire(launcher, "GotoHome");
-				Wire(launcher, "PrevScene");
+				ShopLauncher(launcher, menu, type);
 				shown = launcher;
 			}
 			setup?.Invoke(shown, r.Skip(3).ToArray());
 		}, roots);
+	}
+
+	/// <summary>The equipment's root menu: the buttons to its screens (the launcher's), the
+	/// character choice of the equipment, the smithy, the material list and sale.</summary>
+	static void EquipRoot(Component menu)
+	{
+		LauncherManager launcher = UnityEngine.Object.FindObjectOfType<LauncherManager>();
+		foreach (string handler in new[] { "GotoEquipCharaSelect", "GotoEquipMixRoot", "GotoMaterialList", "GotoMaterialSell" })
+			Wire(launcher, handler, Piece<UIButton>(menu, handler));
 	}
 
 	/// <summary>Party edit: a page a party (its grid of 3x3 places, its buttons), the leader choice,
@@ -268,7 +261,7 @@ public static partial class Scenes
 		{
 			var party = Piece<PartyEditPartyInfo>(edit.m_sCenter, "party" + no);
 			party.m_iPartyID = no;
-			Relink(ref party.m_sChangeLeaderWindow, leader);
+			Link(ref party.m_sChangeLeaderWindow, leader);
 			party.m_agoMainpartyIcon = new[] { Piece<UISprite>(party, "main").gameObject, Piece<UISprite>(party, "sub").gameObject };
 			party.m_goMovePosiBoard.SetActive(false);
 			party.m_asGrid = Pieces<PartyEditUnitInfo>(party, "unit", 9);
@@ -303,7 +296,7 @@ public static partial class Scenes
 		ListRow<PartyEditEquipInfo>(ref edit.m_sEquipInfo.m_goPrefab, row => WireWith(edit.m_sEquipInfo, "OnGotoEquip", Piece<UIButton>(row, "OnGotoEquip"), row));
 		Wire(edit, "ExitConfirm");
 
-		Relink(ref select.m_sPartyListWindow, edit);
+		Link(ref select.m_sPartyListWindow, edit);
 		ListRow<PartyEditSelectUnitInfo>(ref select.m_goListItemPrefab, row =>
 		{
 			WireWith(select, "OnSelectUnit", row.m_sButton, row);
@@ -322,17 +315,17 @@ public static partial class Scenes
 		PartyEditEquipSelect myset = equip.m_sMysetWindow;
 		Renew(ref myset.m_sSkillInfo);
 		Renew(ref myset.m_sAbilityInfo);
-		Relink(ref myset.m_sModel, model.m_charaModel);	// the presets show the screen's character
+		Link(ref myset.m_sModel, model.m_charaModel);	// the presets show the screen's character
 		foreach (PartyEditEquipElementTable table in new[] { equip.m_sAtkElement, equip.m_sDefElement, Renew(ref myset.m_sAtkElement), Renew(ref myset.m_sDefElement) })
 			ElementTable(table);
-		Relink(ref equip.m_status.m_charaModel, model);
-		Relink(ref equip.m_animCharaModel, model.gameObject.AddComponent<AnimationController>());
+		Link(ref equip.m_status.m_charaModel, model);
+		Link(ref equip.m_animCharaModel, model.gameObject.AddComponent<AnimationController>());
 		EquipMenuStatus status = equip.m_status;
 		status.m_hp = Pieces<UILabel>(status, "hp", 3);
 		status.m_atk = Pieces<UILabel>(status, "atk", 3);
 		status.m_def = Pieces<UILabel>(status, "def", 3);
 		var types = Piece<AnimationController>(status, "types");
-		Relink(ref equip.m_animTypeChoice, types);
+		Link(ref equip.m_animTypeChoice, types);
 		status.m_choiceBtn = new EquipMenuChoice[6];
 		for (int i = 0; i < 6; i++)
 		{
@@ -356,11 +349,11 @@ public static partial class Scenes
 
 		// The list of the pieces that fit the part: a page of rows, a row's touch equips it.
 		EquipMenuChoiceEquip list = equip.m_equipChoice;
-		Relink(ref list.m_status, status);
-		Relink(ref list.m_charaModel, model);
-		Relink(ref list.m_sInOut, list.gameObject.AddComponent<AnimationController>());
-		Relink(ref equip.m_animEquipChoice, list.m_sInOut);
-		Relink(ref list.m_window.m_choice, list);
+		Link(ref list.m_status, status);
+		Link(ref list.m_charaModel, model);
+		Link(ref list.m_sInOut, list.gameObject.AddComponent<AnimationController>());
+		Link(ref equip.m_animEquipChoice, list.m_sInOut);
+		Link(ref list.m_window.m_choice, list);
 		list.m_window.m_sortSaveGroup = EquipSort.ESaveGroup.eEQUIP_MENU;
 		ListPages<EquipMenuListItem>(list.m_window, row => Wire(row, "OnWeaponSelect", row.m_icon.GetComponent<UIButton>()));
 		list.m_details = new EquipMenuListDetailBase[]
@@ -373,9 +366,9 @@ public static partial class Scenes
 		Wire(list, "OnResetEquipTap");
 
 		// The presets: eight panels (a set each) in a scrolling view; a touch on one centres it.
-		Relink(ref myset.m_sInOut, myset.gameObject.AddComponent<AnimationController>());
+		Link(ref myset.m_sInOut, myset.gameObject.AddComponent<AnimationController>());
 		myset.m_sGrid.transform.SetParent(myset.m_sView.transform, false);
-		Relink(ref myset.m_sCenter, myset.m_sGrid.gameObject.AddComponent<UICenterOnChild>());
+		Link(ref myset.m_sCenter, myset.m_sGrid.gameObject.AddComponent<UICenterOnChild>());
 		myset.m_sView.gameObject.AddComponent<UIPanel>();
 		myset.m_asPanelList = Pieces<PartyEditEquipSet>(myset, "set", 8);
 		foreach (PartyEditEquipSet set in myset.m_asPanelList)
@@ -502,27 +495,16 @@ public static partial class Scenes
 
 	/// <summary>A prefab that the scripts load from Resources, as it would have been built (once a
 	/// prefab: the loaded asset is what each Instantiate copies).</summary>
-	static void Prefab(string path, Action<GameObject> setup)
+	static void LoadedPrefab(string path, Action<GameObject> setup)
 	{
 		var prefab = (GameObject)Resources.Load(path);
 		if (s_equipPrefabs.Add(prefab)) setup(prefab);
 	}
 
-	/// <summary>A screen of Home: its menu of that type with the screen's managers under it (so that
-	/// the launcher's closing the menu takes the screen away), and BootStrap for a load of its own.</summary>
+	/// <summary>A screen of Home (its menu with the managers under it), with BootStrap for a load of its own.</summary>
 	static void SubScene(string scene, EHomeType type, Type menu, Action<Component[]> setup, params Type[] managers)
 	{
-		var roots = new Type[managers.Length + 2];
-		roots[0] = typeof(BootStrap);
-		roots[1] = menu;
-		managers.CopyTo(roots, 2);
-		Application.RegisterScene(scene, r =>
-		{
-			GameScene(r);
-			((HomeManagerBase)r[1]).m_eSceneType = type;
-			for (int i = 2; i < r.Length; i++) r[i].transform.SetParent(r[1].transform, false);
-			setup?.Invoke(r);
-		}, roots);
+		Menu(scene, type, menu, r => { GameScene(new[] { r[1] }); setup?.Invoke(r); }, new[] { typeof(BootStrap) }.Concat(managers).ToArray());
 	}
 
 	/// <summary>A part of the scene as its prefab would have built it: a blank placeholder named name
@@ -543,13 +525,6 @@ public static partial class Scenes
 		return pieces;
 	}
 
-	/// <summary>A reference of the scene to another of its objects (in place of its blank placeholder).</summary>
-	static void Relink<T>(ref T reference, T value) where T : Component
-	{
-		if (reference != null && reference != value) UnityEngine.Object.DestroyImmediate(reference.gameObject);
-		reference = value;
-	}
-
 	/// <summary>A list row's prefab (hidden, as prefabs are) with its script and buttons: a part of
 	/// its own in the blank one's place, so that the row's own parts get their placeholders.</summary>
 	static T ListRow<T>(ref GameObject prefab, Action<T> setup) where T : Component
@@ -567,7 +542,7 @@ public static partial class Scenes
 	static T Renew<T>(ref T reference) where T : Component
 	{
 		T part = Piece<T>(reference.transform.parent, reference.name);
-		Relink(ref reference, part);
+		Link(ref reference, part);
 		return part;
 	}
 

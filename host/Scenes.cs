@@ -19,9 +19,10 @@ public static partial class Scenes
 		Application.RegisterScene("Download", typeof(DownloadManager));
 		Application.RegisterScene("Loading", typeof(LoadingManager), typeof(LoadAssetManager));
 		// The other scenes go to "Download" first when there is no session.
-		Application.RegisterScene("Home", GameScene, typeof(BootStrap), typeof(LauncherManager));
 		Application.RegisterScene("LoadADV", GameScene, typeof(BootStrap), typeof(ADV.ADVDownload));
-		Application.RegisterScene("ADV", GameScene, typeof(BootStrap), typeof(ADV.ADVManager));
+		RegisterADV();
+		RegisterHome();
+		RegisterShop();
 		RegisterEquip();
 	}
 
@@ -69,6 +70,15 @@ public static partial class Scenes
 		NGUITools.AddMissingComponent<BoxCollider>(button.gameObject).size = Vector3.zero;
 		button.onClick.Add(new EventDelegate(manager, handler));
 		return button;
+	}
+
+	/// <summary>A serialized array that the code indexes by a fixed count: that many blank
+	/// placeholders under the owner, named after the field.</summary>
+	public static T[] Blanks<T>(Component owner, string field, int count) where T : UnityEngine.Object
+	{
+		var list = new T[count];
+		for (int i = 0; i < count; i++) list[i] = Application.Placeholder<T>(owner, field);
+		return list;
 	}
 
 	static void StartScene(Component[] roots)

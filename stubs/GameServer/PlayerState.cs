@@ -51,6 +51,7 @@ namespace GameServer
 			p.Charas.Add(new Chara { Cn = HeroCn });
 			for (int no = 1; no <= Parties; no++) p.PartyList.Add(new Party { No = no });
 			p.PartyList[0].Members.Add(new Member { No = 1, Cn = HeroCn, Position = 4 });
+			p.AddWelcomePresents();
 			return p;
 		}
 
@@ -139,6 +140,7 @@ namespace GameServer
 				{
 					["cn"] = c.Cn, ["level"] = c.Level, ["level_exp"] = c.Exp, ["behavior"] = c.Behavior, ["playable"] = 1, ["equip_myset"] = MysetJson(c),
 					["extend"] = c.Extend, ["extend_expire"] = c.ExtendExpire == default(DateTime) ? null : Date(c.ExtendExpire),
+					["friendly"] = Friendly.TryGetValue(c.Cn, out int friendly) ? friendly : 0,
 				}),
 			};
 		}

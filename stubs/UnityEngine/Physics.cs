@@ -62,7 +62,9 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled { get; set; } = true;
+		// Serialized, so that a clone keeps them.
+		[SerializeField] bool m_Enabled = true;
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public bool isTrigger { get; set; }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -70,8 +72,9 @@ namespace UnityEngine
 	}
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
+		[SerializeField] Vector3 m_Center, m_Size = Vector3.one;
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 
 		/// <summary>The ray against the box (axis-aligned, at the object's position and scale), from its origin on.</summary>
 		public override bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)

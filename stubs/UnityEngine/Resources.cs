@@ -40,6 +40,8 @@ namespace UnityEngine
 		{
 			string name = Path.GetFileName(path);
 			string file = FindFile(path);
+			// A picture is a texture (art is a blank placeholder of the picture's file).
+			if (file != null && (type == typeof(Object) || typeof(Texture).IsAssignableFrom(type)) && Path.GetExtension(file) == ".png") return new Texture2D(1, 1) { name = name };
 			if (file != null && (type == typeof(Object) || type == typeof(TextAsset))) return new TextAsset(File.ReadAllBytes(file)) { name = name };
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
@@ -54,17 +56,10 @@ namespace UnityEngine
 		}
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		/// <summary>The asset at path; untyped, the one already loaded there as its own type (a
-		/// scene table names a texture's type so), else a blank placeholder.</summary>
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			string key = path + "|" + systemTypeInstance.FullName;
 			Object o;
-			if (systemTypeInstance == typeof(Object) && !s_assets.ContainsKey(key))
-			{
-				o = s_assets.Where(a => a.Key.StartsWith(path + "|") && a.Value).Select(a => a.Value).FirstOrDefault();
-				if (o) return o;
-			}
 			if (!s_assets.TryGetValue(key, out o) || !o) s_assets[key] = o = Placeholder(path, systemTypeInstance);
 			return o;
 		}

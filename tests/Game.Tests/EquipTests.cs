@@ -23,6 +23,7 @@ namespace Game.Tests
 		public EquipTests()
 		{
 			PlayerPrefs.DeleteAll();
+			LauncherManager.Reset();
 			m_player = PlayerState.New(7, "device-guid", () => DateTime.Now, 50);
 			for (int cn = 1; cn <= 18; cn++) m_player.Tutorial[cn] = 1;
 			m_player.Charas.Add(new PlayerState.Chara { Cn = 2 });
@@ -30,27 +31,23 @@ namespace Game.Tests
 			foreach (int cn in new[] { 100001, 100004, 100002 }) m_player.AddEquip(cn);
 			m_player.Items[Handlers.ALCHEMY_POINT] = 5000;
 			m_player.Items[1] = 10;
-			m_player.Items[20] = 1;
+			m_player.Items[30] = 1;
 			m_player.Items[500] = 1;
 			m_player.Materials[1] = 5;
 			m_player.Modifiers[2] = 1;
+			m_player.BonusDate = DateTime.Now;	// today's login bonus taken
 			m_server.Player = m_player;
 			GameStateManager.UserID = 7;
 			GameStateManager.GUID = "device-guid";
 		}
 
-		/// <summary>Home (through the download scene's login), then a screen as the launcher opens it.</summary>
-		void Open(Action<LauncherManager> go)
-		{
-			OpenHome();
-			Wait(() => go(UnityEngine.Object.FindObjectOfType<LauncherManager>()));
-		}
-
-		void OpenHome()
+		/// <summary>Home (through the download scene's login), then the buttons that lead to a screen.</summary>
+		void Open(params string[] buttons)
 		{
 			Application.LoadLevel("Home");
-			RunUntil(() => m_scenes.Count == 3);
+			RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeManagerBase>() != null);
 			Wait(() => { });
+			foreach (string button in buttons) Tap(button);
 		}
 
 		/// <summary>Does it, then runs until the scenes and the server are done and the screen has settled.</summary>
@@ -83,7 +80,7 @@ namespace Game.Tests
 		[Fact]
 		public void PartyEditPutsACharacterInMakesItLeaderMovesItAndSavesTheParty()
 		{
-			Open(l => l.GotoPartyEdit());
+			Open("LauncherManager/btn_bazar");
 			Tap(Party1 + "unit[0]/m_goSelBtnRoot");
 			Assert.False(Shown(Party1 + "Decide"));	// the unit list covers the party
 			Tap("HomeManager_PartyEdit/PartyEditSelectUnit/m_sGrid/00002/m_sButton");
@@ -105,7 +102,7 @@ namespace Game.Tests
 		[Fact]
 		public void PartyEditOpenedAsAScreenOfItsOwnGoesBackToTheSceneBefore()
 		{
-			OpenHome();
+			Open();
 			Wait(() => SceneChanger.Request(ESceneID.ePARTYEDIT));
 			Assert.Equal("PartyEdit", Application.loadedLevelName);
 			Tap(Edit + "ExitConfirm");
@@ -115,19 +112,19 @@ namespace Game.Tests
 		[Fact]
 		public void AnAIBookSetsTheCharactersBehaviour()
 		{
-			Open(l => l.GotoPartyEdit());
+			Open("LauncherManager/btn_bazar");
 			Tap(Party1 + "unit[4]/m_goInfoRoot/m_goCharaRoot/m_sAIBtn");
-			Tap("root_popup_AI(Clone)/grid/000020000020/item/m_sButton");
+			Tap("root_popup_AI(Clone)/grid/000030000030/item/m_sButton");
 			Tap("Popup/m_sButtonGrid/Button0");
 			Assert.Equal("攻撃の書", Text(Party1 + "unit[4]/m_goInfoRoot/m_goCharaRoot/m_sAI"));
-			Assert.Equal(20, m_player.Charas[0].Behavior);
-			Assert.False(m_player.Items.ContainsKey(20));
+			Assert.Equal(30, m_player.Charas[0].Behavior);
+			Assert.False(m_player.Items.ContainsKey(30));
 		}
 
 		[Fact]
 		public void AWeaponChosenOnTheEquipmentScreenIsSavedWithTheParty()
 		{
-			Open(l => l.GotoPartyEdit());
+			Open("LauncherManager/btn_bazar");
 			Tap(Edit + "tab[1]");
 			Tap(Edit + "m_sEquipInfo/m_sGrid/chara_01/OnGotoEquip");
 			Tap(Menu + "m_status/types/MAIN_WEAPON/OnTap");
@@ -146,8 +143,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheForgeSpendsTheMaterialAndPointsAndLevelsTheBaseUp()
 		{
-			Open(l => l.GotoEquipMixRoot());
-			Tap("HomeManager/EquipMixRoot/OnPressEquipMix");
+			OpenSmithy("OnPressEquipMix");
 			Tap(Smith + "m_btnBaseSelect");
 			Tap(Smith + "m_baseWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon");	// the long sword
 			Tap(Smith + "m_materialWindow/m_centerGridWindow/m_prefabPage(Clone)/1/m_icon");	// the mithril sword
@@ -170,7 +166,7 @@ namespace Game.Tests
 		/// <summary>The equipment screen of the main party's leader, through party edit's equipment tab.</summary>
 		void OpenEquipment()
 		{
-			Open(l => l.GotoPartyEdit());
+			Open("LauncherManager/btn_bazar");
 			Tap(Edit + "tab[1]");
 			Tap(Edit + "m_sEquipInfo/m_sGrid/chara_01/OnGotoEquip");
 		}
@@ -216,8 +212,7 @@ namespace Game.Tests
 		/// <summary>The smithy's root, and one of its screens by its stall's button.</summary>
 		void OpenSmithy(string button)
 		{
-			Open(l => l.GotoEquipMixRoot());
-			Tap("HomeManager/EquipMixRoot/" + button);
+			Open("LauncherManager/btn_equip", "HomeManager/GotoEquipMixRoot", "HomeManager/EquipMixRoot/" + button);
 		}
 
 		[Fact]
@@ -277,12 +272,10 @@ namespace Game.Tests
 		[Fact]
 		public void TheMaterialListShowsWhatIsHeldAndASaleGivesTheVendPrice()
 		{
-			OpenHome();
-			Wait(() => Application.LoadLevelAdditive("MaterialList"));
+			Open("LauncherManager/btn_equip", "HomeManager/GotoMaterialList");
 			Assert.Equal("×5", Text("HomeManager/MaterialListManager/m_materialWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_num"));
-			UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<HomeManager>().gameObject);
-
-			Wait(() => Application.LoadLevelAdditive("MaterialSell"));
+			Tap("LauncherManager/btn_back");
+			Tap("HomeManager/GotoMaterialSell");
 			const string Sell = "HomeManager/MaterialSellManager/";
 			Tap(Sell + "m_materialWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_btnIcon");
 			Tap(Sell + "m_materialInfo/digit[0]/up");
@@ -319,7 +312,7 @@ namespace Game.Tests
 		[Fact]
 		public void EquipmentOverTheCostLimitIsNotSavedUnlessAnExtensionRuns()
 		{
-			long great = m_player.AddEquip(100005).Id;	// cost 12 against the hero's 10
+			long great = m_player.AddEquip(100007).Id;	// cost 12 against the hero's 10
 			var byCost = new EquipSort.EquipSortFilter { m_sortType = EquipSort.ESortType.eCOST_DESC };
 			EquipSort.SaveParam(EquipSort.ESaveGroup.eEQUIP_MENU, byCost);
 			OpenEquipment();
@@ -358,8 +351,7 @@ namespace Game.Tests
 		[Fact]
 		public void ASaleCountsNoMoreThanIsHeld()
 		{
-			OpenHome();
-			Wait(() => Application.LoadLevelAdditive("MaterialSell"));
+			Open("LauncherManager/btn_equip", "HomeManager/GotoMaterialSell");
 			const string Sell = "HomeManager/MaterialSellManager/";
 			Tap(Sell + "m_materialWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_btnIcon");
 			Tap(Sell + "m_materialInfo/digit[1]/up");	// ten asked, five held
@@ -373,11 +365,11 @@ namespace Game.Tests
 		[Fact]
 		public void ASwitchChangesTheMembersItNamesAndTheMainParty()
 		{
-			OpenHome();
-			Wait(() => NetworkManager.SwitchEnableAI(1, 1, 20));
+			Open();
+			Wait(() => NetworkManager.SwitchEnableAI(1, 1, 30));
 			Wait(() => NetworkManager.SetMainParty(2));
 			PlayerState.Member hero = m_player.PartyList[0].Members.Single();
-			Assert.Equal(20, hero.Behavior);
+			Assert.Equal(30, hero.Behavior);
 			Assert.Equal(4, hero.Position);
 			Assert.Equal(2, m_player.MainParty);
 			Assert.Equal(2, GameStateManager.Party.main_no);
