@@ -253,7 +253,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ShortAlchemyPointsOfferTheShopsPacks()
+		public void ShortAlchemyPointsAreBoughtInTheShopAndTheMixGoesOn()
 		{
 			m_player.Items[Handlers.ALCHEMY_POINT] = 40;
 			OpenSmithy("OnPressEquipMix");
@@ -266,7 +266,9 @@ namespace Game.Tests
 			Assert.Equal("錬金ポイント1000", Text("PopupShopItem(Clone)/m_sGrid/00010/m_sItemName"));
 			Tap("PopupShopItem(Clone)/m_sGrid/00010/Buy");
 			Tap("Popup/m_sButtonGrid/Button0");
-			Assert.Contains(m_calls, c => c.StartsWith("shop/Buy"));
+			// Bought, the mix goes on to its confirmation.
+			Assert.Equal(1040, m_player.Items[Handlers.ALCHEMY_POINT]);
+			Assert.Equal("以下の装備を使って合成しますか？", Text(Smith + "m_confirm/m_sMessage1"));
 		}
 
 		[Fact]
