@@ -15,12 +15,10 @@ public static partial class Scenes
 		Menu("Friend", EHomeType.eFRIEND, typeof(HomeManager), r => Friend((FriendManager)r[1]), typeof(FriendManager));
 		Menu("Present", EHomeType.ePRESENT, typeof(HomeManager), r => Present((PresentManager)r[1]), typeof(PresentManager));
 		Menu("MenuList", EHomeType.eMENULIST, typeof(HomeManager), r => MenuList((MenuListManager)r[1]), typeof(MenuListManager));
-		Menu("MaterialList", EHomeType.eMATERIALLIST, typeof(HomeManager), null, typeof(MaterialListManager));
-		Menu("MaterialSell", EHomeType.eMATERIALSELL, typeof(HomeManager), null, typeof(MaterialSellManager));
 		Menu("NameChange", EHomeType.eNAMECHANGE, typeof(HomeManager), r => NameChange((NameChangeManager)r[1]), typeof(NameChangeManager));
 		Menu("Ranking", EHomeType.eRANKING, typeof(HomeManager), r => Ranking((RankingManager)r[1]), typeof(RankingManager));
 		// Screens whose scripts are not in src/: the menu alone.
-		foreach (EHomeType type in new[] { EHomeType.eGACHA, EHomeType.eCOMBINE, EHomeType.eLIST, EHomeType.eEQUIPROOT, EHomeType.eMODIFIERLIST, EHomeType.eMODIFIERSALE })
+		foreach (EHomeType type in new[] { EHomeType.eGACHA, EHomeType.eCOMBINE, EHomeType.eLIST, EHomeType.eMODIFIERLIST, EHomeType.eMODIFIERSALE })
 			Menu(type.ToString().Substring(1), type, typeof(HomeManagerBase), null);
 		Application.RegisterScene("LoginBonus", roots => LoginBonus((LoginBonusManager)roots[0]), typeof(LoginBonusManager));
 	}
@@ -223,7 +221,7 @@ public static partial class Scenes
 		{
 			new[] { "btn_present", "GotoPresent" }, new[] { "btn_friend", "GotoFriend" }, new[] { "btn_shop", "GotoShop" },
 			new[] { "btn_CorrelationDiagram", "GotoCorrelationDiagram" }, new[] { "btn_bazar", "GotoPartyEdit" },
-			new[] { "btn_continue", "GotoContinue" }, new[] { "btn_menu", "GotoMenuList" }, new[] { "btn_ranking", "GotoRanking" }, new[] { "btn_name", "GotoNameChange" },
+			new[] { "btn_continue", "GotoContinue" }, new[] { "btn_menu", "GotoMenuList" }, new[] { "btn_ranking", "GotoRanking" }, new[] { "btn_name", "GotoNameChange" }, new[] { "btn_equip", "GotoEquipRoot" },
 			new[] { "btn_home", "GotoHome" }, new[] { "btn_back", "PrevScene" }, new[] { "btn_cash", "OnPressShop" },
 		})
 		{

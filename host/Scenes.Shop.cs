@@ -20,9 +20,6 @@ public static partial class Scenes
 		Application.RegisterScene("Whale", roots => { GameScene(roots); Whale(roots); }, typeof(BootStrap), typeof(LauncherManager), typeof(HomeManagerBase),
 			typeof(WhaleManager), typeof(WhaleBlessingNow), typeof(WhaleBlessingEffect), typeof(TradeShopManager), typeof(TradeEquipShopManager),
 			typeof(WhaleCardEffetcManager), typeof(GachaEffectManager), typeof(UICamera));
-		// Where a reveal's sell and mix buttons lead: the equipment scenes (their screens are the equipment issue's).
-		Application.RegisterScene("EquipSell", GameScene, typeof(BootStrap));
-		Application.RegisterScene("EquipMix", GameScene, typeof(BootStrap));
 		CashShop((GameObject)Resources.Load("UI/Common/PopupShopCash"));
 		InfoWindow<DetailEquip>("UI/Info/InfoArmor", info => info.m_sAnim);
 		InfoWindow<DetailModifier>("UI/Info/InfoArmorPlan", info => info.m_sAnim);

@@ -23,6 +23,7 @@ public static partial class Scenes
 		RegisterADV();
 		RegisterHome();
 		RegisterShop();
+		RegisterEquip();
 	}
 
 	/// <summary>The title's touch area covers the screen, and a touch on it starts the game; its

@@ -59,6 +59,7 @@ namespace GameServer
 			QuestRoutes(s, routes);
 			HomeRoutes(s, routes);
 			ShopRoutes(s, routes);
+			EquipRoutes(s, routes);
 			return routes;
 		}
 
