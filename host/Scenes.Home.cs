@@ -11,7 +11,7 @@ public static partial class Scenes
 	static void RegisterHome()
 	{
 		Application.RegisterScene("Home", roots => { GameScene(roots); Launcher((LauncherManager)roots[1]); }, typeof(BootStrap), typeof(LauncherManager));
-		Menu("HomeBase", EHomeType.eHOME, typeof(HomeManager), null);
+		Menu("HomeBase", EHomeType.eHOME, typeof(HomeManager), r => Banners(Part<Launcher_BannerList>(r[0].transform, "banner")));
 		Menu("Friend", EHomeType.eFRIEND, typeof(HomeManager), r => Friend((FriendManager)r[1]), typeof(FriendManager));
 		Menu("Present", EHomeType.ePRESENT, typeof(HomeManager), r => Present((PresentManager)r[1]), typeof(PresentManager));
 		Menu("MenuList", EHomeType.eMENULIST, typeof(HomeManager), r => MenuList((MenuListManager)r[1]), typeof(MenuListManager));
@@ -23,6 +23,18 @@ public static partial class Scenes
 		foreach (EHomeType type in new[] { EHomeType.eGACHA, EHomeType.eCOMBINE, EHomeType.eLIST, EHomeType.eEQUIPROOT, EHomeType.eMODIFIERLIST, EHomeType.eMODIFIERSALE })
 			Menu(type.ToString().Substring(1), type, typeof(HomeManagerBase), null);
 		Application.RegisterScene("LoginBonus", roots => LoginBonus((LoginBonusManager)roots[0]), typeof(LoginBonusManager));
+	}
+
+	/// <summary>The home base's banners: a plate a notice (its picture), in a row under a scroll view
+	/// whose arrows follow the plates at its ends.</summary>
+	static void Banners(Launcher_BannerList banners)
+	{
+		banners.m_goPlatePrefab = Prefab<Launcher_InfoBanner>("Launcher_InfoBanner");
+		banners.m_sScrollView.movement = UIScrollView.Movement.Horizontal;
+		banners.m_sScrollView.gameObject.AddComponent<UIPanel>();
+		banners.m_sGrid.transform.SetParent(banners.m_sScrollView.transform, false);
+		banners.m_sArrow.m_sScrollView = banners.m_sScrollView;
+		banners.m_sArrow.m_sCenter = banners.m_sGrid.gameObject.AddComponent<UICenterOnChild>();
 	}
 
 	/// <summary>The present box: its list (the first grid and scroll view under the manager), a row

@@ -1,6 +1,6 @@
 // The renderer's stand-in for the host's "screen" command: the active objects that show
-// something (a label's text, a sprite's name, a button), each by its path. Siblings of one name
-// get their index ("Item[1]"), and Find takes the same paths back for "click".
+// something (a label's text, a sprite's name, a picture's name, a button), each by its path.
+// Siblings of one name get their index ("Item[1]"), and Find takes the same paths back for "click".
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +21,8 @@ public static class Screen_
 		if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) show += " \"" + label.text.Replace("\n", "\\n").Replace("\r", "") + "\"";
 		UISprite sprite = t.GetComponents<UISprite>().FirstOrDefault();
 		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) show += " [" + sprite.spriteName + "]";
+		UITexture texture = t.GetComponents<UITexture>().FirstOrDefault();
+		if (texture != null && texture.enabled && texture.mainTexture != null && !string.IsNullOrEmpty(texture.mainTexture.name)) show += " <" + texture.mainTexture.name + ">";
 		UIButton button = t.GetComponents<UIButton>().FirstOrDefault();
 		if (button != null) show += button.isEnabled ? " (button)" : " (button, off)";
 		if (show.Length > 0) Console.WriteLine(path + show);

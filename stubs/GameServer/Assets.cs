@@ -46,7 +46,7 @@ namespace GameServer
 			foreach (string file in Directory.GetFiles(dataFolder, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
 			{
 				string path = Path.GetRelativePath(dataFolder, file).Replace('\\', '/');
-				if (path.StartsWith("master/")) continue;
+				if (path.StartsWith("master/") || path.StartsWith("web/")) continue;
 				bool raw = !path.EndsWith(Bundle);
 				list.Add(new JsonObject
 				{

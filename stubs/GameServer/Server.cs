@@ -99,10 +99,12 @@ namespace GameServer
 		void Serve(HttpListenerContext ctx)
 		{
 			string path = Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath);
-			if (path.StartsWith("/asset/Android/"))
+			// The assets, and the web side: the pictures the client loads from a URL (banners), data/web/.
+			string asset = path.StartsWith("/asset/Android/") ? path.Substring("/asset/Android/".Length) : path.StartsWith("/web/") ? path.Substring(1) : null;
+			if (asset != null)
 			{
-				byte[] file = Assets.Get(DataFolder, path.Substring("/asset/Android/".Length));
-				Log("asset " + path.Substring("/asset/Android/".Length) + (file == null ? ": not found" : ""));
+				byte[] file = Assets.Get(DataFolder, asset);
+				Log("asset " + asset + (file == null ? ": not found" : ""));
 				ctx.Response.StatusCode = file == null ? 404 : 200;
 				if (file != null) ctx.Response.OutputStream.Write(file, 0, file.Length);
 				ctx.Response.Close();

@@ -111,6 +111,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheHomeBaseShowsTheNoticesBannersPictures()
+		{
+			PastTutorial();
+			AtHomeBase();
+			const string grid = "HomeManager/banner/m_sScrollView/m_sGrid/";
+			Assert.Equal("event", GameObject.Find(grid + "00000/m_sTexture").GetComponent<UITexture>().mainTexture.name);
+			Assert.Equal("news", GameObject.Find(grid + "00001/m_sTexture").GetComponent<UITexture>().mainTexture.name);
+		}
+
+		[Fact]
 		public void PresentsOpenOneAllButEquipmentAndTheRestIntoTheInventory()
 		{
 			PlayerState p = PastTutorial();
@@ -263,6 +273,7 @@ namespace Game.Tests
 			Assert.False(GameObject.Find("LauncherManager/btn_present").GetComponent<UIButton>().isEnabled);
 			Assert.False(GameObject.Find("LauncherManager/btn_continue").GetComponent<UIButton>().isEnabled);
 			Assert.True(UnityEngine.Object.FindObjectOfType<LauncherManager>().m_goArrowMix.activeSelf);
+			Assert.False(Shown("HomeManager/banner"));
 		}
 	}
 }
