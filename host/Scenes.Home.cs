@@ -82,14 +82,64 @@ public static partial class Scenes
 	{
 		foreach (string handler in new[] { "OnItemList", "OnScenarioList", "OnEquipList", "OnSelectRule", "OnSelectNews", "OnSelectOfficialSite", "OnSelectHelp" }) Wire(menu, handler);
 		Row<ItemListManager>(menu.m_goItemPrefab, "OnClose");
-		Transform pages = Child<UIScrollView>(Row<ScenarioListManager>(menu.m_goScenarioPrefab, "OnClose", "Prev").transform, "pages").transform;
-		pages.gameObject.AddComponent<UIPanel>();
-		Child<UIGrid>(pages, "grid");
-		Row<EquipDictionary>(menu.m_goEquipPrefab, "OnClose");
+		ScenarioList(Row<ScenarioListManager>(menu.m_goScenarioPrefab, "OnClose"));
+		EquipDictionary(Row<EquipDictionary>(menu.m_goEquipPrefab, "OnClose"));
 		SerialcodeWindow serial = Part<SerialcodeWindow>(menu.transform, "serialcode");
 		serial.m_goPrefab = Prefab<SerialcodeItem>("SerialcodeItem", "OpenURL");
 		DownloadAllWindow download = Part<DownloadAllWindow>(menu.transform, "download_all");
 		Wire(download, "OnPressBtn", download.m_sStartBtn);
+	}
+
+	/// <summary>The scenario list: a page of rows (categories, chapters, areas, episodes) whose touch
+	/// goes on (OnNext). A page turns with its animation, which rebuilds the list at its end
+	/// (OnPageInit), forward from a row or back with the back button.</summary>
+	static void ScenarioList(ScenarioListManager scenario)
+	{
+		Transform pages = Child<UIScrollView>(scenario.transform, "pages").transform;
+		pages.gameObject.AddComponent<UIPanel>();
+		Child<UIGrid>(pages, "grid");
+		scenario.m_goBaseItemPrefab = ScenarioRow<ScenarioCategoryListItem>();
+		scenario.m_goChapterPrefab = ScenarioRow<ScenarioChapterListItem>();
+		scenario.m_goSidePrefab = ScenarioRow<ScenarioSideListItem>();
+		scenario.m_goMainScenarioItemPrefab = ScenarioRow<ScenarioEpisodeListItem>();
+		scenario.m_goSubChapterItemPrefab = ScenarioRow<ScenarioSubChapterListItem>();
+		AnimationController page = scenario.m_sPageAnim;
+		page.gameObject.AddComponent<ScenarioListPage>();
+		page.m_inAnimation = page.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "page" };
+		page.m_goInEndReceiver = page.gameObject;
+		page.m_sInEndMethod = "OnPageInit";
+		Wire(scenario, "Prev", scenario.m_sBackButton).onClick.Add(new EventDelegate(page, "PlayForceInAnimation"));
+	}
+
+	static GameObject ScenarioRow<T>() where T : ScenarioListItem
+	{
+		GameObject prefab = Prefab<T>(typeof(T).Name);
+		Wire(prefab.GetComponent<T>(), "OnNext", prefab.AddComponent<UIButton>());
+		return prefab;
+	}
+
+	/// <summary>The equipment dictionary: a tab a category, and a row a piece of equipment (its card
+	/// once held, a star a rarity step) that opens its detail.</summary>
+	static void EquipDictionary(EquipDictionary dictionary)
+	{
+		dictionary.m_goListItemPrefab = Prefab<EquipDictionaryItem>("EquipDictionaryItem", "OnDispDetail");
+		EquipDictionaryItem row = dictionary.m_goListItemPrefab.GetComponent<EquipDictionaryItem>();
+		row.m_asRarity = new GameObject[5];
+		for (int i = 0; i < row.m_asRarity.Length; i++)
+		{
+			UISprite star = Child<UISprite>(row.transform, "star" + i);
+			star.spriteName = "star";
+			row.m_asRarity[i] = star.gameObject;
+		}
+		foreach (EEquipCategory category in Enum.GetValues(typeof(EEquipCategory)))
+		{
+			EquipDictionaryKind kind = Child<EquipDictionaryKind>(dictionary.transform, "tab_" + category.ToString().Substring(1).ToLower());
+			kind.m_eCategory = category;
+			var change = new EventDelegate(dictionary, "Change");
+			change.parameters[0].value = kind;
+			kind.gameObject.AddComponent<BoxCollider>();
+			kind.gameObject.AddComponent<UIButton>().onClick.Add(change);
+		}
 	}
 
 	/// <summary>The name change: the input shows the name in its label, which the decide button sends.</summary>

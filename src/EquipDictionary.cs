@@ -164,8 +164,9 @@ public class EquipDictionary : MonoBehaviour
 			// number, e.g. "002000012345".
 			goObj.name = ((int)eType).ToString("D3") + rM.family_cn.ToString("D9");
 
-			Master.EquipInfo tmp = MasterData.Equip.Find(rM.family_cn);
-			// Owned rows show the family master entry; Init returns true only for owned items.
+			Master.EquipInfo tmp = MasterData.Equip.Find(0 < rM.family_cn ? rM.family_cn : rM.cn);
+			// Owned rows show the family master entry (their own for an equip of no family, 0); Init
+			// returns true only for owned items.
 			iDistribute += sItem.Init(tmp , rInfo) ? 1 : 0;
 		}
 

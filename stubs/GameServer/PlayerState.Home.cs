@@ -24,6 +24,8 @@ namespace GameServer
 		public DateTime BonusDate;
 		/// <summary>Other players by id, with their state as this player sees it. The second player asks every new player.</summary>
 		public readonly SortedDictionary<int, int> Friends = new SortedDictionary<int, int> { [SecondId] = RECEIVE };
+		/// <summary>The equipment's dictionary: how many of each cn the player has ever got.</summary>
+		public readonly SortedDictionary<int, int> EquipStamps = new SortedDictionary<int, int>();
 		/// <summary>Points by ranking cn.</summary>
 		public readonly SortedDictionary<int, int> RankingPoints = new SortedDictionary<int, int>();
 

@@ -59,7 +59,13 @@ namespace GameServer
 
 		public void SetAp(int ap) { m_apAtTime = ap; ApTime = Now; }
 
-		public Equip AddEquip(int cn) { var e = new Equip { Id = m_nextEquipId++, Cn = cn }; Equips.Add(e); return e; }
+		public Equip AddEquip(int cn)
+		{
+			var e = new Equip { Id = m_nextEquipId++, Cn = cn };
+			Equips.Add(e);
+			EquipStamps[cn] = EquipStamps.GetValueOrDefault(cn) + 1;
+			return e;
+		}
 
 		static string Date(DateTime t) { return t.ToString("yyyy-MM-dd HH:mm:ss"); }
 
@@ -125,7 +131,7 @@ namespace GameServer
 			{
 				["item"] = Array(Items, i => new JsonObject { ["id"] = i.Key, ["cn"] = i.Key, ["count"] = i.Value }),
 				["equip"] = Array(Equips, e => new JsonObject { ["id"] = e.Id, ["cn"] = e.Cn, ["level"] = e.Level, ["custody"] = e.Custody }),
-				["equip_stamp"] = new JsonArray(),
+				["equip_stamp"] = Array(EquipStamps, e => new JsonObject { ["cn"] = e.Key, ["count"] = e.Value }),
 				["material"] = Array(Materials, m => new JsonObject { ["id"] = m.Key, ["cn"] = m.Key, ["count"] = m.Value }),
 				["modifier"] = Array(Modifiers, m => new JsonObject { ["cn"] = m.Key, ["count"] = m.Value }),
 				["equip_limit"] = EquipLimit,

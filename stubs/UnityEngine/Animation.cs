@@ -53,7 +53,9 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> m_states = new List<AnimationState>();
-		public AnimationClip clip { get; set; }
+		// The default clip is serialized with the component: a copy keeps it.
+		[SerializeField] AnimationClip m_clip;
+		public AnimationClip clip { get { return m_clip; } set { m_clip = value; } }
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 		public bool animatePhysics { get; set; }
