@@ -241,7 +241,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheMenuListsTheItemsHeldAndOpensTheScenarioListAndTheSerialCodesCampaign()
+		public void TheMenuListsTheItemsHeldAndOpensTheSerialCodesCampaign()
 		{
 			PlayerState p = PastTutorial();
 			p.Items[12] = 3;
@@ -254,14 +254,165 @@ namespace Game.Tests
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<ItemUsePopupInfo>(), row => row.GetComponentsInChildren<UILabel>().Any(l => l.text == "回復薬"));
 			Click("m_goItemPrefab(Clone)/OnClose");
 
-			Click("HomeManager/MenuListManager/OnScenarioList");
-			Settle();
-			Assert.Equal("メインストーリー", Text("m_goScenarioPrefab(Clone)/pages/grid/eMain/m_sTitle"));
-			Click("m_goScenarioPrefab(Clone)/OnClose");
-
 			Click("HomeManager/MenuListManager/serialcode/m_sGrid/SerialcodeItem(Clone)/OpenURL");
 			Settle();
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<Webview>(), w => w.m_Url == "https://campaign.example/serialcode");
+		}
+
+		/// <summary>From Home, with the login bonus collected, to the menu screen.</summary>
+		void AtMenu()
+		{
+			AtHomeBase();
+			Click("LauncherManager/btn_menu");
+			Settle();
+		}
+
+		[Fact]
+		public void TheScenarioListTurnsToAClearedEpisodeAndReplaysItWithoutTheServer()
+		{
+			PastTutorial();
+			AtMenu();
+			const string window = "m_goScenarioPrefab(Clone)/", grid = window + "pages/grid/";
+			Click("HomeManager/MenuListManager/OnScenarioList");
+			Settle();
+			Click(grid + "eMain");
+			Settle();
+			Assert.Equal("第1章", Text(grid + "001/m_sTitle"));
+			Click(grid + "001");
+			Settle();
+			Assert.Equal("第1章\r\nはじまりの森", Text(window + "m_sTitle"));
+			Assert.Equal("旅立ち", Text(grid + "001/m_sTitle"));
+			Assert.Equal("森の奥へ", Text(grid + "002/m_sTitle"));
+			// Back a page to the chapters, and forward again.
+			Click(window + "m_sBackButton");
+			Settle();
+			Assert.Equal("メインストーリー", Text(window + "m_sTitle"));
+			Click(grid + "001");
+			Settle();
+
+			Click(grid + "001");
+			RunUntil(() => m_scenes.Contains("LoadADV"));
+			Assert.Equal(1, Calls("asset adv/scenario/0001_01.Android.dat"));
+			Assert.Equal(0, Calls("quest/ScenarioStart"));
+			Assert.True(ScenarioListManager.GotoScenario);	// the menu opens the list again on the way back
+		}
+
+		[Fact]
+		public void TheEquipmentDictionaryShowsTheCardsOfWhatWasGotAndCountsEachCategory()
+		{
+			PlayerState p = PastTutorial();
+			p.AddEquip(100001);
+			AtMenu();
+			const string window = "m_goEquipPrefab(Clone)/", grid = window + "m_sGrid/";
+			Click("HomeManager/MenuListManager/OnEquipList");
+			Settle();
+			Assert.Equal("1/3", Text(window + "m_sNum"));
+			Assert.Equal("1/1", Text(window + "m_sNumInKind"));
+			Assert.Equal("card_list_100001", GameObject.Find(grid + "001000000000/m_sCard").GetComponent<UITexture>().mainTexture.name);
+			Assert.True(Shown(grid + "001000000000/star0"));
+			Assert.False(Shown(grid + "001000000000/star1"));
+
+			// The shields: one not got yet, without its card.
+			Click(window + "tab_shield");
+			Assert.Equal("0/1", Text(window + "m_sNumInKind"));
+			Assert.True(Shown(grid + "016000100002"));
+			Assert.False(Shown(grid + "016000100002/m_sCard"));
+
+			Click(window + "tab_weapon");
+			Click(grid + "001000000000/OnDispDetail");
+			Settle();
+			Assert.Equal("ロングソード", Text("InfoArmor(Clone)/m_sName"));
+		}
+
+		[Fact]
+		public void DownloadAllFetchesTheAssetsNotYetHeldOnce()
+		{
+			PastTutorial();
+			AtMenu();
+			const string window = "HomeManager/MenuListManager/download_all/";
+			Assert.Equal(0, Calls("asset movie/OP_1.Android.dat"));
+			Click(window + "m_sStartBtn");
+			Settle();
+			Assert.Equal(1, Calls("asset movie/OP_1.Android.dat"));
+			Assert.Equal("完了", Text(window + "m_sStatus"));
+			Assert.False(GameObject.Find(window + "m_sStartBtn").GetComponent<UIButton>().isEnabled);
+		}
+
+		[Fact]
+		public void HomeGoesBackThroughTheScreensItCameFromToTheHomeBase()
+		{
+			PastTutorial();
+			AtHomeBase();
+			m_scenes.Clear();
+			Click("LauncherManager/btn_present");
+			Settle();
+			Click("LauncherManager/btn_friend");
+			Settle();
+			Click("LauncherManager/btn_back");
+			Settle();
+			Assert.Equal(LauncherManager.EHomeType.ePRESENT, UnityEngine.Object.FindObjectOfType<HomeManagerBase>().m_eSceneType);
+			Click("LauncherManager/btn_back");
+			Settle();
+			Assert.Equal(new[] { "Present", "Friend", "Present", "HomeBase" }, m_scenes);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<HomeManagerBase>());
+			Assert.Empty(LauncherManager.m_vPrevScene);
+		}
+
+		[Fact]
+		public void BadgesHideAtNoneAndTheShopsCountsTheDrawsTheItemsHeldPayFor()
+		{
+			PlayerState p = PastTutorial();
+			p.Presents.Clear();
+			p.Friends.Clear();
+			p.Items[1] = 12;	// the normal draw costs 5
+			p.BonusDate = p.Now;	// today's bonus is in
+			StartAtHome();
+			Assert.False(Shown("LauncherManager/btn_present/number"));
+			Assert.False(Shown("LauncherManager/btn_friend/number"));
+			Assert.Equal("2", Text("LauncherManager/btn_shop/number"));
+		}
+
+		[Fact]
+		public void AClaimedMissionLeavesTheListAndOneUnderwayShowsItsProgressWithoutABadge()
+		{
+			PlayerState p = PastTutorial();
+			p.Missions[100001] = new PlayerState.Mission { Count = 1, Clear = 1, RewardGet = 1 };
+			p.Missions[100002] = new PlayerState.Mission { Count = 2 };
+			StartAtHome();
+			Click("Popup/m_sButtonGrid/Button0");
+			Settle();
+			const string grid = "LauncherManager/m_sUserInfoWindow/mission_list/m_sGrid/";
+			Assert.False(Shown(grid + "00_0000001"));
+			Assert.False(Shown(grid + "01_0000001"));
+			Assert.Equal("達成率 2/3", Text(grid + "01_0000002/m_sProgress"));
+			Assert.False(GameObject.Find(grid + "01_0000002/m_sGetButton").GetComponent<UIButton>().isEnabled);
+			Assert.False(Shown("LauncherManager/btn_userinfo/badge"));
+		}
+
+		[Fact]
+		public void RefusingAllForgetsTheRequestsAndARequestSentIsListedNowhere()
+		{
+			PlayerState p = PastTutorial();
+			AtHomeBase();
+			Click("LauncherManager/btn_friend");
+			Settle();
+			const string screen = "HomeManager/FriendManager/", request = screen + "m_sRequestInfo.sGrid/m_sRequestInfo.goListItem(Clone)";
+			Click(screen + "m_goAllRejectButton/RejectAll");
+			Settle();
+			Assert.Empty(p.Friends);
+			Assert.False(Shown(request));
+			Assert.True(Shown(screen + "m_sRequestInfo.goEmptyText"));
+			Assert.False(Shown(screen + "m_goAllRejectButton"));
+
+			// Asked by this player, the other is neither a friend nor a request here.
+			p.Friends[PlayerState.SecondId] = PlayerState.REQUEST;
+			Click("LauncherManager/btn_home");
+			Settle();
+			Click("LauncherManager/btn_friend");
+			Settle();
+			Assert.False(Shown(request));
+			Assert.False(Shown(screen + "m_sFriendInfo.sGrid/m_sFriendInfo.goListItem(Clone)"));
+			Assert.Equal("0/30", Text(screen + "m_sFriendLimit"));
 		}
 
 		[Fact]
