@@ -1,7 +1,7 @@
 // The scene table's Home area: the launcher scene "Home" (LauncherManager with its buttons, badges,
 // user panel and mission window) and the screens it loads additively by EHomeType, each with the
 // menu (HomeManagerBase) that the launcher finds, closes and destroys, and the screen's manager
-// under it; the login bonus that Home adds over itself.
+// under it (the home base holds the banners); the login bonus that Home adds over itself.
 using System;
 using UnityEngine;
 using EHomeType = LauncherManager.EHomeType;
