@@ -56,7 +56,9 @@ namespace GameServer
 				{ "gacha/Status", (r, a) => a["gacha"] = s.Player.GachaJson() },
 			};
 			// Each area's paths, from its own file (Handlers.<Area>.cs).
+			QuestRoutes(s, routes);
 			HomeRoutes(s, routes);
+			ShopRoutes(s, routes);
 			return routes;
 		}
 

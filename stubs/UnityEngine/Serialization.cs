@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's serialization: what a scene or prefab would have set. New
 // components get Unity's defaults for serialized fields (empty strings, arrays and lists); blank
-// placeholders (scene roots, loaded assets) get blank child objects for unset object references;
+// placeholders (scene roots, loaded assets) get blank child objects for unset object references
+// (and a blank text asset for an unset one, such as a model's data file);
 // Instantiate copies serialized fields and points references inside the copied tree at the copies.
 using System;
 using System.Collections;
@@ -61,6 +62,7 @@ namespace UnityEngine
 			foreach (FieldInfo f in Fields(c.GetType()))
 			{
 				Type t = f.FieldType;
+				if (t == typeof(TextAsset) && f.GetValue(c) == null) f.SetValue(c, new TextAsset { name = f.Name });
 				object v = f.GetValue(c);
 				if (v != null && IsSerializableClass(t) && prefix.Length == 0) FillPlaceholders(v, owner, depth, f.Name + ".");
 				if (!IsObjectType(t) || t.IsAbstract || (Object)v != null) continue;
@@ -108,12 +110,12 @@ namespace UnityEngine
 				return l;
 			}
 			Type t = v != null ? v.GetType() : null;
-			if (t != null && t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !(v is string) && !(v is Delegate)
+			if (t != null && (t.IsClass || t.IsValueType && !t.IsPrimitive && !t.IsEnum) && t.IsDefined(typeof(SerializableAttribute), false) && !(v is string) && !(v is Delegate)
 				&& (t.Namespace == null || !t.Namespace.StartsWith("System")) && depth < MaxCopyDepth)
 			{
-				// A serializable class (an NGUI EventDelegate...) is copied field by field, as Unity does,
-				// so that its references into the copied tree point at the copies.
-				object c = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				// A serializable class or struct (an NGUI EventDelegate...) is copied field by field, as Unity
+				// does, so that its references into the copied tree point at the copies.
+				object c = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				foreach (FieldInfo f in Fields(t)) f.SetValue(c, Copy(f.GetValue(v), map, depth + 1));
 				return c;

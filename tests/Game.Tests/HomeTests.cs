@@ -306,20 +306,21 @@ namespace Game.Tests
 			const string window = "m_goEquipPrefab(Clone)/", grid = window + "m_sGrid/";
 			Click("HomeManager/MenuListManager/OnEquipList");
 			Settle();
-			Assert.Equal("1/3", Text(window + "m_sNum"));
-			Assert.Equal("1/1", Text(window + "m_sNumInKind"));
-			Assert.Equal("card_list_100001", GameObject.Find(grid + "001000000000/m_sCard").GetComponent<UITexture>().mainTexture.name);
-			Assert.True(Shown(grid + "001000000000/star0"));
-			Assert.False(Shown(grid + "001000000000/star1"));
+			Assert.Equal("1/5", Text(window + "m_sNum"));
+			// The swords: the one got with its card and rarity, the other without.
+			Assert.Equal("1/2", Text(window + "m_sNumInKind"));
+			Assert.Equal("card_list_100001", GameObject.Find(grid + "001000100001/m_sCard").GetComponent<UITexture>().mainTexture.name);
+			Assert.True(Shown(grid + "001000100001/star0"));
+			Assert.False(Shown(grid + "001000100001/star1"));
+			Assert.True(Shown(grid + "001000100006"));
+			Assert.False(Shown(grid + "001000100006/m_sCard"));
 
-			// The shields: one not got yet, without its card.
 			Click(window + "tab_shield");
-			Assert.Equal("0/1", Text(window + "m_sNumInKind"));
+			Assert.Equal("0/2", Text(window + "m_sNumInKind"));
 			Assert.True(Shown(grid + "016000100002"));
-			Assert.False(Shown(grid + "016000100002/m_sCard"));
 
 			Click(window + "tab_weapon");
-			Click(grid + "001000000000/OnDispDetail");
+			Click(grid + "001000100001/OnDispDetail");
 			Settle();
 			Assert.Equal("ロングソード", Text("InfoArmor(Clone)/m_sName"));
 		}
