@@ -95,7 +95,7 @@ namespace UnityEngine
 		}
 		public Dictionary<string, string> responseHeaders { get { return m_done ? m_headers : new Dictionary<string, string>(); } }
 		/// <summary>The picture downloaded, a blank texture named after its file.</summary>
-		public Texture2D texture { get { return new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(new Uri(url).AbsolutePath) }; } }
+		public Texture2D texture { get { return new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(url.Split('?')[0]) }; } }
 		public AssetBundle assetBundle { get { return m_done && m_error == null ? new AssetBundle { name = Path.GetFileName(url) } : null; } }
 		public void Dispose() { }
 
