@@ -34,11 +34,11 @@ namespace Game.Tests
 			Settle();
 		}
 
-		/// <summary>Runs frames until nothing loads and nothing waits on the server.</summary>
+		/// <summary>Runs frames until nothing loads and nothing waits on the server (for a minute at most).</summary>
 		protected static void Settle()
 		{
 			int quiet = 0;
-			for (int i = 0; i < 3000 && quiet < 60; i++)
+			for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 60 && quiet < 60; )
 			{
 				Player.Frame();
 				System.Threading.Thread.Sleep(1);
