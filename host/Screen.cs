@@ -1,6 +1,7 @@
 // The renderer's stand-in for the host's "screen" command: the active objects that show
-// something (a label's text, a sprite's name, a button, a field object's screen point), each by its path. Siblings of one name
-// get their index ("Item[1]"), and Find takes the same paths back for "click".
+// something (a label's text, a sprite's name, a picture's name, a button, where a field object of
+// the battle is), each by its path (a part that its out animation took away is off the screen).
+// Siblings of one name get their index ("Item[1]"), and Find takes the same paths back for "click".
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +22,8 @@ public static class Screen_
 		if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) show += " \"" + label.text.Replace("\n", "\\n").Replace("\r", "") + "\"";
 		UISprite sprite = t.GetComponents<UISprite>().FirstOrDefault();
 		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) show += " [" + sprite.spriteName + "]";
+		UITexture texture = t.GetComponents<UITexture>().FirstOrDefault();
+		if (texture != null && texture.enabled && texture.mainTexture != null && !string.IsNullOrEmpty(texture.mainTexture.name)) show += " <" + texture.mainTexture.name + ">";
 		UIButton button = t.GetComponents<UIButton>().FirstOrDefault();
 		if (button != null) show += button.isEnabled ? " (button)" : " (button, off)";
 		// A touchable object of the 3D field (no widget) shows where the field's camera puts it.
@@ -49,14 +52,28 @@ public static class Screen_
 		return found == null ? null : found.gameObject;
 	}
 
+	/// <summary>The input at a path as Print prints it: the object's own, or the one whose label it is.</summary>
+	public static UIInput Input(string path)
+	{
+		GameObject go = Find(path);
+		if (go == null) return null;
+		return go.GetComponents<UIInput>().FirstOrDefault() ?? UnityEngine.Object.FindObjectsOfType<UIInput>().FirstOrDefault(i => i.label != null && i.label.gameObject == go);
+	}
+
 	static IEnumerable<Transform> Roots()
 	{
-		return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.gameObject.activeInHierarchy);
+		return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && Shown(t));
 	}
 
 	static IEnumerable<Transform> Children(Transform t)
 	{
-		foreach (Transform child in t) if (child.gameObject.activeInHierarchy) yield return child;
+		foreach (Transform child in t) if (Shown(child)) yield return child;
+	}
+
+	/// <summary>Active, and not a window or part that its out animation has taken off the screen.</summary>
+	static bool Shown(Transform t)
+	{
+		return t.gameObject.activeInHierarchy && !t.GetComponents<AnimationController>().Any(a => a.enabled && a.IsOutAnimationEnd());
 	}
 
 	/// <summary>Each object with its name, and its index among the siblings of the same name where there are several.</summary>

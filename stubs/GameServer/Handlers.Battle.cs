@@ -1,7 +1,6 @@
-// Stand-in for the game's server: the battle's paths (issue 12). A battle starts from a quest's
-// scenario (its AP or the quest's price paid), ends won (the points, drops and clear go into the
-// player's state), given up or continued (paid with the item the client names); a shop buy takes
-// the price and gives the goods, from the shop and price masters; a friend request is kept.
+// Stand-in for the game's server: the battle's paths (issue 12). The helpers on offer are the other
+// players the server keeps; a battle starts from a quest's scenario and ends won (the points, drops
+// and clear go into the player's state), given up or continued (paid with the item the client names).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,22 +10,33 @@ namespace GameServer
 {
 	public static partial class Handlers
 	{
-		/// <summary>api.status of a battle start that the player's AP does not cover (the client offers the AP recovery).</summary>
-		const int AP_SHORT = 4;
 		/// <summary>The points each level of a beaten enemy gives the party and the player's rank.</summary>
 		const int POINTS_A_LEVEL = 10;
-		const int ALCHEMY_POINT = 7, GOLD = 8;
 
 		static void BattleRoutes(Server s, Dictionary<string, Action<Request, JsonObject>> routes)
 		{
 			routes["quest/BattleStart"] = (r, a) => BattleStart(s, r, a);
 			routes["quest/BattleFinish"] = (r, a) => BattleFinish(s, r, a);
 			routes["quest/BattleFinishMission"] = (r, a) => { if (Run(s.Player, r) == null) Fail(a); };
-			routes["quest/BattleContinue"] = (r, a) => BattleContinue(s.Player, r, a);
+			routes["quest/BattleContinue"] = (r, a) => BattleContinue(s, r, a);
 			routes["quest/BattleGiveUp"] = (r, a) => { if (Run(s.Player, r) == null) Fail(a); else s.Player.Battle = null; };
-			routes["shop/Buy"] = (r, a) => ShopBuy(s, r, a);
-			// A friend request (to the battle's helper): the users asked are kept.
-			routes["friend/Request"] = (r, a) => { foreach (JsonNode id in r.Arr("target")) if (id is JsonValue v && v.TryGetValue(out int user)) s.Player.FriendRequested.Add(user); };
+			routes["assist/Candidate"] = (r, a) => a["assist"] = new JsonObject { ["candidate"] = new JsonArray(Candidate(s)), ["reward"] = new JsonArray() };
+		}
+
+		/// <summary>The other player the server keeps, as a helper: a friend's frame when a friend, else
+		/// a guest's, with how the two stand (the friend state) and its leader.</summary>
+		static JsonObject Candidate(Server s)
+		{
+			PlayerState other = Second(s);
+			int state;
+			s.Player.Friends.TryGetValue(other.Id, out state);
+			JsonObject user = other.FriendUserJson(state);
+			return new JsonObject
+			{
+				["type"] = state == PlayerState.FRIEND ? 1 : 2, ["correlation"] = state, ["bind_status"] = 0,
+				["user"] = new JsonObject { ["id"] = other.Id, ["name"] = other.Name, ["rank"] = other.Rank, ["last_access"] = user["status"]["last_login"].DeepClone() },
+				["chara"] = user["chara"].DeepClone(), ["container"] = user["container"].DeepClone(),
+			};
 		}
 
 		/// <summary>The battle in progress, when the request names its quest and scenario.</summary>
@@ -49,52 +59,19 @@ namespace GameServer
 
 		static JsonObject Find(Server s, string list, int cn) { return Rows(s.Master.Table("quest"), list).FirstOrDefault(x => MasterFiles.Int(x, "cn") == cn); }
 
-		/// <summary>The quest's price (its price master row) when it has one, else the battle's AP.</summary>
+		/// <summary>A battle begins (its AP was paid at the scenario's start): the run, with its
+		/// party and helper, is kept until it ends.</summary>
 		static void BattleStart(Server s, Request r, JsonObject a)
 		{
 			PlayerState p = s.Player;
 			int quest = r.Int("quest_cn"), scenario = r.Int("scenario_no");
-			JsonObject battle = BattleOf(s, quest, scenario);
-			if (battle == null) { Fail(a); return; }
-			JsonObject price = s.Master.Row("price", MasterFiles.Int(s.Master.Row("quest", quest), "price_cn"));
-			if (price != null)
-			{
-				if (!Pay(p, price)) { Fail(a); return; }
-				a["inventory"] = p.InventoryJson();
-			}
-			else
-			{
-				int ap = MasterFiles.Int(battle, "ap");
-				if (p.Ap < ap) { a["api"]["status"] = AP_SHORT; return; }
-				p.SetAp(p.Ap - ap);
-			}
-			Section(p, quest, scenario).Chal++;
+			if (BattleOf(s, quest, scenario) == null) { Fail(a); return; }
 			JsonNode assist = r.Req["assist"];
 			p.Battle = new PlayerState.BattleRun { Quest = quest, Scenario = scenario, Party = r.Int("party_no"), Assist = MasterFiles.Int(assist, "user_id"), Npc = MasterFiles.Int(assist, "npc_cn") };
 			a["user"] = p.UserJson(0);
 			a["quest"] = p.QuestJson();
 			a["boost"] = new JsonObject { ["list"] = new JsonArray() };	// no boost runs on this server
 		}
-
-		static PlayerState.Section Section(PlayerState p, int quest, int scenario)
-		{
-			PlayerState.Quest q;
-			if (!p.Quests.TryGetValue(quest, out q)) p.Quests[quest] = q = new PlayerState.Quest();
-			PlayerState.Section sec;
-			if (!q.Sections.TryGetValue(scenario, out sec)) q.Sections[scenario] = sec = new PlayerState.Section();
-			return sec;
-		}
-
-		/// <summary>Takes every item of a price row, when all are held.</summary>
-		static bool Pay(PlayerState p, JsonObject price)
-		{
-			var cost = Rows(price, "item").Select(i => new { cn = MasterFiles.Int(i, "cn"), count = MasterFiles.Int(i, "count") }).ToList();
-			if (cost.Any(c => Held(p, c.cn) < c.count)) return false;
-			foreach (var c in cost) p.Items[c.cn] = Held(p, c.cn) - c.count;
-			return true;
-		}
-
-		static int Held(PlayerState p, int item) { int n; return p.Items.TryGetValue(item, out n) ? n : 0; }
 
 		/// <summary>A won battle: the items used are spent, what was picked up and what the boxes
 		/// held is given, the party and the player's rank get the points of the beaten enemies
@@ -108,18 +85,18 @@ namespace GameServer
 			p.Battle = null;
 
 			foreach (JsonObject use in Rows(r.Req["use"], "item"))
-				p.Items[MasterFiles.Int(use, "item_cn")] = Math.Max(0, Held(p, MasterFiles.Int(use, "item_cn")) - MasterFiles.Int(use, "item_count"));
+				Pay(s, MasterFiles.Int(use, "item_cn"), Math.Min(Held(s, MasterFiles.Int(use, "item_cn")), MasterFiles.Int(use, "item_count")));
 			var picked = new JsonArray();
 			foreach (JsonObject item in Rows(r.Req["drop2"], "item"))
 			{
 				int cn = MasterFiles.Int(item, "cn"), count = MasterFiles.Int(item, "total_count");
-				p.Items[cn] = Held(p, cn) + count;
+				p.Items[cn] = Held(s, cn) + count;
 				picked.Add(new JsonObject { ["cn"] = cn, ["count"] = count });
 			}
 			var get = new JsonObject { ["material"] = Boxes(s, battle, Rows(r.Req["drop2"], "treasure")) };
 
 			int points = Points(s, battle);
-			p.Items[ALCHEMY_POINT] = Held(p, ALCHEMY_POINT) + points;
+			p.Items[ALCHEMY_POINT] = Held(s, ALCHEMY_POINT) + points;
 			GainRankExp(s, p, points);
 			PlayerState.Party party = p.PartyList.FirstOrDefault(x => x.No == run.Party) ?? p.PartyList.First();
 			foreach (PlayerState.Member m in party.Members)
@@ -129,7 +106,7 @@ namespace GameServer
 				c.Exp += points;
 				c.Level = CharaLevel(s, c.Cn, c.Exp);
 			}
-			Section(p, run.Quest, run.Scenario).BattleClear++;
+			p.SectionOf(run.Quest, run.Scenario).BattleClear++;
 
 			JsonObject quest = p.QuestJson();
 			quest["drop2"] = new JsonObject { ["item"] = picked };
@@ -202,48 +179,12 @@ namespace GameServer
 		}
 
 		/// <summary>A lost battle goes on: one of the item the client names is spent.</summary>
-		static void BattleContinue(PlayerState p, Request r, JsonObject a)
+		static void BattleContinue(Server s, Request r, JsonObject a)
 		{
-			PlayerState.BattleRun run = Run(p, r);
-			int item = r.Int("continue_item_cn");
-			if (run == null || Held(p, item) <= 0) { Fail(a); return; }
-			p.Items[item] = Held(p, item) - 1;
+			PlayerState.BattleRun run = Run(s.Player, r);
+			if (run == null || !Pay(s, r.Int("continue_item_cn"), 1)) { Fail(a); return; }
 			run.Continues++;
-			a["inventory"] = p.InventoryJson();
-		}
-
-		/// <summary>A shop row bought with one item of its price: that price is taken and the row's
-		/// goods (items, equipment, materials, modifiers) are given.</summary>
-		static void ShopBuy(Server s, Request r, JsonObject a)
-		{
-			PlayerState p = s.Player;
-			JsonObject shop = s.Master.Row("shop", r.Int("com_cn"));
-			JsonObject price = shop == null ? null : s.Master.Row("price", MasterFiles.Int(shop, "price_cn"));
-			JsonObject pay = Rows(price, "item").FirstOrDefault(i => MasterFiles.Int(i, "cn") == r.Int("use_item_cn"));
-			if (pay == null || !Pay(p, new JsonObject { ["item"] = new JsonArray(pay.DeepClone()) })) { Fail(a); return; }
-			var get = new JsonObject { ["item"] = new JsonArray(), ["equip"] = new JsonArray(), ["material"] = new JsonArray(), ["modifier"] = new JsonArray() };
-			foreach (JsonObject item in Rows(shop, "item"))
-			{
-				int cn = MasterFiles.Int(item, "cn"), count = MasterFiles.Int(item, "count", 1);
-				bool isNew = !p.Items.ContainsKey(cn);
-				p.Items[cn] = Held(p, cn) + count;
-				get["item"].AsArray().Add(new JsonObject { ["cn"] = cn, ["count"] = count, ["new"] = isNew ? 1 : 0 });
-			}
-			foreach (JsonObject equip in Rows(shop, "equip"))
-			{
-				PlayerState.Equip e = p.AddEquip(MasterFiles.Int(equip, "cn"));
-				get["equip"].AsArray().Add(new JsonObject { ["id"] = e.Id, ["cn"] = e.Cn, ["level"] = e.Level, ["new"] = 1 });
-			}
-			foreach (var kind in new[] { new { key = "material", held = p.Materials }, new { key = "modifier", held = p.Modifiers } })
-				foreach (JsonObject row in Rows(shop, kind.key))
-				{
-					int cn = MasterFiles.Int(row, "cn"), count = MasterFiles.Int(row, "count", 1), n;
-					bool isNew = !kind.held.TryGetValue(cn, out n);
-					kind.held[cn] = n + count;
-					get[kind.key].AsArray().Add(new JsonObject { ["cn"] = cn, ["count"] = count, ["new"] = isNew ? 1 : 0 });
-				}
-			a["get"] = get;
-			a["inventory"] = p.InventoryJson();
+			a["inventory"] = s.Player.InventoryJson();
 		}
 	}
 }

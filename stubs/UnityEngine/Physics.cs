@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's physics (colliders, rigid bodies, raycasts). Nothing is
-// simulated; shapes are their axis-aligned boxes in the world: a ray hits the nearest enabled
+// simulated; shapes are their axis-aligned boxes in the world: a ray hits the nearest active
 // collider on its way, and each frame a trigger that overlaps another collider sends
 // OnTriggerEnter, then OnTriggerStay while they overlap, and OnTriggerExit when they part, to the
 // scripts of both objects.
@@ -45,11 +45,11 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~(1 << 2);
 		static HashSet<KeyValuePair<Collider, Collider>> s_touching = new HashSet<KeyValuePair<Collider, Collider>>();
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, -1); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, -1); }
+		/// <summary>The nearest active collider on the layers of the mask that the ray meets within distance.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			RaycastHit[] hits = RaycastAll(ray, distance, layerMask);
@@ -58,12 +58,12 @@ namespace UnityEngine
 		}
 		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit hit; return Raycast(new Ray(origin, direction), out hit); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(new Ray(origin, direction), out hitInfo, distance); }
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
-		/// <summary>The enabled colliders on the ray within distance, nearest first.</summary>
+		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, -1); }
+		/// <summary>The active colliders on the layers of the mask that the ray meets within distance, nearest first.</summary>
 		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
 		{
 			var hits = new List<RaycastHit>();
-			foreach (Collider c in Colliders())
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
 			{
 				RaycastHit hit;
 				if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out hit, distance)) hits.Add(hit);
@@ -73,12 +73,10 @@ namespace UnityEngine
 		public static void IgnoreCollision(Collider a, Collider b) { }
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
 
-		static List<Collider> Colliders() { return Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList(); }
-
 		/// <summary>The physics step of a frame: trigger messages for what overlaps now and what overlapped before.</summary>
 		internal static void Step()
 		{
-			List<Collider> all = Colliders();
+			List<Collider> all = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
 			var now = new HashSet<KeyValuePair<Collider, Collider>>();
 			foreach (Collider t in all.Where(c => c.isTrigger))
 				foreach (Collider c in all)
@@ -104,9 +102,11 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
-		/// <summary>The shape's box in the world (rotation aside).</summary>
+		// Serialized, so that a clone keeps them.
+		[SerializeField] bool m_Enabled = true, m_IsTrigger;
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
+		/// <summary>The shape's box in the world (at the object's position and scale, rotation aside).</summary>
 		public Bounds bounds
 		{
 			get { Vector3 s = Vector3.Scale(transform.lossyScale, Size); return new Bounds(transform.TransformPoint(Center), new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z))); }
@@ -114,45 +114,53 @@ namespace UnityEngine
 		internal virtual Vector3 Center { get { return Vector3.zero; } }
 		internal virtual Vector3 Size { get { return Vector3.zero; } }
 		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
-		/// <summary>Where the ray enters the shape's box, within distance.</summary>
+
+		/// <summary>The ray against the shape's box, from its origin on.</summary>
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			hitInfo = new RaycastHit();
+			if (!enabled || !gameObject.activeInHierarchy) return false;
 			Bounds b = bounds;
 			float near = 0f, far = distance;
 			for (int i = 0; i < 3; i++)
 			{
 				float o = ray.origin[i], d = ray.direction[i], lo = b.min[i], hi = b.max[i];
-				if (Mathf.Abs(d) < 1e-6f) { if (o < lo || o > hi) return false; continue; }
+				if (d == 0f) { if (o < lo || o > hi) return false; continue; }
 				float t1 = (lo - o) / d, t2 = (hi - o) / d;
 				near = Mathf.Max(near, Mathf.Min(t1, t2));
 				far = Mathf.Min(far, Mathf.Max(t1, t2));
 				if (near > far) return false;
 			}
-			hitInfo = new RaycastHit { collider = this, distance = near, point = ray.GetPoint(near) };
+			hitInfo = new RaycastHit { collider = this, distance = near, point = ray.GetPoint(near), normal = -ray.direction };
 			return true;
 		}
 	}
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
+		[SerializeField] Vector3 m_Center, m_Size = Vector3.one;
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 		internal override Vector3 Center { get { return center; } }
 		internal override Vector3 Size { get { return size; } }
 	}
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
+		[SerializeField] Vector3 m_Center;
+		[SerializeField] float m_Radius = 0.5f;
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public float radius { get { return m_Radius; } set { m_Radius = value; } }
 		internal override Vector3 Center { get { return center; } }
 		internal override Vector3 Size { get { return Vector3.one * radius * 2f; } }
 	}
 	public class CapsuleCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-		public int direction { get; set; } = 1;
+		[SerializeField] Vector3 m_Center;
+		[SerializeField] float m_Radius = 0.5f, m_Height = 2f;
+		[SerializeField] int m_Direction = 1;
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public float radius { get { return m_Radius; } set { m_Radius = value; } }
+		public float height { get { return m_Height; } set { m_Height = value; } }
+		public int direction { get { return m_Direction; } set { m_Direction = value; } }
 		internal override Vector3 Center { get { return center; } }
 		internal override Vector3 Size { get { Vector3 s = Vector3.one * radius * 2f; s[direction] = Mathf.Max(height, radius * 2f); return s; } }
 	}

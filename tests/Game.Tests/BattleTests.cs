@@ -33,9 +33,11 @@ namespace Game.Tests
 
 		static PlayerState KnownPlayer() { return PlayerState.New(7, "device-guid", () => DateTime.Now, 50); }
 
-		/// <summary>Party select with the battle's guest helper chosen, the first party sent off.</summary>
-		void PartySelect()
+		/// <summary>Party select with a helper chosen (by default the first: the battle's guest), the
+		/// first party sent off.</summary>
+		void PartySelect(string helper = "00000")
 		{
+			string Helper = "PartySelectScene/m_sAssistWindow/m_sListCenterView/m_sListCenter/" + helper + "/Decide";
 			// The departure waits for the screen's fade and requests to be over.
 			RunUntil(() => Application.loadedLevelName == "PartySelect" && Screen_.Find(Helper) != null && !SceneChanger.IsExec && !FadeController.IsExec);
 			Click(Helper);
@@ -43,8 +45,6 @@ namespace Game.Tests
 			RunUntil(() => !NetworkManager.IsExec());
 			Click("PartySelectScene/m_sQuestDiag/m_goStartButton");
 		}
-
-		const string Helper = "PartySelectScene/m_sAssistWindow/m_sListCenterView/m_sListCenter/00000/Decide";
 
 		/// <summary>The battle once it has begun (its tips, in a tutorial, turned by taps).</summary>
 		static BattleMain Battle()
@@ -199,7 +199,7 @@ namespace Game.Tests
 			hero.AddSkillCharge(100);
 			Click("BattleMain/m_charaInfo[0]/StartSpAttack");
 			Assert.Equal(BattleMain.EState.eSP_ATTACK, main.m_state);
-			RunUntil(() => Calls("quest/BattleFinish") == 1);
+			RunUntil(() => Calls("quest/BattleFinish") == 1 && !NetworkManager.IsExec());
 			Assert.Equal(1, main.m_battleStats.UseSkillCount);
 			Assert.Equal(0, m_server.Player.Items[12]);
 		}
@@ -248,17 +248,24 @@ namespace Game.Tests
 		[Fact]
 		public void TheResultAsksTheHelperToBeAFriendAndTheQuestEndsInItsResult()
 		{
-			// The quest's only scenario counts as cleared (quest/ScenarioFinish records it).
+			// The quest's only scenario counts as cleared (quest/ScenarioFinish records it); the other
+			// player the server keeps, not yet known to this one, helps.
 			m_server.Player = KnownPlayer();
+			m_server.Player.Friends.Clear();
 			m_server.Player.Quests[SideQuest] = new PlayerState.Quest();
 			m_server.Player.Quests[SideQuest].Sections[1] = new PlayerState.Section { Clear = 1 };
 			Quest(SideQuest, 1);
-			PartySelect();
+			PartySelect("00001");
 			Battle();
+			Assert.Equal(PlayerState.SecondId, QuestManager.AssistID);
 			Result(() => Screen_.Find("BattleResultManager/m_friend/OnRequest") != null);
+			// The frame shown (as the host shows it after each command): the frame has started and knows the helper.
+			int shown = Time.frameCount;
+			RunUntil(() => Time.frameCount > shown);
 			Click("BattleResultManager/m_friend/OnRequest");
+			RunUntil(() => Calls("friend/Request") == 1 && !NetworkManager.IsExec());
 			Result();
-			Assert.Contains(1, m_server.Player.FriendRequested);
+			Assert.Equal(PlayerState.REQUEST, m_server.Player.Friends[PlayerState.SecondId]);
 
 			// The story step after the battle ends; the finished side quest shows its result.
 			RunUntil(() => Application.loadedLevelName == "ADV" && !SceneChanger.IsExec);

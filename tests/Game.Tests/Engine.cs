@@ -13,7 +13,8 @@ namespace Game.Tests
 		protected EngineTest()
 		{
 			Player.Reset();
-			Application.rootFolder = Path.Combine(Path.GetTempPath(), "game-tests", GetType().Name);
+			// Beside the test build, so that runs from other work trees at the same time keep apart.
+			Application.rootFolder = Path.Combine(System.AppContext.BaseDirectory, "game-tests", GetType().Name);
 			if (Directory.Exists(Application.rootFolder)) Directory.Delete(Application.rootFolder, true);
 		}
 
