@@ -22,6 +22,7 @@ public static partial class Scenes
 		Application.RegisterScene("Home", GameScene, typeof(BootStrap), typeof(LauncherManager));
 		Application.RegisterScene("LoadADV", GameScene, typeof(BootStrap), typeof(ADV.ADVDownload));
 		Application.RegisterScene("ADV", GameScene, typeof(BootStrap), typeof(ADV.ADVManager));
+		RegisterField();
 	}
 
 	/// <summary>The title's touch area covers the screen, and a touch on it starts the game; its

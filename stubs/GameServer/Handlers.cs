@@ -30,7 +30,7 @@ namespace GameServer
 				{ "user/CheckAccount", (r, a) => CheckAccount(s, r, a) },
 				{ "user/Create", (r, a) => { s.Player = PlayerState.New(s.Player.Id + 1, r.Str("guid"), s.Player.Clock, ApMax(s, 1)); a["user"] = s.Player.UserJson(1); } },
 				{ "user/Login", (r, a) => Login(s, r, a) },
-				{ "user/Status", (r, a) => a["user"] = s.Player.UserJson(0) },
+				{ "user/Status", (r, a) => { a["user"] = s.Player.UserJson(0); a["present"] = s.Player.PresentBoxJson(); } },
 				{ "user/NameUpdate", (r, a) => { s.Player.Name = r.Str("handle_name") ?? string.Empty; a["user"] = s.Player.UserJson(0); } },
 				{ "user/BirthdayUpdate", (r, a) => { s.Player.BirthYear = r.Str("birth_year"); s.Player.BirthMonth = r.Str("birth_month"); } },
 				{ "user/RecoveryAp", (r, a) => RecoveryAp(s.Player, r, a) },
@@ -57,6 +57,7 @@ namespace GameServer
 				{ "gacha/Status", (r, a) => a["gacha"] = s.Player.GachaJson() },
 			};
 			// Each area's paths, from its own file (Handlers.<Area>.cs).
+			FieldRoutes(s, routes);
 			return routes;
 		}
 

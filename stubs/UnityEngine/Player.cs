@@ -202,6 +202,7 @@ namespace UnityEngine
 			Application.ResetScenes();
 			Time.Reset();
 			Input.Reset();
+			PlayerPrefs.Reset();
 		}
 
 		/// <summary>Runs one frame of the game.</summary>

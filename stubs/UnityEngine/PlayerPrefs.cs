@@ -55,6 +55,8 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
+		/// <summary>Forgets what was read: the next access reads the file again (a fresh start).</summary>
+		internal static void Reset() { s_values = null; }
 		public static void Save()
 		{
 			File.WriteAllLines(s_file ?? Path.Combine(Application.persistentDataPath, "playerprefs.txt"),

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's assets (Resources, AssetBundle, TextAsset). Art and prefabs are
 // not here: a load gives a blank placeholder of the asked type (a prefab is a blank object that
-// answers GetComponent by adding a blank component); a TextAsset is read from the content folder
-// (data/) when a file of that path exists.
+// answers GetComponent by adding a blank component, with the parts the host's scene table registers
+// for it); a TextAsset is read from the content folder (data/) when a file of that path exists.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +21,19 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
+		static readonly Dictionary<string, Action<GameObject>> s_prefabs = new Dictionary<string, Action<GameObject>>();
+
+		/// <summary>What a prefab holds beyond blank placeholders (its parts and what they are set to), by
+		/// the asset's name: the host's scene table registers it, and each load of that asset runs build
+		/// on the blank object.</summary>
+		public static void RegisterPrefab(string name, Action<GameObject> build) { s_prefabs[name] = build; }
+
+		/// <summary>A part of a scene or prefab: a blank child object with a T whose unset references get
+		/// blank placeholders, as the scene table builds what a scene or prefab holds.</summary>
+		public static T Blank<T>(Transform parent, string name) where T : Component
+		{
+			return (T)SerializedFields.Blank(typeof(T), name, parent, 1);
+		}
 
 		/// <summary>The folder that holds the game's content (data/); the host sets it.</summary>
 		public static string folder { get; set; }
@@ -45,6 +58,8 @@ namespace UnityEngine
 			{
 				var go = new GameObject(name, false);
 				go.m_placeholderDepth = 0;
+				Action<GameObject> build;
+				if (s_prefabs.TryGetValue(path, out build)) build(go);
 				if (type == typeof(Object) || type == typeof(GameObject)) return go;
 				return type == typeof(Transform) ? (Object)go.transform : go.AddComponent(type);
 			}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's serialization: what a scene or prefab would have set. New
-// components get Unity's defaults for serialized fields (empty strings, arrays and lists); blank
-// placeholders (scene roots, loaded assets) get blank child objects for unset object references;
+// components get Unity's defaults for serialized fields (empty strings, arrays and lists, an instance
+// of a [Serializable] class); blank placeholders (scene roots, loaded assets) get blank child objects
+// for unset object references;
 // Instantiate copies serialized fields and points references inside the copied tree at the copies.
 using System;
 using System.Collections;
@@ -29,6 +30,13 @@ namespace UnityEngine
 			return s_fields[type] = list.ToArray();
 		}
 
+		/// <summary>A class of the scripts' own marked [Serializable]: Unity gives such a field an instance.</summary>
+		static bool IsSerializableClass(Type t)
+		{
+			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t)
+				&& (t.Namespace == null || !t.Namespace.StartsWith("System")) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+		}
+
 		static bool IsObjectType(Type t) { return typeof(GameObject).IsAssignableFrom(t) || typeof(Component).IsAssignableFrom(t); }
 
 		internal static void InitDefaults(object c)
@@ -40,6 +48,7 @@ namespace UnityEngine
 				if (t == typeof(string)) f.SetValue(c, string.Empty);
 				else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+				else if (IsSerializableClass(t)) f.SetValue(c, Activator.CreateInstance(t, true));
 			}
 		}
 

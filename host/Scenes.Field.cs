@@ -1,0 +1,169 @@
+// The scene table's field scenes: the field map (and its event and per-area forms), with what those
+// scenes and the field's prefabs hold (the area's locations and routes, the quest window's rows).
+using System;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	/// <summary>The areas whose field map prefab is here: the first chapter's forest and the capital.</summary>
+	static readonly int[] FieldAreas = { 1, 2 };
+
+	static void RegisterField()
+	{
+		Type[] field = { typeof(BootStrap), typeof(FieldMapManager), typeof(FieldTutorialManager), typeof(UICamera) };
+		Application.RegisterScene("FieldMap", roots => FieldMap(roots, 0), field);
+		Application.RegisterScene("FieldMap_Event", roots => FieldMap(roots, 0), typeof(BootStrap), typeof(EventMapManager), typeof(UICamera));
+		foreach (int area in FieldAreas)
+		{
+			int cn = area;
+			Application.RegisterScene(GameStateManager.GetFieldMapScene(cn), roots => FieldMap(roots, cn), field);
+		}
+		FieldPrefabs();
+	}
+
+	/// <summary>The field map: the map's scroll panel and the root its area's prefab goes under, the
+	/// piece with its move and arrival clips, the quest window, the launcher, the tutorial's window and
+	/// arrows; the buttons to the world map, the event map and the items.</summary>
+	static void FieldMap(Component[] roots, int area)
+	{
+		GameScene(roots);
+		var map = (FieldMapManager)roots[1];
+		if (area > 0) map.m_worldId = area;
+		map.m_sAnimationCtrl.m_sInEndMethod = "EndInAnimation";
+		map.m_fieldmap_root.transform.SetParent(map.m_sScrollView.transform, false);
+		map.m_goPiece.transform.SetParent(map.m_sScrollView.transform, false);
+		foreach (string clip in new[] { "piece_move", "piece_arrive" }) map.m_goPiece.animation.AddClip(new AnimationClip { name = clip, length = 0.3f }, clip);
+		map.m_goAdventEffect.clip = new AnimationClip { name = "advent", length = 0.5f };
+		QuestWindow(map.m_sQuestWindow);
+		FieldLauncher(map.m_launcher);
+		Wire(map, "OnWorldMapButton");
+		Wire(map, "OnEventMapButton", NGUITools.AddMissingComponent<UIButton>(map.m_btnEventMap));
+		Wire(map, "OpenItemPopup");
+		Wire(map.m_itemBox, "OnTap");
+		map.m_itemBox.gameObject.SetActive(false);
+		map.m_questGetItem.gameObject.SetActive(false);
+		if (roots.Length > 3)
+		{
+			var tutorial = (FieldTutorialManager)roots[2];
+			Unset(ref tutorial.m_mapManager);
+			tutorial.m_mapManager = map;
+			Unset(ref tutorial.m_checkPoint);
+			tutorial.m_arrows = new GameObject[4];
+			string[] arrows = { "arrow_treasure", "arrow_haiga", "arrow_quest", "arrow_home" };
+			for (int i = 0; i < arrows.Length; i++)
+			{
+				UISprite arrow = Resources.Blank<UISprite>(tutorial.transform, arrows[i]);
+				arrow.spriteName = "tutorial_arrow";
+				arrow.gameObject.SetActive(false);
+				tutorial.m_arrows[i] = arrow.gameObject;
+			}
+		}
+		Notified(map);
+	}
+
+	/// <summary>The quest window: a scroll view with the grid of its rows (the rows' prefabs, the
+	/// plain one and the one with the quest's treasures) and its close button; the field's window holds
+	/// no party or helper window.</summary>
+	static void QuestWindow(QuestWindow window)
+	{
+		window.m_sAnimCtrl.m_sInEndMethod = "OnBlinginEnd";
+		window.m_sAnimCtrl.m_sOutEndMethod = "OnDismissEnd";
+		Resources.Blank<UIGrid>(Resources.Blank<UIScrollView>(window.transform, "m_sScroll").transform, "m_sGrid");
+		window.m_goListPrefab = Resources.Load<GameObject>("QuestInfoItem");
+		window.m_goListItemCompPrefab = Resources.Load<GameObject>("QuestInfoItemItem");
+		Unset(ref window.m_sPartyWindow);
+		Unset(ref window.m_sAsisstWindow);
+		Wire(window, "Dismiss");
+	}
+
+	/// <summary>The launcher on the field's screens: its parts in one scene (no menu scene to load),
+	/// one in and out animation a part, the badges of its buttons, the button to the relationship
+	/// diagram.</summary>
+	static void FieldLauncher(LauncherManager launcher)
+	{
+		launcher.m_bSingleMode = true;
+		launcher.m_abDefaultList = new bool[4];
+		launcher.m_asAnimationCtrl = new AnimationController[4];
+		for (int i = 0; i < 4; i++) launcher.m_asAnimationCtrl[i] = Resources.Blank<AnimationController>(launcher.transform, ((LauncherManager.ELauncherItem)i).ToString());
+		foreach (string button in new[] { "btn_present", "btn_friend", "btn_shop", "btn_CorrelationDiagram" })
+		{
+			Transform badge = Resources.Blank<Transform>(launcher.transform, button);
+			Resources.Blank<UILabel>(badge, "number");
+		}
+		Wire(launcher, "GotoCorrelationDiagram", NGUITools.AddMissingComponent<UIButton>(launcher.transform.Find("btn_CorrelationDiagram").gameObject));
+	}
+
+	/// <summary>The field's prefabs: each area's map (its locations and the routes between them,
+	/// the first location where the piece starts) and the quest window's rows.</summary>
+	static void FieldPrefabs()
+	{
+		Resources.RegisterPrefab("fieldmap_0001", go =>
+		{
+			FieldMapArea area = go.AddComponent<FieldMapArea>();
+			FieldMap_Object village = Location<FieldMap_Object>(go, 100, -300f, -150f);
+			village.m_bCapital = true;
+			FieldMap_Spot boat = Location<FieldMap_Spot>(go, 1501, -350f, 100f);
+			FieldMap_Object haiga = Location<FieldMap_Object>(go, 101, 0f, 0f);
+			FieldMap_Spot nest = Location<FieldMap_Spot>(go, 1502, 300f, 150f);
+			Route(go, village, boat);
+			Route(go, village, haiga);
+			Route(go, haiga, nest);
+			area.m_firstLocation = village;
+		});
+		Resources.RegisterPrefab("fieldmap_0002", go =>
+		{
+			go.AddComponent<FieldMapArea>().m_firstLocation = Location<FieldMap_Object>(go, 200, 0f, 0f);
+		});
+		Resources.RegisterPrefab("QuestInfoItem", go => QuestRow(go.AddComponent<QuestInfoItem>()));
+		Resources.RegisterPrefab("QuestInfoItemItem", go => QuestRow(go.AddComponent<QuestInfoItemItem>()));
+	}
+
+	/// <summary>A location of a map: its object (town or spot) at its place, its button, and for a
+	/// spot the present sprite of its treasure.</summary>
+	static T Location<T>(GameObject map, int cn, float x, float y) where T : FieldMap_ObjectBase
+	{
+		T location = Resources.Blank<T>(map.transform, cn.ToString());
+		location.m_iLocationID = cn;
+		location.transform.localPosition = new Vector3(x, y, 0f);
+		Wire(location, "OnTap", location.m_sButton);
+		var spot = location as FieldMap_Spot;
+		if (spot != null) spot.m_sPresent.spriteName = "field_present";
+		return location;
+	}
+
+	static void Route(GameObject map, FieldMap_ObjectBase left, FieldMap_ObjectBase right)
+	{
+		FieldMap_Root route = Resources.Blank<FieldMap_Root>(map.transform, "root_" + left.m_iLocationID + "_" + right.m_iLocationID);
+		route.m_linkLeft = left;
+		route.m_linkRight = right;
+	}
+
+	/// <summary>A quest row: one progress square and one progress mark a scenario (five), its start button.</summary>
+	static void QuestRow(QuestInfoItem row)
+	{
+		row.m_asPieceList = new UISprite[5];
+		for (int i = 0; i < row.m_asPieceList.Length; i++) row.m_asPieceList[i] = Resources.Blank<UISprite>(row.transform, "piece" + i);
+		row.m_asUnitList = new UISprite[5];
+		for (int i = 0; i < row.m_asUnitList.Length; i++) row.m_asUnitList[i] = Resources.Blank<UISprite>(row.transform, "unit" + i);
+		Wire(row, "OnStart");
+	}
+
+	/// <summary>The scene's (or prefab's) animation controllers name no receiver: each tells the end of
+	/// its animation to its own object and the ones above it.</summary>
+	static void Notified(Component root)
+	{
+		foreach (AnimationController anim in root.GetComponentsInChildren<AnimationController>(true))
+		{
+			if (anim.m_goInEndReceiver != null) UnityEngine.Object.DestroyImmediate(anim.m_goInEndReceiver);
+			if (anim.m_goOutEndReceiver != null) UnityEngine.Object.DestroyImmediate(anim.m_goOutEndReceiver);
+			anim.m_goInEndReceiver = anim.m_goOutEndReceiver = null;
+		}
+	}
+
+	/// <summary>A reference the scene leaves unset: the blank placeholder the engine gave it goes.</summary>
+	static void Unset<T>(ref T field) where T : Component
+	{
+		if (field != null) UnityEngine.Object.DestroyImmediate(field.gameObject);
+		field = null;
+	}
+}

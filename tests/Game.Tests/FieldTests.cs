@@ -1,0 +1,143 @@
+using System;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The field map, its tutorial, treasures, quests and items, as the program runs them from the
+	// title (or, past the tutorial, from the field's own scene).
+	public class FieldTests : SceneTest
+	{
+		const string Map = "FieldMapManager/m_sScrollView/m_fieldmap_root/fieldmap_0001(Clone)/";
+		const string Rows = "FieldMapManager/m_sQuestWindow/m_sScroll/m_sGrid/";
+
+		/// <summary>A known player who has cleared the quests and tutorial steps given.</summary>
+		PlayerState Player(int[] quests, params ETutorial[] tutorial)
+		{
+			m_server.Player = PlayerState.New(7, "device-guid", () => DateTime.Now, 21);
+			foreach (ETutorial step in tutorial) m_server.Player.Tutorial[(int)step] = 1;
+			foreach (int cn in quests)
+			{
+				var quest = new PlayerState.Quest { Clear = 1 };
+				quest.Sections[1] = new PlayerState.Section { Clear = 1 };
+				m_server.Player.Quests[cn] = quest;
+			}
+			GameStateManager.UserID = 7;
+			GameStateManager.GUID = "device-guid";
+			return m_server.Player;
+		}
+
+		static bool FieldWaits()
+		{
+			return Application.loadedLevelName == "FieldMap" && FieldMapManager.m_instance != null && !FieldMapManager.m_instance.IsAnimationPlaying;
+		}
+
+		void StartFromTheTitle()
+		{
+			Application.LoadLevel("Title");
+			RunUntil(() => GameObject.Find("TitleManager/m_sTouchScreen") != null);
+			Click("TitleManager/m_sTouchScreen");
+			RunUntil(FieldWaits);
+		}
+
+		static string Text(string path) { return Screen_.Find(path).GetComponent<UILabel>().text; }
+
+		[Fact]
+		public void AfterTheFirstQuestTheTitleOpensTheFieldMapAndItsTutorialPointsAtTheTreasure()
+		{
+			Player(new[] { 1 }, ETutorial.eMAIN_1ST_QUEST);
+			StartFromTheTitle();
+			Assert.Equal(1, QuestManager.WorldID);
+			Assert.Equal(100, QuestManager.Location);
+			Assert.Equal("旅立ちの村", Text(Map + "100/m_sTitle"));
+			Assert.Equal("field_present", Screen_.Find(Map + "1501/m_sPresent").GetComponent<UISprite>().spriteName);
+			Assert.Equal("船のほうで何か光った。", Text("FieldTutorialManager/m_tutorialMessageWindow/m_sMessage"));
+			Click("FieldTutorialManager/m_tutorialMessageWindow");
+			Assert.Equal("宝箱を開けてみよう。", Text("FieldTutorialManager/m_tutorialMessageWindow/m_sMessage"));
+			Click("FieldTutorialManager/m_tutorialMessageWindow");
+			Assert.NotNull(GameObject.Find("FieldTutorialManager/arrow_treasure"));
+			// Only the boat may be touched now: the town keeps its window shut.
+			Click(Map + "101/m_sButton");
+			RunUntil(() => !NetworkManager.IsExec());
+			Assert.Null(GameObject.Find("FieldMapManager/m_sQuestWindow"));
+		}
+
+		[Fact]
+		public void TheBoatsTreasureGoesIntoTheInventoryAndTheTutorialGoesOnToTheTown()
+		{
+			PlayerState p = Player(new[] { 1 }, ETutorial.eMAIN_1ST_QUEST);
+			StartFromTheTitle();
+			Click("FieldTutorialManager/m_tutorialMessageWindow");
+			Click("FieldTutorialManager/m_tutorialMessageWindow");
+			Click(Map + "1501/m_sButton");
+			RunUntil(() => GameObject.Find("FieldMapManager/m_itemBox") != null && !NetworkManager.IsExec());
+			Assert.Equal("AP回復薬", Text("FieldMapManager/m_itemBox/m_labMapName"));
+			Assert.Equal(1, p.Items[2]);
+			Assert.Equal(1, p.Treasures[2]);
+			Assert.Equal(1, GameStateManager.Inventory.GetItemCount(2));
+			Assert.Null(Screen_.Find(Map + "1501/m_sPresent"));
+			Assert.True(GameStateManager.Tutorial.IsClear(ETutorial.eMAIN_ITEM_GET));
+
+			Click("FieldMapManager/m_itemBox/OnTap");
+			RunUntil(() => GameObject.Find("FieldTutorialManager/arrow_haiga") != null);
+			// The boat holds nothing more.
+			Click(Map + "1501/m_sButton");
+			RunUntil(() => !NetworkManager.IsExec());
+			Assert.Equal(1, Calls("treasure/Open"));
+		}
+
+		[Fact]
+		public void TheTownsQuestWindowStartsAQuestThatSpendsItsAp()
+		{
+			PlayerState p = Player(new[] { 1 }, ETutorial.eMAIN_1ST_QUEST, ETutorial.eMAIN_ITEM_GET);
+			StartFromTheTitle();
+			Click(Map + "101/m_sButton");
+			RunUntil(() => GameObject.Find("FieldMapManager/m_sQuestWindow") != null && !NetworkManager.IsExec());
+			Assert.Equal("ハイガ", Text("FieldMapManager/m_sQuestWindow/m_sLocationName"));
+			Assert.Equal("森の奥へ", Text(Rows + "1010002/m_sTitle"));
+			Assert.Equal("5", Text(Rows + "1010002/m_sAP"));
+			Assert.Equal(1, p.Stamps[101]);
+			Assert.Equal("ハイガの町で依頼を受けよう。", Text("FieldTutorialManager/m_tutorialMessageWindow/m_sMessage"));
+
+			Click(Rows + "1010002/OnStart");
+			RunUntil(() => m_scenes.Contains("LoadADV"));
+			Assert.Equal(21 - 5, p.Ap);
+			Assert.Equal(1, p.Quests[2].Sections[1].Chal);
+			Assert.Equal(2, QuestManager.ID);
+		}
+	
+		/// <summary>A player past the tutorial opens the field from its own scene (the download scene
+		/// logs in first).</summary>
+		PlayerState PlayerPastTheTutorial(params int[] quests)
+		{
+			PlayerState p = Player(quests, ETutorial.eMAIN_1ST_QUEST, ETutorial.eMAIN_ITEM_GET, ETutorial.eMAIN_2ND_QUEST, ETutorial.eMAIN_MENU, ETutorial.eMAIN_3RD_QUEST, ETutorial.eMAIN_MIX);
+			Application.LoadLevel("FieldMap");
+			RunUntil(() => m_scenes.Count(s => s == "FieldMap") == 2 && FieldWaits());
+			return p;
+		}
+
+		[Fact]
+		public void ASpotsQuestStartsAtItsTouchAndItsEndComesBackToTheField()
+		{
+			PlayerState p = PlayerPastTheTutorial(1, 2);
+			Assert.Equal("5", Text(Map + "1502/m_sUseAP"));
+			Click(Map + "1502/m_sButton");
+			RunUntil(() => m_scenes.Contains("LoadADV"));
+			Assert.Equal(3, QuestManager.ID);
+			Assert.Equal(1502, QuestManager.Location);
+			Assert.Equal(21 - 5, p.Ap);
+
+			// The scenario's end (what the ADV scene does after its last line).
+			RunUntil(() => Application.loadedLevelName == "ADV" && !SceneChanger.IsExec);
+			QuestManager.Next();
+			RunUntil(() => m_scenes.Count(s => s == "FieldMap") == 3 && FieldWaits());
+			lock (m_calls) Assert.Contains(m_calls, c => c.StartsWith("quest/ScenarioFinish"));
+			// Back on its spot (a spot's quest opens no window on the way back).
+			Assert.Equal(1502, QuestManager.Location);
+			Assert.False(QuestManager.IsReturn);
+			Assert.Null(GameObject.Find("FieldMapManager/m_sQuestWindow"));
+		}
+	}
+}
