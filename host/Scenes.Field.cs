@@ -94,7 +94,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>The field's prefabs: each area's map (its locations and the routes between them,
-	/// the first location where the piece starts) and the quest window's rows.</summary>
+	/// the first location where the piece starts), the item popup's close button and the quest
+	/// window's rows.</summary>
 	static void FieldPrefabs()
 	{
 		Resources.RegisterPrefab("fieldmap_0001", go =>
@@ -114,6 +115,7 @@ public static partial class Scenes
 		{
 			go.AddComponent<FieldMapArea>().m_firstLocation = Location<FieldMap_Object>(go, 200, 0f, 0f);
 		});
+		Resources.RegisterPrefab("UI/Common/PopupUseItem", go => Wire(go.AddComponent<PopupUseItemList>(), "OnClose"));
 		Resources.RegisterPrefab("QuestInfoItem", go => QuestRow(go.AddComponent<QuestInfoItem>()));
 		Resources.RegisterPrefab("QuestInfoItemItem", go => QuestRow(go.AddComponent<QuestInfoItemItem>()));
 	}

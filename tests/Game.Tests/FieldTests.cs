@@ -108,20 +108,23 @@ namespace Game.Tests
 			Assert.Equal(2, QuestManager.ID);
 		}
 	
-		/// <summary>A player past the tutorial opens the field from its own scene (the download scene
-		/// logs in first).</summary>
 		PlayerState PlayerPastTheTutorial(params int[] quests)
 		{
-			PlayerState p = Player(quests, ETutorial.eMAIN_1ST_QUEST, ETutorial.eMAIN_ITEM_GET, ETutorial.eMAIN_2ND_QUEST, ETutorial.eMAIN_MENU, ETutorial.eMAIN_3RD_QUEST, ETutorial.eMAIN_MIX);
+			return Player(quests, ETutorial.eMAIN_1ST_QUEST, ETutorial.eMAIN_ITEM_GET, ETutorial.eMAIN_2ND_QUEST, ETutorial.eMAIN_MENU, ETutorial.eMAIN_3RD_QUEST, ETutorial.eMAIN_MIX);
+		}
+
+		/// <summary>Past the tutorial, the field opens from its own scene (the download scene logs in first).</summary>
+		void OpenTheField()
+		{
 			Application.LoadLevel("FieldMap");
 			RunUntil(() => m_scenes.Count(s => s == "FieldMap") == 2 && FieldWaits());
-			return p;
 		}
 
 		[Fact]
 		public void ASpotsQuestStartsAtItsTouchAndItsEndComesBackToTheField()
 		{
 			PlayerState p = PlayerPastTheTutorial(1, 2);
+			OpenTheField();
 			Assert.Equal("5", Text(Map + "1502/m_sUseAP"));
 			Click(Map + "1502/m_sButton");
 			RunUntil(() => m_scenes.Contains("LoadADV"));
@@ -138,6 +141,63 @@ namespace Game.Tests
 			Assert.Equal(1502, QuestManager.Location);
 			Assert.False(QuestManager.IsReturn);
 			Assert.Null(GameObject.Find("FieldMapManager/m_sQuestWindow"));
+		}
+	
+		[Fact]
+		public void ShortOfApAQuestOffersTheApItemAndStartsOnceItIsUsed()
+		{
+			PlayerState p = PlayerPastTheTutorial(1, 2);
+			p.SetAp(2);
+			p.Items[2] = 1;
+			OpenTheField();
+			Click(Map + "1502/m_sButton");
+			RunUntil(() => GameObject.Find("PopupRecovAP") != null && !NetworkManager.IsExec());
+			Assert.Equal(2, p.Ap);
+			Assert.Equal("APが足りません。\r\nAP回復薬を使って回復しますか？\r\n(所持数 1)", Text("PopupRecovAP/m_sContent"));
+			Click("PopupRecovAP/m_sButtonGrid/Button0");
+			RunUntil(() => m_scenes.Contains("LoadADV"));
+			Assert.Equal(0, p.Items[2]);
+			Assert.Equal(21 - 5, p.Ap);
+			Assert.Equal(2, Calls("quest/ScenarioStart"));
+		}
+
+		[Fact]
+		public void WithoutTheApItemTheQuestStaysOnTheField()
+		{
+			PlayerState p = PlayerPastTheTutorial(1, 2);
+			p.SetAp(2);
+			OpenTheField();
+			Click(Map + "1502/m_sButton");
+			RunUntil(() => GameObject.Find("PopupRecovAP") != null && !NetworkManager.IsExec());
+			Assert.False(Screen_.Find("PopupRecovAP/m_sButtonGrid/Button0").GetComponent<UIButton>().isEnabled);
+			Click("PopupRecovAP/m_sButtonGrid/Button1");
+			RunUntil(() => GameObject.Find("PopupRecovAP") == null);
+			Frames(60);
+			Assert.Equal("FieldMap", Application.loadedLevelName);
+			Assert.Equal(0, Calls("user/RecoveryAp"));
+			Assert.False(QuestManager.IsProgress);
+		}
+	
+		[Fact]
+		public void TheFieldsItemPopupUsesTheApItem()
+		{
+			PlayerState p = PlayerPastTheTutorial(1);
+			p.SetAp(3);
+			p.Items[2] = 1;
+			OpenTheField();
+			Click("FieldMapManager/OpenItemPopup");
+			RunUntil(() => Screen_.Find("PopupUseItem(Clone)/m_sGrid/000") != null);
+			Assert.Equal("AP回復薬", Text("PopupUseItem(Clone)/m_sGrid/000/m_sName"));
+			Click("PopupUseItem(Clone)/m_sGrid/000/m_sButton");
+			Assert.Equal("「AP回復薬」を使用しますか？\r\n(所持数 1)", Text("Popup/m_sContent"));
+			Click("Popup/m_sButtonGrid/Button0");
+			RunUntil(() => !NetworkManager.IsExec());
+			Assert.Equal(0, p.Items[2]);
+			Assert.Equal(21, p.Ap);
+			Assert.Equal(21, GameStateManager.User.status.ap.now);
+			Assert.Null(Screen_.Find("PopupUseItem(Clone)/m_sGrid/000"));
+			Click("PopupUseItem(Clone)/OnClose");
+			Assert.Null(GameObject.Find("PopupUseItem(Clone)"));
 		}
 	}
 }
