@@ -199,5 +199,30 @@ namespace Game.Tests
 			Click("PopupUseItem(Clone)/OnClose");
 			Assert.Null(GameObject.Find("PopupUseItem(Clone)"));
 		}
+	
+		[Fact]
+		public void AfterAWonQuestTheReviewPromptAccomplishesItsMissionAndShowsTheStorePage()
+		{
+			var log = new System.Collections.Generic.List<string>();
+			UnityEngine.Debug.logger = line => log.Add(line);
+			PlayerState p = PlayerPastTheTutorial(1, 47);
+			// Back from a quest whose battle was won (what the battle's end leaves).
+			QuestManager.IsReturn = QuestManager.Win = true;
+			Application.LoadLevel("FieldMap");
+			RunUntil(() => GameObject.Find("Popup") != null);
+			Assert.Equal("いつも遊んでくれてありがとう。\r\nレビューを書いてもらえますか？", Text("Popup/m_sContent"));
+			Click("Popup/m_sButtonGrid/Button0");
+			RunUntil(FieldWaits);
+			Assert.Equal(1, p.Missions[1].Clear);
+			Assert.Contains(log, line => line.EndsWith(m_server.ApiUrl.Replace("cod/", "web/review_android")));
+			UnityEngine.Debug.logger = null;
+
+			// Asked once only.
+			QuestManager.IsReturn = QuestManager.Win = true;
+			Application.LoadLevel("FieldMap");
+			RunUntil(() => m_scenes.Count(s => s == "FieldMap") == 3 && FieldWaits());
+			Assert.Null(GameObject.Find("Popup"));
+			Assert.Equal(1, Calls("mission/Accomplish"));
+		}
 	}
 }
