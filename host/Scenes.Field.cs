@@ -1,5 +1,6 @@
-// The scene table's field scenes: the field map (and its event and per-area forms), with what those
-// scenes and the field's prefabs hold (the area's locations and routes, the quest window's rows).
+// The scene table's field scenes: the field map (and its event and per-area forms) and the world
+// map, with what those scenes and the field's prefabs hold (the area's locations and routes, the
+// quest window's rows, the world's country plates).
 using System;
 using UnityEngine;
 
@@ -18,6 +19,7 @@ public static partial class Scenes
 			int cn = area;
 			Application.RegisterScene(GameStateManager.GetFieldMapScene(cn), roots => FieldMap(roots, cn), field);
 		}
+		Application.RegisterScene("WorldMap", roots => { GameScene(roots); WorldMap((WorldMapManager)roots[1], (LauncherManager)roots[2]); }, typeof(BootStrap), typeof(WorldMapManager), typeof(LauncherManager), typeof(UICamera));
 		FieldPrefabs();
 	}
 
@@ -35,7 +37,7 @@ public static partial class Scenes
 		foreach (string clip in new[] { "piece_move", "piece_arrive" }) map.m_goPiece.animation.AddClip(new AnimationClip { name = clip, length = 0.3f }, clip);
 		map.m_goAdventEffect.clip = new AnimationClip { name = "advent", length = 0.5f };
 		QuestWindow(map.m_sQuestWindow);
-		FieldLauncher(map.m_launcher);
+		MapLauncher(map.m_launcher);
 		Wire(map, "OnWorldMapButton");
 		Wire(map, "OnEventMapButton", NGUITools.AddMissingComponent<UIButton>(map.m_btnEventMap));
 		Wire(map, "OpenItemPopup");
@@ -76,10 +78,40 @@ public static partial class Scenes
 		Wire(window, "Dismiss");
 	}
 
-	/// <summary>The launcher on the field's screens: its parts in one scene (no menu scene to load),
+	/// <summary>The world map: one plate a country in a list that centres one (a touch on another
+	/// brings it to the middle, a touch on the middle one goes there), each country's place on the
+	/// world, the text of the country in the middle.</summary>
+	static void WorldMap(WorldMapManager world, LauncherManager launcher)
+	{
+		MapLauncher(launcher);
+		UIScrollView scroll = Resources.Blank<UIScrollView>(world.transform, "m_sScroll");
+		UIGrid grid = Resources.Blank<UIGrid>(scroll.transform, "m_sGrid");
+		Unset(ref world.m_sCenterObject);
+		world.m_sCenterObject = grid.gameObject.AddComponent<UICenterOnChild>();
+		Transform places = Resources.Blank<Transform>(world.transform, "country_position");
+		world.m_asPlateList = new WorldMap_ScrollList[FieldAreas.Length];
+		for (int i = 0; i < FieldAreas.Length; i++)
+		{
+			Resources.Blank<Transform>(places, FieldAreas[i].ToString("D4") + "_postion").gameObject.SetActive(false);
+			WorldMap_ScrollList plate = Resources.Blank<WorldMap_ScrollList>(grid.transform, "plate" + i);
+			Unset(ref plate.m_sBtn);
+			plate.m_sBtn = plate.gameObject.AddComponent<UIButton>();
+			NGUITools.AddMissingComponent<BoxCollider>(plate.gameObject).size = Vector3.zero;
+			plate.gameObject.AddComponent<UICenterOnClick>();
+			Unset(ref plate.m_sCenterObject);
+			plate.m_sCenterObject = world.m_sCenterObject;
+			Unset(ref plate.m_tScroll);
+			plate.m_tScroll = scroll.transform;
+			plate.m_goBadge.SetActive(false);
+			world.m_asPlateList[i] = plate;
+		}
+		Notified(world);
+	}
+
+	/// <summary>The launcher on the map screens: its parts in one scene (no menu scene to load),
 	/// one in and out animation a part, the badges of its buttons, the button to the relationship
 	/// diagram.</summary>
-	static void FieldLauncher(LauncherManager launcher)
+	static void MapLauncher(LauncherManager launcher)
 	{
 		launcher.m_bSingleMode = true;
 		launcher.m_abDefaultList = new bool[4];

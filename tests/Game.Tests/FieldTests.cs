@@ -224,5 +224,28 @@ namespace Game.Tests
 			Assert.Null(GameObject.Find("Popup"));
 			Assert.Equal(1, Calls("mission/Accomplish"));
 		}
+	
+		[Fact]
+		public void TheWorldMapSwitchesTheFieldToAnotherArea()
+		{
+			PlayerPastTheTutorial(1);
+			OpenTheField();
+			Click("FieldMapManager/OnWorldMapButton");
+			const string Plates = "WorldMapManager/m_sScroll/m_sGrid/";
+			RunUntil(() => Application.loadedLevelName == "WorldMap" && Screen_.Find(Plates + "plate1/m_sName") != null && Text(Plates + "plate1/m_sName") != string.Empty);
+			Frames(1);
+			Assert.Equal("はじまりの森", Text(Plates + "plate0/m_sName"));
+			Assert.Equal("王都", Text(Plates + "plate1/m_sName"));
+			Assert.Equal("旅の始まりの森", Text("WorldMapManager/m_sCountryInfoText"));
+			// The plate off the middle comes to it first; a touch there goes to its area.
+			Click(Plates + "plate1");
+			RunUntil(() => Screen_.Find(Plates + "plate1").GetComponent<UIButton>().isEnabled);
+			Assert.Equal("王国の都", Text("WorldMapManager/m_sCountryInfoText"));
+			Click(Plates + "plate1");
+			RunUntil(() => m_scenes.Last() == "FieldMap" && FieldWaits());
+			Assert.Equal(2, QuestManager.WorldID);
+			Assert.Equal(2, GameStateManager.Common.LastCountry);
+			Assert.Equal("王都の門", Text("FieldMapManager/m_sScrollView/m_fieldmap_root/fieldmap_0002(Clone)/200/m_sTitle"));
+		}
 	}
 }

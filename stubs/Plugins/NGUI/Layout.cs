@@ -1,8 +1,9 @@
 // Stand-in for NGUI's panels and layout (UIPanel, UIScrollView, UIGrid, UITable, UICenterOnChild,
-// UIWrapContent, UIDragScrollView). A panel clips to a region that a scroll view moves over its
-// content (the panel's object moves and its clip offset moves back, so the region stays put on
-// screen); grids and tables place their children in rows and columns; centring moves the scroll
-// view so the child nearest the middle sits on it. No dragging: the host has no drags for NGUI.
+// UICenterOnClick, UIWrapContent, UIDragScrollView). A panel clips to a region that a scroll view
+// moves over its content (the panel's object moves and its clip offset moves back, so the region
+// stays put on screen); grids and tables place their children in rows and columns; centring moves
+// the scroll view so the child nearest the middle (or the touched one) sits on it. No dragging: the
+// host has no drags for NGUI.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -258,6 +259,16 @@ public class UICenterOnChild : MonoBehaviour
 		sv.MoveRelative(-offset);
 		mCenteredObject = target.gameObject;
 		if (onCenter != null) onCenter(mCenteredObject);
+	}
+}
+
+/// <summary>A touch on a child of a centring list brings it to the middle.</summary>
+public class UICenterOnClick : MonoBehaviour
+{
+	void OnClick()
+	{
+		UICenterOnChild center = NGUITools.FindInParents<UICenterOnChild>(gameObject);
+		if (center != null) center.CenterOn(transform);
 	}
 }
 
