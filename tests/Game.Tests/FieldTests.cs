@@ -13,6 +13,13 @@ namespace Game.Tests
 		const string Map = "FieldMapManager/m_sScrollView/m_fieldmap_root/fieldmap_0001(Clone)/";
 		const string Rows = "FieldMapManager/m_sQuestWindow/m_sScroll/m_sGrid/";
 
+		/// <summary>The quest's statics as the program starts: no area chosen, no quest to come back from.</summary>
+		public FieldTests()
+		{
+			QuestManager.WorldID = 0;
+			QuestManager.IsReturn = QuestManager.Win = false;
+		}
+
 		/// <summary>A known player who has cleared the quests and tutorial steps given.</summary>
 		PlayerState Player(int[] quests, params ETutorial[] tutorial)
 		{
