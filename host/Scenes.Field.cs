@@ -1,6 +1,6 @@
-// The scene table's field scenes: the field map (and its event and per-area forms) and the world
-// map, with what those scenes and the field's prefabs hold (the area's locations and routes, the
-// quest window's rows, the world's country plates).
+// The scene table's field scenes: the field map (and its event and per-area forms), the world map
+// and the relationship diagram, with what those scenes and their prefabs hold (the area's locations
+// and routes, the quest window's rows, the world's country plates, the diagram's characters).
 using System;
 using UnityEngine;
 
@@ -20,7 +20,29 @@ public static partial class Scenes
 			Application.RegisterScene(GameStateManager.GetFieldMapScene(cn), roots => FieldMap(roots, cn), field);
 		}
 		Application.RegisterScene("WorldMap", roots => { GameScene(roots); WorldMap((WorldMapManager)roots[1], (LauncherManager)roots[2]); }, typeof(BootStrap), typeof(WorldMapManager), typeof(LauncherManager), typeof(UICamera));
+		Application.RegisterScene("CorrelationDiagram", roots => { GameScene(roots); Correlation((CorrelationManager)roots[1], (LauncherManager)roots[2]); }, typeof(BootStrap), typeof(CorrelationManager), typeof(LauncherManager), typeof(UICamera));
 		FieldPrefabs();
+	}
+
+	/// <summary>The relationship diagram: its two views' tabs (one toggle group), the quest window,
+	/// the character detail's prefab, the back button; the views come from their own prefabs.</summary>
+	static void Correlation(CorrelationManager diagram, LauncherManager launcher)
+	{
+		MapLauncher(launcher);
+		QuestWindow(diagram.m_questWindow);
+		Unset(ref diagram.m_detailChara);
+		diagram.m_detailChara = Resources.Load<DetailChara>("UI/DetailChara");
+		diagram.m_toggle = new UIToggle[(int)CorrelationManager.EView.eMAX];
+		for (int i = 0; i < diagram.m_toggle.Length; i++)
+		{
+			diagram.m_toggle[i] = Resources.Blank<UIToggle>(diagram.transform, ((CorrelationManager.EView)i).ToString());
+			diagram.m_toggle[i].group = 2;
+			diagram.m_toggle[i].gameObject.AddComponent<UIButton>();
+			NGUITools.AddMissingComponent<BoxCollider>(diagram.m_toggle[i].gameObject).size = Vector3.zero;
+		}
+		diagram.m_questCollider.SetActive(false);
+		Wire(diagram, "OnBackButton");
+		Notified(diagram);
 	}
 
 	/// <summary>The field map: the map's scroll panel and the root its area's prefab goes under, the
@@ -147,6 +169,8 @@ public static partial class Scenes
 		{
 			go.AddComponent<FieldMapArea>().m_firstLocation = Location<FieldMap_Object>(go, 200, 0f, 0f);
 		});
+		Resources.RegisterPrefab("Party", go => CorrelationView(go, CorrelationManager.EView.ePARTY, new[] { 1, 2 }, 1));
+		Resources.RegisterPrefab("Persons", go => CorrelationView(go, CorrelationManager.EView.eSUB, new[] { 3 }, 0));
 		Resources.RegisterPrefab("UI/Common/PopupUseItem", go => Wire(go.AddComponent<PopupUseItemList>(), "OnClose"));
 		Resources.RegisterPrefab("QuestInfoItem", go => QuestRow(go.AddComponent<QuestInfoItem>()));
 		Resources.RegisterPrefab("QuestInfoItemItem", go => QuestRow(go.AddComponent<QuestInfoItemItem>()));
@@ -170,6 +194,37 @@ public static partial class Scenes
 		FieldMap_Root route = Resources.Blank<FieldMap_Root>(map.transform, "root_" + left.m_iLocationID + "_" + right.m_iLocationID);
 		route.m_linkLeft = left;
 		route.m_linkRight = right;
+	}
+
+	/// <summary>A view of the relationship diagram: its camera and scroll view, its zoom (the view
+	/// comes halfway to the camera; its end ends the zooming), the root of its characters' icons (each icon's button opens the character's
+	/// quests) and the arrow between the first two.</summary>
+	static void CorrelationView(GameObject go, CorrelationManager.EView type, int[] charas, int arrow)
+	{
+		CorrelationView view = go.AddComponent<CorrelationView>();
+		view.m_viewType = type;
+		view.m_camera.transform.localPosition = new Vector3(0f, 0f, -1000f);
+		Unset(ref view.m_zoomTween);
+		view.m_zoomTween = go.AddComponent<TweenPosition>();
+		view.m_zoomTween.to = new Vector3(0f, 0f, -500f);
+		view.m_zoomTween.enabled = false;
+		view.m_zoomTween.onFinished.Add(new EventDelegate(view, "OnZoomEnd"));
+		Transform icons = Resources.Blank<AnimationController>(go.transform, "chara_icon_root").transform;
+		for (int i = 0; i < charas.Length; i++)
+		{
+			CorrelationIcon icon = Resources.Blank<CorrelationIcon>(icons, "chara" + charas[i]);
+			icon.m_correlationId = charas[i];
+			icon.transform.localPosition = new Vector3(i * 250f, 0f, 0f);
+			Wire(icon, "OnTap", icon.m_button);
+		}
+		if (arrow > 0)
+		{
+			CorrelationArrow line = Resources.Blank<CorrelationArrow>(icons, "arrow" + arrow);
+			line.m_correlationId = arrow;
+			line.m_fowardCharaId = charas[0];
+			line.m_backCharaId = charas[1];
+		}
+		Notified(view);
 	}
 
 	/// <summary>A quest row: one progress square and one progress mark a scenario (five), its start button.</summary>

@@ -59,6 +59,17 @@ namespace UnityEngine
 			}
 			s_queue.Enqueue(new[] { new Touch { position = to, phase = TouchPhase.Ended } });
 		}
+		/// <summary>Queues a pinch: two fingers either side of a point, their gap going from one width to
+		/// another over the given number of frames.</summary>
+		public static void Pinch(Vector2 centre, float fromGap, float toGap, int frames)
+		{
+			for (int i = 0; i <= frames + 1; i++)
+			{
+				Vector2 half = new Vector2(Mathf.Lerp(fromGap, toGap, (float)Mathf.Min(i, frames) / frames) / 2f, 0f);
+				TouchPhase phase = i == 0 ? TouchPhase.Began : i > frames ? TouchPhase.Ended : TouchPhase.Moved;
+				s_queue.Enqueue(new[] { new Touch { fingerId = 0, position = centre - half, phase = phase }, new Touch { fingerId = 1, position = centre + half, phase = phase } });
+			}
+		}
 		/// <summary>Queues a key press (Escape is the device's back button) for one frame.</summary>
 		public static void PressKey(KeyCode key) { s_keys.Enqueue(key); }
 		public static bool HasPendingInput { get { return s_queue.Count > 0 || s_keys.Count > 0; } }

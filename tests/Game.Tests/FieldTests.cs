@@ -254,5 +254,27 @@ namespace Game.Tests
 			Assert.Equal(2, GameStateManager.Common.LastCountry);
 			Assert.Equal("王都の門", Text("FieldMapManager/m_sScrollView/m_fieldmap_root/fieldmap_0002(Clone)/200/m_sTitle"));
 		}
+	
+		[Fact]
+		public void TheRelationshipDiagramZoomsAtAPinchAndATouchedCharacterOpensItsQuests()
+		{
+			PlayerPastTheTutorial(1);
+			OpenTheField();
+			Click("FieldMapManager/m_launcher/btn_CorrelationDiagram");
+			const string Party = "CorrelationManager/Party(Clone)/";
+			RunUntil(() => Application.loadedLevelName == "CorrelationDiagram" && Screen_.Find(Party + "chara_icon_root/arrow1/m_releation") != null
+				&& Text(Party + "chara_icon_root/arrow1/m_releation") == "師弟" && Screen_.Find("CorrelationManager/Persons(Clone)") == null);
+			Assert.Equal("はじまりの森", Text(Party + "chara_icon_root/chara1/m_areaName"));
+			Assert.Equal("？？？", Text(Party + "chara_icon_root/chara2/m_charaName"));
+
+			// Two fingers spreading bring the view halfway to its camera.
+			Transform view = Screen_.Find("CorrelationManager/Party(Clone)").transform;
+			Input.Pinch(new Vector2(Screen.width / 2f, Screen.height / 2f), 100f, 300f, 10);
+			RunUntil(() => view.localPosition.z == -500f);
+
+			Click(Party + "chara_icon_root/chara2/m_button");
+			RunUntil(() => Screen_.Find("CorrelationManager/m_questWindow/m_sScroll/m_sGrid/1010002/m_sTitle") != null);
+			Assert.Equal("森の奥へ", Text("CorrelationManager/m_questWindow/m_sScroll/m_sGrid/1010002/m_sTitle"));
+		}
 	}
 }
