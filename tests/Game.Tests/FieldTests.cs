@@ -276,5 +276,63 @@ namespace Game.Tests
 			RunUntil(() => Screen_.Find("CorrelationManager/m_questWindow/m_sScroll/m_sGrid/1010002/m_sTitle") != null);
 			Assert.Equal("森の奥へ", Text("CorrelationManager/m_questWindow/m_sScroll/m_sGrid/1010002/m_sTitle"));
 		}
+	
+		static T At<T>(string path) where T : Component { return Screen_.Find(Map + path).GetComponent<T>(); }
+
+		[Fact]
+		public void TheFirstVisitOpensTheLocationsWhoseUnlocksAreMetAlongTheRoutesFromTheFirst()
+		{
+			PlayerPastTheTutorial(1);
+			OpenTheField();
+			Assert.Equal(FieldMap_ObjectBase.EStatus.eENABLE, At<FieldMap_Object>("101").m_status);
+			Assert.Equal(1f, At<FieldMap_Root>("root_100_101").m_sSprite.fillAmount);
+			Assert.Equal(1f, At<FieldMap_Root>("root_100_1501").m_sSprite.fillAmount);
+			// The nest shows (its sight needs the first quest) but stays shut: it needs the second.
+			Assert.Equal(FieldMap_ObjectBase.EStatus.eNONE, At<FieldMap_Spot>("1502").m_status);
+			Assert.Equal(0f, At<FieldMap_Root>("root_101_1502").m_sSprite.fillAmount);
+			Assert.Equal(string.Empty, At<UILabel>("1502/m_sUseAP").text);
+			// A shut spot takes no touch.
+			Click(Map + "1502/m_sButton");
+			Frames(30);
+			Assert.Equal(0, Calls("quest/ScenarioStart"));
+			Assert.Equal((int)FieldMap_ObjectBase.EStatus.eENABLE, PlayerPrefs.GetInt("LocStat101"));
+		}
+
+		[Fact]
+		public void AQuestClearedSinceTheLastVisitFillsTheRouteToTheLocationItOpens()
+		{
+			PlayerState p = PlayerPastTheTutorial(1);
+			OpenTheField();
+			p.Quests[2] = new PlayerState.Quest { Clear = 1 };
+			NetworkManager.QuestList(null);
+			RunUntil(() => !NetworkManager.IsExec());
+			Application.LoadLevel("FieldMap");
+			RunUntil(() => m_scenes.Count(s => s == "FieldMap") == 3 && FieldWaits());
+			FieldMap_Root route = At<FieldMap_Root>("root_101_1502");
+			Assert.Equal(1f, route.m_sSprite.fillAmount);
+			Assert.True(route.m_sEffect.gameObject.activeSelf);
+			Assert.Equal(FieldMap_ObjectBase.EStatus.eENABLE, At<FieldMap_Spot>("1502").m_status);
+			Assert.Equal("5", At<UILabel>("1502/m_sUseAP").text);
+		}
+
+		[Fact]
+		public void AnUnlockNeedsEachOfItsConditionsOrAnyOneJoinedByOr()
+		{
+			GameStateManager.Quest = LitJson.JsonMapper.ToObject<QuestInfoList>("{\"list\":[{\"cn\":1,\"clear\":1,\"scenario\":[]},{\"cn\":2,\"clear\":0,\"scenario\":[]}]}");
+			GameStateManager.Inventory = LitJson.JsonMapper.ToObject<InventoryInfo>("{\"item\":[{\"id\":2,\"cn\":2,\"count\":1}]}");
+			Func<int, int, Master.UnlockBase> quest = (cn, op) => new Master.UnlockBase { cn = cn, op = op };
+			const int AND = (int)UnlockManager.EOperand.eAND, OR = (int)UnlockManager.EOperand.eOR;
+
+			Assert.True(UnlockManager.IsUnlock(new Master.UnlockInfo { op = AND, quest = new[] { quest(1, AND) } }));
+			Assert.False(UnlockManager.IsUnlock(new Master.UnlockInfo { op = AND, quest = new[] { quest(1, AND), quest(2, AND) } }));
+			Assert.True(UnlockManager.IsUnlock(new Master.UnlockInfo { op = AND, quest = new[] { quest(2, OR), quest(1, OR) } }));
+			Assert.False(UnlockManager.IsUnlock(new Master.UnlockInfo { op = AND, quest = new[] { quest(2, OR) } }));
+			// Between kinds: all of them, or (op OR) any one.
+			var item = new[] { new Master.UnlockItem { cn = 2, count = 1, op = AND } };
+			Assert.False(UnlockManager.IsUnlock(new Master.UnlockInfo { op = AND, quest = new[] { quest(2, AND) }, item = item }));
+			Assert.True(UnlockManager.IsUnlock(new Master.UnlockInfo { op = OR, quest = new[] { quest(2, AND) }, item = item }));
+			item[0].count = 2;
+			Assert.False(UnlockManager.IsUnlock(new Master.UnlockInfo { op = OR, quest = new[] { quest(2, AND) }, item = item }));
+		}
 	}
 }
