@@ -277,6 +277,26 @@ namespace Game.Tests
 			Assert.Equal("森の奥へ", Text("CorrelationManager/m_questWindow/m_sScroll/m_sGrid/1010002/m_sTitle"));
 		}
 	
+		[Fact]
+		public void AnEventAreasButtonOpensItsEventMapWithTheEventsItem()
+		{
+			PlayerState p = PlayerPastTheTutorial(1);
+			p.Items[2] = 3;
+			OpenTheField();
+			// An event of the capital running now (what event/List carries while one runs).
+			string day = "\"" + GameStateManager.GetServerNow().ToString("yyyy-MM-dd") + " {0}\"";
+			GameStateManager.EventData = LitJson.JsonMapper.ToObject<ResponseEvent>("{\"data\":{\"integration\":{\"list\":[{\"event_cn\":1,\"event_name\":\"王都祭\",\"area\":[{\"cn\":2}],\"item\":[{\"cn\":2}]}],"
+				+ "\"daily\":[],\"weekly\":[],\"once\":[{\"event_no\":1,\"event_cn\":1,\"open_date\":" + string.Format(day, "00:00:00") + ",\"close_date\":" + string.Format(day, "23:59:59") + "}]}}}");
+			Application.LoadLevel("FieldMap");
+			RunUntil(() => m_scenes.Count(s => s == "FieldMap") == 3 && FieldWaits());
+			Click("FieldMapManager/m_btnEventMap");
+			RunUntil(() => Application.loadedLevelName == "FieldMap_Event" && FieldMapManager.m_instance != null && !FieldMapManager.m_instance.IsAnimationPlaying);
+			Assert.Equal(2, GameStateManager.LastEventCountry);
+			Assert.Equal("王都", Text("EventMapManager/m_eventMapName"));
+			Assert.Equal("3", Text("EventMapManager/m_eventItemNum"));
+			Assert.Equal("王都の門", Text("EventMapManager/m_sScrollView/m_fieldmap_root/fieldmap_0002(Clone)/200/m_sTitle"));
+		}
+
 		static T At<T>(string path) where T : Component { return Screen_.Find(Map + path).GetComponent<T>(); }
 
 		[Fact]
