@@ -46,8 +46,9 @@ public static partial class Scenes
 	}
 
 	/// <summary>The field map: the map's scroll panel and the root its area's prefab goes under, the
-	/// piece with its move and arrival clips, the quest window, the launcher, the tutorial's window and
-	/// arrows; the buttons to the world map, the event map and the items.</summary>
+	/// piece with its move and arrival clips, the quest window, the launcher, the item box and the
+	/// reward banner (hidden until shown), the tutorial; the buttons to the world map, the event map
+	/// and the items.</summary>
 	static void FieldMap(Component[] roots, int area)
 	{
 		GameScene(roots);
@@ -66,23 +67,27 @@ public static partial class Scenes
 		Wire(map.m_itemBox, "OnTap");
 		map.m_itemBox.gameObject.SetActive(false);
 		map.m_questGetItem.gameObject.SetActive(false);
-		if (roots.Length > 3)
-		{
-			var tutorial = (FieldTutorialManager)roots[2];
-			Unset(ref tutorial.m_mapManager);
-			tutorial.m_mapManager = map;
-			Unset(ref tutorial.m_checkPoint);
-			tutorial.m_arrows = new GameObject[4];
-			string[] arrows = { "arrow_treasure", "arrow_haiga", "arrow_quest", "arrow_home" };
-			for (int i = 0; i < arrows.Length; i++)
-			{
-				UISprite arrow = Resources.Blank<UISprite>(tutorial.transform, arrows[i]);
-				arrow.spriteName = "tutorial_arrow";
-				arrow.gameObject.SetActive(false);
-				tutorial.m_arrows[i] = arrow.gameObject;
-			}
-		}
+		var tutorial = roots[2] as FieldTutorialManager;
+		if (tutorial != null) FieldTutorial(tutorial, map);
 		Notified(map);
+	}
+
+	/// <summary>The field tutorial: the field's manager, its arrows (at the treasure, at Haiga, at the
+	/// quest, at the home button); no check point of its own.</summary>
+	static void FieldTutorial(FieldTutorialManager tutorial, FieldMapManager map)
+	{
+		Unset(ref tutorial.m_mapManager);
+		tutorial.m_mapManager = map;
+		Unset(ref tutorial.m_checkPoint);
+		string[] arrows = { "arrow_treasure", "arrow_haiga", "arrow_quest", "arrow_home" };
+		tutorial.m_arrows = new GameObject[arrows.Length];
+		for (int i = 0; i < arrows.Length; i++)
+		{
+			UISprite arrow = Resources.Blank<UISprite>(tutorial.transform, arrows[i]);
+			arrow.spriteName = "tutorial_arrow";
+			arrow.gameObject.SetActive(false);
+			tutorial.m_arrows[i] = arrow.gameObject;
+		}
 	}
 
 	/// <summary>The quest window: a scroll view with the grid of its rows (the rows' prefabs, the
@@ -197,8 +202,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>A view of the relationship diagram: its camera and scroll view, its zoom (the view
-	/// comes halfway to the camera; its end ends the zooming), the root of its characters' icons (each icon's button opens the character's
-	/// quests) and the arrow between the first two.</summary>
+	/// comes halfway to the camera; its end ends the zooming), the root of its characters' icons
+	/// (each icon's button opens the character's quests) and the arrow between the first two.</summary>
 	static void CorrelationView(GameObject go, CorrelationManager.EView type, int[] charas, int arrow)
 	{
 		CorrelationView view = go.AddComponent<CorrelationView>();
