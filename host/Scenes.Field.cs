@@ -47,8 +47,8 @@ public static partial class Scenes
 
 	/// <summary>The field map: the map's scroll panel and the root its area's prefab goes under, the
 	/// piece with its move and arrival clips, the quest window, the launcher, the item box and the
-	/// reward banner (hidden until shown), the tutorial; the buttons to the world map, the event map
-	/// and the items.</summary>
+	/// reward banner (hidden until shown), the tutorial; the buttons to the world map (and back to it),
+	/// the event map and the items.</summary>
 	static void FieldMap(Component[] roots, int area)
 	{
 		GameScene(roots);
@@ -62,6 +62,7 @@ public static partial class Scenes
 		QuestWindow(map.m_sQuestWindow);
 		MapLauncher(map.m_launcher);
 		Wire(map, "OnWorldMapButton");
+		Wire(map, "OnPrevScene");
 		Wire(map, "OnEventMapButton", NGUITools.AddMissingComponent<UIButton>(map.m_btnEventMap));
 		Wire(map, "OpenItemPopup");
 		Wire(map.m_itemBox, "OnTap");
@@ -107,7 +108,7 @@ public static partial class Scenes
 
 	/// <summary>The world map: one plate a country in a list that centres one (a touch on another
 	/// brings it to the middle, a touch on the middle one goes there), each country's place on the
-	/// world, the text of the country in the middle.</summary>
+	/// world, the text of the country in the middle, the button to the next country.</summary>
 	static void WorldMap(WorldMapManager world, LauncherManager launcher)
 	{
 		MapLauncher(launcher);
@@ -115,6 +116,7 @@ public static partial class Scenes
 		UIGrid grid = Resources.Blank<UIGrid>(scroll.transform, "m_sGrid");
 		Unset(ref world.m_sCenterObject);
 		world.m_sCenterObject = grid.gameObject.AddComponent<UICenterOnChild>();
+		Wire(world, "GotoNext", NGUITools.AddMissingComponent<UIButton>(world.m_goNext));
 		Transform places = Resources.Blank<Transform>(world.transform, "country_position");
 		world.m_asPlateList = new WorldMap_ScrollList[FieldAreas.Length];
 		for (int i = 0; i < FieldAreas.Length; i++)
