@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's serialization: what a scene or prefab would have set. New
-// components get Unity's defaults for serialized fields (empty strings, arrays and lists, an instance
-// of a [Serializable] class); blank placeholders (scene roots, loaded assets) get blank child objects
-// for unset object references;
+// components get Unity's defaults for serialized fields (empty strings, arrays and lists); blank
+// placeholders (scene roots, loaded assets) get blank child objects for unset object references
+// (and a blank text asset for an unset one, such as a model's data file);
 // Instantiate copies serialized fields and points references inside the copied tree at the copies.
 using System;
 using System.Collections;
@@ -30,13 +30,6 @@ namespace UnityEngine
 			return s_fields[type] = list.ToArray();
 		}
 
-		/// <summary>A class of the scripts' own marked [Serializable]: Unity gives such a field an instance.</summary>
-		static bool IsSerializableClass(Type t)
-		{
-			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t)
-				&& (t.Namespace == null || !t.Namespace.StartsWith("System")) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
-		}
-
 		static bool IsObjectType(Type t) { return typeof(GameObject).IsAssignableFrom(t) || typeof(Component).IsAssignableFrom(t); }
 
 		internal static void InitDefaults(object c)
@@ -48,18 +41,32 @@ namespace UnityEngine
 				if (t == typeof(string)) f.SetValue(c, string.Empty);
 				else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
-				else if (IsSerializableClass(t)) f.SetValue(c, Activator.CreateInstance(t, true));
+				else if (IsSerializableClass(t) && t.GetConstructor(Type.EmptyTypes) != null) { object v = Activator.CreateInstance(t); InitDefaults(v); f.SetValue(c, v); }
 			}
 		}
 
-		internal static void FillPlaceholders(Component c, int depth)
+		/// <summary>A class of the game's that Unity serializes in place (never null in a component).</summary>
+		static bool IsSerializableClass(Type t)
+		{
+			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+				&& t != typeof(string) && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+		}
+
+		internal static void FillPlaceholders(Component c, int depth) { FillPlaceholders(c, c, depth, string.Empty); }
+
+		/// <summary>The references of c, and of the serializable classes that it holds in place (their
+		/// placeholders named field.subfield), get blank children of owner.</summary>
+		static void FillPlaceholders(object c, Component owner, int depth, string prefix)
 		{
 			if (depth > MaxPlaceholderDepth) return;
 			foreach (FieldInfo f in Fields(c.GetType()))
 			{
 				Type t = f.FieldType;
-				if (!IsObjectType(t) || t.IsAbstract || (Object)f.GetValue(c) != null) continue;
-				f.SetValue(c, Blank(t, f.Name, c.transform, depth));
+				if (t == typeof(TextAsset) && f.GetValue(c) == null) f.SetValue(c, new TextAsset { name = f.Name });
+				object v = f.GetValue(c);
+				if (v != null && IsSerializableClass(t) && prefix.Length == 0) FillPlaceholders(v, owner, depth, f.Name + ".");
+				if (!IsObjectType(t) || t.IsAbstract || (Object)v != null) continue;
+				f.SetValue(c, Blank(t, prefix + f.Name, owner.transform, depth));
 			}
 		}
 
@@ -103,12 +110,12 @@ namespace UnityEngine
 				return l;
 			}
 			Type t = v != null ? v.GetType() : null;
-			if (t != null && t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !(v is string) && !(v is Delegate)
+			if (t != null && (t.IsClass || t.IsValueType && !t.IsPrimitive && !t.IsEnum) && t.IsDefined(typeof(SerializableAttribute), false) && !(v is string) && !(v is Delegate)
 				&& (t.Namespace == null || !t.Namespace.StartsWith("System")) && depth < MaxCopyDepth)
 			{
-				// A serializable class (an NGUI EventDelegate...) is copied field by field, as Unity does,
-				// so that its references into the copied tree point at the copies.
-				object c = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				// A serializable class or struct (an NGUI EventDelegate...) is copied field by field, as Unity
+				// does, so that its references into the copied tree point at the copies.
+				object c = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				foreach (FieldInfo f in Fields(t)) f.SetValue(c, Copy(f.GetValue(v), map, depth + 1));
 				return c;

@@ -1,9 +1,8 @@
 // Stand-in for NGUI's panels and layout (UIPanel, UIScrollView, UIGrid, UITable, UICenterOnChild,
-// UICenterOnClick, UIWrapContent, UIDragScrollView). A panel clips to a region that a scroll view
-// moves over its content (the panel's object moves and its clip offset moves back, so the region
-// stays put on screen); grids and tables place their children in rows and columns; centring moves
-// the scroll view so the child nearest the middle (or the touched one) sits on it. No dragging: the
-// host has no drags for NGUI.
+// UIWrapContent, UIDragScrollView). A panel clips to a region that a scroll view moves over its
+// content (the panel's object moves and its clip offset moves back, so the region stays put on
+// screen); grids and tables place their children in rows and columns; centring moves the scroll
+// view so the child nearest the middle sits on it. No dragging: the host has no drags for NGUI.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -262,13 +261,13 @@ public class UICenterOnChild : MonoBehaviour
 	}
 }
 
-/// <summary>A touch on a child of a centring list brings it to the middle.</summary>
+/// <summary>A touch on a child of a centred list centres it.</summary>
 public class UICenterOnClick : MonoBehaviour
 {
 	void OnClick()
 	{
 		UICenterOnChild center = NGUITools.FindInParents<UICenterOnChild>(gameObject);
-		if (center != null) center.CenterOn(transform);
+		if (center != null && center.enabled) center.CenterOn(transform);
 	}
 }
 
