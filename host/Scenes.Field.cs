@@ -137,21 +137,12 @@ public static partial class Scenes
 		Notified(world);
 	}
 
-	/// <summary>The launcher on the map screens: its parts in one scene (no menu scene to load),
-	/// one in and out animation a part, the badges of its buttons, the button to the relationship
-	/// diagram.</summary>
+	/// <summary>The launcher on the map screens: Home's, with its parts in the scene (single mode: no
+	/// menu scene to load).</summary>
 	static void MapLauncher(LauncherManager launcher)
 	{
+		Launcher(launcher);
 		launcher.m_bSingleMode = true;
-		launcher.m_abDefaultList = new bool[4];
-		launcher.m_asAnimationCtrl = new AnimationController[4];
-		for (int i = 0; i < 4; i++) launcher.m_asAnimationCtrl[i] = Resources.Blank<AnimationController>(launcher.transform, ((LauncherManager.ELauncherItem)i).ToString());
-		foreach (string button in new[] { "btn_present", "btn_friend", "btn_shop", "btn_CorrelationDiagram" })
-		{
-			Transform badge = Resources.Blank<Transform>(launcher.transform, button);
-			Resources.Blank<UILabel>(badge, "number");
-		}
-		Wire(launcher, "GotoCorrelationDiagram", NGUITools.AddMissingComponent<UIButton>(launcher.transform.Find("btn_CorrelationDiagram").gameObject));
 	}
 
 	/// <summary>The field's prefabs: each area's map (its locations and the routes between them,
