@@ -271,9 +271,6 @@ public static partial class Scenes
 	/// parent with the component, whose own references get blank children.</summary>
 	static T Part<T>(Transform parent, string name) where T : Component
 	{
-		T part = Resources.Load<T>("Scenes/" + parent.name + "/" + name);
-		part.name = name;
-		part.transform.SetParent(parent, false);
-		return part;
+		return Resources.Blank<T>(parent, name);
 	}
 }

@@ -32,7 +32,7 @@ namespace UnityEngine
 		/// blank placeholders, as the scene table builds what a scene or prefab holds.</summary>
 		public static T Blank<T>(Transform parent, string name) where T : Component
 		{
-			return (T)SerializedFields.Blank(typeof(T), name, parent, 1);
+			return (T)SerializedFields.Blank(typeof(T), name, parent, 0);
 		}
 
 		/// <summary>The folder that holds the game's content (data/); the host sets it.</summary>
