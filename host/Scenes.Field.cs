@@ -35,7 +35,7 @@ public static partial class Scenes
 		diagram.m_toggle = new UIToggle[(int)CorrelationManager.EView.eMAX];
 		for (int i = 0; i < diagram.m_toggle.Length; i++)
 		{
-			diagram.m_toggle[i] = Resources.Blank<UIToggle>(diagram.transform, ((CorrelationManager.EView)i).ToString());
+			diagram.m_toggle[i] = Part<UIToggle>(diagram.transform, ((CorrelationManager.EView)i).ToString());
 			diagram.m_toggle[i].group = 2;
 			diagram.m_toggle[i].gameObject.AddComponent<UIButton>();
 			NGUITools.AddMissingComponent<BoxCollider>(diagram.m_toggle[i].gameObject).size = Vector3.zero;
@@ -84,7 +84,7 @@ public static partial class Scenes
 		tutorial.m_arrows = new GameObject[arrows.Length];
 		for (int i = 0; i < arrows.Length; i++)
 		{
-			UISprite arrow = Resources.Blank<UISprite>(tutorial.transform, arrows[i]);
+			UISprite arrow = Part<UISprite>(tutorial.transform, arrows[i]);
 			arrow.spriteName = "tutorial_arrow";
 			arrow.gameObject.SetActive(false);
 			tutorial.m_arrows[i] = arrow.gameObject;
@@ -98,7 +98,7 @@ public static partial class Scenes
 	{
 		window.m_sAnimCtrl.m_sInEndMethod = "OnBlinginEnd";
 		window.m_sAnimCtrl.m_sOutEndMethod = "OnDismissEnd";
-		Resources.Blank<UIGrid>(Resources.Blank<UIScrollView>(window.transform, "m_sScroll").transform, "m_sGrid");
+		Part<UIGrid>(Part<UIScrollView>(window.transform, "m_sScroll").transform, "m_sGrid");
 		window.m_goListPrefab = Resources.Load<GameObject>("QuestInfoItem");
 		window.m_goListItemCompPrefab = Resources.Load<GameObject>("QuestInfoItemItem");
 		Unset(ref window.m_sPartyWindow);
@@ -112,17 +112,17 @@ public static partial class Scenes
 	static void WorldMap(WorldMapManager world, LauncherManager launcher)
 	{
 		MapLauncher(launcher);
-		UIScrollView scroll = Resources.Blank<UIScrollView>(world.transform, "m_sScroll");
-		UIGrid grid = Resources.Blank<UIGrid>(scroll.transform, "m_sGrid");
+		UIScrollView scroll = Part<UIScrollView>(world.transform, "m_sScroll");
+		UIGrid grid = Part<UIGrid>(scroll.transform, "m_sGrid");
 		Unset(ref world.m_sCenterObject);
 		world.m_sCenterObject = grid.gameObject.AddComponent<UICenterOnChild>();
 		Wire(world, "GotoNext", NGUITools.AddMissingComponent<UIButton>(world.m_goNext));
-		Transform places = Resources.Blank<Transform>(world.transform, "country_position");
+		Transform places = Part<Transform>(world.transform, "country_position");
 		world.m_asPlateList = new WorldMap_ScrollList[FieldAreas.Length];
 		for (int i = 0; i < FieldAreas.Length; i++)
 		{
-			Resources.Blank<Transform>(places, FieldAreas[i].ToString("D4") + "_postion").gameObject.SetActive(false);
-			WorldMap_ScrollList plate = Resources.Blank<WorldMap_ScrollList>(grid.transform, "plate" + i);
+			Part<Transform>(places, FieldAreas[i].ToString("D4") + "_postion").gameObject.SetActive(false);
+			WorldMap_ScrollList plate = Part<WorldMap_ScrollList>(grid.transform, "plate" + i);
 			Unset(ref plate.m_sBtn);
 			plate.m_sBtn = plate.gameObject.AddComponent<UIButton>();
 			NGUITools.AddMissingComponent<BoxCollider>(plate.gameObject).size = Vector3.zero;
@@ -178,7 +178,7 @@ public static partial class Scenes
 	/// spot the present sprite of its treasure.</summary>
 	static T Location<T>(GameObject map, int cn, float x, float y) where T : FieldMap_ObjectBase
 	{
-		T location = Resources.Blank<T>(map.transform, cn.ToString());
+		T location = Part<T>(map.transform, cn.ToString());
 		location.m_iLocationID = cn;
 		location.transform.localPosition = new Vector3(x, y, 0f);
 		Wire(location, "OnTap", location.m_sButton);
@@ -189,7 +189,7 @@ public static partial class Scenes
 
 	static void Route(GameObject map, FieldMap_ObjectBase left, FieldMap_ObjectBase right)
 	{
-		FieldMap_Root route = Resources.Blank<FieldMap_Root>(map.transform, "root_" + left.m_iLocationID + "_" + right.m_iLocationID);
+		FieldMap_Root route = Part<FieldMap_Root>(map.transform, "root_" + left.m_iLocationID + "_" + right.m_iLocationID);
 		route.m_linkLeft = left;
 		route.m_linkRight = right;
 	}
@@ -207,17 +207,17 @@ public static partial class Scenes
 		view.m_zoomTween.to = new Vector3(0f, 0f, -500f);
 		view.m_zoomTween.enabled = false;
 		view.m_zoomTween.onFinished.Add(new EventDelegate(view, "OnZoomEnd"));
-		Transform icons = Resources.Blank<AnimationController>(go.transform, "chara_icon_root").transform;
+		Transform icons = Part<AnimationController>(go.transform, "chara_icon_root").transform;
 		for (int i = 0; i < charas.Length; i++)
 		{
-			CorrelationIcon icon = Resources.Blank<CorrelationIcon>(icons, "chara" + charas[i]);
+			CorrelationIcon icon = Part<CorrelationIcon>(icons, "chara" + charas[i]);
 			icon.m_correlationId = charas[i];
 			icon.transform.localPosition = new Vector3(i * 250f, 0f, 0f);
 			Wire(icon, "OnTap", icon.m_button);
 		}
 		if (arrow > 0)
 		{
-			CorrelationArrow line = Resources.Blank<CorrelationArrow>(icons, "arrow" + arrow);
+			CorrelationArrow line = Part<CorrelationArrow>(icons, "arrow" + arrow);
 			line.m_correlationId = arrow;
 			line.m_fowardCharaId = charas[0];
 			line.m_backCharaId = charas[1];
@@ -229,9 +229,9 @@ public static partial class Scenes
 	static void QuestRow(QuestInfoItem row)
 	{
 		row.m_asPieceList = new UISprite[5];
-		for (int i = 0; i < row.m_asPieceList.Length; i++) row.m_asPieceList[i] = Resources.Blank<UISprite>(row.transform, "piece" + i);
+		for (int i = 0; i < row.m_asPieceList.Length; i++) row.m_asPieceList[i] = Part<UISprite>(row.transform, "piece" + i);
 		row.m_asUnitList = new UISprite[5];
-		for (int i = 0; i < row.m_asUnitList.Length; i++) row.m_asUnitList[i] = Resources.Blank<UISprite>(row.transform, "unit" + i);
+		for (int i = 0; i < row.m_asUnitList.Length; i++) row.m_asUnitList[i] = Part<UISprite>(row.transform, "unit" + i);
 		Wire(row, "OnStart");
 	}
 
