@@ -30,8 +30,7 @@ public static partial class Scenes
 	{
 		MapLauncher(launcher);
 		QuestWindow(diagram.m_questWindow);
-		Unset(ref diagram.m_detailChara);
-		diagram.m_detailChara = Resources.Load<DetailChara>("UI/DetailChara");
+		Link(ref diagram.m_detailChara, Resources.Load<DetailChara>("UI/DetailChara"));
 		diagram.m_toggle = new UIToggle[(int)CorrelationManager.EView.eMAX];
 		for (int i = 0; i < diagram.m_toggle.Length; i++)
 		{
@@ -77,9 +76,8 @@ public static partial class Scenes
 	/// quest, at the home button); no check point of its own.</summary>
 	static void FieldTutorial(FieldTutorialManager tutorial, FieldMapManager map)
 	{
-		Unset(ref tutorial.m_mapManager);
-		tutorial.m_mapManager = map;
-		Unset(ref tutorial.m_checkPoint);
+		Link(ref tutorial.m_mapManager, map);
+		Link(ref tutorial.m_checkPoint, null);
 		string[] arrows = { "arrow_treasure", "arrow_haiga", "arrow_quest", "arrow_home" };
 		tutorial.m_arrows = new GameObject[arrows.Length];
 		for (int i = 0; i < arrows.Length; i++)
@@ -101,8 +99,8 @@ public static partial class Scenes
 		Part<UIGrid>(Part<UIScrollView>(window.transform, "m_sScroll").transform, "m_sGrid");
 		window.m_goListPrefab = Resources.Load<GameObject>("QuestInfoItem");
 		window.m_goListItemCompPrefab = Resources.Load<GameObject>("QuestInfoItemItem");
-		Unset(ref window.m_sPartyWindow);
-		Unset(ref window.m_sAsisstWindow);
+		Link(ref window.m_sPartyWindow, null);
+		Link(ref window.m_sAsisstWindow, null);
 		Wire(window, "Dismiss");
 	}
 
@@ -114,8 +112,7 @@ public static partial class Scenes
 		MapLauncher(launcher);
 		UIScrollView scroll = Part<UIScrollView>(world.transform, "m_sScroll");
 		UIGrid grid = Part<UIGrid>(scroll.transform, "m_sGrid");
-		Unset(ref world.m_sCenterObject);
-		world.m_sCenterObject = grid.gameObject.AddComponent<UICenterOnChild>();
+		Link(ref world.m_sCenterObject, grid.gameObject.AddComponent<UICenterOnChild>());
 		Wire(world, "GotoNext", NGUITools.AddMissingComponent<UIButton>(world.m_goNext));
 		Transform places = Part<Transform>(world.transform, "country_position");
 		world.m_asPlateList = new WorldMap_ScrollList[FieldAreas.Length];
@@ -123,14 +120,11 @@ public static partial class Scenes
 		{
 			Part<Transform>(places, FieldAreas[i].ToString("D4") + "_postion").gameObject.SetActive(false);
 			WorldMap_ScrollList plate = Part<WorldMap_ScrollList>(grid.transform, "plate" + i);
-			Unset(ref plate.m_sBtn);
-			plate.m_sBtn = plate.gameObject.AddComponent<UIButton>();
+			Link(ref plate.m_sBtn, plate.gameObject.AddComponent<UIButton>());
 			NGUITools.AddMissingComponent<BoxCollider>(plate.gameObject).size = Vector3.zero;
 			plate.gameObject.AddComponent<UICenterOnClick>();
-			Unset(ref plate.m_sCenterObject);
-			plate.m_sCenterObject = world.m_sCenterObject;
-			Unset(ref plate.m_tScroll);
-			plate.m_tScroll = scroll.transform;
+			Link(ref plate.m_sCenterObject, world.m_sCenterObject);
+			Link(ref plate.m_tScroll, scroll.transform);
 			plate.m_goBadge.SetActive(false);
 			world.m_asPlateList[i] = plate;
 		}
@@ -202,8 +196,7 @@ public static partial class Scenes
 		CorrelationView view = go.AddComponent<CorrelationView>();
 		view.m_viewType = type;
 		view.m_camera.transform.localPosition = new Vector3(0f, 0f, -1000f);
-		Unset(ref view.m_zoomTween);
-		view.m_zoomTween = go.AddComponent<TweenPosition>();
+		Link(ref view.m_zoomTween, go.AddComponent<TweenPosition>());
 		view.m_zoomTween.to = new Vector3(0f, 0f, -500f);
 		view.m_zoomTween.enabled = false;
 		view.m_zoomTween.onFinished.Add(new EventDelegate(view, "OnZoomEnd"));
@@ -241,16 +234,8 @@ public static partial class Scenes
 	{
 		foreach (AnimationController anim in root.GetComponentsInChildren<AnimationController>(true))
 		{
-			if (anim.m_goInEndReceiver != null) UnityEngine.Object.DestroyImmediate(anim.m_goInEndReceiver);
-			if (anim.m_goOutEndReceiver != null) UnityEngine.Object.DestroyImmediate(anim.m_goOutEndReceiver);
-			anim.m_goInEndReceiver = anim.m_goOutEndReceiver = null;
+			Link(ref anim.m_goInEndReceiver, null);
+			Link(ref anim.m_goOutEndReceiver, null);
 		}
-	}
-
-	/// <summary>A reference the scene leaves unset: the blank placeholder the engine gave it goes.</summary>
-	static void Unset<T>(ref T field) where T : Component
-	{
-		if (field != null) UnityEngine.Object.DestroyImmediate(field.gameObject);
-		field = null;
 	}
 }
