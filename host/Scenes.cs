@@ -24,6 +24,7 @@ public static partial class Scenes
 		RegisterHome();
 		RegisterShop();
 		RegisterEquip();
+		RegisterField();
 	}
 
 	/// <summary>The title's touch area covers the screen, and a touch on it starts the game; its

@@ -60,6 +60,7 @@ namespace GameServer
 			HomeRoutes(s, routes);
 			ShopRoutes(s, routes);
 			EquipRoutes(s, routes);
+			FieldRoutes(s, routes);
 			return routes;
 		}
 
