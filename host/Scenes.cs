@@ -25,6 +25,7 @@ public static partial class Scenes
 		RegisterShop();
 		RegisterEquip();
 		RegisterBattle();
+		RegisterField();
 	}
 
 	/// <summary>The title's touch area covers the screen, and a touch on it starts the game; its

@@ -59,6 +59,7 @@ namespace GameServer
 			ShopRoutes(s, routes);
 			EquipRoutes(s, routes);
 			BattleRoutes(s, routes);
+			FieldRoutes(s, routes);
 			return routes;
 		}
 

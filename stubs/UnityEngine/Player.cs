@@ -203,6 +203,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();
+			PlayerPrefs.Reset();
 		}
 
 		/// <summary>Runs one frame of the game.</summary>
