@@ -37,11 +37,12 @@ public class QuestResultBookMarkItem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reads the chapter title from section 1 of that side chapter in the given area.
+	/// Reads the chapter title from section 1 of that chapter: the main story's chapter for a main
+	/// quest, else the side chapter in the given area.
 	/// </summary>
 	public void InitSideChapter(int area, int chapter, QuestManager.EQuestType questType)
 	{
-		QuestList list = MasterData.Quest.GetSideQuest(chapter, 1, area);
+		QuestList list = questType == QuestManager.EQuestType.eMain ? MasterData.Quest.GetMainQuest(chapter, 1) : MasterData.Quest.GetSideQuest(chapter, 1, area);
 		m_sEpisode.text = "第" + chapter + "章";
 		m_sTitle.text = list.chapter_name;
 		name = chapter.ToString("D3");

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine's coroutines: yield null, WaitForSeconds, WaitForEndOfFrame, nested
-// IEnumerator and Coroutine, WWW and AsyncOperation.
+// IEnumerator and Coroutine, WWW and AsyncOperation. A coroutine that yields a Coroutine goes on in
+// a later frame, even when the one it waits for ended as it started (nothing to wait for): what
+// follows the yield does not run inside the StartCoroutine that started it.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -57,7 +59,6 @@ namespace UnityEngine
 				if (!more) { m_stack.Pop(); continue; }
 				object y = top.Current;
 				if (y is IEnumerator) { m_stack.Push((IEnumerator)y); continue; }
-				if (y is Coroutine && ((Coroutine)y).m_done) continue;
 				m_wait = y;
 				if (y is WaitForSeconds) m_until = Time.time + ((WaitForSeconds)y).m_seconds;
 				return;

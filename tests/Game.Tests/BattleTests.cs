@@ -90,6 +90,10 @@ namespace Game.Tests
 		[Fact]
 		public void TheFirstQuestsBattleIsWonByMovingTheHeroWithATapAndADrag()
 		{
+			// The quest's first scenario counts as read (quest/ScenarioFinish records it).
+			m_server.Player = KnownPlayer();
+			m_server.Player.Quests[1] = new PlayerState.Quest();
+			m_server.Player.Quests[1].Sections[1] = new PlayerState.Section { Clear = 1 };
 			Quest(1, 2);
 			BattleMain main = Battle();
 			Assert.Equal(new[] { "LoadBattle", "Battle" }, m_scenes.Skip(m_scenes.Count - 2));
@@ -122,6 +126,16 @@ namespace Game.Tests
 			Assert.Equal(1, p.Quests[1].Sections[2].BattleClear);
 			Assert.Null(p.Battle);
 			Assert.Equal(QuestManager.EType.eADV, QuestManager.Current.eType);
+
+			// The quest's end: its result's book opens on the chapter, shows the next quest's new
+			// bookmark, and a tap closes it.
+			RunUntil(() => !SceneChanger.IsExec);
+			QuestManager.Next();
+			RunUntil(() => Application.loadedLevelName == "QuestResult");
+			QuestResultBook book = UnityEngine.Object.FindObjectOfType<QuestResultBook>();
+			RunUntil(() => Screen_.Find("QuestResultManager/m_sBook/m_sGrid/001_002/m_sTitle") != null);
+			Assert.Equal("森の奥へ", Screen_.Find("QuestResultManager/m_sBook/m_sGrid/001_002/m_sTitle").GetComponent<UILabel>().text);
+			RunUntil(() => { if (!Input.HasPendingInput) Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f)); return book.IsEnd; });
 		}
 
 		[Fact]
@@ -224,6 +238,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASecondBattleLoadsFromWhatTheFirstLeftOnTheDevice()
+		{
+			Quest(SideQuest, 1);
+			PartySelect();
+			Battle();
+			Click("BattleMain/OnPause");
+			Click("BattleMain/m_pausePopup/m_optionRetire");
+			Click("Popup/m_sButtonGrid/Button0");
+			RunUntil(() => m_scenes.Contains("ReleaseBattle") && Application.loadedLevelName != "ReleaseBattle" && !SceneChanger.IsExec);
+			int downloads;
+			lock (m_calls) downloads = m_calls.Count(c => c.StartsWith("asset "));
+
+			// The battle's tables are on the device now: each is read as its download ends at once,
+			// and the loading goes on from table to table into the battle.
+			int scenes = m_scenes.Count;
+			QuestManager.Load(SideQuest, 1);
+			RunUntil(() => m_scenes.Count > scenes && Application.loadedLevelName == "ADV" && !SceneChanger.IsExec);
+			QuestManager.Next();
+			PartySelect();
+			BattleMain main = Battle();
+			Assert.Equal(BattleMain.EState.eMAIN, main.m_state);
+			lock (m_calls) Assert.Equal(downloads, m_calls.Count(c => c.StartsWith("asset ")));
+		}
+
+		[Fact]
 		public void ALostBattleGoesOnForAnAPRecoveryItem()
 		{
 			m_server.Player = KnownPlayer();
@@ -272,6 +311,30 @@ namespace Game.Tests
 			QuestManager.Next();
 			RunUntil(() => Application.loadedLevelName == "QuestResult");
 			Assert.Equal("師匠の頼み", GameObject.Find("QuestResultManager/m_sTitle/m_sStart/m_sTitle").GetComponent<UILabel>().text);
+		}
+
+		[Fact]
+		public void TheSecondQuestsResultMarksTheNextChapterOfTheMainStory()
+		{
+			m_server.Player = KnownPlayer();
+			m_server.Player.Quests[2] = new PlayerState.Quest();
+			m_server.Player.Quests[2].Sections[1] = new PlayerState.Section { Clear = 1 };
+			Quest(2, 1);
+			PartySelect("00001");	// the other player, who has asked this one to be friends
+			Battle();
+			Result();
+			RunUntil(() => Application.loadedLevelName == "ADV" && !SceneChanger.IsExec);
+			QuestManager.Next();
+			RunUntil(() => Application.loadedLevelName == "QuestResult");
+
+			// The next main quest opens chapter 2: the book marks both chapters by the main story's names.
+			const string Grid = "QuestResultManager/m_sBook/m_sGrid/";
+			RunUntil(() => Screen_.Find(Grid + "002/m_sTitle") != null);
+			Assert.Equal("はじまりの森", Screen_.Find(Grid + "001/m_sTitle").GetComponent<UILabel>().text);
+			Assert.Equal("王都", Screen_.Find(Grid + "002/m_sTitle").GetComponent<UILabel>().text);
+			Assert.Equal("第2章", Screen_.Find(Grid + "002/m_sEpisode").GetComponent<UILabel>().text);
+			QuestResultBook book = UnityEngine.Object.FindObjectOfType<QuestResultBook>();
+			RunUntil(() => { if (!Input.HasPendingInput) Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f)); return book.IsEnd; });
 		}
 
 		[Fact]
