@@ -24,6 +24,7 @@ public static partial class Scenes
 		RegisterHome();
 		RegisterShop();
 		RegisterEquip();
+		RegisterBattle();
 		RegisterField();
 	}
 

@@ -1,7 +1,7 @@
 // The renderer's stand-in for the host's "screen" command: the active objects that show
-// something (a label's text, a sprite's name, a picture's name, a button), each by its path (a part
-// that its out animation took away is off the screen). Siblings of one name get their index
-// ("Item[1]"), and Find takes the same paths back for "click".
+// something (a label's text, a sprite's name, a picture's name, a button, where a field object of
+// the battle is), each by its path (a part that its out animation took away is off the screen).
+// Siblings of one name get their index ("Item[1]"), and Find takes the same paths back for "click".
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,6 +26,14 @@ public static class Screen_
 		if (texture != null && texture.enabled && texture.mainTexture != null && !string.IsNullOrEmpty(texture.mainTexture.name)) show += " <" + texture.mainTexture.name + ">";
 		UIButton button = t.GetComponents<UIButton>().FirstOrDefault();
 		if (button != null) show += button.isEnabled ? " (button)" : " (button, off)";
+		// A touchable object of the 3D field (no widget) shows where the field's camera puts it.
+		Collider body = t.GetComponents<Collider>().FirstOrDefault(c => c.enabled);
+		Camera field = body != null && button == null && t.GetComponents<UIWidget>().Length == 0 ? Camera.main : null;
+		if (field != null && field.tag == "MainCamera")
+		{
+			Vector3 at = field.WorldToScreenPoint(body.bounds.center);
+			if (at.x >= 0f && at.x <= Screen.width && at.y >= 0f && at.y <= Screen.height) show += string.Format(" (at {0:0} {1:0})", at.x, at.y);
+		}
 		if (show.Length > 0) Console.WriteLine(path + show);
 		foreach (var child in Named(Children(t))) Print(child.Key, path + "/" + child.Value);
 	}

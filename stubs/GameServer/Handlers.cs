@@ -49,8 +49,6 @@ namespace GameServer
 				{ "master/Data", (r, a) => MasterData(s, r, a) },
 				{ "inventory/ListAll", (r, a) => a["inventory"] = s.Player.InventoryJson() },
 				{ "chara/List", (r, a) => { a["chara"] = s.Player.CharaJson(); a["party"] = s.Player.PartyJson(); } },
-				// Helpers are other players; this server keeps only one, so there are none to offer.
-				{ "assist/Candidate", (r, a) => a["assist"] = new JsonObject { ["candidate"] = new JsonArray(), ["reward"] = new JsonArray() } },
 				{ "assist/Status", (r, a) => a["assist"] = new JsonObject { ["status"] = s.Player.AssistStatusJson() } },
 				{ "event/List", (r, a) => a["actv"] = Events() },
 				{ "gacha/Status", (r, a) => a["gacha"] = s.Player.GachaJson() },
@@ -60,6 +58,7 @@ namespace GameServer
 			HomeRoutes(s, routes);
 			ShopRoutes(s, routes);
 			EquipRoutes(s, routes);
+			BattleRoutes(s, routes);
 			FieldRoutes(s, routes);
 			return routes;
 		}
