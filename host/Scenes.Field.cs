@@ -140,7 +140,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>The field's prefabs: each area's map (its locations and the routes between them,
-	/// the first location where the piece starts), the item popup's close button and the quest
+	/// the first location where the piece starts, the battlefield that leads to the blessing shop), the item popup's close button and the quest
 	/// window's rows.</summary>
 	static void FieldPrefabs()
 	{
@@ -152,9 +152,12 @@ public static partial class Scenes
 			FieldMap_Spot boat = Location<FieldMap_Spot>(go, 1501, -350f, 100f);
 			FieldMap_Object haiga = Location<FieldMap_Object>(go, 101, 0f, 0f);
 			FieldMap_Spot nest = Location<FieldMap_Spot>(go, 1502, 300f, 150f);
+			FieldMap_Object battlefield = Location<FieldMap_Object>(go, 1503, 300f, -150f);
+			battlefield.m_bWhale = true;	// the blessing shop's battlefield
 			Route(go, village, boat);
 			Route(go, village, haiga);
 			Route(go, haiga, nest);
+			Route(go, haiga, battlefield);
 			area.m_firstLocation = village;
 		});
 		Resources.RegisterPrefab("fieldmap_0002", go =>

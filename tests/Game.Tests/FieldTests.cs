@@ -151,6 +151,16 @@ namespace Game.Tests
 		}
 	
 		[Fact]
+		public void TheBattlefieldLeadsToTheBlessingShop()
+		{
+			PlayerPastTheTutorial(1, 2);
+			OpenTheField();
+			Click(Map + "1503/m_sButton");
+			RunUntil(() => Application.loadedLevelName == "Whale" && !SceneChanger.IsExec);
+			Assert.Equal(1503, QuestManager.Location);
+		}
+
+		[Fact]
 		public void ShortOfApAQuestOffersTheApItemAndStartsOnceItIsUsed()
 		{
 			PlayerState p = PlayerPastTheTutorial(1, 2);
