@@ -283,8 +283,8 @@ public static partial class Scenes
 		{
 			new[] { "btn_present", "GotoPresent" }, new[] { "btn_friend", "GotoFriend" }, new[] { "btn_shop", "GotoShop" },
 			new[] { "btn_CorrelationDiagram", "GotoCorrelationDiagram" }, new[] { "btn_bazar", "GotoPartyEdit" },
-			new[] { "btn_continue", "GotoContinue" }, new[] { "btn_menu", "GotoMenuList" }, new[] { "btn_ranking", "GotoRanking" }, new[] { "btn_name", "GotoNameChange" }, new[] { "btn_equip", "GotoEquipRoot" },
-			new[] { "btn_home", "GotoHome" }, new[] { "btn_back", "PrevScene" }, new[] { "btn_cash", "OnPressShop" },
+			new[] { "btn_continue", "GotoContinue" }, new[] { "btn_menulist", "GotoMenuList" }, new[] { "btn_ranking", "GotoRanking" }, new[] { "btn_name", "GotoNameChange" }, new[] { "btn_menu", "GotoEquipRoot" },
+			new[] { "btn_home", "GotoHome" }, new[] { "btn_back", "PrevScene" }, new[] { "btn_cash", "OnPressShop" }, new[] { "btn_map", "GotoQuest" },
 		})
 		{
 			UIButton b = Wire(launcher, button[1], Child<UIButton>(launcher.transform, button[0]));
@@ -317,6 +317,9 @@ public static partial class Scenes
 		list.m_sDetail.gameObject.SetActive(false);
 		list.m_sResult.gameObject.SetActive(false);
 		Wire(list.m_sDetail, "OnClose");
+
+		// The mission tutorial: it points at the user panel, waits for the mission window's close, then at the map button.
+		Part<Launcher_MissionTutorial>(launcher.transform, "mission_tutorial").m_asMissionCloseButton = new[] { close };
 	}
 
 	/// <summary>A blank child of parent with the component.</summary>

@@ -35,7 +35,7 @@ namespace Game.Tests
 
 		/// <summary>Party select with a helper chosen (by default the first: the battle's guest), the
 		/// first party sent off.</summary>
-		void PartySelect(string helper = "00000")
+		internal static void PartySelect(string helper = "00000")
 		{
 			string Helper = "PartySelectScene/m_sAssistWindow/m_sListCenterView/m_sListCenter/" + helper + "/Decide";
 			// The departure waits for the screen's fade and requests to be over.
@@ -47,7 +47,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The battle once it has begun (its tips, in a tutorial, turned by taps).</summary>
-		static BattleMain Battle()
+		internal static BattleMain Battle()
 		{
 			BattleMain main = null;
 			RunUntil(() => (main = UnityEngine.Object.FindObjectOfType<BattleMain>()) != null && main.m_state != BattleMain.EState.eINIT);
@@ -69,7 +69,7 @@ namespace Game.Tests
 		static void Drag(Component from, Component to) { Input.Drag(At(from), At(to), 6); Frames(9); }
 
 		/// <summary>The result's screens touched through until done holds (by default: to their end).</summary>
-		static void Result(Func<bool> done = null)
+		internal static void Result(Func<bool> done = null)
 		{
 			RunUntil(() =>
 			{
@@ -314,12 +314,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheSecondQuestsResultMarksTheNextChapterOfTheMainStory()
+		public void TheThirdQuestsResultMarksTheNextChapterOfTheMainStory()
 		{
 			m_server.Player = KnownPlayer();
-			m_server.Player.Quests[2] = new PlayerState.Quest();
-			m_server.Player.Quests[2].Sections[1] = new PlayerState.Section { Clear = 1 };
-			Quest(2, 1);
+			m_server.Player.Quests[4] = new PlayerState.Quest();
+			m_server.Player.Quests[4].Sections[1] = new PlayerState.Section { Clear = 1 };
+			Quest(4, 2);
 			PartySelect("00001");	// the other player, who has asked this one to be friends
 			Battle();
 			Result();

@@ -59,7 +59,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A click as the host's, then the wait; a path not on the screen fails with what the screen shows.</summary>
-		static void Tap(string path)
+		internal static void Tap(string path)
 		{
 			if (Screen_.Find(path) == null)
 			{
@@ -212,7 +212,7 @@ namespace Game.Tests
 		/// <summary>The smithy's root, and one of its screens by its stall's button.</summary>
 		void OpenSmithy(string button)
 		{
-			Open("LauncherManager/btn_equip", "HomeManager/GotoEquipMixRoot", "HomeManager/EquipMixRoot/" + button);
+			Open("LauncherManager/btn_menu", "HomeManager/GotoEquipMixRoot", "HomeManager/EquipMixRoot/" + button);
 		}
 
 		[Fact]
@@ -274,7 +274,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheMaterialListShowsWhatIsHeldAndASaleGivesTheVendPrice()
 		{
-			Open("LauncherManager/btn_equip", "HomeManager/GotoMaterialList");
+			Open("LauncherManager/btn_menu", "HomeManager/GotoMaterialList");
 			Assert.Equal("×5", Text("HomeManager/MaterialListManager/m_materialWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_num"));
 			Tap("LauncherManager/btn_back");
 			Tap("HomeManager/GotoMaterialSell");
@@ -353,7 +353,7 @@ namespace Game.Tests
 		[Fact]
 		public void ASaleCountsNoMoreThanIsHeld()
 		{
-			Open("LauncherManager/btn_equip", "HomeManager/GotoMaterialSell");
+			Open("LauncherManager/btn_menu", "HomeManager/GotoMaterialSell");
 			const string Sell = "HomeManager/MaterialSellManager/";
 			Tap(Sell + "m_materialWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_btnIcon");
 			Tap(Sell + "m_materialInfo/digit[1]/up");	// ten asked, five held

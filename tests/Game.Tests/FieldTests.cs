@@ -8,7 +8,7 @@ namespace Game.Tests
 {
 	// The field map, its tutorial, treasures, quests and items, as the program runs them from the
 	// title (or, past the tutorial, from the field's own scene).
-	public class FieldTests : SceneTest
+	public partial class FieldTests : SceneTest
 	{
 		const string Map = "FieldMapManager/m_sScrollView/m_fieldmap_root/fieldmap_0001(Clone)/";
 		const string Rows = "FieldMapManager/m_sQuestWindow/m_sScroll/m_sGrid/";

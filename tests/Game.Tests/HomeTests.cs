@@ -246,7 +246,7 @@ namespace Game.Tests
 			PlayerState p = PastTutorial();
 			p.Items[12] = 3;
 			AtHomeBase();
-			Click("LauncherManager/btn_menu");
+			Click("LauncherManager/btn_menulist");
 			Settle();
 			Assert.Equal(1, p.Tutorial[(int)ETutorial.eSUB_MENU]);
 			Click("HomeManager/MenuListManager/OnItemList");
@@ -263,7 +263,7 @@ namespace Game.Tests
 		void AtMenu()
 		{
 			AtHomeBase();
-			Click("LauncherManager/btn_menu");
+			Click("LauncherManager/btn_menulist");
 			Settle();
 		}
 

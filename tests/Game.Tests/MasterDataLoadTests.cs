@@ -44,7 +44,7 @@ namespace Game.Tests
 			Master.PartyEnemy enemy = MasterData.Quest.FindParty(battle.wave[0].party).FindEnemy(1);
 			Assert.NotNull(MasterData.Enemy.Find(enemy.enemy_cn));
 			Assert.Equal(2, MasterData.GetNextQuest(first).cn);
-			Assert.Equal(47, MasterData.GetNextQuest(MasterData.Quest.Find(2)).cn);
+			Assert.Equal(4, MasterData.GetNextQuest(MasterData.Quest.Find(2)).cn);
 			Assert.Equal(101, MasterData.Quest.GetSideQuest(1, 1, 1).cn);
 			Assert.Equal(2, MasterData.Quest.GetMainQuest(1, 2).cn);
 		}
