@@ -1,6 +1,7 @@
 // Stand-in for the game's server: a quest's scenarios. A start pays the AP of the scenario's
 // battle (the quest master's battle row) and counts a challenge; a finish records the scenario's
-// clear, the quest's clear once all its scenarios are cleared, and the favour points.
+// clear, the quest's clear once all its scenarios are cleared (and the missions that count it), and
+// the favour points.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,6 +41,20 @@ namespace GameServer
 			a["user"] = p.UserJson(0);
 		}
 
+		/// <summary>A quest's clear counts a step of each mission of the master that counts it (its
+		/// "quest": this quest, or 0 for any), which is cleared at its accomplish_count.</summary>
+		static void QuestMissions(Server s, int cn)
+		{
+			foreach (JsonNode row in (s.Master.Table("mission")?["list"] as JsonArray ?? new JsonArray()).Where(n => n?["quest"] != null))
+			{
+				int quest = MasterFiles.Int(row, "quest"), mission = MasterFiles.Int(row, "cn");
+				if (quest != 0 && quest != cn) continue;
+				PlayerState.Mission m;
+				if (!s.Player.Missions.TryGetValue(mission, out m)) s.Player.Missions[mission] = m = new PlayerState.Mission();
+				if (m.Clear == 0 && ++m.Count >= MasterFiles.Int(row, "accomplish_count", 1)) m.Clear = 1;
+			}
+		}
+
 		static void ScenarioFinish(Server s, Request r, JsonObject a)
 		{
 			int cn = r.Int("quest_cn"), no = r.Int("scenario_no");
@@ -47,7 +62,12 @@ namespace GameServer
 			PlayerState p = s.Player;
 			p.SectionOf(cn, no).Clear++;
 			PlayerState.Quest quest = p.Quests[cn];
-			if (Scenarios(s, cn).All(n => quest.Sections.TryGetValue(MasterFiles.Int(n, "no"), out var done) && done.Clear > 0)) quest.Clear++;
+			if (Scenarios(s, cn).All(n => quest.Sections.TryGetValue(MasterFiles.Int(n, "no"), out var done) && done.Clear > 0))
+			{
+				quest.Clear++;
+				QuestMissions(s, cn);
+				a["mission"] = p.MissionJson();
+			}
 			foreach (JsonNode f in r.Arr("friendly"))
 			{
 				int chara = MasterFiles.Int(f?["chara"], "cn"), point = MasterFiles.Int(f?["chara"], "point");

@@ -55,6 +55,7 @@ namespace Game.Tests
 				return !result;
 			}));
 			Assert.Equal(1, p.Tutorial[(int)ETutorial.eMAIN_3RD_QUEST]);
+			Assert.Equal(1, p.Missions[100002].Count);	// a step of the mission of any quest's clear
 			Assert.Equal("メニューから錬金をしてみよう。", Text("FieldTutorialManager/m_tutorialMessageWindow/m_sMessage"));
 			Click("FieldTutorialManager/m_tutorialMessageWindow");
 			EquipTests.Tap("FieldMapManager/m_launcher/btn_home");
