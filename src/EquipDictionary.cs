@@ -138,11 +138,9 @@ public class EquipDictionary : MonoBehaviour
 			EEquipCategory eCategory = (EEquipCategory)MasterData.Equip.FindType(rM.type).category;
 			if (m_eKind != eCategory) continue;
 
-			// Skips any family already shown, so each family is listed at most once; an equip of no
-			// family (0) is a family of its own.
-			int iFamily = (0 < rM.family_cn) ? rM.family_cn : rM.cn;
-			if (aCnList.Contains(iFamily)) continue;
-			aCnList.Add(iFamily);
+			// Skips any family already shown, so each family is listed at most once.
+			if (aCnList.Contains(rM.family_cn)) continue;
+			aCnList.Add(rM.family_cn);
 			++iShow;
 
 			GameObject goObj = null;
@@ -164,9 +162,9 @@ public class EquipDictionary : MonoBehaviour
 			goObj.SetActive(true);
 			// The name is a 3-digit type plus a 9-digit number, so the grid sorts by type and then
 			// number, e.g. "002000012345".
-			goObj.name = ((int)eType).ToString("D3") + iFamily.ToString("D9");
+			goObj.name = ((int)eType).ToString("D3") + rM.family_cn.ToString("D9");
 
-			Master.EquipInfo tmp = MasterData.Equip.Find(iFamily);
+			Master.EquipInfo tmp = MasterData.Equip.Find(rM.family_cn);
 			// Owned rows show the family master entry; Init returns true only for owned items.
 			iDistribute += sItem.Init(tmp , rInfo) ? 1 : 0;
 		}
@@ -180,9 +178,8 @@ public class EquipDictionary : MonoBehaviour
 
 			if (siENABLE_CARD_LIMIT <= rM.family_cn) continue;
 
-			int iFamily = (0 < rM.family_cn) ? rM.family_cn : rM.cn;
-			if (aCnList.Contains(iFamily)) continue;
-			aCnList.Add(iFamily);
+			if (aCnList.Contains(rM.family_cn)) continue;
+			aCnList.Add(rM.cn);
 			++iShow;
 
 			GameObject goObj = null;

@@ -48,7 +48,7 @@ namespace GameServer
 		void AddWelcomePresents()
 		{
 			AddPresent(PRESENT_ITEM, 1, 50, "ようこそ！ 魔晶石");
-			AddPresent(PRESENT_EQUIP, 100001, 1, "ようこそ！ ロングソード");
+			AddPresent(PRESENT_EQUIP, 10001, 1, "ようこそ！ ロングソード");
 			AddPresent(PRESENT_ITEM, 20, 1, "ようこそ！ 古代遺跡の地図");
 			AddPresent(PRESENT_MATERIAL, 2, 3, "ようこそ！ 薬草");
 		}

@@ -28,7 +28,7 @@ namespace Game.Tests
 			for (int cn = 1; cn <= 18; cn++) m_player.Tutorial[cn] = 1;
 			m_player.Charas.Add(new PlayerState.Chara { Cn = 2 });
 			m_player.Charas.Add(new PlayerState.Chara { Cn = 3 });
-			foreach (int cn in new[] { 100001, 100004, 100002 }) m_player.AddEquip(cn);
+			foreach (int cn in new[] { 10001, 10004, 10002 }) m_player.AddEquip(cn);
 			m_player.Items[Handlers.ALCHEMY_POINT] = 5000;
 			m_player.Items[1] = 10;
 			m_player.Items[30] = 1;
@@ -228,7 +228,7 @@ namespace Game.Tests
 			RunUntil(() => Shown(Evol + "m_rootManager/m_goTouchScreen"));
 			Wait(() => Input.Tap(Vector2.zero));
 
-			Assert.Equal(100004, m_player.Equips[0].Cn);
+			Assert.Equal(10004, m_player.Equips[0].Cn);
 			Assert.Equal(2, m_player.Materials[1]);
 			Assert.Equal(4500, m_player.Items[Handlers.ALCHEMY_POINT]);
 		}
@@ -314,7 +314,7 @@ namespace Game.Tests
 		[Fact]
 		public void EquipmentOverTheCostLimitIsNotSavedUnlessAnExtensionRuns()
 		{
-			long great = m_player.AddEquip(100007).Id;	// cost 12 against the hero's 10
+			long great = m_player.AddEquip(10007).Id;	// cost 12 against the hero's 10
 			var byCost = new EquipSort.EquipSortFilter { m_sortType = EquipSort.ESortType.eCOST_DESC };
 			EquipSort.SaveParam(EquipSort.ESaveGroup.eEQUIP_MENU, byCost);
 			OpenEquipment();
@@ -345,7 +345,7 @@ namespace Game.Tests
 			Tap(Evol + "m_baseWIndow/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon");
 			Tap(Evol + "m_cost/m_btmExec");
 			Assert.Equal("進化できません", Text("Popup/m_sContent"));
-			Assert.Equal(100001, m_player.Equips[0].Cn);
+			Assert.Equal(10001, m_player.Equips[0].Cn);
 			Assert.Equal(2, m_player.Materials[1]);
 			Assert.Equal(5000, m_player.Items[Handlers.ALCHEMY_POINT]);
 		}

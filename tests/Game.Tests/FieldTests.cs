@@ -262,7 +262,7 @@ namespace Game.Tests
 			RunUntil(() => m_scenes.Last() == "FieldMap" && FieldWaits());
 			Assert.Equal(2, QuestManager.WorldID);
 			Assert.Equal(2, GameStateManager.Common.LastCountry);
-			Assert.Equal("王都の門", Text("FieldMapManager/m_sScrollView/m_fieldmap_root/fieldmap_0002(Clone)/200/m_sTitle"));
+			Assert.Equal("城門", Text("FieldMapManager/m_sScrollView/m_fieldmap_root/fieldmap_0002(Clone)/200/m_sTitle"));
 		}
 	
 		[Fact]
@@ -304,7 +304,7 @@ namespace Game.Tests
 			Assert.Equal(2, GameStateManager.LastEventCountry);
 			Assert.Equal("王都", Text("EventMapManager/m_eventMapName"));
 			Assert.Equal("3", Text("EventMapManager/m_eventItemNum"));
-			Assert.Equal("王都の門", Text("EventMapManager/m_sScrollView/m_fieldmap_root/fieldmap_0002(Clone)/200/m_sTitle"));
+			Assert.Equal("城門", Text("EventMapManager/m_sScrollView/m_fieldmap_root/fieldmap_0002(Clone)/200/m_sTitle"));
 		}
 
 		static T At<T>(string path) where T : Component { return Screen_.Find(Map + path).GetComponent<T>(); }

@@ -134,7 +134,7 @@ namespace Game.Tests
 			Click("HomeManager/PresentManager/OnAllReceiveWithoutCard");
 			Settle();
 			// The equipment stays in the box; the items and the material are held now.
-			Assert.Equal(new[] { 100001 }, p.Presents.Select(x => x.Cn));
+			Assert.Equal(new[] { 10001 }, p.Presents.Select(x => x.Cn));
 			Assert.Equal(50, p.Items[1]);
 			Assert.Equal(1000, p.Items[7]);
 			Assert.Equal(3, p.Materials[2]);
@@ -145,7 +145,7 @@ namespace Game.Tests
 			Click(list + "00002/OnReceiveButton");
 			Settle();
 			Assert.Empty(p.Presents);
-			Assert.Equal(100001, p.Equips.Single().Cn);
+			Assert.Equal(10001, p.Equips.Single().Cn);
 			Assert.True(Shown("HomeManager/PresentManager/m_sListEmptyText"));
 			Assert.Equal("0/250", Text("HomeManager/PresentManager/m_sPresentLimit"));
 		}
@@ -301,7 +301,7 @@ namespace Game.Tests
 		public void TheEquipmentDictionaryShowsTheCardsOfWhatWasGotAndCountsEachCategory()
 		{
 			PlayerState p = PastTutorial();
-			p.AddEquip(100001);
+			p.AddEquip(10001);
 			AtMenu();
 			const string window = "m_goEquipPrefab(Clone)/", grid = window + "m_sGrid/";
 			Click("HomeManager/MenuListManager/OnEquipList");
@@ -309,18 +309,18 @@ namespace Game.Tests
 			Assert.Equal("1/6", Text(window + "m_sNum"));
 			// The swords: the one got with its card and rarity, the others without.
 			Assert.Equal("1/3", Text(window + "m_sNumInKind"));
-			Assert.Equal("card_list_100001", GameObject.Find(grid + "001000100001/m_sCard").GetComponent<UITexture>().mainTexture.name);
-			Assert.True(Shown(grid + "001000100001/star0"));
-			Assert.False(Shown(grid + "001000100001/star1"));
-			Assert.True(Shown(grid + "001000100006"));
-			Assert.False(Shown(grid + "001000100006/m_sCard"));
+			Assert.Equal("card_list_10001", GameObject.Find(grid + "001000010001/m_sCard").GetComponent<UITexture>().mainTexture.name);
+			Assert.True(Shown(grid + "001000010001/star0"));
+			Assert.False(Shown(grid + "001000010001/star1"));
+			Assert.True(Shown(grid + "001000010006"));
+			Assert.False(Shown(grid + "001000010006/m_sCard"));
 
 			Click(window + "tab_shield");
 			Assert.Equal("0/2", Text(window + "m_sNumInKind"));
-			Assert.True(Shown(grid + "016000100002"));
+			Assert.True(Shown(grid + "016000010002"));
 
 			Click(window + "tab_weapon");
-			Click(grid + "001000100001/OnDispDetail");
+			Click(grid + "001000010001/OnDispDetail");
 			Settle();
 			Assert.Equal("ロングソード", Text("InfoArmor(Clone)/m_sName"));
 		}

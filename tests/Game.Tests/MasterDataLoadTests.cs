@@ -58,7 +58,7 @@ namespace Game.Tests
 
 			Assert.True(loader.IsFinished && MasterData.IsLoad);
 			Assert.Equal(loader.FileNum, loader.CompleteNum);
-			Assert.Equal(100004, MasterData.Recipe.Find(100001)[0].result_cn);
+			Assert.Equal(10004, MasterData.Recipe.Find(10001)[0].result_cn);
 			Assert.Empty(Player.Exceptions);
 		}
 

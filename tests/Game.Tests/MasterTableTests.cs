@@ -30,12 +30,12 @@ namespace Game.Tests
 		public void LevelsInterpolateAndRanksFollowExperience()
 		{
 			var equip = Load<MasterEquip>("equip");
-			LevelInfo sword = equip.GetLevelInfo(100001, 11);
+			LevelInfo sword = equip.GetLevelInfo(10001, 11);
 			Assert.Equal(new[] { 11, 80, 5500 }, new[] { sword.level, sword.atk, sword.exp });
-			Assert.Equal(130, equip.GetLevelInfo(100001, 25).atk);
-			sword.AddValue(equip.GetLevelInfo(100002, 1));
+			Assert.Equal(130, equip.GetLevelInfo(10001, 25).atk);
+			sword.AddValue(equip.GetLevelInfo(10002, 1));
 			Assert.Equal(new[] { 10, 80, 20 }, new[] { sword.hp, sword.atk, sword.def });
-			Assert.Equal(30, equip.GetLevelInfo(100001, 1).atk);
+			Assert.Equal(30, equip.GetLevelInfo(10001, 1).atk);
 			Assert.Equal(new[] { 1, 3, 11 }, new[] { equip.FindEquipLevel(99), equip.FindEquipLevel(599), equip.FindEquipLevel(5500) });
 
 			var user = Load<MasterUser>("user");
@@ -58,16 +58,16 @@ namespace Game.Tests
 			Assert.Null(item.Find(99));
 
 			var equip = Load<MasterEquip>("equip");
-			EquipInfo sword = equip.Find(100001);
+			EquipInfo sword = equip.Find(10001);
 			Assert.Equal(EElement.eFIRE, sword.GetElement(EElementPriority.eMAIN, EParamType.eATK));
 			Assert.Null(sword.GetElementInfo(EElementPriority.eSUB, EParamType.eATK));
-			Assert.Equal(2, equip.Find(100002).GetElementInfo(EElementPriority.eMAIN, EParamType.eDEF).cn);
+			Assert.Equal(2, equip.Find(10002).GetElementInfo(EElementPriority.eMAIN, EParamType.eDEF).cn);
 			Assert.Equal(1, equip.FindType(sword.type).category);
-			Assert.Equal(5, equip.GetCost(100004));
-			Assert.Equal(100004, equip.GetRelatedQuestItem(1));
+			Assert.Equal(5, equip.GetCost(10004));
+			Assert.Equal(10004, equip.GetRelatedQuestItem(1));
 
-			var recipe = Load<MasterRecipe>("recipe").Find(100001);
-			Assert.Equal(100004, Assert.Single(recipe).result_cn);
+			var recipe = Load<MasterRecipe>("recipe").Find(10001);
+			Assert.Equal(10004, Assert.Single(recipe).result_cn);
 			Assert.Equal(500, Load<MasterPrice>("price").Find(recipe[0].price_cn).item[0].count);
 			Assert.Equal(10, Load<MasterVend>("vend").Find(Load<MasterMaterial>("material").Find(1).vend_cn).FindItem(7).count);
 
