@@ -70,10 +70,12 @@ public static class Screen_
 		foreach (Transform child in t) if (Shown(child)) yield return child;
 	}
 
-	/// <summary>Active, and not a window or part that its out animation has taken off the screen.</summary>
+	/// <summary>Active, and not a window or part that its out animation has taken off the screen
+	/// or its close has faded out.</summary>
 	static bool Shown(Transform t)
 	{
-		return t.gameObject.activeInHierarchy && !t.GetComponents<AnimationController>().Any(a => a.enabled && a.IsOutAnimationEnd());
+		return t.gameObject.activeInHierarchy && !t.GetComponents<AnimationController>().Any(a => a.enabled && a.IsOutAnimationEnd())
+			&& !t.GetComponents<UIPanel>().Any(p => p.alpha < 0.001f);
 	}
 
 	/// <summary>Each object with its name, and its index among the siblings of the same name where there are several.</summary>

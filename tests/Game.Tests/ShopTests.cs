@@ -108,6 +108,7 @@ namespace Game.Tests
 			Assert.Single(m_server.Player.Equips);
 			Tap();	// the list closes, the bazaar comes back
 			Assert.Null(Screen_.Find("GachaEffectManager"));
+			Assert.Null(Screen_.Find("GachaConfirm/m_sAnim"));	// the confirmation faded out at the draw
 			Assert.Equal("あと19回引けます", Text("GachaManager/m_sNormalGacha/m_sRemain"));
 
 			Press("GachaManager/m_sNormalGacha/m_sOnePrice.sButton");
