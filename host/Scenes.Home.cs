@@ -184,6 +184,11 @@ public static partial class Scenes
 		Child<UIButton>(row.transform, "OnSelect").onClick.Add(select);
 		ranking.m_sRewardWnd.gameObject.SetActive(false);
 		Wire(ranking.m_sRewardWnd, "OnClose");
+		// The reward window's rows: a band with a row a prize, and a row a points-reached reward.
+		GameObject band = Prefab<RankingRewardListItem>("RankingRewardListItem");
+		Link(ref band.GetComponent<RankingRewardListItem>().m_goListItemPrefab, Prefab<RankingRewardListItemInfo>("RankingRewardListItemInfo"));
+		Link(ref ranking.m_sRewardWnd.m_sReward.m_goListItemPrefab, band);
+		Link(ref ranking.m_sRewardWnd.m_sAchieve.m_goListItemPrefab, Prefab<RankingAchieveListItem>("RankingAchieveListItem"));
 	}
 
 	/// <summary>The prefab of a player's detail (friends, ranking): a slot a piece of equipment, and its

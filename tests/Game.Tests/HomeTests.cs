@@ -217,6 +217,10 @@ namespace Game.Tests
 
 			Click(screen + "OpenRewardWindow");
 			Assert.True(Shown(screen + "m_sRewardWnd"));
+			const string band = screen + "m_sRewardWnd/m_sReward/m_sTable/0000000001/";
+			Assert.Equal("1位～10位", Text(band + "m_sRank"));
+			Assert.Equal("ミスリルソード × 1", Text(band + "m_sGrid/RankingRewardListItemInfo(Clone)/m_sName"));
+			Assert.Equal("100pt達成 ｘ 1000", Text(screen + "m_sRewardWnd/m_sAchieve/m_sGrid/0000000100/m_sName"));
 			Click(screen + "m_sRewardWnd/OnClose");
 			Click(screen + "OpenHistoryWindow");
 			Click(screen + "m_sHistoryWnd/m_sGrid/2020-01-01 00:00:00/OnSelect");
