@@ -39,7 +39,7 @@ public static partial class Scenes
 	/// a present with its receive button; the card reveal stays hidden until it plays.</summary>
 	static void Present(PresentManager present)
 	{
-		present.m_gacha.gameObject.SetActive(false);
+		Reveal(present.m_gacha);
 		Transform list = Child<UIScrollView>(present.transform, "list").transform;
 		list.SetAsFirstSibling();
 		Child<UIGrid>(list, "grid");

@@ -146,6 +146,15 @@ namespace Game.Tests
 			Settle();
 			Assert.Empty(p.Presents);
 			Assert.Equal(10001, p.Equips.Single().Cn);
+			Assert.Equal("ロングソード", Text("HomeManager/PresentManager/m_gacha/m_trCardParent/m_goCardPrefab(Clone)/m_sName"));	// its card shows, then its detail
+			for (int tap = 0; tap < 4 && Shown("HomeManager/PresentManager/m_gacha"); tap++)
+			{
+				if (Shown("InfoArmor(Clone)")) Click("InfoArmor(Clone)/OnClose");	// a new piece's detail
+				else Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+				Settle();
+			}
+			Assert.False(Shown("HomeManager/PresentManager/m_gacha"));
+			Assert.Empty(Player.Exceptions);
 			Assert.True(Shown("HomeManager/PresentManager/m_sListEmptyText"));
 			Assert.Equal("0/250", Text("HomeManager/PresentManager/m_sPresentLimit"));
 		}
