@@ -60,6 +60,10 @@ public class EquipCharaUnit : MonoBehaviour
 	/// </summary>
 	public void SelectCharacter( int id )
 	{
+		// The equipment screen edits the chosen character of the game's first party, as it does by default.
+		PartyEditManager.EditParty = GameStateManager.Party;
+		PartyEditManager.EditPartyID = 1;
+		PartyEditManager.EditPartyCharaID = id;
 		LauncherManager launcher = GameObject.FindObjectOfType<LauncherManager>();
 		if( null != launcher )
 		{

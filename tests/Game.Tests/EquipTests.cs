@@ -171,6 +171,15 @@ namespace Game.Tests
 			Tap(Edit + "m_sEquipInfo/m_sGrid/chara_01/OnGotoEquip");
 		}
 
+		[Fact]
+		public void TheCharacterChoiceOpensTheChosenCharactersEquipmentAfterAPartyEdit()
+		{
+			// Party edit leaves its edit state behind (no character chosen).
+			Open("LauncherManager/btn_bazar", "LauncherManager/btn_menu", "HomeManager/GotoEquipCharaSelect");
+			Tap("HomeManager/EquipCharaUnit/m_sCenter/m_sGrid/m_goListItemPrefab(Clone)/m_sGrid/m_goListItemPrefab(Clone)[0]");	// the hero
+			Assert.Equal("スラッシュ", Text(Menu + "m_sSkillInfo/m_sSkillName"));
+		}
+
 		void ChooseWeapon(int row)
 		{
 			Tap(Menu + "m_status/types/MAIN_WEAPON/OnTap");
