@@ -65,6 +65,11 @@ public static partial class Scenes
 
 		// The name entry popup (UI/Common/PopupName): its decide button.
 		var popup = ((GameObject)Resources.Load("UI/Common/PopupName")).GetComponent<NameEntryWindow>();
-		if (popup.m_sDecideButton.onClick.Count == 0) Wire(popup, "OnDecide", popup.m_sDecideButton);
+		if (popup.m_sDecideButton.onClick.Count > 0) return;
+		Wire(popup, "OnDecide", popup.m_sDecideButton);
+		// The popup's own tween opens it and, after the decide, closes it.
+		UnityEngine.Object.DestroyImmediate(popup.m_sAnim.gameObject);
+		popup.m_sAnim = popup.gameObject.AddComponent<UITweenReset>();
+		Fades(popup.m_sAnim);
 	}
 }

@@ -52,12 +52,7 @@ public static partial class Scenes
 		var effect = Root<GachaEffectManager>(roots);
 		ShopLauncher(Root<LauncherManager>(roots), Root<HomeManagerBase>(roots), LauncherManager.EHomeType.eSHOP);
 		Link(ref shop.m_sGacha, gacha);
-		// The draw's confirmation fades in at its open and out at its close (UITweenReset's tweens).
-		NGUITools.AddMissingComponent<UIPanel>(confirm.m_sAnim.gameObject);
-		TweenAlpha fade = confirm.m_sAnim.gameObject.AddComponent<TweenAlpha>();
-		fade.from = 0f;
-		fade.duration = 0.2f;
-		fade.enabled = false;
+		Fades(confirm.m_sAnim);
 		Link(ref gacha.m_sShopManager, shop);
 		Link(ref shop.m_sGetEffect, effect);
 		Link(ref gacha.m_sGetEffect, effect);

@@ -74,6 +74,17 @@ public static partial class Scenes
 		return button;
 	}
 
+	/// <summary>A window that its UITweenReset opens and closes: its tween fades the window's panel
+	/// in and out, so that a closed window is off the screen.</summary>
+	public static void Fades(UITweenReset anim)
+	{
+		NGUITools.AddMissingComponent<UIPanel>(anim.gameObject);
+		TweenAlpha fade = anim.gameObject.AddComponent<TweenAlpha>();
+		fade.from = 0f;
+		fade.duration = 0.2f;
+		fade.enabled = false;
+	}
+
 	/// <summary>A serialized array that the code indexes by a fixed count: that many blank
 	/// placeholders under the owner, named after the field.</summary>
 	public static T[] Blanks<T>(Component owner, string field, int count) where T : UnityEngine.Object

@@ -77,6 +77,7 @@ namespace Game.Tests
 			RunUntil(() => Text() == "勇者だ。よろしく。" && Adv.m_sNextMarker.gameObject.activeSelf);
 			Assert.Equal("勇者", m_server.Player.Name);
 			Assert.Equal("勇者", MasterData.Chara.Find(1).name);
+			RunUntil(() => Screen_.Find("PopupName(Clone)/m_sDecideButton") == null);	// closed by its tween
 
 			TapOnce();
 			Choose("Select2");
