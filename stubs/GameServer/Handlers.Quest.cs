@@ -47,10 +47,9 @@ namespace GameServer
 		{
 			foreach (JsonNode row in (s.Master.Table("mission")?["list"] as JsonArray ?? new JsonArray()).Where(n => n?["quest"] != null))
 			{
-				int quest = MasterFiles.Int(row, "quest"), mission = MasterFiles.Int(row, "cn");
+				int quest = MasterFiles.Int(row, "quest");
 				if (quest != 0 && quest != cn) continue;
-				PlayerState.Mission m;
-				if (!s.Player.Missions.TryGetValue(mission, out m)) s.Player.Missions[mission] = m = new PlayerState.Mission();
+				PlayerState.Mission m = s.Player.MissionOf(MasterFiles.Int(row, "cn"));
 				if (m.Clear == 0 && ++m.Count >= MasterFiles.Int(row, "accomplish_count", 1)) m.Clear = 1;
 			}
 		}

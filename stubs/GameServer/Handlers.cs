@@ -140,8 +140,7 @@ namespace GameServer
 			int cn = r.Int("mission_cn");
 			JsonObject row = s.Master.Row("mission", cn);
 			if (s.Master.Table("mission") != null && row == null) { Fail(a); return; }
-			PlayerState.Mission m;
-			if (!s.Player.Missions.TryGetValue(cn, out m)) s.Player.Missions[cn] = m = new PlayerState.Mission();
+			PlayerState.Mission m = s.Player.MissionOf(cn);
 			if (m.Clear > 0 && m.RewardGet == 0)
 			{
 				m.RewardGet = 1;

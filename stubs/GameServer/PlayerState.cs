@@ -114,6 +114,14 @@ namespace GameServer
 
 		public JsonObject LocationJson() { return new JsonObject { ["list"] = Array(Stamps, s => new JsonObject { ["cn"] = s.Key, ["stamp"] = s.Value }) }; }
 
+		/// <summary>The player's record of mission cn (a new one when there is none yet).</summary>
+		public Mission MissionOf(int cn)
+		{
+			Mission m;
+			if (!Missions.TryGetValue(cn, out m)) Missions[cn] = m = new Mission();
+			return m;
+		}
+
 		public JsonObject MissionJson()
 		{
 			return new JsonObject
