@@ -68,8 +68,7 @@ public static partial class Scenes
 		if (popup.m_sDecideButton.onClick.Count > 0) return;
 		Wire(popup, "OnDecide", popup.m_sDecideButton);
 		// The popup's own tween opens it and, after the decide, closes it.
-		UnityEngine.Object.DestroyImmediate(popup.m_sAnim.gameObject);
-		popup.m_sAnim = popup.gameObject.AddComponent<UITweenReset>();
+		Link(ref popup.m_sAnim, popup.gameObject.AddComponent<UITweenReset>());
 		Fades(popup.m_sAnim);
 	}
 }
