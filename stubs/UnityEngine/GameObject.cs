@@ -13,6 +13,7 @@ namespace UnityEngine
 		internal bool m_inScene;			// false for assets (prefabs) that are not in the scene
 		internal bool m_keepOnLoad;
 		internal int m_placeholderDepth = -1;	// 0 or more: a blank placeholder (answers GetComponent by adding)
+		internal bool m_whole;				// a prefab the scene table built whole: GetComponent finds, never adds
 		readonly Transform m_transform;
 
 		public GameObject() : this("New Game Object") { }
@@ -91,7 +92,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) return c;
-			if (m_placeholderDepth >= 0 && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
+			if (m_placeholderDepth >= 0 && !m_whole && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
 				return AddComponent(type);
 			return null;
 		}

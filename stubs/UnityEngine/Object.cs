@@ -73,6 +73,7 @@ namespace UnityEngine
 			dst.tag = src.tag;
 			dst.layer = src.layer;
 			dst.m_placeholderDepth = src.m_placeholderDepth;
+			dst.m_whole = src.m_whole;
 			map[src] = dst;
 			Transform st = src.transform, dt = dst.transform;
 			dt.localPosition = st.localPosition; dt.localRotation = st.localRotation; dt.localScale = st.localScale;

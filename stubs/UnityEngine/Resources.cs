@@ -22,11 +22,17 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Action<GameObject>> s_prefabs = new Dictionary<string, Action<GameObject>>();
+		static readonly HashSet<string> s_wholePrefabs = new HashSet<string>();
 
 		/// <summary>What a prefab holds beyond blank placeholders (its parts and what they are set to), by
 		/// the asset's name: the host's scene table registers it, and each load of that asset runs build
-		/// on the blank object.</summary>
-		public static void RegisterPrefab(string name, Action<GameObject> build) { s_prefabs[name] = build; }
+		/// on the blank object. A whole prefab's object holds the components its build gives it and no
+		/// others: GetComponent on it (a script's test of what a touched object is) adds no blank one.</summary>
+		public static void RegisterPrefab(string name, Action<GameObject> build, bool whole = false)
+		{
+			s_prefabs[name] = build;
+			if (whole) s_wholePrefabs.Add(name);
+		}
 
 		/// <summary>A part of a scene or prefab: a blank child object with a T whose unset references get
 		/// blank placeholders, as the scene table builds what a scene or prefab holds.</summary>
@@ -62,6 +68,7 @@ namespace UnityEngine
 				go.m_placeholderDepth = 0;
 				Action<GameObject> build;
 				if (s_prefabs.TryGetValue(path, out build)) build(go);
+				go.m_whole = s_wholePrefabs.Contains(path);
 				if (type == typeof(Object) || type == typeof(GameObject)) return go;
 				return type == typeof(Transform) ? (Object)go.transform : go.AddComponent(type);
 			}

@@ -139,6 +139,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ADragOfTheHeroOntoAnEnemySendsItAtThatEnemyAndNothingElseStarts()
+		{
+			Quest(1, 2);
+			BattleMain main = Battle();
+			BattlePlayer hero = main.m_playerArray.Single();
+			Tap(hero);
+			Tap(main.m_ground[6]);
+			RunUntil(() => main.m_enemyArray.Count > 0);
+			BattleEnemy enemy = main.m_enemyArray[0];
+
+			// The drag passes over the enemy and ends on it: the scripts ask it what it is (a ground,
+			// a character) and find only an enemy.
+			Drag(hero, enemy);
+			RunUntil(() => hero.m_targetEnemy == enemy);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<BattleMain>());
+			Frames(30);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
 		public void AChargedHeroFlicksWithALongPressAndASwipe()
 		{
 			Quest(1, 2);
