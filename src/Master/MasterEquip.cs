@@ -66,6 +66,9 @@ namespace Master {
 		// 限界突破で上がるレベル上限
 		public int level_upper { set; get; }
 
+		// 売却時の内容 (MasterVend)
+		public int vend_cn { set; get; }
+
 		public EquipFlick flick { set; get; }
 		public CatalogNo[] ability { set; get; }
 

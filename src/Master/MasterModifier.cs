@@ -17,6 +17,9 @@ namespace Master {
 
 		public int ability_cn { set; get; }
 		public int price_cn { set; get; }
+
+		// 売却時の内容 (MasterVend)
+		public int vend_cn { set; get; }
 		public ModifierEquipType[] equip_type { set; get; }
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the party and equipment paths (chara/: parties, formations and
 // their switches, presets, behaviour, cost extension; inventory/: forge, evolution, modifier stone,
-// material sale), worked out from the player's state and the master tables.
+// the sale of materials, pieces and modifier stones), worked out from the player's state and the master tables.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,7 +34,9 @@ namespace GameServer
 			routes["inventory/ComposeEquipEvolutionCheck"] = (r, a) => Evolution(s, r, a, false);
 			routes["inventory/ComposeEquipEvolution"] = (r, a) => Evolution(s, r, a, true);
 			routes["inventory/ModifierEquip"] = (r, a) => ModifierEquip(s, r, a);
-			routes["inventory/VendMaterial"] = (r, a) => VendMaterial(s, r, a);
+			routes["inventory/VendMaterial"] = (r, a) => Vend(s, r, a, "material", s.Player.Materials);
+			routes["inventory/VendModifier"] = (r, a) => Vend(s, r, a, "modifier", s.Player.Modifiers);
+			routes["inventory/VendEquip"] = (r, a) => VendEquip(s, r, a);
 		}
 
 		/// <summary>The equipment cost a character can carry: its level's capacity (the chara master's
@@ -242,20 +244,40 @@ namespace GameServer
 			a["inventory"] = p.InventoryJson();
 		}
 
-		/// <summary>Sells materials: each gives, a piece, what its vend row (the material's vend_cn) says.</summary>
-		static void VendMaterial(Server s, Request r, JsonObject a)
+		/// <summary>Sells materials or modifier stones (kind: their table and the request's key): each
+		/// gives, a piece, what its vend row (the master row's vend_cn) says.</summary>
+		static void Vend(Server s, Request r, JsonObject a, string kind, SortedDictionary<int, int> held)
 		{
 			PlayerState p = s.Player;
-			var sold = r.Arr("material").OfType<JsonObject>().Select(m => new { Cn = MasterFiles.Int(m, "cn"), Count = MasterFiles.Int(m, "count") }).ToList();
-			if (sold.Any(m => m.Count <= 0 || s.Master.Row("material", m.Cn) == null || p.Materials.GetValueOrDefault(m.Cn) < m.Count)) { Fail(a); return; }
+			var sold = r.Arr(kind).OfType<JsonObject>().Select(m => new { Cn = MasterFiles.Int(m, "cn"), Count = MasterFiles.Int(m, "count") }).ToList();
+			if (sold.Any(m => m.Count <= 0 || s.Master.Row(kind, m.Cn) == null || held.GetValueOrDefault(m.Cn) < m.Count)) { Fail(a); return; }
 			foreach (var m in sold)
 			{
-				p.Spend(p.Materials, m.Cn, m.Count);
-				JsonObject vend = s.Master.Row("vend", MasterFiles.Int(s.Master.Row("material", m.Cn), "vend_cn"));
-				foreach (JsonObject gain in (vend?["item"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
-					p.Items[MasterFiles.Int(gain, "cn")] = p.Items.GetValueOrDefault(MasterFiles.Int(gain, "cn")) + MasterFiles.Int(gain, "count") * m.Count;
+				p.Spend(held, m.Cn, m.Count);
+				Gain(s, MasterFiles.Int(s.Master.Row(kind, m.Cn), "vend_cn"), m.Count);
 			}
 			a["inventory"] = p.InventoryJson();
+		}
+
+		/// <summary>Sells pieces, free ones only: each gives what its vend row (the equipment's vend_cn) says.</summary>
+		static void VendEquip(Server s, Request r, JsonObject a)
+		{
+			PlayerState p = s.Player;
+			var sold = r.Arr("equip").Select(id => p.FindEquip(id.GetValue<long>())).ToList();
+			if (sold.Count == 0 || sold.Any(e => !Free(p, e)) || sold.Distinct().Count() != sold.Count) { Fail(a); return; }
+			foreach (PlayerState.Equip e in sold)
+			{
+				p.Equips.Remove(e);
+				Gain(s, MasterFiles.Int(s.Master.Row("equip", e.Cn), "vend_cn"), 1);
+			}
+			a["inventory"] = p.InventoryJson();
+		}
+
+		/// <summary>What a vend row's items give, times over, into the player's items.</summary>
+		static void Gain(Server s, int vendCn, int times)
+		{
+			foreach (JsonObject gain in (s.Master.Row("vend", vendCn)?["item"] as JsonArray ?? new JsonArray()).OfType<JsonObject>())
+				s.Player.Items[MasterFiles.Int(gain, "cn")] = s.Player.Items.GetValueOrDefault(MasterFiles.Int(gain, "cn")) + MasterFiles.Int(gain, "count") * times;
 		}
 	}
 }
