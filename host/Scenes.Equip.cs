@@ -1,6 +1,7 @@
 // The scene table's party and equipment area: party edit, the equipment screen and its character
 // choice, the smithy (its root, the mix, the evolution, the creator, the sale), the material list and
-// sale. Each is a screen of Home: its menu (the HomeManagerBase the launcher finds, closes and
+// sale, the modifier stones' list and sale. Each is a screen of Home: its menu (the HomeManagerBase
+// the launcher finds, closes and
 // destroys) with the screen's managers under it, loaded over Home or, where the code asks for it, as
 // a scene of its own. What the scenes would hold beside the blank placeholders: the managers' links,
 // the fixed-size arrays, the list rows' templates and the buttons.
@@ -30,11 +31,13 @@ public static partial class Scenes
 		// smithy (the root, the mix and the sale, with the launcher), and over each other inside it.
 		Smithy("EquipMixRoot", EHomeType.eEQUIPMIXROOT, (launcher, r) => MixRoot(launcher, (EquipMixRoot)r[0]), typeof(EquipMixRoot));
 		Smithy("EquipMix", EHomeType.eEQUIPMIX, (launcher, r) => Mix((EquipMixManager)r[0]), typeof(EquipMixManager));
-		Smithy("EquipSell", EHomeType.eEQUIPSELL, null);
+		Smithy("EquipSell", EHomeType.eEQUIPSELL, (launcher, r) => EquipSell((EquipSellManager)r[0]), typeof(EquipSellManager));
 		SubScene("EquipEvol", EHomeType.eEQUIPEVOL, typeof(HomeManager), r => Evol((EquipEvolManager)r[2]), typeof(EquipEvolManager));
 		SubScene("EquipCreator", EHomeType.eEQUIPCREATOR, typeof(HomeManager), r => Creator((CreatorManager)r[2]), typeof(CreatorManager));
 		SubScene("MaterialList", EHomeType.eMATERIALLIST, typeof(HomeManager), r => MaterialList((MaterialListManager)r[2]), typeof(MaterialListManager));
 		SubScene("MaterialSell", EHomeType.eMATERIALSELL, typeof(HomeManager), r => MaterialSell((MaterialSellManager)r[2]), typeof(MaterialSellManager));
+		SubScene("ModifierList", EHomeType.eMODIFIERLIST, typeof(HomeManager), r => ModifierList((ModifierListManager)r[2]), typeof(ModifierListManager));
+		SubScene("ModifierSale", EHomeType.eMODIFIERSALE, typeof(HomeManager), r => ModifierSell((ModifierSellManager)r[2]), typeof(ModifierSellManager));
 	}
 
 	/// <summary>The smithy's root: the smith and the creator (their models' places, a button that
@@ -46,6 +49,7 @@ public static partial class Scenes
 		root.m_charaMessage = Pieces<UILabel>(root, "message", 2);
 		Wire(launcher, "OnPressEquipMix", Piece<UIButton>(root, "OnPressEquipMix"));
 		Wire(launcher, "OnPressEquipEvol", Piece<UIButton>(root, "OnPressEquipEvol"));
+		Wire(launcher, "OnPressEquipSell", Piece<UIButton>(root, "OnPressEquipSell"));
 		Wire(launcher, "GotoCreator", Piece<UIButton>(root, "GotoCreator"));
 		Wire(root, "OnBlacksmith");
 		Wire(root, "OnCreator");
@@ -113,10 +117,38 @@ public static partial class Scenes
 			WireWith(info, "AddVendNumByObject", Piece<UIButton>(digit, "up"), digit);
 			WireWith(info, "SubVendNumByObject", Piece<UIButton>(digit, "down"), digit);
 		}
-		MaterialSellReady ready = sell.m_materialReady;
 		Link(ref sell.m_btnReady, info.m_btnReady);
-		Wire(sell, "OnSellReady", info.m_btnReady);
-		Wire(ready, "Open", info.m_btnReady);
+		Wire(sell, "OnSellCancel", SellReady(sell, sell.m_materialReady, info.m_btnReady));
+	}
+
+	/// <summary>The equipment sale: the pieces held (a touch picks one, those worn or kept safe are
+	/// greyed out), the sale's button and its confirmation.</summary>
+	static void EquipSell(EquipSellManager sell)
+	{
+		sell.m_equipWindow.m_FilterProtect = true;
+		EquipList(sell.m_equipWindow, sell, "OnSelectEquip", EquipSort.ESaveGroup.eEQUIP_LIST);
+		SellReady(sell, sell.m_sellReady, sell.m_btnReady);
+	}
+
+	/// <summary>The modifier stones held: a row a stone.</summary>
+	static void ModifierList(ModifierListManager list)
+	{
+		IconPages<PlanIcon>(list.m_planWindow, list, null, icon => { });
+	}
+
+	/// <summary>The modifier stones' sale: the stones held (a touch picks one), the sale's button and its confirmation.</summary>
+	static void ModifierSell(ModifierSellManager sell)
+	{
+		IconPages<PlanIcon>(sell.m_planWindow, sell, "OnSelectPlan", icon => Wire(icon, "OnButtonClick", Piece<UIButton>(icon, "OnButtonClick")));
+		SellReady(sell, sell.m_sellReady, sell.m_btnReady);
+	}
+
+	/// <summary>A sale's confirmation (what it gives; sell and cancel): the sale's button sets it
+	/// (the screen's OnSellReady) and opens it, its tweens show and hide it. The cancel button is returned.</summary>
+	static UIButton SellReady(MonoBehaviour sell, MaterialSellReady ready, UIButton button)
+	{
+		Wire(sell, "OnSellReady", button);
+		Wire(ready, "Open", button);
 		ready.m_openTween.tweenTarget = ready.m_closeTween.tweenTarget = ready.gameObject;
 		foreach (UIPlayTween tween in new[] { ready.m_openTween, ready.m_closeTween }) tween.trigger = AnimationOrTween.Trigger.OnActivate;
 		ready.m_closeTween.playDirection = AnimationOrTween.Direction.Reverse;
@@ -126,7 +158,7 @@ public static partial class Scenes
 		ready.m_closeTween.transform.SetParent(sell.transform, false);
 		ready.gameObject.SetActive(false);
 		Wire(sell, "OnSellExecute", Piece<UIButton>(ready, "OnSellExecute"));
-		Wire(ready, "Close", Wire(sell, "OnSellCancel", Piece<UIButton>(ready, "OnSellCancel")));
+		return Wire(ready, "Close", Piece<UIButton>(ready, "OnSellCancel"));
 	}
 
 	/// <summary>A material's row: its touch picks it.</summary>
@@ -235,11 +267,12 @@ public static partial class Scenes
 	}
 
 	/// <summary>The equipment's root menu: the buttons to its screens (the launcher's), the
-	/// character choice of the equipment, the smithy, the material list and sale.</summary>
+	/// character choice of the equipment, the smithy, the material list and sale, the equipment sale,
+	/// the modifier stones' list and sale.</summary>
 	static void EquipRoot(Component menu)
 	{
 		LauncherManager launcher = UnityEngine.Object.FindObjectOfType<LauncherManager>();
-		foreach (string handler in new[] { "GotoEquipCharaSelect", "GotoEquipMixRoot", "GotoMaterialList", "GotoMaterialSell" })
+		foreach (string handler in new[] { "GotoEquipCharaSelect", "GotoEquipMixRoot", "GotoMaterialList", "GotoMaterialSell", "GotoEquipSell", "GotoModifierList", "GotoModifierSell" })
 			Wire(launcher, handler, Piece<UIButton>(menu, handler));
 	}
 

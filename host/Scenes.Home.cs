@@ -18,7 +18,7 @@ public static partial class Scenes
 		Menu("NameChange", EHomeType.eNAMECHANGE, typeof(HomeManager), r => NameChange((NameChangeManager)r[1]), typeof(NameChangeManager));
 		Menu("Ranking", EHomeType.eRANKING, typeof(HomeManager), r => Ranking((RankingManager)r[1]), typeof(RankingManager));
 		// Screens whose scripts are not in src/: the menu alone.
-		foreach (EHomeType type in new[] { EHomeType.eGACHA, EHomeType.eCOMBINE, EHomeType.eLIST, EHomeType.eMODIFIERLIST, EHomeType.eMODIFIERSALE })
+		foreach (EHomeType type in new[] { EHomeType.eGACHA, EHomeType.eCOMBINE, EHomeType.eLIST })
 			Menu(type.ToString().Substring(1), type, typeof(HomeManagerBase), null);
 		Application.RegisterScene("LoginBonus", roots => LoginBonus((LoginBonusManager)roots[0]), typeof(LoginBonusManager));
 	}

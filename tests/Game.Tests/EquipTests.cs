@@ -299,6 +299,46 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheEquipmentSaleSellsAPieceForItsVendPriceButNotAWornOne()
+		{
+			m_player.PartyList[0].Members[0].Equip[1] = 3;	// the hero wears the shield
+			Open("LauncherManager/btn_menu", "HomeManager/GotoEquipSell");
+			const string Sell = "HomeManager/EquipSellManager/", Page = Sell + "m_equipWindow/m_centerGridWindow/m_prefabPage(Clone)/";
+			Assert.False(Screen_.Find(Page + "1/m_icon").GetComponent<UIButton>().isEnabled);	// the shield
+			Tap(Page + "2/m_icon");	// the mithril sword
+			Tap(Sell + "m_btnReady");
+			Assert.Equal("300", Text(Sell + "m_sellReady/m_getPoint"));
+			Tap(Sell + "m_sellReady/OnSellExecute");
+			Assert.Equal(new long[] { 1, 3 }, m_player.Equips.Select(e => e.Id));
+			Assert.Equal(5300, m_player.Items[Handlers.ALCHEMY_POINT]);
+			Assert.Equal("2/100", Text(Sell + "m_equipWindow/m_labHave"));
+		}
+
+		[Fact]
+		public void TheModifierListShowsTheStonesHeld()
+		{
+			m_player.Modifiers[1] = 3;
+			Open("LauncherManager/btn_menu", "HomeManager/GotoModifierList");
+			const string List = "HomeManager/ModifierListManager/m_planWindow/";
+			Assert.Equal("2/4", Text(List + "m_labHave"));
+			Assert.Equal("×3 ×1", Text(List + "m_centerGridWindow/m_prefabPage(Clone)/0/m_sNum") + " " + Text(List + "m_centerGridWindow/m_prefabPage(Clone)/1/m_sNum"));
+		}
+
+		[Fact]
+		public void TheModifierSaleSellsAStoneForItsVendPrice()
+		{
+			Open("LauncherManager/btn_menu", "HomeManager/GotoModifierSell");
+			const string Sell = "HomeManager/ModifierSellManager/";
+			Tap(Sell + "m_planWindow/m_centerGridWindow/m_prefabPage(Clone)/0/OnButtonClick");
+			Tap(Sell + "m_btnReady");
+			Assert.Equal("100", Text(Sell + "m_sellReady/m_getPoint"));
+			Tap(Sell + "m_sellReady/OnSellExecute");
+			Assert.False(m_player.Modifiers.ContainsKey(2));
+			Assert.Equal(5100, m_player.Items[Handlers.ALCHEMY_POINT]);
+			Assert.Equal("0/0", Text(Sell + "m_planWindow/m_labHave"));
+		}
+
+		[Fact]
 		public void TheSortPopupOrdersAListAndKeepsTheChoice()
 		{
 			OpenSmithy("OnPressEquipMix");
