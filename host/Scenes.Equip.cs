@@ -318,6 +318,7 @@ public static partial class Scenes
 		Link(ref myset.m_sModel, model.m_charaModel);	// the presets show the screen's character
 		foreach (PartyEditEquipElementTable table in new[] { equip.m_sAtkElement, equip.m_sDefElement, Renew(ref myset.m_sAtkElement), Renew(ref myset.m_sDefElement) })
 			ElementTable(table);
+		OwnParent(model, "chara");	// the flick tutorial hides the model by its parent
 		Link(ref equip.m_status.m_charaModel, model);
 		Link(ref equip.m_animCharaModel, model.gameObject.AddComponent<AnimationController>());
 		EquipMenuStatus status = equip.m_status;

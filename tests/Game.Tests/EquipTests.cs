@@ -14,6 +14,7 @@ namespace Game.Tests
 	{
 		const string Edit = "HomeManager_PartyEdit/PartyEditManager/", Party1 = Edit + "m_sView/m_sCenter/party1/";
 		const string Menu = "HomeManager/EquipMenuManager/", Smith = "HomeManager/EquipMixManager/";
+		const string Hero = "HomeManager/EquipCharaUnit/m_sCenter/m_sGrid/m_goListItemPrefab(Clone)/m_sGrid/m_goListItemPrefab(Clone)[0]";
 
 		readonly PlayerState m_player;
 
@@ -176,7 +177,7 @@ namespace Game.Tests
 		{
 			// Party edit leaves its edit state behind (no character chosen).
 			Open("LauncherManager/btn_bazar", "LauncherManager/btn_menu", "HomeManager/GotoEquipCharaSelect");
-			Tap("HomeManager/EquipCharaUnit/m_sCenter/m_sGrid/m_goListItemPrefab(Clone)/m_sGrid/m_goListItemPrefab(Clone)[0]");	// the hero
+			Tap(Hero);
 			Assert.Equal("スラッシュ", Text(Menu + "m_sSkillInfo/m_sSkillName"));
 		}
 
@@ -186,6 +187,20 @@ namespace Game.Tests
 			if (row < 0) Tap(Menu + "m_equipChoice/OnWeaponNone");
 			else Tap(Menu + "m_equipChoice/m_window/m_centerGridWindow/m_prefabPage(Clone)/" + row + "/m_icon");
 			Tap(Menu + "m_equipChoice/OnChoiceEquipTap");
+		}
+
+		[Fact]
+		public void TheFlickTutorialHidesTheCharacterAloneUntilItsTipsAreRead()
+		{
+			m_player.Tutorial.Remove((int)ETutorial.eSUB_FLICK);	// the long sword has flicks
+			Open("LauncherManager/btn_menu", "HomeManager/GotoEquipCharaSelect", Hero);
+			Transform model = UnityEngine.Object.FindObjectOfType<EquipMenuManager>().transform.parent.Find("chara");
+			Assert.False(model.gameObject.activeSelf);
+			Assert.True(Shown(Menu + "m_status/types/MAIN_WEAPON/OnTap"));
+			Tap(Menu + "m_tutorialMessage");
+			Tap("PopupTutorialTips(Clone)");
+			Assert.True(model.gameObject.activeSelf);
+			Assert.Equal(1, m_player.Tutorial[(int)ETutorial.eSUB_FLICK]);
 		}
 
 		[Fact]
