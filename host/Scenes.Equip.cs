@@ -332,6 +332,9 @@ public static partial class Scenes
 		{
 			EquipMenuChoice choice = status.m_choiceBtn[i] = Piece<EquipMenuChoice>(types, ((EEquipmentPart)i).ToString().Substring(1));
 			choice.m_button = new[] { Wire(choice, "OnTap", Piece<UIButton>(choice, "OnTap")) };
+			// A piece's figures show with it; an empty part hides them (SetNone).
+			foreach (UILabel label in new[] { choice.m_name, choice.m_lv, choice.m_cost, choice.m_statusName, choice.m_statusNum })
+				label.transform.SetParent(choice.m_statusObject.transform, false);
 		}
 		Wire(equip, "OnCommitTap", status.m_equipSetButton);
 		Wire(equip, "OnExit");

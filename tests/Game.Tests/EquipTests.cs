@@ -25,6 +25,7 @@ namespace Game.Tests
 		{
 			PlayerPrefs.DeleteAll();
 			LauncherManager.Reset();
+			PartyEditManager.GotoEquip = false;	// a commit left it for the next screen
 			m_player = PlayerState.New(7, "device-guid", () => DateTime.Now, 50);
 			for (int cn = 1; cn <= 18; cn++) m_player.Tutorial[cn] = 1;
 			m_player.Charas.Add(new PlayerState.Chara { Cn = 2 });
@@ -181,12 +182,28 @@ namespace Game.Tests
 			Assert.Equal("スラッシュ", Text(Menu + "m_sSkillInfo/m_sSkillName"));
 		}
 
-		void ChooseWeapon(int row)
+		void ChooseWeapon(int row, string part = "MAIN_WEAPON")
 		{
-			Tap(Menu + "m_status/types/MAIN_WEAPON/OnTap");
+			Tap(Menu + "m_status/types/" + part + "/OnTap");
 			if (row < 0) Tap(Menu + "m_equipChoice/OnWeaponNone");
 			else Tap(Menu + "m_equipChoice/m_window/m_centerGridWindow/m_prefabPage(Clone)/" + row + "/m_icon");
 			Tap(Menu + "m_equipChoice/OnChoiceEquipTap");
+		}
+
+		[Fact]
+		public void ASwordAndAShieldFromTheCharacterChoiceChangeTheStatusAndAreCommitted()
+		{
+			Open("LauncherManager/btn_menu", "HomeManager/GotoEquipCharaSelect", Hero);
+			ChooseWeapon(0);	// the long sword
+			Tap(Menu + "m_status/types/SUB_WEAPON/OnTap");
+			Tap(Menu + "m_equipChoice/m_window/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon");
+			Assert.Equal("ラウンドシールド", Text(Menu + "m_equipChoice/shield/m_name"));
+			Tap(Menu + "m_equipChoice/OnChoiceEquipTap");
+			Assert.Equal(new[] { "120", "60", "30", "(+20)" }, new[] { "hp[0]", "atk[0]", "def[0]", "def[1]" }.Select(n => Text(Menu + "m_status/" + n)));
+			Tap(Menu + "m_status/m_equipSetButton");
+
+			Assert.Equal(new long[] { 1, 3, 0, 0, 0, 0 }, GameStateManager.Party.Find(1).GetChara(1).equip.ToArray());
+			Assert.True(Shown(Hero));	// back at the character choice
 		}
 
 		[Fact]
@@ -208,15 +225,18 @@ namespace Game.Tests
 		{
 			OpenEquipment();
 			ChooseWeapon(1);
+			ChooseWeapon(0, "SUB_WEAPON");
 			Tap(Menu + "OnMysetSave");
 			Tap(Menu + "m_sMysetWindow/m_sDecideBtn");	// the first set
-			Assert.Equal(new long[] { 2, 0, 0, 0, 0, 0 }, m_player.Charas[0].Myset[1]);
+			Assert.Equal(new long[] { 2, 3, 0, 0, 0, 0 }, m_player.Charas[0].Myset[1]);
 
 			ChooseWeapon(-1);
+			ChooseWeapon(-1, "SUB_WEAPON");
 			Assert.Equal("0/", Text(Menu + "m_status/m_totalCost"));
 			Tap(Menu + "OnMysetLoad");
 			Tap(Menu + "m_sMysetWindow/m_sDecideBtn");
-			Assert.Equal("5/", Text(Menu + "m_status/m_totalCost"));
+			Assert.Equal("7/", Text(Menu + "m_status/m_totalCost"));
+			Assert.Equal("ラウンドシールド", Text(Menu + "m_status/types/SUB_WEAPON/m_statusObject/m_name"));
 		}
 
 		[Fact]
