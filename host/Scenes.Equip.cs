@@ -360,6 +360,7 @@ public static partial class Scenes
 		Link(ref list.m_window.m_choice, list);
 		list.m_window.m_sortSaveGroup = EquipSort.ESaveGroup.eEQUIP_MENU;
 		ListPages<EquipMenuListItem>(list.m_window, row => Wire(row, "OnWeaponSelect", row.m_icon.GetComponent<UIButton>()));
+		Wire(list.m_window, "OnSortPopup");
 		list.m_details = new EquipMenuListDetailBase[]
 		{
 			Piece<EquipMenuListDetailWeapon>(list, "weapon"), Piece<EquipMenuListDetailGuard>(list, "shield"), Piece<EquipMenuListDetailGuard>(list, "head"),

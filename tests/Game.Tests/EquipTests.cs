@@ -221,6 +221,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheEquipmentScreensListSortsByItsPopup()
+		{
+			OpenEquipment();
+			Tap(Menu + "m_status/types/MAIN_WEAPON/OnTap");
+			Tap(Menu + "m_equipChoice/m_window/OnSortPopup");
+			Tap("PopupSort(Clone)/sort/ATK_DESC");
+			Tap("PopupSort(Clone)/OnDecide");
+			Assert.Equal("ATK", Text(Menu + "m_equipChoice/m_window/sort"));
+			Assert.Equal("60", Text(Menu + "m_equipChoice/m_window/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon/m_sStatus"));	// the mithril sword first
+		}
+
+		[Fact]
 		public void APresetKeepsTheEquipmentAndLoadsItBack()
 		{
 			OpenEquipment();
