@@ -343,7 +343,7 @@ public static partial class Scenes
 
 		// The cost extension: its button opens the item popup, a row an extension item.
 		ItemUsePopup items = status.m_itemUsePopup;
-		items.m_itemType = EItemType.eCONSUMABLE;
+		items.m_itemType = EItemType.eBOOST_CHARACTER;
 		ItemRow(Renew(ref items.m_goPrefab)).gameObject.SetActive(false);
 		Closing(items.gameObject);
 		items.gameObject.SetActive(false);

@@ -18,8 +18,8 @@ namespace GameServer
 		public static readonly TimeSpan ExtendTime = TimeSpan.FromDays(1);
 		/// <summary>EquipEvolutionStat: the materials are there / they are not.</summary>
 		const int EVOLUTION_OK = 1, EVOLUTION_NG = 4;
-		/// <summary>Item type of the AI books (EItemType.eAI); a weapon category (the equipment types' category).</summary>
-		const int ITEM_AI = 203, CATEGORY_WEAPON = 1;
+		/// <summary>Item type of the AI books (EItemType.eAI), of the cost extension items (EItemType.eBOOST_CHARACTER); a weapon category (the equipment types' category).</summary>
+		const int ITEM_AI = 203, ITEM_COST_EXTEND = 602, CATEGORY_WEAPON = 1;
 
 		static void EquipRoutes(Server s, Dictionary<string, Action<Request, JsonObject>> routes)
 		{
@@ -126,12 +126,13 @@ namespace GameServer
 			a["inventory"] = p.InventoryJson();
 		}
 
-		/// <summary>One extension item (taken) gives a character EXTEND_COST more cost for ExtendTime.</summary>
+		/// <summary>One extension item (an item of that kind, taken) gives a character EXTEND_COST more cost for ExtendTime.</summary>
 		static void CapacityExtend(Server s, Request r, JsonObject a)
 		{
 			PlayerState p = s.Player;
 			PlayerState.Chara chara = p.FindChara(r.Int("chara_cn"));
-			if (chara == null || !p.Spend(p.Items, r.Int("item_cn"), 1)) { Fail(a); return; }
+			int item = r.Int("item_cn");
+			if (chara == null || MasterFiles.Int(s.Master.Row("item", item), "type") != ITEM_COST_EXTEND || !p.Spend(p.Items, item, 1)) { Fail(a); return; }
 			chara.Extend = EXTEND_COST;
 			chara.ExtendExpire = p.Now + ExtendTime;
 			a["chara"] = p.CharaJson();

@@ -254,8 +254,10 @@ namespace Game.Tests
 		[Fact]
 		public void ACostExtensionItemRaisesTheCharactersCostLimitForADay()
 		{
+			m_player.Items[2] = 1;	// an AP potion, no extension
 			OpenEquipment();
 			Tap(Menu + "m_status/m_costExtendButton");
+			Assert.False(Shown(Menu + "m_status/m_itemUsePopup/m_grid/000002000002/m_sButton"));
 			Tap(Menu + "m_status/m_itemUsePopup/m_grid/000500000500/m_sButton");
 			Tap("Popup/m_sButtonGrid/Button0");
 			Assert.Equal("20", Text(Menu + "m_status/m_limitCost"));
@@ -263,6 +265,11 @@ namespace Game.Tests
 			Assert.False(Shown(Menu + "m_status/m_itemUsePopup"));
 			Assert.Equal(Handlers.EXTEND_COST, m_player.Charas[0].Extend);
 			Assert.False(m_player.Items.ContainsKey(500));
+
+			// The server extends with the extension item alone.
+			Wait(() => NetworkManager.EquipCapacityExtend(2, 2));
+			Assert.Equal(0, m_player.Charas[1].Extend);
+			Assert.Equal(1, m_player.Items[2]);
 		}
 
 		/// <summary>The smithy's root, and one of its screens by its stall's button.</summary>
