@@ -351,6 +351,7 @@ public static partial class Scenes
 		Link(ref myset.m_sModel, model.m_charaModel);	// the presets show the screen's character
 		foreach (PartyEditEquipElementTable table in new[] { equip.m_sAtkElement, equip.m_sDefElement, Renew(ref myset.m_sAtkElement), Renew(ref myset.m_sDefElement) })
 			ElementTable(table);
+		OwnParent(model, "chara");	// the flick tutorial hides the model by its parent
 		Link(ref equip.m_status.m_charaModel, model);
 		Link(ref equip.m_animCharaModel, model.gameObject.AddComponent<AnimationController>());
 		EquipMenuStatus status = equip.m_status;
@@ -364,6 +365,9 @@ public static partial class Scenes
 		{
 			EquipMenuChoice choice = status.m_choiceBtn[i] = Piece<EquipMenuChoice>(types, ((EEquipmentPart)i).ToString().Substring(1));
 			choice.m_button = new[] { Wire(choice, "OnTap", Piece<UIButton>(choice, "OnTap")) };
+			// A piece's figures show with it; an empty part hides them (SetNone).
+			foreach (UILabel label in new[] { choice.m_name, choice.m_lv, choice.m_cost, choice.m_statusName, choice.m_statusNum })
+				label.transform.SetParent(choice.m_statusObject.transform, false);
 		}
 		Wire(equip, "OnCommitTap", status.m_equipSetButton);
 		Wire(equip, "OnExit");
@@ -372,7 +376,7 @@ public static partial class Scenes
 
 		// The cost extension: its button opens the item popup, a row an extension item.
 		ItemUsePopup items = status.m_itemUsePopup;
-		items.m_itemType = EItemType.eCONSUMABLE;
+		items.m_itemType = EItemType.eBOOST_CHARACTER;
 		ItemRow(Renew(ref items.m_goPrefab)).gameObject.SetActive(false);
 		Closing(items.gameObject);
 		items.gameObject.SetActive(false);
@@ -389,6 +393,7 @@ public static partial class Scenes
 		Link(ref list.m_window.m_choice, list);
 		list.m_window.m_sortSaveGroup = EquipSort.ESaveGroup.eEQUIP_MENU;
 		ListPages<EquipMenuListItem>(list.m_window, row => Wire(row, "OnWeaponSelect", row.m_icon.GetComponent<UIButton>()));
+		Wire(list.m_window, "OnSortPopup");
 		list.m_details = new EquipMenuListDetailBase[]
 		{
 			Piece<EquipMenuListDetailWeapon>(list, "weapon"), Piece<EquipMenuListDetailGuard>(list, "shield"), Piece<EquipMenuListDetailGuard>(list, "head"),

@@ -14,6 +14,7 @@ namespace Game.Tests
 	{
 		const string Edit = "HomeManager_PartyEdit/PartyEditManager/", Party1 = Edit + "m_sView/m_sCenter/party1/";
 		const string Menu = "HomeManager/EquipMenuManager/", Smith = "HomeManager/EquipMixManager/";
+		const string Hero = "HomeManager/EquipCharaUnit/m_sCenter/m_sGrid/m_goListItemPrefab(Clone)/m_sGrid/m_goListItemPrefab(Clone)[0]";
 
 		readonly PlayerState m_player;
 
@@ -24,6 +25,7 @@ namespace Game.Tests
 		{
 			PlayerPrefs.DeleteAll();
 			LauncherManager.Reset();
+			PartyEditManager.GotoEquip = false;	// a commit left it for the next screen
 			m_player = PlayerState.New(7, "device-guid", () => DateTime.Now, 50);
 			for (int cn = 1; cn <= 18; cn++) m_player.Tutorial[cn] = 1;
 			m_player.Charas.Add(new PlayerState.Chara { Cn = 2 });
@@ -176,16 +178,58 @@ namespace Game.Tests
 		{
 			// Party edit leaves its edit state behind (no character chosen).
 			Open("LauncherManager/btn_bazar", "LauncherManager/btn_menu", "HomeManager/GotoEquipCharaSelect");
-			Tap("HomeManager/EquipCharaUnit/m_sCenter/m_sGrid/m_goListItemPrefab(Clone)/m_sGrid/m_goListItemPrefab(Clone)[0]");	// the hero
+			Tap(Hero);
 			Assert.Equal("スラッシュ", Text(Menu + "m_sSkillInfo/m_sSkillName"));
 		}
 
-		void ChooseWeapon(int row)
+		void ChooseWeapon(int row, string part = "MAIN_WEAPON")
 		{
-			Tap(Menu + "m_status/types/MAIN_WEAPON/OnTap");
+			Tap(Menu + "m_status/types/" + part + "/OnTap");
 			if (row < 0) Tap(Menu + "m_equipChoice/OnWeaponNone");
 			else Tap(Menu + "m_equipChoice/m_window/m_centerGridWindow/m_prefabPage(Clone)/" + row + "/m_icon");
 			Tap(Menu + "m_equipChoice/OnChoiceEquipTap");
+		}
+
+		[Fact]
+		public void ASwordAndAShieldFromTheCharacterChoiceChangeTheStatusAndAreCommitted()
+		{
+			Open("LauncherManager/btn_menu", "HomeManager/GotoEquipCharaSelect", Hero);
+			ChooseWeapon(0);	// the long sword
+			Tap(Menu + "m_status/types/SUB_WEAPON/OnTap");
+			Tap(Menu + "m_equipChoice/m_window/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon");
+			Assert.Equal("ラウンドシールド", Text(Menu + "m_equipChoice/shield/m_name"));
+			Tap(Menu + "m_equipChoice/OnChoiceEquipTap");
+			Assert.Equal(new[] { "120", "60", "30", "(+20)" }, new[] { "hp[0]", "atk[0]", "def[0]", "def[1]" }.Select(n => Text(Menu + "m_status/" + n)));
+			Tap(Menu + "m_status/m_equipSetButton");
+
+			Assert.Equal(new long[] { 1, 3, 0, 0, 0, 0 }, GameStateManager.Party.Find(1).GetChara(1).equip.ToArray());
+			Assert.True(Shown(Hero));	// back at the character choice
+		}
+
+		[Fact]
+		public void TheFlickTutorialHidesTheCharacterAloneUntilItsTipsAreRead()
+		{
+			m_player.Tutorial.Remove((int)ETutorial.eSUB_FLICK);	// the long sword has flicks
+			Open("LauncherManager/btn_menu", "HomeManager/GotoEquipCharaSelect", Hero);
+			Transform model = UnityEngine.Object.FindObjectOfType<EquipMenuManager>().transform.parent.Find("chara");
+			Assert.False(model.gameObject.activeSelf);
+			Assert.True(Shown(Menu + "m_status/types/MAIN_WEAPON/OnTap"));
+			Tap(Menu + "m_tutorialMessage");
+			Tap("PopupTutorialTips(Clone)");
+			Assert.True(model.gameObject.activeSelf);
+			Assert.Equal(1, m_player.Tutorial[(int)ETutorial.eSUB_FLICK]);
+		}
+
+		[Fact]
+		public void TheEquipmentScreensListSortsByItsPopup()
+		{
+			OpenEquipment();
+			Tap(Menu + "m_status/types/MAIN_WEAPON/OnTap");
+			Tap(Menu + "m_equipChoice/m_window/OnSortPopup");
+			Tap("PopupSort(Clone)/sort/ATK_DESC");
+			Tap("PopupSort(Clone)/OnDecide");
+			Assert.Equal("ATK", Text(Menu + "m_equipChoice/m_window/sort"));
+			Assert.Equal("60", Text(Menu + "m_equipChoice/m_window/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon/m_sStatus"));	// the mithril sword first
 		}
 
 		[Fact]
@@ -193,22 +237,27 @@ namespace Game.Tests
 		{
 			OpenEquipment();
 			ChooseWeapon(1);
+			ChooseWeapon(0, "SUB_WEAPON");
 			Tap(Menu + "OnMysetSave");
 			Tap(Menu + "m_sMysetWindow/m_sDecideBtn");	// the first set
-			Assert.Equal(new long[] { 2, 0, 0, 0, 0, 0 }, m_player.Charas[0].Myset[1]);
+			Assert.Equal(new long[] { 2, 3, 0, 0, 0, 0 }, m_player.Charas[0].Myset[1]);
 
 			ChooseWeapon(-1);
+			ChooseWeapon(-1, "SUB_WEAPON");
 			Assert.Equal("0/", Text(Menu + "m_status/m_totalCost"));
 			Tap(Menu + "OnMysetLoad");
 			Tap(Menu + "m_sMysetWindow/m_sDecideBtn");
-			Assert.Equal("5/", Text(Menu + "m_status/m_totalCost"));
+			Assert.Equal("7/", Text(Menu + "m_status/m_totalCost"));
+			Assert.Equal("ラウンドシールド", Text(Menu + "m_status/types/SUB_WEAPON/m_statusObject/m_name"));
 		}
 
 		[Fact]
 		public void ACostExtensionItemRaisesTheCharactersCostLimitForADay()
 		{
+			m_player.Items[2] = 1;	// an AP potion, no extension
 			OpenEquipment();
 			Tap(Menu + "m_status/m_costExtendButton");
+			Assert.False(Shown(Menu + "m_status/m_itemUsePopup/m_grid/000002000002/m_sButton"));
 			Tap(Menu + "m_status/m_itemUsePopup/m_grid/000500000500/m_sButton");
 			Tap("Popup/m_sButtonGrid/Button0");
 			Assert.Equal("20", Text(Menu + "m_status/m_limitCost"));
@@ -216,6 +265,11 @@ namespace Game.Tests
 			Assert.False(Shown(Menu + "m_status/m_itemUsePopup"));
 			Assert.Equal(Handlers.EXTEND_COST, m_player.Charas[0].Extend);
 			Assert.False(m_player.Items.ContainsKey(500));
+
+			// The server extends with the extension item alone.
+			Wait(() => NetworkManager.EquipCapacityExtend(2, 2));
+			Assert.Equal(0, m_player.Charas[1].Extend);
+			Assert.Equal(1, m_player.Items[2]);
 		}
 
 		/// <summary>The smithy's root, and one of its screens by its stall's button.</summary>
