@@ -139,7 +139,7 @@ public static partial class Scenes
 		launcher.m_bSingleMode = true;
 	}
 
-	/// <summary>The field's prefabs: each area's map (its locations and the routes between them,
+	/// <summary>The field's prefabs: each area's map, the event's too (its locations and the routes between them,
 	/// the first location where the piece starts, the battlefield that leads to the blessing shop), the item popup's close button and the quest
 	/// window's rows.</summary>
 	static void FieldPrefabs()
@@ -163,6 +163,10 @@ public static partial class Scenes
 		Resources.RegisterPrefab("fieldmap_0002", go =>
 		{
 			go.AddComponent<FieldMapArea>().m_firstLocation = Location<FieldMap_Object>(go, 200, 0f, 0f);
+		});
+		Resources.RegisterPrefab("fieldmap_1001", go =>
+		{
+			go.AddComponent<FieldMapArea>().m_firstLocation = Location<FieldMap_Object>(go, 1001, 0f, 0f);
 		});
 		Resources.RegisterPrefab("Party", go => CorrelationView(go, CorrelationManager.EView.ePARTY, new[] { 1, 2 }, 1));
 		Resources.RegisterPrefab("Persons", go => CorrelationView(go, CorrelationManager.EView.eSUB, new[] { 3 }, 0));

@@ -50,7 +50,7 @@ namespace GameServer
 				{ "inventory/ListAll", (r, a) => a["inventory"] = s.Player.InventoryJson() },
 				{ "chara/List", (r, a) => { a["chara"] = s.Player.CharaJson(); a["party"] = s.Player.PartyJson(); } },
 				{ "assist/Status", (r, a) => a["assist"] = new JsonObject { ["status"] = s.Player.AssistStatusJson() } },
-				{ "event/List", (r, a) => a["actv"] = Events() },
+				{ "event/List", (r, a) => a["actv"] = Events(s) },
 				{ "gacha/Status", (r, a) => a["gacha"] = s.Player.GachaJson() },
 			};
 			// Each area's paths, from its own file (Handlers.<Area>.cs).
@@ -208,13 +208,13 @@ namespace GameServer
 			return list;
 		}
 
-		/// <summary>No events run on this server.</summary>
-		static JsonObject Events()
+		/// <summary>The events of data/master/event.dat (list: each event and what it opens; daily, once,
+		/// weekly: when each runs); none without that file.</summary>
+		static JsonObject Events(Server s)
 		{
-			return new JsonObject { ["data"] = new JsonObject { ["integration"] = new JsonObject
-			{
-				["list"] = new JsonArray(), ["daily"] = new JsonArray(), ["once"] = new JsonArray(), ["weekly"] = new JsonArray(),
-			} } };
+			var integration = new JsonObject();
+			foreach (string key in new[] { "list", "daily", "once", "weekly" }) integration[key] = s.Master.Table("event")?[key]?.DeepClone() ?? new JsonArray();
+			return new JsonObject { ["data"] = new JsonObject { ["integration"] = integration } };
 		}
 	}
 }

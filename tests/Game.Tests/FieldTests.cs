@@ -266,9 +266,9 @@ namespace Game.Tests
 		}
 	
 		[Fact]
-		public void TheRelationshipDiagramZoomsAtAPinchAndATouchedCharacterOpensItsQuests()
+		public void TheRelationshipDiagramZoomsAtAPinchAndATouchedCharacterOpensItsQuestsThatStartThere()
 		{
-			PlayerPastTheTutorial(1);
+			PlayerPastTheTutorial(1, 2);
 			OpenTheField();
 			Click("FieldMapManager/m_launcher/btn_CorrelationDiagram");
 			const string Party = "CorrelationManager/Party(Clone)/";
@@ -282,9 +282,15 @@ namespace Game.Tests
 			Input.Pinch(new Vector2(Screen.width / 2f, Screen.height / 2f), 100f, 300f, 10);
 			RunUntil(() => view.localPosition.z == -500f);
 
+			// His own chapter's quest, the main one he names cleared.
 			Click(Party + "chara_icon_root/chara2/m_button");
-			RunUntil(() => Screen_.Find("CorrelationManager/m_questWindow/m_sScroll/m_sGrid/1010002/m_sTitle") != null);
-			Assert.Equal("森の奥へ", Text("CorrelationManager/m_questWindow/m_sScroll/m_sGrid/1010002/m_sTitle"));
+			const string Row = "CorrelationManager/m_questWindow/m_sScroll/m_sGrid/1020101/";
+			RunUntil(() => Screen_.Find(Row + "m_sTitle") != null);
+			Assert.Equal("師匠の頼み", Text(Row + "m_sTitle"));
+			Assert.Null(Screen_.Find("CorrelationManager/m_questWindow/m_sScroll/m_sGrid/1010002"));
+			Click(Row + "OnStart");
+			RunUntil(() => m_scenes.Contains("LoadADV"));
+			Assert.Equal(101, QuestManager.ID);
 		}
 	
 		[Fact]
@@ -305,6 +311,25 @@ namespace Game.Tests
 			Assert.Equal("王都", Text("EventMapManager/m_eventMapName"));
 			Assert.Equal("3", Text("EventMapManager/m_eventItemNum"));
 			Assert.Equal("城門", Text("EventMapManager/m_sScrollView/m_fieldmap_root/fieldmap_0002(Clone)/200/m_sTitle"));
+		}
+
+		[Fact]
+		public void TheServersEventShowsTheEventButtonWhoseMapStartsTheEventsQuest()
+		{
+			PlayerState p = PlayerPastTheTutorial(1);
+			OpenTheField();
+			Click("FieldMapManager/m_btnEventMap");
+			RunUntil(() => Application.loadedLevelName == "FieldMap_Event" && FieldMapManager.m_instance != null && !FieldMapManager.m_instance.IsAnimationPlaying);
+			Assert.Equal(1001, GameStateManager.LastEventCountry);
+			Assert.Equal("収穫祭の丘", Text("EventMapManager/m_eventMapName"));
+			Click("EventMapManager/m_sScrollView/m_fieldmap_root/fieldmap_1001(Clone)/1001/m_sButton");
+			const string Row = "EventMapManager/m_sQuestWindow/m_sScroll/m_sGrid/4021001/";
+			RunUntil(() => Screen_.Find(Row + "OnStart") != null && !NetworkManager.IsExec());
+			Assert.Equal("祭りの見回り", Text(Row + "m_sTitle"));
+			Click(Row + "OnStart");
+			RunUntil(() => m_scenes.Contains("LoadADV"));
+			Assert.Equal(1001, QuestManager.ID);
+			Assert.Equal(1, p.Quests[1001].Sections[1].Chal);
 		}
 
 		static T At<T>(string path) where T : Component { return Screen_.Find(Map + path).GetComponent<T>(); }
