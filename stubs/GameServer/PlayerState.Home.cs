@@ -51,6 +51,7 @@ namespace GameServer
 			AddPresent(PRESENT_EQUIP, 10001, 1, "ようこそ！ ロングソード");
 			AddPresent(PRESENT_ITEM, 20, 1, "ようこそ！ 古代遺跡の地図");
 			AddPresent(PRESENT_MATERIAL, 2, 3, "ようこそ！ 薬草");
+			AddPresent(PRESENT_ITEM, 11, 1, "ようこそ！ 銀のクジラ");
 		}
 
 		public Present AddPresent(int type, int cn, int count, string title)

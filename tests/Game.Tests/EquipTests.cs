@@ -34,7 +34,7 @@ namespace Game.Tests
 			m_player.Items[30] = 1;
 			m_player.Items[500] = 1;
 			m_player.Materials[1] = 5;
-			m_player.Modifiers[2] = 1;
+			m_player.Modifiers[1] = 1;
 			m_player.BonusDate = DateTime.Now;	// today's login bonus taken
 			m_server.Player = m_player;
 			GameStateManager.UserID = 7;
@@ -110,15 +110,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnAIBookSetsTheCharactersBehaviour()
+		public void AnAIBookBoughtInThePopupsShopSetsTheCharactersBehaviour()
 		{
 			Open("LauncherManager/btn_bazar");
 			Tap(Party1 + "unit[4]/m_goInfoRoot/m_goCharaRoot/m_sAIBtn");
-			Tap("root_popup_AI(Clone)/grid/000030000030/item/m_sButton");
+			Tap("root_popup_AI(Clone)/OnOpenShop");
+			Assert.Equal("防御の書", Text("PopupShopItem(Clone)/m_sGrid/00006/m_sItemName"));
+			Tap("PopupShopItem(Clone)/m_sGrid/00006/Buy");
 			Tap("Popup/m_sButtonGrid/Button0");
-			Assert.Equal("攻撃の書", Text(Party1 + "unit[4]/m_goInfoRoot/m_goCharaRoot/m_sAI"));
-			Assert.Equal(30, m_player.Charas[0].Behavior);
-			Assert.False(m_player.Items.ContainsKey(30));
+			Assert.Equal("×1", Text("root_popup_AI(Clone)/grid/000031000031/item/m_sNum"));
+			Tap("PopupShopItem(Clone)/OnClose");
+			Tap("root_popup_AI(Clone)/grid/000031000031/item/m_sButton");
+			Tap("Popup/m_sButtonGrid/Button0");
+			Assert.Equal("防御の書", Text(Party1 + "unit[4]/m_goInfoRoot/m_goCharaRoot/m_sAI"));
+			Assert.Equal(31, m_player.Charas[0].Behavior);
+			Assert.False(m_player.Items.ContainsKey(31));
+			Assert.Equal(4900, m_player.Items[Handlers.ALCHEMY_POINT]);
 		}
 
 		[Fact]
@@ -249,15 +256,15 @@ namespace Game.Tests
 			const string Creator = "HomeManager/CreatorManager/";
 			Tap(Creator + "m_baseWindow/m_centerGridWindow/m_prefabPage(Clone)/0/m_icon");	// the long sword
 			Tap(Creator + "m_palnWindow/m_centerGridWindow/m_prefabPage(Clone)/0/OnButtonClick");
-			Assert.Equal("氷の紋章", Text(Creator + "m_status/m_sModifierName"));
+			Assert.Equal("炎の紋章", Text(Creator + "m_status/m_sModifierName"));
 			Assert.Equal("300", Text(Creator + "m_cost/m_cost"));
 			Tap(Creator + "m_cost/m_btmExec");
 			Tap(Creator + "m_confirm/OnExecButton");
 			RunUntil(() => Shown(Creator + "m_mixBackManager/m_goTouchScreen"));
 			Wait(() => Input.Tap(Vector2.zero));
 
-			Assert.Equal(2, m_player.Equips[0].Modifier);
-			Assert.False(m_player.Modifiers.ContainsKey(2));
+			Assert.Equal(1, m_player.Equips[0].Modifier);
+			Assert.False(m_player.Modifiers.ContainsKey(1));
 			Assert.Equal(4700, m_player.Items[Handlers.ALCHEMY_POINT]);
 		}
 

@@ -59,7 +59,7 @@ namespace Game.Tests
 			Assert.Equal("錬金ポイント×1000をプレゼントボックスに送りました。", Text("Popup/m_sContent"));
 			Assert.Equal(1, p.BonusCount);
 			// The welcome presents and the day's bonus wait in the box; the second player asks to be friends.
-			Assert.Equal("5", Text("LauncherManager/btn_present/number"));
+			Assert.Equal("6", Text("LauncherManager/btn_present/number"));
 			Assert.Equal("1", Text("LauncherManager/btn_friend/number"));
 
 			Click("Popup/m_sButtonGrid/Button0");
@@ -97,7 +97,7 @@ namespace Game.Tests
 			Assert.Contains(p.Presents, x => x.Cn == 1 && x.Count == 100);
 			Assert.Equal("×100", Text("LauncherManager/m_sUserInfoWindow/mission_list/m_sResult/m_sBonus/m_sBonusName"));
 			Assert.False(Shown("LauncherManager/m_sUserInfoWindow/mission_list/m_sGrid/00_0000001"));
-			Assert.Equal("6", Text("LauncherManager/btn_present/number"));
+			Assert.Equal("7", Text("LauncherManager/btn_present/number"));
 		}
 
 		/// <summary>Home with the login bonus card and its windows closed.</summary>
@@ -128,7 +128,7 @@ namespace Game.Tests
 			Click("LauncherManager/btn_present");
 			Settle();
 			const string list = "HomeManager/PresentManager/list/grid/";
-			Assert.Equal("5/250", Text("HomeManager/PresentManager/m_sPresentLimit"));
+			Assert.Equal("6/250", Text("HomeManager/PresentManager/m_sPresentLimit"));
 			Assert.Equal(1, p.Tutorial[(int)ETutorial.eSUB_PRESENT]);	// its tutorial shows once
 
 			Click("HomeManager/PresentManager/OnAllReceiveWithoutCard");
@@ -138,6 +138,7 @@ namespace Game.Tests
 			Assert.Equal(50, p.Items[1]);
 			Assert.Equal(1000, p.Items[7]);
 			Assert.Equal(3, p.Materials[2]);
+			Assert.Equal(1, p.Items[11]);	// the whale the blessing's price asks
 			Assert.Equal(1, GameStateManager.Inventory.GetItemCount(20));
 			Assert.Equal("ようこそ！ ロングソード", Text(list + "00002/m_sName"));
 			Assert.False(Shown(list + "00001"));
