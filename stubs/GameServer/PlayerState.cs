@@ -43,7 +43,7 @@ namespace GameServer
 		public readonly List<Chara> Charas = new List<Chara>();
 		public readonly List<Party> PartyList = new List<Party>();
 
-		/// <summary>A new player: the hero alone, in the first of the parties, full AP, a modifier stone (氷の紋章).</summary>
+		/// <summary>A new player: the hero alone, in the first of the parties, full AP.</summary>
 		public static PlayerState New(int id, string guid, Func<DateTime> clock, int apMax)
 		{
 			var p = new PlayerState { Id = id, Guid = guid, Clock = clock, ApMax = apMax };
@@ -51,7 +51,6 @@ namespace GameServer
 			p.Charas.Add(new Chara { Cn = HeroCn });
 			for (int no = 1; no <= Parties; no++) p.PartyList.Add(new Party { No = no });
 			p.PartyList[0].Members.Add(new Member { No = 1, Cn = HeroCn, Position = 4 });
-			p.Modifiers[2] = 1;
 			p.AddWelcomePresents();
 			return p;
 		}

@@ -378,11 +378,11 @@ namespace Game.Tests
 		[Fact]
 		public void TheModifierListShowsTheStonesHeld()
 		{
-			m_player.Modifiers[1] = 3;
+			m_player.Modifiers[2] = 3;
 			Open("LauncherManager/btn_menu", "HomeManager/GotoModifierList");
 			const string List = "HomeManager/ModifierListManager/m_planWindow/";
 			Assert.Equal("2/4", Text(List + "m_labHave"));
-			Assert.Equal("×3 ×1", Text(List + "m_centerGridWindow/m_prefabPage(Clone)/0/m_sNum") + " " + Text(List + "m_centerGridWindow/m_prefabPage(Clone)/1/m_sNum"));
+			Assert.Equal("×1 ×3", Text(List + "m_centerGridWindow/m_prefabPage(Clone)/0/m_sNum") + " " + Text(List + "m_centerGridWindow/m_prefabPage(Clone)/1/m_sNum"));
 		}
 
 		[Fact]
@@ -394,7 +394,7 @@ namespace Game.Tests
 			Tap(Sell + "m_btnReady");
 			Assert.Equal("100", Text(Sell + "m_sellReady/m_getPoint"));
 			Tap(Sell + "m_sellReady/OnSellExecute");
-			Assert.False(m_player.Modifiers.ContainsKey(2));
+			Assert.False(m_player.Modifiers.ContainsKey(1));
 			Assert.Equal(5100, m_player.Items[Handlers.ALCHEMY_POINT]);
 			Assert.Equal("0/0", Text(Sell + "m_planWindow/m_labHave"));
 		}
