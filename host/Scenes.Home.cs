@@ -191,7 +191,8 @@ public static partial class Scenes
 		Link(ref ranking.m_sRewardWnd.m_sAchieve.m_goListItemPrefab, Prefab<RankingAchieveListItem>("RankingAchieveListItem"));
 	}
 
-	/// <summary>The prefab of a player's detail (friends, ranking): a slot a piece of equipment, and its
+	/// <summary>The prefab of a player's detail (friends, ranking): a slot a piece of equipment, the
+	/// attack and defence element tables, the one character model that the status shows, and its
 	/// close button, whose out animation ends in OnCloseEnd.</summary>
 	static void InfoFriend()
 	{
@@ -199,7 +200,10 @@ public static partial class Scenes
 		if (detail.m_sEquipList.m_asStatList.Length > 0) return;
 		detail.m_sEquipList.m_asStatList = new DetailFriendEquipInfo[6];
 		for (int i = 0; i < 6; i++) detail.m_sEquipList.m_asStatList[i] = Part<DetailFriendEquipInfo>(detail.m_sEquipList.transform, "slot" + i);
-		detail.m_sAnim.m_sOutEndMethod = "OnCloseEnd";
+		ElementTable(detail.m_sAtkElement);
+		ElementTable(detail.m_sDefkElement);
+		Link(ref detail.m_sModel, detail.m_sStatus.m_sModel);
+		detail.m_sAnim.SetOnEndMethod(detail.gameObject, "OnCloseEnd");
 		Wire(detail, "OnClose");
 	}
 

@@ -20,6 +20,7 @@ namespace Game.Tests
 			m_server.Player = p;
 			GameStateManager.UserID = 7;
 			GameStateManager.GUID = "device-guid";
+			GameStateManager.Ranking = null;	// the game starts anew: no ranking read yet
 			return p;
 		}
 
@@ -236,6 +237,29 @@ namespace Game.Tests
 			Settle();
 			Assert.Equal(1, Calls("ranking/List"));	// the ranking on screen is not asked for again
 			Assert.False(Shown(screen + "m_sHistoryWnd"));
+		}
+
+		[Fact]
+		public void APlayersDetailOpensAndClosesFromAFriendsRowAndFromTheRanking()
+		{
+			PastTutorial();
+			AtHomeBase();
+			foreach (string[] way in new[]
+			{
+				new[] { "LauncherManager/btn_friend", "HomeManager/FriendManager/m_sRequestInfo.sGrid/m_sRequestInfo.goListItem(Clone)/OnDispDetail" },
+				new[] { "LauncherManager/btn_ranking", "HomeManager/RankingManager/list_top/m_sGrid/0000000000/OnDispDetail" },
+			})
+			{
+				Click(way[0]);
+				Settle();
+				Click(way[1]);
+				Settle();
+				Assert.Equal("旅の剣士", Text("InfoFriend(Clone)/m_sName"));
+				Click("InfoFriend(Clone)/OnClose");
+				Settle();
+				Assert.False(Shown("InfoFriend(Clone)"));
+			}
+			Assert.Empty(Player.Exceptions);
 		}
 
 		[Fact]
