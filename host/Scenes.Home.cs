@@ -61,9 +61,11 @@ public static partial class Scenes
 		FriendSearch search = friend.m_sFriendSearch;
 		UnityEngine.Object.DestroyImmediate(search.m_sInfo.gameObject);
 		search.m_sInfo = Part<FriendListItem>(search.transform, "m_sInfo");
+		// The found player's row is what the result's animation shows and hides: hidden until a search finds one.
+		Link(ref search.m_sResultItemAnim, search.m_sInfo.gameObject.AddComponent<AnimationController>());
+		search.m_sResultItemAnim.SetOutAnimEnd();
 		UIInput code = Child<UIInput>(search.transform, "code");
 		code.label = search.m_sCodeText;
-		code.defaultText = "フレンドコード";
 		code.value = string.Empty;
 		Wire(search, "Request", Child<UIButton>(search.m_sInfo.transform, "Request"));
 		Wire(search, "Cancel", Child<UIButton>(search.m_sInfo.transform, "Cancel"));

@@ -186,13 +186,22 @@ namespace Game.Tests
 			Assert.Empty(p.Friends);
 			Assert.False(Shown(friend + "m_sName"));
 
-			// Found by the code typed in, and asked: the request is kept until the other answers.
-			Screen_.Input(screen + "m_sFriendSearch/m_sCodeText").value = "000900001";
+			// Nothing typed, nothing is searched and no row shows; found by the code typed in, and asked:
+			// the request is kept until the other answers, and the row goes (as it goes at a cancel).
 			Click(screen + "Search");
 			Settle();
-			Assert.Equal("旅の剣士", Text(screen + "m_sFriendSearch/m_sInfo/m_sName"));
-			Click(screen + "m_sFriendSearch/m_sInfo/Request");
-			Settle();
+			Assert.Equal(0, Calls("friend/Search"));
+			Assert.False(Shown(screen + "m_sFriendSearch/m_sInfo"));
+			Screen_.Input(screen + "m_sFriendSearch/m_sCodeText").value = "000900001";
+			foreach (string answer in new[] { "Cancel", "Request" })
+			{
+				Click(screen + "Search");
+				Settle();
+				Assert.Equal("旅の剣士", Text(screen + "m_sFriendSearch/m_sInfo/m_sName"));
+				Click(screen + "m_sFriendSearch/m_sInfo/" + answer);
+				Settle();
+				Assert.False(Shown(screen + "m_sFriendSearch/m_sInfo"));
+			}
 			Assert.Equal(PlayerState.REQUEST, p.Friends[PlayerState.SecondId]);
 
 			Click(screen + "OnClipboard");
