@@ -1,7 +1,8 @@
 // The scene table's Home area: the launcher scene "Home" (LauncherManager with its buttons, badges,
 // user panel and mission window) and the screens it loads additively by EHomeType, each with the
 // menu (HomeManagerBase) that the launcher finds, closes and destroys, and the screen's manager
-// under it (the home base holds the banners); the login bonus that Home adds over itself.
+// under it (the home base holds the banners); the login bonus that Home adds over itself; the web
+// page popup that opens over any screen.
 using System;
 using UnityEngine;
 using EHomeType = LauncherManager.EHomeType;
@@ -21,6 +22,16 @@ public static partial class Scenes
 		foreach (EHomeType type in new[] { EHomeType.eGACHA, EHomeType.eCOMBINE, EHomeType.eLIST, EHomeType.eMODIFIERLIST, EHomeType.eMODIFIERSALE })
 			Menu(type.ToString().Substring(1), type, typeof(HomeManagerBase), null);
 		Application.RegisterScene("LoginBonus", roots => LoginBonus((LoginBonusManager)roots[0]), typeof(LoginBonusManager));
+		Resources.RegisterPrefab("UI/Common/PopupWeb", PopupWeb);
+	}
+
+	/// <summary>The web page popup (the rules, the menu's links, the news, the review page): its close
+	/// and the back button that shows when the page can go back.</summary>
+	static void PopupWeb(GameObject popup)
+	{
+		Webview web = popup.AddComponent<Webview>();
+		Wire(web, "Dismiss");
+		Wire(web, "GoBack", web.m_btnBack);
 	}
 
 	/// <summary>The home base's banners: a plate a notice (its picture), in a row under a scroll view

@@ -67,6 +67,9 @@ namespace Game.Tests
 			Settle();
 			Assert.Null(UnityEngine.Object.FindObjectOfType<LoginBonusManager>());
 			Assert.EndsWith("newsLogin", UnityEngine.Object.FindObjectOfType<Webview>().m_Url);
+			Click("PopupWeb(Clone)/Dismiss");
+			Settle();
+			Assert.Null(UnityEngine.Object.FindObjectOfType<Webview>());
 			Assert.True(Shown("LauncherManager/m_sUserInfoWindow/mission_list/m_sGrid/01_0000001"));
 			Assert.Equal("000000007", Text("LauncherManager/m_sUserInfoWindow/m_sFriendCode"));
 
