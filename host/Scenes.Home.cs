@@ -2,7 +2,7 @@
 // user panel and mission window) and the screens it loads additively by EHomeType, each with the
 // menu (HomeManagerBase) that the launcher finds, closes and destroys, and the screen's manager
 // under it (the home base holds the banners); the login bonus that Home adds over itself; the web
-// page popup that opens over any screen.
+// page popup and the tips window that open over any screen.
 using System;
 using UnityEngine;
 using EHomeType = LauncherManager.EHomeType;
@@ -23,6 +23,7 @@ public static partial class Scenes
 			Menu(type.ToString().Substring(1), type, typeof(HomeManagerBase), null);
 		Application.RegisterScene("LoginBonus", roots => LoginBonus((LoginBonusManager)roots[0]), typeof(LoginBonusManager));
 		Resources.RegisterPrefab("UI/Common/PopupWeb", PopupWeb);
+		Resources.RegisterPrefab("UI/Common/PopupTutorialTips", PopupTutorialTips);
 	}
 
 	/// <summary>The web page popup (the rules, the menu's links, the news, the review page): its close
@@ -32,6 +33,18 @@ public static partial class Scenes
 		Webview web = popup.AddComponent<Webview>();
 		Wire(web, "Dismiss");
 		Wire(web, "GoBack", web.m_btnBack);
+	}
+
+	/// <summary>The tips window (party edit's and the smithy's tutorial) covers the screen in front of
+	/// it, and a touch turns its page (its OnClick). It opens at the top level, with its own UI root,
+	/// whose camera takes the touches.</summary>
+	static void PopupTutorialTips(GameObject popup)
+	{
+		popup.AddComponent<TutorialTipsWindowCommon>();
+		popup.AddComponent<UICamera>();
+		popup.AddComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 0f);
+		popup.AddComponent<UIWidget>().depth = 100;
+		popup.AddComponent<UIButton>();
 	}
 
 	/// <summary>The home base's banners: a plate a notice (its picture), in a row under a scroll view

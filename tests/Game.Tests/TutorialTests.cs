@@ -65,7 +65,12 @@ namespace Game.Tests
 			EquipTests.Tap("HomeManager/GotoEquipMixRoot");
 			Assert.Equal("鍛冶屋では装備を錬金して強くできます。", Text("PopupTutorialTips(Clone)/m_sText"));
 			Assert.Equal("1/3", Text("PopupTutorialTips(Clone)/m_sPage"));
-			for (int page = 0; page < 3; page++) Click("PopupTutorialTips(Clone)");
+			for (int page = 0; page < 3; page++)
+			{
+				Input.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));	// a touch on the window turns its page
+				RunUntil(() => !Input.HasPendingInput);
+			}
+			Assert.Null(UnityEngine.Object.FindObjectOfType<TutorialTipsWindowCommon>());
 			Assert.Equal(1, PlayerPrefs.GetInt("TUTORIAL_GOTO_MIX"));
 
 			// Back at Home the missions' tutorial: the user panel, the mission window's close, the map button.
