@@ -178,6 +178,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AServerPopupHoldsItsRequestWhileTheGameWaitsForThePlayer()
+		{
+			Home((7, 1600));
+			Whale();
+			Press("TradeEquipShopManager/Open");
+			Press("TradeEquipShopManager/m_sTable/00002/BuyPrio1");
+			Press("Button0");
+			Press("GachaEffectManager/m_goSkipObj/OnSkipAll");
+			Tap();
+			// A second piece of a limit of one: the server's refusal waits for the player, and the host with it.
+			Press("TradeEquipShopManager/m_sTable/00002/BuyPrio1");
+			Click("Button0");
+			RunUntil(() => !Program.Busy());
+			Assert.Equal("購入回数の上限に達しています", Text("Popup/m_sContent"));
+			Assert.True(NetworkManager.IsExec());
+			Press("Popup/m_sButtonGrid/Button0");
+			Assert.Equal(800, Held(7));
+		}
+
+		[Fact]
 		public void AnInAppPurchaseAsksTheBirthdayAndEndsUnpaid()
 		{
 			PlayerPrefs.DeleteKey("purchase_trying");
