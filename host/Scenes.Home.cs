@@ -1,7 +1,8 @@
 // The scene table's Home area: the launcher scene "Home" (LauncherManager with its buttons, badges,
 // user panel and mission window) and the screens it loads additively by EHomeType, each with the
 // menu (HomeManagerBase) that the launcher finds, closes and destroys, and the screen's manager
-// under it (the home base holds the banners); the login bonus that Home adds over itself.
+// under it (the home base holds the banners); the login bonus that Home adds over itself; the web
+// page popup and the tips window that open over any screen.
 using System;
 using UnityEngine;
 using EHomeType = LauncherManager.EHomeType;
@@ -21,6 +22,29 @@ public static partial class Scenes
 		foreach (EHomeType type in new[] { EHomeType.eGACHA, EHomeType.eCOMBINE, EHomeType.eLIST })
 			Menu(type.ToString().Substring(1), type, typeof(HomeManagerBase), null);
 		Application.RegisterScene("LoginBonus", roots => LoginBonus((LoginBonusManager)roots[0]), typeof(LoginBonusManager));
+		Resources.RegisterPrefab("UI/Common/PopupWeb", PopupWeb);
+		Resources.RegisterPrefab("UI/Common/PopupTutorialTips", PopupTutorialTips);
+	}
+
+	/// <summary>The web page popup (the rules, the menu's links, the news, the review page): its close
+	/// and the back button that shows when the page can go back.</summary>
+	static void PopupWeb(GameObject popup)
+	{
+		Webview web = popup.AddComponent<Webview>();
+		Wire(web, "Dismiss");
+		Wire(web, "GoBack", web.m_btnBack);
+	}
+
+	/// <summary>The tips window (party edit's and the smithy's tutorial) covers the screen in front of
+	/// it, and a touch turns its page (its OnClick). It opens at the top level, with its own UI root,
+	/// whose camera takes the touches.</summary>
+	static void PopupTutorialTips(GameObject popup)
+	{
+		popup.AddComponent<TutorialTipsWindowCommon>();
+		popup.AddComponent<UICamera>();
+		popup.AddComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 0f);
+		popup.AddComponent<UIWidget>().depth = 100;
+		popup.AddComponent<UIButton>();
 	}
 
 	/// <summary>The home base's banners: a plate a notice (its picture), in a row under a scroll view
@@ -61,9 +85,11 @@ public static partial class Scenes
 		FriendSearch search = friend.m_sFriendSearch;
 		UnityEngine.Object.DestroyImmediate(search.m_sInfo.gameObject);
 		search.m_sInfo = Part<FriendListItem>(search.transform, "m_sInfo");
+		// The found player's row is what the result's animation shows and hides: hidden until a search finds one.
+		Link(ref search.m_sResultItemAnim, search.m_sInfo.gameObject.AddComponent<AnimationController>());
+		search.m_sResultItemAnim.SetOutAnimEnd();
 		UIInput code = Child<UIInput>(search.transform, "code");
 		code.label = search.m_sCodeText;
-		code.defaultText = "フレンドコード";
 		code.value = string.Empty;
 		Wire(search, "Request", Child<UIButton>(search.m_sInfo.transform, "Request"));
 		Wire(search, "Cancel", Child<UIButton>(search.m_sInfo.transform, "Cancel"));
@@ -191,7 +217,8 @@ public static partial class Scenes
 		Link(ref ranking.m_sRewardWnd.m_sAchieve.m_goListItemPrefab, Prefab<RankingAchieveListItem>("RankingAchieveListItem"));
 	}
 
-	/// <summary>The prefab of a player's detail (friends, ranking): a slot a piece of equipment, and its
+	/// <summary>The prefab of a player's detail (friends, ranking): a slot a piece of equipment, the
+	/// attack and defence element tables, the one character model that the status shows, and its
 	/// close button, whose out animation ends in OnCloseEnd.</summary>
 	static void InfoFriend()
 	{
@@ -199,7 +226,10 @@ public static partial class Scenes
 		if (detail.m_sEquipList.m_asStatList.Length > 0) return;
 		detail.m_sEquipList.m_asStatList = new DetailFriendEquipInfo[6];
 		for (int i = 0; i < 6; i++) detail.m_sEquipList.m_asStatList[i] = Part<DetailFriendEquipInfo>(detail.m_sEquipList.transform, "slot" + i);
-		detail.m_sAnim.m_sOutEndMethod = "OnCloseEnd";
+		ElementTable(detail.m_sAtkElement);
+		ElementTable(detail.m_sDefkElement);
+		Link(ref detail.m_sModel, detail.m_sStatus.m_sModel);
+		detail.m_sAnim.SetOnEndMethod(detail.gameObject, "OnCloseEnd");
 		Wire(detail, "OnClose");
 	}
 

@@ -20,6 +20,7 @@ namespace Game.Tests
 			m_server.Player = p;
 			GameStateManager.UserID = 7;
 			GameStateManager.GUID = "device-guid";
+			GameStateManager.Ranking = null;	// the game starts anew: no ranking read yet
 			return p;
 		}
 
@@ -66,6 +67,9 @@ namespace Game.Tests
 			Settle();
 			Assert.Null(UnityEngine.Object.FindObjectOfType<LoginBonusManager>());
 			Assert.EndsWith("newsLogin", UnityEngine.Object.FindObjectOfType<Webview>().m_Url);
+			Click("PopupWeb(Clone)/Dismiss");
+			Settle();
+			Assert.Null(UnityEngine.Object.FindObjectOfType<Webview>());
 			Assert.True(Shown("LauncherManager/m_sUserInfoWindow/mission_list/m_sGrid/01_0000001"));
 			Assert.Equal("000000007", Text("LauncherManager/m_sUserInfoWindow/m_sFriendCode"));
 
@@ -186,13 +190,22 @@ namespace Game.Tests
 			Assert.Empty(p.Friends);
 			Assert.False(Shown(friend + "m_sName"));
 
-			// Found by the code typed in, and asked: the request is kept until the other answers.
-			Screen_.Input(screen + "m_sFriendSearch/m_sCodeText").value = "000900001";
+			// Nothing typed, nothing is searched and no row shows; found by the code typed in, and asked:
+			// the request is kept until the other answers, and the row goes (as it goes at a cancel).
 			Click(screen + "Search");
 			Settle();
-			Assert.Equal("旅の剣士", Text(screen + "m_sFriendSearch/m_sInfo/m_sName"));
-			Click(screen + "m_sFriendSearch/m_sInfo/Request");
-			Settle();
+			Assert.Equal(0, Calls("friend/Search"));
+			Assert.False(Shown(screen + "m_sFriendSearch/m_sInfo"));
+			Screen_.Input(screen + "m_sFriendSearch/m_sCodeText").value = "000900001";
+			foreach (string answer in new[] { "Cancel", "Request" })
+			{
+				Click(screen + "Search");
+				Settle();
+				Assert.Equal("旅の剣士", Text(screen + "m_sFriendSearch/m_sInfo/m_sName"));
+				Click(screen + "m_sFriendSearch/m_sInfo/" + answer);
+				Settle();
+				Assert.False(Shown(screen + "m_sFriendSearch/m_sInfo"));
+			}
 			Assert.Equal(PlayerState.REQUEST, p.Friends[PlayerState.SecondId]);
 
 			Click(screen + "OnClipboard");
@@ -237,6 +250,29 @@ namespace Game.Tests
 			Settle();
 			Assert.Equal(1, Calls("ranking/List"));	// the ranking on screen is not asked for again
 			Assert.False(Shown(screen + "m_sHistoryWnd"));
+		}
+
+		[Fact]
+		public void APlayersDetailOpensAndClosesFromAFriendsRowAndFromTheRanking()
+		{
+			PastTutorial();
+			AtHomeBase();
+			foreach (string[] way in new[]
+			{
+				new[] { "LauncherManager/btn_friend", "HomeManager/FriendManager/m_sRequestInfo.sGrid/m_sRequestInfo.goListItem(Clone)/OnDispDetail" },
+				new[] { "LauncherManager/btn_ranking", "HomeManager/RankingManager/list_top/m_sGrid/0000000000/OnDispDetail" },
+			})
+			{
+				Click(way[0]);
+				Settle();
+				Click(way[1]);
+				Settle();
+				Assert.Equal("旅の剣士", Text("InfoFriend(Clone)/m_sName"));
+				Click("InfoFriend(Clone)/OnClose");
+				Settle();
+				Assert.False(Shown("InfoFriend(Clone)"));
+			}
+			Assert.Empty(Player.Exceptions);
 		}
 
 		[Fact]
