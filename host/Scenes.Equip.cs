@@ -1,10 +1,9 @@
 // The scene table's party and equipment area: party edit, the equipment screen and its character
 // choice, the smithy (its root, the mix, the evolution, the creator, the sale), the material list and
 // sale, the modifier stones' list and sale. Each is a screen of Home: its menu (the HomeManagerBase
-// the launcher finds, closes and
-// destroys) with the screen's managers under it, loaded over Home or, where the code asks for it, as
-// a scene of its own. What the scenes would hold beside the blank placeholders: the managers' links,
-// the fixed-size arrays, the list rows' templates and the buttons.
+// the launcher finds, closes and destroys) with the screen's managers under it, loaded over Home or,
+// where the code asks for it, as a scene of its own. What the scenes would hold beside the blank
+// placeholders: the managers' links, the fixed-size arrays, the list rows' templates and the buttons.
 using System;
 using System.Linq;
 using UnityEngine;
