@@ -26,6 +26,9 @@ namespace Game.Tests
 			Resources.folder = data;
 			GameDefine.DefaultPath = GameDefine.APIPath = m_server.ApiUrl;
 			MasterData.IsLoad = false;
+			// A fresh program's quest mode: a scenario replayed in an earlier test leaves memory mode,
+			// in which a quest's start keeps the replay's scene to go back to.
+			typeof(QuestManager).GetField("m_eMode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, QuestManager.EMode.eNORMAL);
 			Application.OnLevelLoad = (name, additive) => m_scenes.Add(name);
 			Scenes.Register();
 		}
