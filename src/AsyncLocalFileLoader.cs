@@ -47,7 +47,7 @@ public class AsyncLocalFileLoader : MonoBehaviour
 		lock( m_vJob )
 		{
 			done.AddRange( m_vJob.FindAll( x => x.m_task.IsCompleted ) );
-			m_vJob.RemoveAll( x => x.m_task.IsCompleted );
+			m_vJob.RemoveAll( done.Contains );	// those taken only: a read may end between the two
 		}
 
 		foreach( Job job in done )

@@ -190,6 +190,7 @@ namespace Game.Tests
 			// A second piece of a limit of one: the server's refusal waits for the player, and the host with it.
 			Press("TradeEquipShopManager/m_sTable/00002/BuyPrio1");
 			Click("Button0");
+			Frames(1);	// as the host, a frame before the first look: the confirmation goes at its end
 			RunUntil(() => !Program.Busy());
 			Assert.Equal("購入回数の上限に達しています", Text("Popup/m_sContent"));
 			Assert.True(NetworkManager.IsExec());
