@@ -22,7 +22,6 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Action<GameObject>> s_prefabs = new Dictionary<string, Action<GameObject>>();
-		static readonly HashSet<string> s_wholePrefabs = new HashSet<string>();
 
 		/// <summary>What a prefab holds beyond blank placeholders (its parts and what they are set to), by
 		/// the asset's name: the host's scene table registers it, and each load of that asset runs build
@@ -30,8 +29,7 @@ namespace UnityEngine
 		/// others: GetComponent on it (a script's test of what a touched object is) adds no blank one.</summary>
 		public static void RegisterPrefab(string name, Action<GameObject> build, bool whole = false)
 		{
-			s_prefabs[name] = build;
-			if (whole) s_wholePrefabs.Add(name);
+			s_prefabs[name] = whole ? go => { build(go); go.m_whole = true; } : build;
 		}
 
 		/// <summary>A part of a scene or prefab: a blank child object with a T whose unset references get
@@ -68,7 +66,6 @@ namespace UnityEngine
 				go.m_placeholderDepth = 0;
 				Action<GameObject> build;
 				if (s_prefabs.TryGetValue(path, out build)) build(go);
-				go.m_whole = s_wholePrefabs.Contains(path);
 				if (type == typeof(Object) || type == typeof(GameObject)) return go;
 				return type == typeof(Transform) ? (Object)go.transform : go.AddComponent(type);
 			}
