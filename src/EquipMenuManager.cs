@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -398,12 +399,13 @@ public class EquipMenuManager : MonoBehaviour
 
 	public void OnPressBack()
 	{
-		// Tells the next screen that it was reached by leaving the equip screen.
-		PartyEditManager.GotoEquip = true;
-
 		// When a LauncherManager is in the scene it handles going back; otherwise this screen runs
 		// its own out animations and scene change.
 		LauncherManager launcher = FindObjectOfType<LauncherManager>();
+
+		// Tells party edit, when it is the screen gone back to, that it was reached by leaving the
+		// equip screen (the menu's character choice is no return to it).
+		PartyEditManager.GotoEquip = null == launcher || LauncherManager.m_vPrevScene.LastOrDefault() == LauncherManager.EHomeType.ePARTYEDIT;
 		if( null != launcher )
 		{
 			launcher.PrevScene();

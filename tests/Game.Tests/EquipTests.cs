@@ -189,6 +189,18 @@ namespace Game.Tests
 			Assert.Equal("スラッシュ", Text(Menu + "m_sSkillInfo/m_sSkillName"));
 		}
 
+		[Fact]
+		public void PartyEditAfterTheCharacterChoicesEquipmentOpensAFreshCopyOfTheParties()
+		{
+			PartyEditManager.FriendPosiList = null;	// a restarted program: no party edit opened yet
+			Open("LauncherManager/btn_menu", "HomeManager/GotoEquipCharaSelect", Hero, Menu + "OnExit", "LauncherManager/btn_home", "LauncherManager/btn_bazar");
+			Assert.Equal("主人公", Text(Party1 + "unit[4]/m_goInfoRoot/m_goCharaRoot/m_sName"));
+			Assert.NotSame(GameStateManager.Party, PartyEditManager.EditParty);
+			Tap(Edit + "ExitConfirm");
+			Assert.Equal(LauncherManager.EHomeType.eHOMEBASE, LauncherManager.m_eScene);
+			Assert.DoesNotContain(Player.Exceptions, e => e.StackTrace.Contains("PartyEdit"));
+		}
+
 		void ChooseWeapon(int row, string part = "MAIN_WEAPON")
 		{
 			Tap(Menu + "m_status/types/" + part + "/OnTap");
