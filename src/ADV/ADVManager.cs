@@ -235,9 +235,10 @@ namespace ADV{
 			Vector3 posi = GetBasePosi( posType );
 			// The slot already holding this character is reused, otherwise the first inactive
 			// slot. If all slots are active with other characters, nothing is shown.
+			Live2DChara exist = GetCharacter( chID );
 			for ( int i=0; i<m_sLocSprites.Length; ++i){
-				if ( chID == m_sLocSprites[ i ].CharaID
-				||   false == m_sLocSprites[ i ].IsActive ){
+				if ( ( null != exist && exist == m_sLocSprites[ i ] )
+				||   ( null == exist && false == m_sLocSprites[ i ].IsActive ) ){
 					m_sLocSprites[ i ].SetModel( model );
 					m_sLocSprites[ i ].Fade( 1f, fadeTime );
 					// Unlike the model ID overload, this passes true as the second argument of
@@ -266,9 +267,10 @@ namespace ADV{
 			// モデルIDで配置するので
 			Live2DCharaModel model = GetModel( chID, modelID );
 			Vector3 posi = GetBasePosi( posType );
+			Live2DChara exist = GetCharacter( chID );
 			for ( int i=0; i<m_sLocSprites.Length; ++i){
-				if ( chID == m_sLocSprites[ i ].CharaID
-				|| false == m_sLocSprites[ i ].IsActive ){
+				if ( ( null != exist && exist == m_sLocSprites[ i ] )
+				||   ( null == exist && false == m_sLocSprites[ i ].IsActive ) ){
 					m_sLocSprites[ i ].SetModel( model );
 					m_sLocSprites[ i ].Fade( 1f, fadeTime );
 					m_sLocSprites[ i ].SetEmotion( emo );
