@@ -21,6 +21,7 @@ namespace ADV{
 				ta.to = 0f;
 				ta.from = 1f;
 				ta.duration = fade;
+				ta.ResetToBeginning();
 				ta.PlayForward();
 				ta.AddOnFinished( new EventDelegate( this, "Finish" ) );
 				ta.enabled = true;
@@ -42,6 +43,7 @@ namespace ADV{
 				ta.to = 1f;
 				ta.from = 0f;
 				ta.duration = fade;
+				ta.ResetToBeginning();
 				ta.PlayForward();
 				ta.AddOnFinished( new EventDelegate( del, method ) );
 				ta.enabled = true;
