@@ -201,8 +201,11 @@ namespace ADV
 			SetHighlight(true);
 			m_sRenderCamera.gameObject.SetActive(enable);
 			m_sRenderTexture.gameObject.SetActive(enable);
-			// Throws when no model is set, since it is used without a null check.
-			m_sModel.gameObject.SetActive(enable);
+			// Skipped when no model is set.
+			if( null != m_sModel )
+			{
+				m_sModel.gameObject.SetActive(enable);
+			}
 
 		}
 
