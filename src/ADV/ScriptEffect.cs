@@ -38,7 +38,8 @@ namespace ADV
 			if(!string.IsNullOrEmpty(param[(int)EParam.eEFF_ID])){
 				int.TryParse(param[(int)EParam.eEFF_ID], out m_iEffectID);
 			} else {
-				// With no effect ID the command returns without ending and stays active.
+				// With no effect ID the command ends at once without spawning anything.
+				End();
 				return;
 			}
 
