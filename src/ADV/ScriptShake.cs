@@ -44,8 +44,8 @@ namespace ADV
 
 				for( int ii = 0; ii < 3; ++ii )
 				{
-					// Assumes all three character slots return an object.
-					if( Manager.GetCharacterFromIndex(ii).IsActive )
+					// Skips any character slot that returns no object.
+					if( Manager.GetCharacterFromIndex(ii) != null && Manager.GetCharacterFromIndex(ii).IsActive )
 					{
 	                    ShakeObject shake_cha = Manager.GetCharacterFromIndex(ii).Tex.gameObject.AddMissingComponent<ShakeObject>();
 	                    shake_cha.Init( -5.0f, 5.0f, Manager.GetCharacterFromIndex(ii).Tex.gameObject.transform, m_fTime );
