@@ -21,7 +21,7 @@ public class APIBattleGiveup : APIBase
     public APIBattleGiveup() : base() { }
 
     /// <summary>
-    /// The use argument is accepted but never stored, so use is always sent as null.
+    /// Stores the progress, party, friend and consumed-item details to be sent.
     /// </summary>
     public void Init(int cn, int no, int party, FavParamList fav = null, UseInfo use = null, int clearTime = 0, int wave = 0)
     {
@@ -30,6 +30,7 @@ public class APIBattleGiveup : APIBase
         m_sInfo.party_no = party;
         m_sInfo.clear_time = clearTime;
         m_sInfo.wave_no = wave;
+        m_sInfo.use = use;
         if (fav != null)
         {
             m_sInfo.friendly = fav.friendly;
