@@ -93,19 +93,27 @@ public class AddColor : MonoBehaviour
 		if( false == m_isFade ){ return; }
 
 		// When a fade completes, the direction flips and Play restarts it, so it keeps going back
-		// and forth until the component is destroyed.
+		// and forth until the component is destroyed, unless auto-destroy is set.
 		float	normalizeTime = (Time.time-m_time)/m_localFadeTime;
 
 		if( 1.0f <= normalizeTime )
 		{
-			normalizeTime = 0.0f;
-
-			if( m_fade == EFadeType.eFADE_IN )
-				m_fade = EFadeType.eFADE_OUT;
+			if( m_autoDestroy )
+			{
+				normalizeTime = 1.0f;
+				m_isFade = false;
+			}
 			else
-				m_fade = EFadeType.eFADE_IN;
+			{
+				normalizeTime = 0.0f;
 
-			Play();
+				if( m_fade == EFadeType.eFADE_IN )
+					m_fade = EFadeType.eFADE_OUT;
+				else
+					m_fade = EFadeType.eFADE_IN;
+
+				Play();
+			}
 		}
 	
 		foreach (EntityAddColor entity in m_entityList)
