@@ -15,6 +15,8 @@ public class ArmorClassIconSet : MonoBehaviour
 
 	private Master.CharaInfo m_chara = new Master.CharaInfo();
 
+	private int[] m_shownTypes = new int[0];
+
 	public void Init(Master.CharaInfo chara)
 	{
 		m_chara = chara;
@@ -27,6 +29,7 @@ public class ArmorClassIconSet : MonoBehaviour
 		// surviving type, not equip[i].
 		int[] array = (from x in chara.equip.Select((Master.WeaponType x) => MasterData.Equip.FindType(x.type)).Where((Master.EquipType x) => x != null && x.category == 1)
 			select x.type).ToArray();
+		m_shownTypes = array;
 		if (array.Length > 0)
 		{
 			base.gameObject.SetActive(true);
@@ -60,11 +63,11 @@ public class ArmorClassIconSet : MonoBehaviour
 		{
 			if (m_equipTypeIcons[i].m_select != null)
 			{
-				// Compares against the unfiltered equip list by slot index; slots past its length
+				// Compares against the filtered type list shown by Init, by slot index; slots past its length
 				// or with type 0 keep their current highlight.
-				if (i < m_chara.equip.Length && m_chara.equip[i].type > 0)
+				if (i < m_shownTypes.Length && m_shownTypes[i] > 0)
 				{
-					if (type == m_chara.equip[i].type)
+					if (type == m_shownTypes[i])
 					{
 						m_equipTypeIcons[i].m_select.gameObject.SetActive(value: true);
 					}
