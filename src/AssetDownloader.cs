@@ -356,7 +356,7 @@ public class AssetDownloaderEx : AssetDownloader {
 
         // ダウンロード失敗
         if (info.result != EDownloadResult.eNONE || m_eResult != EDownloadResult.eNONE) {
-            this.SetResult(info.result);
+            this.SetResult(info.result != EDownloadResult.eNONE ? info.result : m_eResult);
             this.m_bExec = false;
             yield break;
         }
