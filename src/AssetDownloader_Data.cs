@@ -58,8 +58,8 @@ public class AssetDownloader_Data : AssetDownloader
 						GameStateManager.RawAssetVersionList[data.path] = data;
 					}
 				}
-				// Any result other than eNONE ends this pass without setting eSUCCESS.
-				if (m_eResult != EDownloadResult.eNONE)
+				// Any result other than eNONE or eSUCCESS ends this pass without setting eSUCCESS.
+				if (m_eResult != EDownloadResult.eNONE && m_eResult != EDownloadResult.eSUCCESS)
 				{
 					yield break;
 				}
