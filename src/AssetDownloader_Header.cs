@@ -71,12 +71,27 @@ public class AssetDownloader_Header : AssetDownloader {
 #endregion
 
 			// データが取得できた
-			string str = FileManager.LoadFromBytes ( w.bytes, String.Empty );
-			Debug.Log ( str );
-			w.Dispose();
+			bool parsed = false;
+			try
+			{
+				string str = FileManager.LoadFromBytes ( w.bytes, String.Empty );
+				Debug.Log ( str );
+				w.Dispose();
 
-			// ロード完了
-			GameStateManager.VersionHeaderData = JsonMapper.ToObject<VersionHeaderList> ( str );
+				// ロード完了
+				GameStateManager.VersionHeaderData = JsonMapper.ToObject<VersionHeaderList> ( str );
+				parsed = true;
+			}
+			catch ( Exception e )
+			{
+				Debug.Log ( headerPath + "\r\nヘッダの読み込みに失敗\r\n" + e.Message );
+			}
+			if ( !parsed )
+			{
+				m_sError = "サーバに接続できませんでした\r\n通信環境のいいところなどで再度お試しください";
+				SetResult( EDownloadResult.eFAILED );
+				yield break;
+			}
 
 			// ダウンロード完了
 			m_iCompleteNum = m_iFileNum;
