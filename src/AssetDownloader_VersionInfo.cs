@@ -57,7 +57,9 @@ public class AssetDownloader_VersionInfo : MonoBehaviour {
 	{
 		// 各アセットの更新チェック処理を登録する
 		// 最初に全て初期化。今までのデータは破棄
+		int iRetry = m_iRetry;
 		Reset();
+		m_iRetry = iRetry;
 
 		// ヘッダ＆バージョンファイル
 		m_vLoader.Add( gameObject.AddComponent<AssetDownloader_Header>() );
@@ -109,6 +111,7 @@ public class AssetDownloader_VersionInfo : MonoBehaviour {
 				{
 					// 前のダウンロードが失敗したのでもう一回
 					m_vLoader[0].DownloadStart();
+					m_iRetry++;
 				}
 				break;
 			case EDownloadResult.eNOTFOUND:		// ファイルが見つからない
@@ -214,6 +217,7 @@ public class AssetDownloader_VersionInfo : MonoBehaviour {
 		// ignored.
 		if ( Instance.m_bEnd )
 		{
+			Instance.m_iRetry = 0;
 			Instance.DownloadStart();
 		}
 	}
