@@ -106,7 +106,7 @@ public class AssistSelectItem : MonoBehaviour
 				m_sWeponType.spriteName = GameStateManager.GetWeaponSpriteName(info.chara.equip.wpn_m.cn);
 				m_sWeponType.gameObject.SetActive (true);
 			}
-		} else {
+		} else if (null != charaMaster) {
 			equipMaster = MasterData.Equip.Find((int)charaMaster.naked.wpn_m);
 			m_sWeponType.spriteName = GameStateManager.GetWeaponSpriteName((int)charaMaster.naked.wpn_m);
 			m_sWeponType.gameObject.SetActive (true);
@@ -114,7 +114,9 @@ public class AssistSelectItem : MonoBehaviour
 
 
 		//属性
-		m_sElement.Init (equipMaster.affe);
+		if (null != equipMaster) {
+			m_sElement.Init (equipMaster.affe);
+		}
 
 		m_sMapIcon.gameObject.SetActive (false);
 		m_sMapName.gameObject.SetActive (false);
