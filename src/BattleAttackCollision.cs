@@ -9,11 +9,11 @@ public class BattleAttackCollision : MonoBehaviour {
   
   void LateUpdate()
   {
-    // The hit is only active for the one frame after 0.05 s has passed; the next LateUpdate
-    // destroys the object.
+    // The hit is only active for the one physics step after 0.05 s has passed; the LateUpdate
+    // after that step destroys the object.
     m_attackFrame += Time.deltaTime;
 
-    if(m_hitEnable == true)
+    if(m_bHit == true)
     {
       Destroy(gameObject);
     }
@@ -21,6 +21,14 @@ public class BattleAttackCollision : MonoBehaviour {
     {
       m_hitEnable = true;
     }
+  }
+
+  void FixedUpdate()
+  {
+    if (m_bHit == true)
+      m_hitEnable = false;
+    else if (m_hitEnable == true)
+      m_bHit = true;
   }
 
   public void OnTriggerStay(Collider other)
