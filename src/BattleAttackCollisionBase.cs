@@ -32,6 +32,7 @@ public class BattleAttackCollisionBase : MonoBehaviour
         // calls lands.
         if (m_hitEnable == true)
         {
+            this.gameObject.SetActive(false);
             Destroy(this.gameObject);
         }
         else
