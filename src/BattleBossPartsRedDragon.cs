@@ -33,9 +33,9 @@ public class BattleBossPartsRedDragon : BattleEnemy
 		BattleEleDamageNumber.Spawn( this.gameObject, -damage, critical );
 		if( m_lifeGauge )
 		{
-			m_lifeGauge.Add( -info.damage );
+			m_lifeGauge.Add( -damage );
 		}
-		m_param.m_hp -= info.damage;
+		m_param.m_hp -= damage;
 		if( m_param.m_hp <= 0 )
 		{
 			if( m_partId == 0 )
@@ -56,7 +56,10 @@ public class BattleBossPartsRedDragon : BattleEnemy
 			info2.forward_no = m_partId + 1;
 			m_battleMain.m_drop.Add( info2 );
 
-			m_targetObj.SetActive( false );
+			if( m_targetObj != null )
+			{
+				m_targetObj.SetActive( false );
+			}
 			m_collider.enabled = false;
 			SetSearchEnable(false);
 			m_lifeGauge.gameObject.SetActive( false );
