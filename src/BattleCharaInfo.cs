@@ -99,6 +99,9 @@ public class BattleCharaInfo : MonoBehaviour
 				// remains.
 				m_tmpSkill = m_targetSkill;
 				m_move = false;
+				int skillPos = (int)(m_tmpSkill / 100.0f);
+				m_skillChargeCount.text = skillPos.ToString ();
+				m_skillChargeCount.gameObject.SetActive (skillPos >= 1);
 			}
 			// The red fill shows only the remainder within the current charge, so 250 shows as
 			// 0.5.
