@@ -36,6 +36,7 @@ public class BattleCurtain : MonoBehaviour
 	/// </summary>
 	void OnDestroy()
 	{
+		if (m_defAtlas != null) m_defAtlas.replacement = null;
 		m_curtainSprite.atlas = m_defAtlas;
 	}
 
