@@ -656,20 +656,22 @@ public class BattleDownload : MonoBehaviour
         //サポートキャラ.
         if (0 < QuestManager.AssistID)
         {
-            // Unlike SetCharaInfo and LoadSkillEffect, this does not check for null, so an
-            // AssistID missing from AssistList throws here. LoadCharaMotion has the same
-            // assumption.
+            // Like SetCharaInfo and LoadSkillEffect, an AssistID missing from AssistList is
+            // skipped here. LoadCharaMotion does the same.
             AssistCandidateUserInfo target = QuestManager.AssistList.Find(x => x.user.id == QuestManager.AssistID);
-            InventoryEquipInfo[] equip = new InventoryEquipInfo[]
-                {
-                    new InventoryEquipInfo(target.chara.equip.wpn_m),
-                    new InventoryEquipInfo(target.chara.equip.wpn_s),
-                    new InventoryEquipInfo(target.chara.equip.head),
-                    new InventoryEquipInfo(target.chara.equip.body),
-                    new InventoryEquipInfo(target.chara.equip.acce1),
-                    new InventoryEquipInfo(target.chara.equip.acce2),
-                };
-            LoadCharaModel(target.chara.cn, equip);
+            if (target != null)
+            {
+                InventoryEquipInfo[] equip = new InventoryEquipInfo[]
+                    {
+                        new InventoryEquipInfo(target.chara.equip.wpn_m),
+                        new InventoryEquipInfo(target.chara.equip.wpn_s),
+                        new InventoryEquipInfo(target.chara.equip.head),
+                        new InventoryEquipInfo(target.chara.equip.body),
+                        new InventoryEquipInfo(target.chara.equip.acce1),
+                        new InventoryEquipInfo(target.chara.equip.acce2),
+                    };
+                LoadCharaModel(target.chara.cn, equip);
+            }
         }
 
 
@@ -1175,8 +1177,11 @@ public class BattleDownload : MonoBehaviour
         if (0 < QuestManager.AssistID)
         {
             AssistCandidateUserInfo target = QuestManager.AssistList.Find(x => x.user.id == QuestManager.AssistID);
-            InventoryEquipInfo info = new InventoryEquipInfo(target.chara.equip.wpn_m);
-            LoadCharaBaseMotion(target.chara.cn, info);
+            if (target != null)
+            {
+                InventoryEquipInfo info = new InventoryEquipInfo(target.chara.equip.wpn_m);
+                LoadCharaBaseMotion(target.chara.cn, info);
+            }
         }
 
         if (QuestManager.Battle.type == (int)EBattleType.eTUTORIAL_3 ||
