@@ -9,8 +9,8 @@ public class BattleEleDamageNumber : MonoBehaviour
 	
 	private static readonly float[] scDispSize = {
 	1.0f,
+	1.0f,
 	1.0f*0.8f,
-	1.0f*0.6f,
 	1.0f*0.6f,
 	};
 	private static readonly string[] scElementPrefix = {
