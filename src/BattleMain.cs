@@ -458,19 +458,18 @@ public class BattleMain : MonoBehaviour
 				if (QuestManager.AssistID > 0)
 				{
 					AssistCandidateUserInfo info = QuestManager.AssistList.Find( x => x.user.id == QuestManager.AssistID);
+					// The icon and name are set only when the AssistID is found in AssistList.
 					if (info != null)
 					{
 						m_charaInfo[4].SetFriendIcon( (EAssistType)info.type );
+						player.SetCharaName( info.user.name );
 					}
-					// info is dereferenced here even when the null check above failed, so an
-					// AssistID missing from AssistList throws.
-					player.SetCharaName( info.user.name );
 					
 					GameObject obj;
 					// Type 3 and helpers with correlation other than 1 get the guest plate. Only
 					// correlation 1 gets the friend plate and passes its chara id to the start
 					// curtain.
-					if (info.type == 3) //ゲスト
+					if (info == null || info.type == 3) //ゲスト
 					{
 						obj = Instantiate (Resources.Load ("Battle/btl_up_guest_set")) as GameObject;
 					}
@@ -1572,8 +1571,8 @@ public class BattleMain : MonoBehaviour
 		//長押し開始
 		
 		GameObject obj = gesture.Selection;
-		// gesture.Selection is not null-checked here, so a long press on empty space throws.
-		if ( obj.CompareTag("BattleChara") )
+		// A long press on empty space has no selection and starts no flick input.
+		if ( obj && obj.CompareTag("BattleChara") )
 		{
 			BattlePlayer chara = obj.GetComponent<BattlePlayer>();
 			
@@ -1763,10 +1762,8 @@ public class BattleMain : MonoBehaviour
 						
 						basePos.y += 0.25f; //目線
 
-						// The finger is looked up with m_dragFingerIndex as an index into
-						// gesture.Fingers, which assumes the finger index matches its position in
-						// the list.
-						Ray ray = Camera.main.ScreenPointToRay(gesture.Fingers[m_dragFingerIndex].Position);
+						// The position comes from the finger that started the drag.
+						Ray ray = Camera.main.ScreenPointToRay(finger.Position);
 			            float t = -(ray.origin.z - basePos.z) / ray.direction.z;
 	
 						UpdateTargetLine( basePos, ray.GetPoint(t) );
@@ -1914,7 +1911,7 @@ public class BattleMain : MonoBehaviour
 							if ( onChara )
 							{
 								BattlePlayer onPlayer = onChara.GetComponent<BattlePlayer>();
-								if (onPlayer.IsActionPossible())
+								if (onPlayer && onPlayer.IsActionPossible())
 								{
 									onChara.SetMoveToGround( onGround );
 								}
