@@ -16,8 +16,9 @@ public class BattleModelShake : MonoBehaviour
 
     public void SetShake(float time)
     {
-        m_model.transform.localPosition = Vector3.zero;
         m_model = gameObject;
+        if (!m_bShake)
+            m_defPos = m_model.transform.localPosition;
         m_bShake = true;
         m_currentTime = 0.0f;
         m_shakeTime = time;
