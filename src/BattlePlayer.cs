@@ -2576,22 +2576,22 @@ public class BattlePlayer : BattleCharacter
 		
 		switch( terms ) {
 		
-		case ETermsAbility.eENEMY_STATE_PARALYSIS:
+		case ETermsAbility.eMY_STATE_PARALYSIS:
 			if ( IsAilementStatus( EStatusAilment.ePARALYSIS ) ) {
 				ret = true;
 			}
 			break;
-		case ETermsAbility.eENEMY_STATE_BURN:
+		case ETermsAbility.eMY_STATE_BURN:
 			if ( IsAilementStatus( EStatusAilment.eBURN ) ) {
 				ret = true;
 			}
 			break;
-		case ETermsAbility.eENEMY_STATE_POISON:
+		case ETermsAbility.eMY_STATE_POISON:
 			if ( IsAilementStatus( EStatusAilment.ePOISON ) ) {
 				ret = true;
 			}
 			break;
-		case ETermsAbility.eENEMY_STATE_DARKNESS:
+		case ETermsAbility.eMY_STATE_DARKNESS:
 			if ( IsAilementStatus( EStatusAilment.eDARKNESS ) ) {
 				ret = true;
 			}
@@ -3246,8 +3246,8 @@ public class BattlePlayer : BattleCharacter
 	// 効果：一定確率で攻撃回避
 	public bool AbilityEffectAvoid( BattleCharacter enemy )
 	{
-		// Avoid rates are added as fractions. The int cast then makes any total below 1.0 equal 0,
-		// and it is compared with a percent roll from 0 to 99.
+		// Avoid rates are added as fractions, turned into whole percent, and compared with a
+		// percent roll from 0 to 99.
 		bool result = false;
 		float rate = 0f;
 		
@@ -3258,7 +3258,7 @@ public class BattlePlayer : BattleCharacter
 		}
 		
 		int random = Random.Range(0, 100);
-		if(random < (int)rate){
+		if(random < (int)(rate * 100.0f)){
 			result = true;	
 		}
 		
@@ -3300,8 +3300,8 @@ public class BattlePlayer : BattleCharacter
 		
 		foreach(Master.BattleAbilityInfo i in m_param.m_equipAbility){
 			if ( i.GetEffect() == EEffectAbility.eHEAL_UP && IsCheckAtkAbilityStatus( i, null, null ) ) {
-				// This adds percentage points to a base of 1, so a power of 500 gives 6.
-				ret += ( (float)i.GetPower() / 10000.0f ) * 100.0f;
+				// This adds the power as a fraction to a base of 1, so a power of 500 gives 1.05.
+				ret += ( (float)i.GetPower() / 10000.0f );
 			}
 		}
 		
