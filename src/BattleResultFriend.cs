@@ -88,7 +88,7 @@ public class BattleResultFriend : MonoBehaviour
 			weaponBaseElement = mainWep.GetElement (EElementPriority.eMAIN, EParamType.eATK);
 		}
 
-		string weaponPath = GameStateManager.GetWeaponSpriteName (mainWep.cn);
+		string weaponPath = (mainWep != null) ? GameStateManager.GetWeaponSpriteName (mainWep.cn) : string.Empty;
 		string elementPath = UIDefine.GetElementIconName (weaponBaseElement);
 		string mapPath = string.Empty;
 		string mapName = "なし";
@@ -111,7 +111,10 @@ public class BattleResultFriend : MonoBehaviour
 				}
 			}
 		}
-		m_sNatureIcon.Init (mainWep.affe);
+		if (mainWep != null)
+		{
+			m_sNatureIcon.Init (mainWep.affe);
+		}
 
 		//パラメータを初期化
 		int hp = lvInfo.hp;
