@@ -102,7 +102,7 @@ public class BattleResultRank : BattleResultBase
 
 		if (GameStateManager.ResData != null)
 		{
-			InitRankParam (GameStateManager.User.status.rank_exp, 1);
+			InitRankParam (GameStateManager.User.status.rank_exp, getPoint);
 		}
 	}
 
