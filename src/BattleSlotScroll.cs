@@ -41,8 +41,10 @@ public class BattleSlotScroll : MonoBehaviour {
 			break;
 		case EStep.eEXEC:
 			// Dividing by timeScale keeps the spin speed the same in real time when the game is
-			// slowed or sped up; a timeScale of zero would divide by zero.
-			m_scroll.Scroll( 60 * Time.deltaTime * m_speed / Time.timeScale );
+			// slowed or sped up; while timeScale is zero the reel does not move.
+			if( Time.timeScale > 0.0f ) {
+				m_scroll.Scroll( 60 * Time.deltaTime * m_speed / Time.timeScale );
+			}
 
 			break;
 		case EStep.eSTOP:
