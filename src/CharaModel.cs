@@ -1274,7 +1274,11 @@ public class CharaModel : MonoBehaviour {
                 foreach( Material mat in materials ) {
                     // Materials are looked up by the instances from Renderer.materials, matching
                     // those added in RegistMaterial.
-                    m_material.Remove( mat );
+                    int idx = m_material.IndexOf( mat );
+                    if( idx >= 0 ) {
+                        m_material.RemoveAt( idx );
+                        m_textureList.RemoveAt( idx );
+                    }
                 }
             }
         }
