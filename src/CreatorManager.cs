@@ -97,6 +97,7 @@ public class CreatorManager : MonoBehaviour
 		m_selectEquip = icon.GetEquip();
 		m_status.SetEquip(m_selectEquip);
 		// The plan list is rebuilt for this equip type, so the old plan and its cost are cleared.
+		SetSelectIcon(null);
 		m_palnWindow.EquipType = (EEquipType)m_selectEquip.m_masterData.type;
 		m_palnWindow.CreateItemList();
 		ChangePlanWindow();
