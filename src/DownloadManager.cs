@@ -488,13 +488,14 @@ public class DownloadManager : MonoBehaviour {
 		}
 		else
 		{
-			// Without a user id the create request is sent here, then the Create step sends a
-			// second one after resetting state.
+			// Without a user id the create request is sent here, and the Create step only waits
+			// for it to finish.
 			PlayerPrefs.DeleteAll();
 			GameStateManager.UserID	= 0;
 			GameStateManager.GUID									= Util.ToMD5HashString( SystemInfo.deviceUniqueIdentifier + DateTime.Now.ToString() );
 			NetworkManager.UserCreate( new APIResult( this.ReceiveUserData ) );
 			this.SetStep( EStep.eCREATE );
+			m_iSubstep ++;
 		}
 	}
 }
