@@ -173,9 +173,9 @@ public class EnemyModel : MonoBehaviour
 
 		// すでに読み込み済みならそのままアタッチするが
 		// そうでないときは読み込んでおいてあとで使えるようにしておく
-		if( AssetBundleManager.IsLoad(path) ){
-			// An already loaded bundle is attached at once, so it never waits in LoadUpdate and
-			// its list entry is removed inside Attach.
+		if( m_loadList.Count == 1 && AssetBundleManager.IsLoad(path) ){
+			// An already loaded bundle with no other part queued is attached at once, so it never
+			// waits in LoadUpdate and its list entry is removed inside Attach.
 			Attach(info);
 		}else{
 			// Setting m_loaded to false makes LoadUpdate run again and keeps the model hidden
