@@ -77,7 +77,7 @@ public class EquipDictionary : MonoBehaviour
 
 				if (false == aTypeList.Contains(rInfo.family_cn))
 				{
-					aTypeList.Add(rInfo.cn);
+					aTypeList.Add(rInfo.family_cn);
 				}
 			}
 			iAllEquipNum = aTypeList.Count;
@@ -91,7 +91,7 @@ public class EquipDictionary : MonoBehaviour
 				if (GameUtil.IsExpEquipType((EEquipType)rM.type)) continue;		// 経験値用装備は除く
 				if (false == aTypeList.Contains(rM.family_cn))
 				{
-					aTypeList.Add(rM.cn);
+					aTypeList.Add(rM.family_cn);
 					++iHaveKind;
 				}
 			}
@@ -179,7 +179,7 @@ public class EquipDictionary : MonoBehaviour
 			if (siENABLE_CARD_LIMIT <= rM.family_cn) continue;
 
 			if (aCnList.Contains(rM.family_cn)) continue;
-			aCnList.Add(rM.cn);
+			aCnList.Add(rM.family_cn);
 			++iShow;
 
 			GameObject goObj = null;
