@@ -103,8 +103,8 @@ public class EquipEvolMaterial : MonoBehaviour
 
   private void OnAddMaterial( int[] selItem )
   {
-    // Assumes visible entries come first in the pool, so the added items go into the slots after
-    // them.
+    // Added items go into hidden slots of the pool, searched from as many entries in as are
+    // visible.
     int itemIndex = 0;
     foreach( EquipEvolMaterialListItem mat in m_materials )
     {
@@ -117,6 +117,10 @@ public class EquipEvolMaterial : MonoBehaviour
     foreach( int id in selItem )
     {
       EquipEvolMaterialListItem mat = null;
+      while( itemIndex < m_materials.Count && m_materials[itemIndex].gameObject.activeSelf )
+      {
+        itemIndex++;
+      }
       if( itemIndex < m_materials.Count )
       {
         mat = m_materials[itemIndex++];
