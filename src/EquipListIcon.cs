@@ -141,9 +141,13 @@ public class EquipListIcon : PageIconBase
         }
         // Reloads the item by ID because the old UserEquipItem may be stale after the detail
         // window. Find may return null if the item no longer exists.
-        m_info.m_equip = UserEquipItem.Find(GetID());
-        // custody greater than 0 means protected.
-        m_icon.SetCustody((0 < m_info.m_equip.m_userData.custody));
+        var equip = UserEquipItem.Find(GetID());
+        if (equip != null)
+        {
+            m_info.m_equip = equip;
+            // custody greater than 0 means protected.
+            m_icon.SetCustody((0 < m_info.m_equip.m_userData.custody));
+        }
         if(m_changeDelegate != null)
             m_changeDelegate(m_info);
         yield break;
