@@ -95,8 +95,8 @@ public class EquipMenuChoiceEquip : MonoBehaviour {
 			item.gameObject.SetActive( false );
 		}
 		
-		// Indexes without the length check above, so a short array fails here.
-		UserEquipItem equip = UserEquipItem.Find( equipment[(int)part] );
+		// Uses the slot value read with the length check above.
+		UserEquipItem equip = UserEquipItem.Find( equipper );
 		m_details[(int)part].InitActive( equip, part );
 	}
 	
@@ -169,8 +169,9 @@ public class EquipMenuChoiceEquip : MonoBehaviour {
 		m_status.SetEquip( m_part, cn );
 		
 		if( (int)m_part >= m_equipment.Length ){
-			int[] newEquip = new int[6];
+			long[] newEquip = new long[6];
 			m_equipment.CopyTo( newEquip, 0 );
+			m_equipment = newEquip;
 		}
 		
 		if( equip != null ){
