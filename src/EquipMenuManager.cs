@@ -643,8 +643,8 @@ public class EquipMenuManager : MonoBehaviour
 				if( chara.equip.body == equipments[ 3 ]	){ equipments[ 3 ] = 0; }
 				if( chara.equip.head == equipments[ 2 ]	){ equipments[ 2 ] = 0; }
 				
-				if( chara.equip.acce_1 == equipments[ 4 ]|| chara.equip.acce_1 == equipments[ 5 ] ){ equipments[ 4 ] = 0; }
-				if( chara.equip.acce_2 == equipments[ 5 ]|| chara.equip.acce_2 == equipments[ 4 ] ){ equipments[ 5 ] = 0; }
+				if( chara.equip.acce_1 == equipments[ 4 ]|| chara.equip.acce_2 == equipments[ 4 ] ){ equipments[ 4 ] = 0; }
+				if( chara.equip.acce_2 == equipments[ 5 ]|| chara.equip.acce_1 == equipments[ 5 ] ){ equipments[ 5 ] = 0; }
 			}
 		}
 		
