@@ -237,7 +237,7 @@ public class EquipMenuStatus : MonoBehaviour
 		UpdateParam();
 
 		// Only parts that have a choice button are updated on screen.
-		if( (int)part < m_choiceBtn.Length )
+		if( (int)part < m_choiceBtn.Length && null != m_choiceBtn[ (int)part ] )
 		{
 			//	選択中の装備Cnの設定
 			m_choiceBtn[ (int)part ].SetInfo( id );
@@ -255,6 +255,7 @@ public class EquipMenuStatus : MonoBehaviour
 		for( int i = 0; i < m_choiceBtn.Length; ++ i )
 		{
 			EquipMenuChoice btn					= m_choiceBtn[ i ];
+			if( null == btn ){ continue; }
 			btn.SetInfo( m_equipment[ i ] );
 		}
 	}
