@@ -27,6 +27,7 @@ public class EquipMixConfirm : MonoBehaviour
     gameObject.SetActive( true );
     m_sMessage1.text = msg;
     m_sMessage2.text = msg2;
+    m_sMessage2.gameObject.SetActive( true );
     m_sDelegate = del;
 
     Reset();
@@ -100,6 +101,7 @@ public class EquipMixConfirm : MonoBehaviour
 	
 		m_sMessage1.text = "以下の設計図を使って造形しますか？";
 		m_sMessage2.text = "[ff6969]選択した装備品は見た目が変わるだけで、\r\nLvや性能などは元の装備品が引き継がれます";
+		m_sMessage2.gameObject.SetActive( true );
 		m_sDelegate = del;
 	
 		Reset();
