@@ -344,7 +344,7 @@ public class EquipStatueModel : MonoBehaviour {
 	{
 		Init();
 		SetWeapon(EEquipmentType.eSWORD);
-		SetupBody(m_charaID);
+		SetupBody(0);
 		SetupHelm(0);
 		SetupFace();
 
@@ -961,6 +961,9 @@ public class EquipStatueModel : MonoBehaviour {
 		Init();
 
 		DestroyParts(EParts.eBODY);
+		DestroyParts(EParts.eHELM);
+		DestroyParts(EParts.eWEAPON_R);
+		DestroyParts(EParts.eWEAPON_L);
 
 		m_equipedHelm = false;
 		m_helmInfo = null;
