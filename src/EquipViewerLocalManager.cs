@@ -80,9 +80,9 @@ public class EquipViewerLocalManager : MonoBehaviour
 		m_sModel.SetupHair();
 		m_sModel.SetupFace();
 		
-		// The stored type is shifted up by one before casting, so after Reset 0 becomes
-		// (EEquipmentType)1.
-		m_sModel.SetWeapon( (EEquipmentType)(m_iWeaponType+1) );
+		// The stored type is cast as is, so after Reset 0 becomes
+		// (EEquipmentType)0.
+		m_sModel.SetWeapon( (EEquipmentType)m_iWeaponType );
 		m_sModel.SetupMainWeapon( m_iWeapon );
 		// Shield 0 means none, so the sub weapon is not set up.
 		if( 0 < m_iShield )
