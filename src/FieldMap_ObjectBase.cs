@@ -235,7 +235,7 @@ public abstract class FieldMap_ObjectBase : MonoBehaviour
                 ++countClear;
             }
         }
-        for (int index = 0; index < countClear; ++index)
+        for (int index = 0; index < questInfo.scenario.Length; ++index)
         {
             if (0 >= questInfo.scenario[index].clear
              && 0 >= questInfo.scenario[index].chal)
