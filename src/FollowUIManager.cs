@@ -142,13 +142,13 @@ public class FollowUIManager : MonoBehaviour
 		
 		// depth設定
 		int dep = 0;
-		// After sorting, depths are chained: each follower's base is the maximum returned by the
-		// previous one.
+		// After sorting, depths are chained: each follower's base is one above the maximum returned
+		// by the previous one.
 		m_vFollowUIList.Sort( FollowUI.CompareFunc );
 		
 		for( int i = 0; i < m_vFollowUIList.Count; i++ )
 		{
-			dep = m_vFollowUIList[i].SetDepth( dep ); 
+			dep = m_vFollowUIList[i].SetDepth( dep ) + 1; 
 		}
 	}
 }
