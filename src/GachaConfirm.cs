@@ -258,11 +258,13 @@ public class ItemShopListItem : MonoBehaviour
 		{
 			int num = 0;
 			
+			if( m_sInfo.item != null )
 			foreach( Master.ShopItemInfo item in m_sInfo.item )
 			{
 				num	= GameStateManager.GetInventoryItemNum( item.cn );
 			}
 			
+			if( m_sInfo.material != null )
 			foreach( CatalogNo cat in m_sInfo.material )
 			{
 				num	= GameStateManager.Inventory.GetMaterialCount( cat.cn );
