@@ -16,15 +16,16 @@ public class GachaEffect_Rare : MonoBehaviour
 
 	public void Init (int rarity, int charaID = -1) {
 		// A charaID of zero or less means pick a random owned character, excluding cn 1 and
-		// non-playable ones unless only one character is owned. The loop never ends if none
+		// non-playable ones unless only one character is owned or none of them
 		// qualify.
 		if (0 >= charaID) {
+			bool anyQualifies = GameStateManager.CharaList.list.Any(c => c.cn != 1 && MasterData.Chara.Find(c.cn).IsPlayable());
 			// キャラIDは今のプレイヤーのキャラリストからランダム
 			do {
 				CharaInfo info = GameStateManager.CharaList.list[UnityEngine.Random.Range(0, GameStateManager.CharaList.list.Count)];
 				Master.CharaInfo cinfo = MasterData.Chara.Find( info.cn );
 				// デバッグ用に最後の1キャラだった場合はアルスだろうと設定する
-				if( GameStateManager.CharaList.list.Count == 1 ) {
+				if( GameStateManager.CharaList.list.Count == 1 || !anyQualifies ) {
 					charaID = info.cn;
 				}
 				if( info.cn != 1 && cinfo.IsPlayable() ) {
