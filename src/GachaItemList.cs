@@ -197,9 +197,8 @@ public class GachaItemList : MonoBehaviour {
 			m_vPriceList [i].sButton.gameObject.SetActive (false);
 		}
 		int res = 0;
-		// This loop assumes the price data has an item for every UI slot; a shorter item array
-		// would throw here.
-		for (int j = 0; j < m_vPriceList.Count; j++) {
+		// Only slots that have a matching price item are set up; any extra slots stay hidden.
+		for (int j = 0; j < m_vPriceList.Count && j < m_sPrice.item.Length; j++) {
 			int n = GameStateManager.GetInventoryItemNum(m_sPrice.item [j].cn);
 			AttachAssetBundleTexture.Set (m_vPriceList [j].sPriceIcon, GameStateManager.GetItemIconTexturePath(m_sPrice.item [j].cn, false));
 			m_vPriceList [j].sPriceCount.text = "×" + m_sPrice.item [j].count;
