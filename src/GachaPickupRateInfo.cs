@@ -56,6 +56,8 @@ public class GachaPickupRateInfo : MonoBehaviour {
 		// A zero or negative rate hides the row, though its text is still set.
 		if (0 >= val) {
 			label.transform.parent.gameObject.SetActive (false);
+		} else {
+			label.transform.parent.gameObject.SetActive (true);
 		}
 	}
 }
