@@ -27,6 +27,9 @@ public class EffectObject : MonoBehaviour {
 // 関数
 	public void SetParam( GameEffectManager manager) {
 		m_effectManager = manager;
+		if(m_effectManager){
+			m_effectManager.AddEffectObject(this);
+		}
 		if(m_autoDelete){
 			SetDeleteTime(m_time);
 		}
@@ -127,6 +130,7 @@ public class GameEffectManager : MonoBehaviour {
 		// A second manager removes only its own component, leaving its GameObject in place.
 		if(null == sInstance){
 			sInstance = this;
+			m_effectList.Clear();
 		}
 		else{
 			Destroy(this);
@@ -134,8 +138,7 @@ public class GameEffectManager : MonoBehaviour {
 	}
 	
 	void Start () {
-		// Clearing in Start drops any effect registered between Awake and the first frame.
-		m_effectList.Clear();
+		// The list is cleared in Awake, before any effect can register.
 	}
 	
 	// Update is called once per frame
