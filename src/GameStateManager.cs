@@ -892,7 +892,7 @@ public static class GameStateManager
 	public static int MainParty
 	{
 		get{return Party.main_no;}
-		set{PlayerPrefs.GetInt( "MAIN_PARTY", value );PlayerPrefs.Save();}
+		set{PlayerPrefs.SetInt( "MAIN_PARTY", value );PlayerPrefs.Save();}
 	}
 	
 	public static List<CharaInfo> GetPartyCharaList( int partyNo )
