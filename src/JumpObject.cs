@@ -61,8 +61,13 @@ public class JumpObject : MonoBehaviour {
   /// </summary>
 
   public void Init(float time, float move, GameObject target) {
-    // Stops every tween named "jump" in the scene, not only those on this target.
-    iTween.StopByName("jump");
+    // Stops only the "jump" tween on this component's current target.
+    if (null != m_goTarget) {
+      iTween.StopByName(m_goTarget, "jump");
+      if (m_bExec) {
+        m_goTarget.transform.localPosition = m_vBasePosi;
+      }
+    }
 
     // Stays true until OnEnd runs after the fall.
     m_bExec = true;
@@ -103,9 +108,9 @@ public class JumpObject : MonoBehaviour {
 
   void OnDestroy() {
     // ジャンプ中の場合終了
-    iTween.StopByName("jump");
     // Puts the target back at its start height if destroyed mid-hop.
-    if (null != m_goTarget) {
+    if (m_bExec && null != m_goTarget) {
+      iTween.StopByName(m_goTarget, "jump");
       // 座標を元に戻す
       m_goTarget.transform.localPosition = m_vBasePosi;
     }
