@@ -184,7 +184,7 @@ public class LoginStampItem : MonoBehaviour
 			return;
 		}
 
-		if( m_itemInfo.perform.action != (int)EIconAction.eNONE )
+		if( m_itemInfo.perform != null && m_itemInfo.perform.action != (int)EIconAction.eNONE )
 		{
 			SetIconData( m_itemInfo.icon.closed, m_itemInfo.icon.opend, m_itemInfo.icon.caption );
 		}
