@@ -150,7 +150,7 @@ public class MaterialIcon : PageIconBase
 
 	public virtual void SetParam(Master.MaterialInfo item, bool isNew=false, int num=-1, bool isGlay=false, bool isSelect=false )
 	{
-		SetParam(new Info(item, num, isNew, isGlay, isSelect));
+		SetParam(new Info(item, num, isNew, isGray: isGlay, isSelect: isSelect));
 	}
 
     /// <summary>
