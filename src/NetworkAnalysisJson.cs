@@ -80,9 +80,16 @@ public class NetworkAnalysisJson : MonoBehaviour {
 	void ThreadWork()
 	{
 		m_sStopWatch.Start ();
-		// If the parse throws, the lock and the callback flag are never reset, so IsExec stays
-		// true.
-		m_sData = JsonMapper.ToObject< ResponseData >( m_sContent );
+		// If the parse throws, the error is logged and the callback receives null.
+		try
+		{
+			m_sData = JsonMapper.ToObject< ResponseData >( m_sContent );
+		}
+		catch( Exception e )
+		{
+			m_sData = null;
+			UnityEngine.Debug.LogError( e );
+		}
 		m_sStopWatch.Stop ();
 		long	result = m_sStopWatch.ElapsedMilliseconds;
 		UnityEngine.Debug.Log("OPEN = resdata\r\nTime spent :" + result + "msec");

@@ -175,6 +175,17 @@ namespace Network {
 
 						Destroy( executer.gameObject );
 
+						// A response that could not be parsed is handled like an empty one.
+						if ( dt == null ) {
+							dt = new ResponseData();
+							dt.AddPopup( "サーバに接続できませんでした",
+									"サーバに接続できませんでした\r\nタイトルに戻ります\r\n\r\nサーバ管理者に確認してください",
+									(int)EDispPopupIcon.eWARNING,
+									(int)API.ERROR_CODE.P31_EXT_NETWORK_ERROR
+								);
+							break;
+						}
+
 						// The parsed result is stored globally before UpdateInfo runs, so
 						// UpdateInfo sees this response.
 						GameStateManager.ResData = dt;
