@@ -239,6 +239,8 @@ public class PageListBase : MonoBehaviour
 
 				if( counter < list.Count )
 				{
+					icon.gameObject.SetActive( true );
+					icon.SetOnEvent( m_sendObj, m_sendMethod );
 					actSet( icon, list[counter] );
 				}
 				else
