@@ -163,9 +163,8 @@ public class PartyEditEquipElementTable : MonoBehaviour
 			iATK += kChara.GetLevelInfo( charaLevel ).atk;
 		}
 
-		// kMain is dereferenced here before the null check below, so a failed master lookup throws
-		// at this line.
-		if( GameStateManager.CheckGoodEquipTypeFromCn( kMain.cn, charaID ) )
+		// A failed master lookup leaves kMain null and skips the good-type bonus.
+		if( kMain != null && GameStateManager.CheckGoodEquipTypeFromCn( kMain.cn, charaID ) )
 		{
 			// The good-type bonus truncates: 137 attack becomes (int)164.4 = 164.
 			iATK = (int)((float)iATK*1.20f);
