@@ -63,7 +63,7 @@ public class PartyEditEquipInfo : MonoBehaviour
 		
 		//コスト
 		int iCost = GameStateManager.GetCost(m_sEquip);
-		int iMaxCost = rLevel.equip_capacity;
+		int iMaxCost = (rLevel != null) ? rLevel.equip_capacity : 0;
 		
 		//装備コスト拡張中は、その値も含める
 		if( 0 < kUnitInfo.extend && !GameStateManager.CheckCloseDate(kUnitInfo.extend_expire, true) )
@@ -190,7 +190,7 @@ public class PartyEditEquipInfo : MonoBehaviour
 		if( 0 < m_sEquip.wpn_m )
 		{
 			InventoryEquipInfo equip = GameStateManager.Inventory.GetEquip( m_sEquip.wpn_m );
-			SetWeaponIcon( equip.cn );
+			SetWeaponIcon( equip != null ? equip.cn : (int)kChara.naked.wpn_m );
 		}
 		else
 		{
