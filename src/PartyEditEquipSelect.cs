@@ -347,7 +347,7 @@ public class PartyEditEquipSelect : MonoBehaviour
         // The order is fixed: empty, strongest, balanced, then saved sets, each taking the next
         // panel index. The final index is the page count.
         i = EmptyEquip(i);
-        i = BestEquip(i, list, chara);
+        i = BestEquip(i, new List<InventoryEquipInfo>(list), chara);
         i = BalanceEquip(i, list, chara);
 
         for (int e = 0; e < m_sCharaInfo.equip_myset.Count; ++e)
@@ -554,7 +554,7 @@ public class PartyEditEquipSelect : MonoBehaviour
 
     /// <summary>
     /// Picks the best item in each category with no cost limit, -1 meaning no limit. The sub weapon
-    /// is always left empty, because the shield result is discarded.
+    /// is the best shield.
     /// </summary>
     protected int BestEquip(int index, List<InventoryEquipInfo> enableList, Master.CharaInfo chara)
     {
@@ -563,13 +563,13 @@ public class PartyEditEquipSelect : MonoBehaviour
 
         long wpn_m = MasterData.Equip.GetBest(EEquipCategory.eWEAPON, chara, enableList, -1);
         long wpn_s = -1;
-        MasterData.Equip.GetBest(EEquipCategory.eSHIELD, chara, enableList, -1);
+        wpn_s = MasterData.Equip.GetBest(EEquipCategory.eSHIELD, chara, enableList, -1);
         long head = MasterData.Equip.GetBest(EEquipCategory.eHEAD, chara, enableList, -1);
         long body = MasterData.Equip.GetBest(EEquipCategory.eBODY, chara, enableList, -1);
 
         long acce_1 = MasterData.Equip.GetBest(EEquipCategory.eACCESSORY, chara, enableList, -1);
         // The first accessory is removed from the list so the second pick cannot return the same
-        // item. This also removes it from the list passed to BalanceEquip.
+        // item. Init passes a copy, so the list given to BalanceEquip keeps it.
         for (int n = 0; n < enableList.Count; ++n)
         {
             if (enableList[n].id == acce_1)
