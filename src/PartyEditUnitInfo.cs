@@ -224,7 +224,7 @@ public class PartyEditUnitInfo : MonoBehaviour
 		m_sName.effectColor = GameDefine.sPARTY_MEMBER_COL[no-1];
 		m_sLV.text = info.level.ToString();
 		m_goLeader.SetActive((1 == no));
-		int capa = level.equip_capacity;
+		int capa = (level != null) ? level.equip_capacity : 0;
 		// Extra capacity counts only while its expiry has not passed. A cost above the capacity is
 		// shown in red.
 		if (0 < info.extend && !GameStateManager.CheckCloseDate(info.extend_expire, true))
@@ -341,7 +341,7 @@ public class PartyEditUnitInfo : MonoBehaviour
 		if (0 < equip.wpn_m)
 		{
 			InventoryEquipInfo inv = GameStateManager.Inventory.GetEquip(equip.wpn_m);
-			m_sWeponType.spriteName = GameStateManager.GetWeaponSpriteName(inv.cn);
+			m_sWeponType.spriteName = GameStateManager.GetWeaponSpriteName(inv != null ? (int)inv.cn : (int)master.naked.wpn_m);
 			m_sWeponType.gameObject.SetActive(true);
 		}
 		else
