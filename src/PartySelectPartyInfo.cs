@@ -185,7 +185,7 @@ public class PartySelectPartyInfo : MonoBehaviour
 
 		// A saved position is reused per party ID; -1 means none has been chosen yet.
 		m_iAssistPosi = PlayerPrefs.GetInt(FRIEND_POS_KEY, -1);
-		if (0 > m_iAssistPosi)
+		if (0 > m_iAssistPosi || m_asParty[m_iAssistPosi].Info != null)
 		{
 			for (int y = 0; y < 3; ++y)
 			{
