@@ -114,7 +114,7 @@ public class PartySelectUnitInfo : MonoBehaviour {
 		                             true);
 		
 		int  Cost = GameStateManager.GetCost(info.equip);
-		int  LVCost = levelData.equip_capacity;
+		int  LVCost = (levelData != null) ? levelData.equip_capacity : 0;
 		// The capacity extension counts only while it has not expired; e.g. capacity 30 with
 		// extend 5 still valid allows cost up to 35.
 		if( ( 0 < charaInfo.extend ) && !GameStateManager.CheckCloseDate( charaInfo.extend_expire, true ) ){
@@ -235,9 +235,13 @@ public class PartySelectUnitInfo : MonoBehaviour {
 
 		if( 0 < info.equip.wpn_m ){
 			InventoryEquipInfo equipInfo = GameStateManager.Inventory.GetEquip(info.equip.wpn_m);
-			// Assumes the main weapon key resolves in the inventory; a key above zero that is not
-			// owned gives a null equipInfo here.
-			m_sWeponType.spriteName = GameStateManager.GetWeaponSpriteName(equipInfo.cn);
+			// A key above zero that is not owned gives a null equipInfo; the bare-hand weapon
+			// type is shown then.
+			if(null != equipInfo){
+				m_sWeponType.spriteName = GameStateManager.GetWeaponSpriteName(equipInfo.cn);
+			}else{
+				m_sWeponType.spriteName = GameStateManager.GetWeaponSpriteName((int)(data.naked.wpn_m));
+			}
 			m_sWeponType.gameObject.SetActive(true);
 		}else{
 			m_sWeponType.spriteName = GameStateManager.GetWeaponSpriteName(
