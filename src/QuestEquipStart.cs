@@ -46,8 +46,12 @@ public class QuestEquipStart : MonoBehaviour
 		m_sName.text = info.name;
 
 		int itemID = MasterData.Equip.GetRelatedQuestItem( info.cn );
-		// A card is built only for a positive item id; each Init adds another card under the same
+		// A card is built only for a positive item id; each Init first clears earlier cards under the same
 		// parent.
+		foreach( Transform child in m_goCard.transform )
+		{
+			Destroy( child.gameObject );
+		}
 		if( 0 < itemID )
 		{
 			//ドロップ装備品のカードを生成
