@@ -35,6 +35,10 @@ public class RankingCharaModel : MonoBehaviour {
 		// The same user is not rebuilt, so calling this every frame does not reload the model.
 		if (m_sUserInfo == user)
 		{
+			if (user != null)
+			{
+				m_sModel.gameObject.SetActive(true);
+			}
 			return;
 		}
 		if (user == null || user.chara == null)
