@@ -217,7 +217,7 @@ public class ResponseEvent {
 			var status = FindStatus(p.event_cn);
 			if (status == null || status.shop == null) continue;
 			foreach (var g in status.shop) {
-				dict.Add(g.cn, status.event_name);
+				if (!dict.ContainsKey(g.cn)) dict.Add(g.cn, status.event_name);
 			}
 		}
 		return (dict);
