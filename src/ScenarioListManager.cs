@@ -406,6 +406,7 @@ public class ScenarioListManager : MonoBehaviour
 
 			if( master == null )	continue;
 			if( master.type != 102 )	continue; // サブ以外は弾く
+			if( Area.cn != MasterData.World.FindAreaNo( master.cn ) )	continue;
 
 			if( !chapters.Contains(master.chapter) )
 			{
