@@ -268,7 +268,7 @@ public class Sound_Music : Sound_Base
         }
         // Master and percent multiply and the result is clamped, e.g. master 0.4 × percent 0.5 =
         // 0.2.
-        m_sAtomSource.volume = Mathf.Clamp01(m_fVolume_Percent * m_fVolume_Master);
+        m_sAtomSource.volume = Mute ? 0.0f : Mathf.Clamp01(m_fVolume_Percent * m_fVolume_Master);
     }
 
     //! ボリューム割合設定
@@ -280,7 +280,7 @@ public class Sound_Music : Sound_Base
         {
             m_sAtomSource = gameObject.AddComponent<CriAtomSource>();
         }
-        m_sAtomSource.volume = Mathf.Clamp01(m_fVolume_Percent * m_fVolume_Master);
+        m_sAtomSource.volume = Mute ? 0.0f : Mathf.Clamp01(m_fVolume_Percent * m_fVolume_Master);
     }
 
     // ボリュームの更新（オーバーライド）
@@ -305,7 +305,7 @@ public class Sound_Music : Sound_Base
             m_sAtomSource.volume =  0.0f;
         }
         else{
-            m_sAtomSource.volume = Volume;
+            m_sAtomSource.volume = Mathf.Clamp01(m_fVolume_Percent * Volume * m_fBaseVolume);
         }
     }
 
