@@ -94,8 +94,8 @@ public class SwingObject : MonoBehaviour {
     iTween.StopByName("swing");
 
     // A negative count means swing until Stop; count becomes 1 only to size the leg time.
-    if (count < 0) {
-      m_bLoop = true;
+    m_bLoop = count < 0;
+    if (m_bLoop) {
 
       count = 1;
     }
