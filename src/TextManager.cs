@@ -128,6 +128,7 @@ public class TextManager : MonoBehaviour
 		else
 		{
 			Debug.LogWarning("指定のテキストデータがありません " + key);
+			DownloadComplete(EDownloadResult.eNOTFOUND);
 		}
 	}
 
