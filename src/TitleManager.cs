@@ -188,7 +188,7 @@ public partial class TitleManager : MonoBehaviour {
         }
         else
         {
-            m_sUserID.gameObject.SetActive( false );
+            m_sUserID.gameObject.SetActive( true );
         }
         
         int userid = GameStateManager.UserID;
