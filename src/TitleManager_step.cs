@@ -628,6 +628,7 @@ public partial class TitleManager : MonoBehaviour
 				
 			// 作成に行く
 			SetStep( EStep.eCREATE );
+			m_iSubstep = ( int )ESubStep.eEXEC;
 		}
 
 		// Set after SetStep, so this message replaces whatever was shown during the tips request.
