@@ -30,9 +30,9 @@ public class UIAnimationPlayer : MonoBehaviour
 	/** 頭出しして逆再生 */
 	public void StartPlayReverse()
 	{
-		this.animation[this.animation.clip.name].time    = 0;
-		this.animation[this.animation.clip.name].enabled = true;
 		this.animation[this.animation.clip.name].speed   = -1;
+		this.animation[this.animation.clip.name].time    = this.animation[this.animation.clip.name].length;
+		this.animation[this.animation.clip.name].enabled = true;
 	}
 
 
