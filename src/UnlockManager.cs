@@ -757,7 +757,7 @@ public class UnlockManager
 		unlockList.AddRange( FindUnlockIdByQuestClear( questCn ) );
 
 		// Collects benedictions only to test whether any exist; a single fixed message is shown,
-		// and onAllEnd is never called by this method.
+		// and onAllEnd is called when it closes, or at once when there is nothing to show.
 		var benedictions = new List<Master.BenedictionInfo>();
 		//クエストアンロックと一致する祝福を取得
 		foreach( var info in MasterData.Benediction.list )
@@ -771,7 +771,11 @@ public class UnlockManager
 		//ポップアップ内容があるか
 		if( benedictions.Count > 0 )
 		{
-			PopupManager.Create( "クジラの城の開放により、選べる祝福の種類が増えました。", null, ESEMenuKind.eWINDOW_OPEN );
+			PopupManager.Create( "クジラの城の開放により、選べる祝福の種類が増えました。", delegate { if( onAllEnd != null ) onAllEnd(); }, ESEMenuKind.eWINDOW_OPEN );
+		}
+		else if( onAllEnd != null )
+		{
+			onAllEnd();
 		}
 	}
 
@@ -1155,6 +1159,10 @@ public class UnlockManager
 		//--クエストクリアのチェック--
 		foreach( var unlockInfo in MasterData.Unlock.list )
 		{
+			if( unlockInfo.quest == null )
+			{
+				continue;
+			}
 			//クエストIDがリストに含まれているかどうか
 			check = unlockInfo.quest.FirstOrDefault( x => x.cn == questId );
 			//含まれていなければ次に行く
