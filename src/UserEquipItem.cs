@@ -353,10 +353,9 @@ public class UserEquipItem
 	/// <param name="bOver">If set to <c>true</c> b over.</param>
 	public int GetExpNextBase (int level, bool bOver = false)
 	{
-		// With level 0 or below this returns 0, so GetExpNext called with its default level also
-		// returns 0.
+		// Level 0 or below means the item's own level.
 		if (0 >= level) {
-			return 0;
+			level = this.m_userData.level;
 		}
 		// At or above level_cap there is no next level unless bOver allows going past the cap.
 		if (!bOver && level >= this.m_userData.level_cap) {
