@@ -66,8 +66,14 @@ public class WorldDictionary
 		{
 			return;
 		}
-		// A forced rebuild does not clear the tables, so Add throws on any cn already present.
+		// The tables are cleared first, so a forced rebuild does not meet a cn from the previous build.
 		isInit = true;
+		dicWorld.Clear();
+		dicRegion.Clear();
+		dicArea.Clear();
+		dicLocation.Clear();
+		dicUnlock.Clear();
+		dicQuest.Clear();
 
 		foreach (var world in MasterData.World.list)
 		{
