@@ -112,8 +112,10 @@ public class WorldMapManager : MonoBehaviour
 
 		if (!GameStateManager.CheckEnableArea(nCountry))
 		{
-			// An area that is not enabled stops here without a map change, and m_bOutStarted stays
-			// set.
+			// An area that is not enabled stops here without a map change; the screen is shown again
+			// and accepts input.
+			m_sAnimationCtrl.PlayInAnimation();
+			m_bOutStarted = false;
 			yield break;
 		}
 
