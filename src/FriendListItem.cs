@@ -70,10 +70,14 @@ public class FriendListItem : MonoBehaviour
 			equip = MasterData.Equip.Find (info.chara.equip.wpn_m.cn);
 		} else {
 			Master.CharaInfo chara = MasterData.Chara.Find (info.chara.cn);
-			equip = MasterData.Equip.Find ((int)chara.naked.wpn_m);
+			if (null != chara) {
+				equip = MasterData.Equip.Find ((int)chara.naked.wpn_m);
+			}
 		}
-		m_sWeponIcon.spriteName = GameStateManager.GetWeaponSpriteName( equip.cn );
-		m_sElement.Init( equip.affe );
+		if (null != equip) {
+			m_sWeponIcon.spriteName = GameStateManager.GetWeaponSpriteName( equip.cn );
+			m_sElement.Init( equip.affe );
+		}
 		m_sLevel.text = info.chara.level.ToString ();
 
 		// The map widgets stay hidden unless a dungeon key is found in the player's container;
