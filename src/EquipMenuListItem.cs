@@ -51,7 +51,10 @@ public class EquipMenuListItem : PageIconBase {
 		while( obj != null ){
 			yield return 1;
 		}
-		m_equip = UserEquipItem.Find( m_equip.m_userData.id );
-		m_icon.SetCustody( m_equip.m_userData.custody > 0 );
+		UserEquipItem equip = UserEquipItem.Find( m_equip.m_userData.id );
+		if( equip != null ){
+			m_equip = equip;
+			m_icon.SetCustody( m_equip.m_userData.custody > 0 );
+		}
 	}
 }
