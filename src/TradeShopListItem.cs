@@ -82,6 +82,7 @@ public class TradeShopListItem : MonoBehaviour
     public void Reset()
     {
         int invenNum = 0;
+        if ( this.m_sInfo.item != null )
         foreach ( var item in this.m_sInfo.item )
         {
             // Each pass overwrites the count, so the label shows the last item or material listed,
@@ -89,6 +90,7 @@ public class TradeShopListItem : MonoBehaviour
             invenNum = GameStateManager.Inventory.GetItemCount( item.cn );
         }
 
+        if ( this.m_sInfo.material != null )
         foreach ( var item in this.m_sInfo.material )
         {
             invenNum = GameStateManager.Inventory.GetMaterialCount( item.cn );
