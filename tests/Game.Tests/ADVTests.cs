@@ -223,6 +223,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnEffectWithoutItsIdPassesAndACharacterShownAgainKeepsItsOneSlot()
+		{
+			Start();
+			Play("eff,,0,0\nch,1,0,0,0,0,0\nch,2,0,1,0,0,0\ncd,1,0,0\nch,2,0,2,0,0,0\ntalk,0,,end");
+			RunUntil(() => Text() == "end");
+			Assert.Single(Enumerable.Range(0, 3).Select(Adv.GetCharacterFromIndex), c => c.CharaID == 2 && c.IsActive);
+			Assert.Empty(Player.Exceptions);
+		}
+
+		[Fact]
 		public void AScriptsStepsSplitAtEachBattleLineWhichNamesTheCharactersItBars()
 		{
 			Application.LoadLevel("Logo");

@@ -114,6 +114,8 @@ namespace Game.Tests
 			Drag(hero, main.m_ground[14]);
 			RunUntil(() => Calls("quest/BattleFinish") == 1);
 			Assert.Same(main.m_ground[14], hero.m_onGround);
+			// The rank screen counts the 40 points: 60 are left of the 100 to rank 2.
+			Result(() => UnityEngine.Object.FindObjectOfType<BattleResultRank>()?.m_sNextRankEXP.text == "60");
 			Result();
 			RunUntil(() => Application.loadedLevelName == "ADV");
 
@@ -174,6 +176,11 @@ namespace Game.Tests
 			RunUntil(() => hero.m_state == BattleCharacter.EState.eHEAVY_ATTACK_UP);
 			Assert.Equal(0, hero.m_param.m_skillCharge);
 			Assert.Equal(1, main.m_battleStats.UseFlickCount);
+
+			// Held where nothing lies, a press selects nothing and starts no flick input.
+			Input.Press(new Vector2(Screen.width / 2f, Screen.height - 1f));
+			Frames(60);
+			Assert.Empty(Player.Exceptions);
 		}
 
 		[Fact]

@@ -28,6 +28,7 @@ namespace Game.Tests
 			RunUntil(() => Application.loadedLevelName == "ADV");
 
 			// An account and a session, the masters and the user data, the texts and the assets.
+			Assert.Equal(1, Calls("user/Create"));
 			Assert.Equal(m_server.Player.Id, GameStateManager.UserID);
 			Assert.Equal(m_server.Player.SessionId, GameStateManager.ResData.session.id);
 			Assert.Equal(16, Calls("master/Data"));
@@ -65,6 +66,7 @@ namespace Game.Tests
 			RunUntil(() => m_scenes.Count == 3);
 			Assert.Equal(new[] { "Home", "Download", "Home" }, m_scenes);
 			Assert.NotNull(GameStateManager.ResData.session);
+			Assert.Equal(1, Calls("user/Create"));
 			Assert.Equal(16, Calls("master/Data"));
 			Assert.Equal(string.Empty, GameStateManager.NextSceneName);
 		}
