@@ -50,6 +50,7 @@ namespace Game.Tests
 			GameStateManager.GUID = "device-guid";
 			Application.LoadLevel("Title");
 			RunUntil(TitleWaits);
+			Assert.Equal("ID:000,000,007", Screen_.Find("TitleManager/m_sUserID")?.GetComponent<UILabel>().text);
 
 			UICamera.Click(GameObject.Find("TitleManager/m_sTouchScreen"));
 			RunUntil(() => Application.loadedLevelName == "ADV");
@@ -69,6 +70,18 @@ namespace Game.Tests
 			Assert.Equal(1, Calls("user/Create"));
 			Assert.Equal(16, Calls("master/Data"));
 			Assert.Equal(string.Empty, GameStateManager.NextSceneName);
+		}
+
+		[Fact]
+		public void AnAssetUpdateWithTheServerOutOfReachEndsInTheDownloadFailurePopup()
+		{
+			Application.LoadLevel("Logo");
+			Player.Frame();
+			m_server.Stop();
+			AssetDownloader_VersionInfo.UpdateRequest();
+			RunUntil(() => AssetDownloader_VersionInfo.Instance.IsEnd);
+			Assert.Equal(EDownloadResult.eFAILED, AssetDownloader_VersionInfo.DownloadResult);
+			Assert.Equal("ダウンロードに失敗しました\r\n通信環境の良いところなどで再度お試しください", Screen_.Find("Popup/m_sContent").GetComponent<UILabel>().text);
 		}
 	}
 }

@@ -33,6 +33,13 @@ namespace Game.Tests
 			Assert.Equal(10f, right, 2);
 			Assert.False(swing.IsExec);
 			Assert.Equal(0f, go.transform.localPosition.x, 3);
+
+			// An endless swing (a negative count), then a counted one on the same component: it ends too.
+			swing.Init(0.5f, -1, 10f, go);
+			Player.Frame();
+			swing.Init(0.5f, 2, 10f, go);
+			for (int i = 0; i < 30; i++) Player.Frame();
+			Assert.False(swing.IsExec);
 			Assert.Empty(Player.Exceptions);
 		}
 	}
