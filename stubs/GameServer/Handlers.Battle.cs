@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the battle's paths (issue 12). The helpers on offer are the other
+// Stand-in for the game's server: the battle's paths. The helpers on offer are the other
 // players the server keeps; a battle starts from a quest's scenario and ends won (the points, drops
 // and clear go into the player's state), given up or continued (paid with the item the client names).
 using System;

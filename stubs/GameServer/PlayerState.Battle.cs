@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the player's battle in progress (issue 12).
+// Stand-in for the game's server: the player's battle in progress.
 namespace GameServer
 {
 	public sealed partial class PlayerState
