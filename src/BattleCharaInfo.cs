@@ -79,8 +79,8 @@ public class BattleCharaInfo : MonoBehaviour
 				}
 				else
 				{
-					int gangé = (int)m_targetSkill % 100;
-					m_skillGaugeSprite.fillAmount = gangé/100.0f;
+					int gauge = (int)m_targetSkill % 100;
+					m_skillGaugeSprite.fillAmount = gauge/100.0f;
 				}
 				int skillPos = (int)(m_tmpSkill / 100.0f);
 				m_skillChargeCount.text = skillPos.ToString ();
@@ -250,9 +250,9 @@ public class BattleCharaInfo : MonoBehaviour
 		{//ゲージ溜まるとき
 			m_move = false;
 			int charge = skill / 100;
-			int gangé = skill % 100;
-			m_skillGaugeSprite.fillAmount = (float)gangé / 100.0f;
-			m_skillGaugeRed.fillAmount = (float)gangé / 100.0f;
+			int gauge = skill % 100;
+			m_skillGaugeSprite.fillAmount = (float)gauge / 100.0f;
+			m_skillGaugeRed.fillAmount = (float)gauge / 100.0f;
 
 			m_skillChargeCount.text = charge.ToString();
 
@@ -308,7 +308,7 @@ public class BattleCharaInfo : MonoBehaviour
 
 			float tmp3 = past - tmp;
 
-			int gangé = skill % 100;
+			int gauge = skill % 100;
 			// When a drop crosses at least one whole charge, the main fill is emptied now and the
 			// red underlay animates the loss in Update.
 			if ((int)tmp3 > 0)
@@ -318,7 +318,7 @@ public class BattleCharaInfo : MonoBehaviour
 			else
 			{
 				m_skillGaugeSprite.fillAmount = skill / 100.0f;
-				m_skillGaugeRed.fillAmount = gangé;
+				m_skillGaugeRed.fillAmount = gauge;
 			}
 
 			// result is negative here, so the drain takes m_time (0.5 s) whatever its size. For
