@@ -174,8 +174,8 @@ public class PartyEditEquipAbility : MonoBehaviour {
 				
 				// 排他修飾子
 				Master.AbilityInfo abilitymodInfo = weaponMain.GetModifierAbility();
-				// The modifier is written to slot 0 but never activated here. The any-active check
-				// below only sees slots that are already active.
+				// The modifier is written to slot 0, which SetParam shows, so the any-active check
+				// below sees it.
 				if( abilitymodInfo != null && abilitymodInfo.cn > 0 ) {
 					if( 0 < m_asWeaponModAbility.Length ) {
 						m_asWeaponModAbility[ 0 ].SetParam( abilitymodInfo );
@@ -407,8 +407,7 @@ public class PartyEditEquipAbility : MonoBehaviour {
 			Master.AbilityInfo SubWpnAbility = MasterData.Ability.Find( StyleInfo.ability[ j ].cn );
 			
 			if ( SubWpnAbility != null && m_armorIndex < m_asArmorAbility.Length ) {
-				// SetParam does not activate the slot, so m_rootArmorAbility turns on only if some
-				// armor slot was already active.
+				// SetParam shows the slot, so the any-active check turns m_rootArmorAbility on.
 				m_asArmorAbility[ m_armorIndex ].SetParam( SubWpnAbility );
 				m_armorIndex++;
 			}
