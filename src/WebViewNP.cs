@@ -59,26 +59,23 @@ public class WebViewNP : MonoBehaviour
 			Vector3 worldSize = scrSizeWorld - cameraToWorld;
 
 			// The left margin comes from Left_Bottom.x as a fraction of the world width, and the
-			// right margin from 1 minus Right_Top.x. The variable names are swapped against the
-			// margins they feed.
+			// right margin from 1 minus Right_Top.x.
 			Vector3 rightTopToCenter = Right_Top.transform.position - cameraToWorld;
 			float ret = rightTopToCenter.x / worldSize.x;
-			float Left = 1.0f - ret;
+			float right = 1.0f - ret;
 			float ret2 = rightTopToCenter.y / worldSize.y;
-			float Bottom = 1.0f - ret2;
+			float top = 1.0f - ret2;
 	
 			Vector3 leftBottomToCenter = Left_Bottom.transform.position - cameraToWorld;
-			float ret3 = leftBottomToCenter.x / worldSize.x;
-			float Right = ret3;
-			float ret4 = leftBottomToCenter.y / worldSize.y;
-			float Top = ret4;
+			float left = leftBottomToCenter.x / worldSize.x;
+			float bottom = leftBottomToCenter.y / worldSize.y;
 
 			// Fractions become pixels. For example, 0.1 of a 1080 px screen width gives a margin
 			// of 108 px.
-			int retMarginLeft = (int)(Right * Screen.width);
-			int retMarginTop = (int)(Bottom * Screen.height);
-			int retMarginRight = (int)(Left * Screen.width);
-			int retMarginBottom = (int)(Top * Screen.height);
+			int retMarginLeft = (int)(left * Screen.width);
+			int retMarginTop = (int)(top * Screen.height);
+			int retMarginRight = (int)(right * Screen.width);
+			int retMarginBottom = (int)(bottom * Screen.height);
 
 			m_webViewObject.SetMargins( retMarginLeft, retMarginTop, retMarginRight, retMarginBottom);
 			m_webViewObject.SetVisibility(m_visibility);
