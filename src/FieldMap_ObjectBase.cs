@@ -283,7 +283,7 @@ public abstract class FieldMap_ObjectBase : MonoBehaviour
 
             // Markers come only from quests that are visibly unlocked and not playable per
             // QuestFunction.
-            if (!QuestFunction.IsPlayableQuest(q) && UnlockManager.IsUnlock(q.GetVisibleCnlockCn()))
+            if (!QuestFunction.IsPlayedQuest(q) && UnlockManager.IsUnlock(q.GetVisibleCnlockCn()))
             {
                 // イベントアイコン付加判定
                 if (FieldMapManager.m_instance.EventQuestList.ContainsKey(questcnsData.cn))

@@ -275,8 +275,8 @@ public class QuestFunction
 			{
 				continue;
 			}
-			// Despite the name, isPlayable removes cleared quests; tutorials are never removed.
-			if( isPlayable && IsPlayableQuest( info ) ) 
+			// isPlayable removes played (cleared) quests; tutorials are never removed.
+			if( isPlayable && IsPlayedQuest( info ) ) 
 			{
 				continue;
 			}
@@ -286,7 +286,7 @@ public class QuestFunction
 		return result.ToArray();
 	}
 	
-	public static bool IsPlayableQuest( Master.QuestList info )
+	public static bool IsPlayedQuest( Master.QuestList info )
 	{
 		// Null counts as cleared so it is filtered out.
 		if( info == null ) { return true; }

@@ -247,7 +247,7 @@ public class QuestWindow : MonoBehaviour
 
     private bool IsPlayableQuest(Master.QuestList info)
     {
-        bool disable = false;
+        bool playable = false;
 
         QuestManager.EQuestType type = (QuestManager.EQuestType)info.type;
 		// The server time string is parsed here but is not used by the type checks below.
@@ -258,43 +258,43 @@ public class QuestWindow : MonoBehaviour
             case QuestManager.EQuestType.eEventFree:
 
             case QuestManager.EQuestType.eWeek_MON:
-                disable = true;
+                playable = true;
                 break;
 
             case QuestManager.EQuestType.eWeek_TUE:
-                disable = true;
+                playable = true;
                 break;
 
             case QuestManager.EQuestType.eWeek_WED:
-                disable = true;
+                playable = true;
                 break;
 
             case QuestManager.EQuestType.eWeek_THU:
-                disable = true;
+                playable = true;
                 break;
 
             case QuestManager.EQuestType.eWeek_FRI:
-                disable = true;
+                playable = true;
                 break;
 
             case QuestManager.EQuestType.eWeek_SAT:
-                disable = true;
+                playable = true;
                 break;
 
             case QuestManager.EQuestType.eWeek_SUN:
-                disable = true;
+                playable = true;
                 break;
 
             case QuestManager.EQuestType.eFree:
-                disable = true;
+                playable = true;
                 break;
             
             default:
-                disable = !IsClearQuest(info);
+                playable = !IsClearQuest(info);
                 break;
         }
 
-        return disable;
+        return playable;
     }
     private bool IsClearQuest(Master.QuestList info)
     {
