@@ -332,8 +332,8 @@ public class FieldMap_Spot : FieldMap_ObjectBase
 	}
 	public void StartAnim()
 	{
-		UITweenReset num = gameObject.GetComponent<UITweenReset>();
-		num.ResetTweenForward();
+		UITweenReset tweenReset = gameObject.GetComponent<UITweenReset>();
+		tweenReset.ResetTweenForward();
 	}
 
 	//取得
