@@ -140,15 +140,15 @@ namespace ADV
 			{
 				m_bFade = true;
 
-				TweenAlpha foo = NGUITools.AddMissingComponent<TweenAlpha>(m_sRenderTexture.gameObject);
-				foo.from = m_sRenderTexture.alpha;
-				foo.to = target;
-				foo.duration = time;
-				foo.ResetToBeginning();
-				foo.PlayForward();
+				TweenAlpha fade = NGUITools.AddMissingComponent<TweenAlpha>(m_sRenderTexture.gameObject);
+				fade.from = m_sRenderTexture.alpha;
+				fade.to = target;
+				fade.duration = time;
+				fade.ResetToBeginning();
+				fade.PlayForward();
 				// Finish callbacks are added on every fade and the tween component is reused, so
 				// one TweenAlpha can collect several delegates.
-				foo.AddOnFinished(new EventDelegate(this, "OnFadeFinish"));
+				fade.AddOnFinished(new EventDelegate(this, "OnFadeFinish"));
 			}
 			else
 			{
@@ -172,16 +172,16 @@ namespace ADV
 
 			if( 1.0f > m_sRenderTexture.alpha )
 			{
-				MonoBehaviour[] foo = Tex.GetComponents<MonoBehaviour>();
+				MonoBehaviour[] scripts = Tex.GetComponents<MonoBehaviour>();
 
-				for (int i = 0; i < foo.Length; i++)
+				for (int i = 0; i < scripts.Length; i++)
 				{
 					// Every script on the texture except the UITexture itself is destroyed,
 					// including the TweenAlpha added by Fade.
-					if( typeof( UITexture ) != foo[i].GetType() )
+					if( typeof( UITexture ) != scripts[i].GetType() )
 					{
-						Destroy( foo[i] );
-						Debug.Log("テクスチャに付けられたスクリプトを削除 : " + foo[i].GetType().ToString());
+						Destroy( scripts[i] );
+						Debug.Log("テクスチャに付けられたスクリプトを削除 : " + scripts[i].GetType().ToString());
 					}
 				}
 

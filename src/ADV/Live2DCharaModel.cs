@@ -269,14 +269,14 @@ namespace ADV
 			}
 			else
 			{
-				Vector3 foo = gameObject.transform.localPosition;
-				TweenPosition bar =
+				Vector3 from = gameObject.transform.localPosition;
+				TweenPosition move =
 					NGUITools.AddMissingComponent<TweenPosition>(gameObject);
-				bar.from = foo;
-				bar.to = target;
-				bar.duration = time;
-				bar.ResetToBeginning();
-				bar.PlayForward();
+				move.from = from;
+				move.to = target;
+				move.duration = time;
+				move.ResetToBeginning();
+				move.PlayForward();
 			}
 		}
 	
