@@ -18,11 +18,11 @@ public class EnemyLancerStateAttack : BattleEnemyStateBase
 				if (!m_enemy.m_bAttackWait)
 				{
 					UnityEngine.Vector3 position = m_enemy.m_targetEnemy.transform.position;
-					float num = UnityEngine.Vector3.Distance(base.transform.position, position);
-					if (num <= m_enemy.m_attackRange)
+					float distance = UnityEngine.Vector3.Distance(base.transform.position, position);
+					if (distance <= m_enemy.m_attackRange)
 					{
 						m_enemy.SetMotion(EnemyModel.ECharaMotion.eATTACK_0, true);
-						m_enemy.m_attackDamageSpan = BattlePlayer.scWeaponInfo[9].damageFrameA;
+						m_enemy.m_attackDamageSpan = BattlePlayer.scWeaponInfo[(int)EEquipmentType.eRANCE].damageFrameA;
 						m_enemy.m_attackDamageFrame = 0f;
 						m_enemy.m_attackFrame = 0f;
 						m_enemy.m_bAttackWait = true;
@@ -77,25 +77,25 @@ public class EnemyLancerStateAttack : BattleEnemyStateBase
 					// Damage is the attack power scaled by the battle-wide rate and then
 					// truncated, e.g. 10 * 1.25 = 12.5 becomes 12.
 					sDamageInfo.damage = (int)((float)m_enemy.m_attackPower * m_battleMain.WhaleAtkAddRate);
-					MasterWeaponDetailinfo masterWeaponDetailinfo = MasterWeaponDetailData.Find(9);
+					MasterWeaponDetailinfo masterWeaponDetailinfo = MasterWeaponDetailData.Find((int)EEquipmentType.eRANCE);
 					sDamageInfo.stan = masterWeaponDetailinfo.m_stan;
-					sDamageInfo.effectType = BattlePlayer.scWeaponInfo[9].effectType;
+					sDamageInfo.effectType = BattlePlayer.scWeaponInfo[(int)EEquipmentType.eRANCE].effectType;
 					UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Battle/EnemyAtkCol_Rance_000")) as UnityEngine.GameObject;
 					EnemyLancerAtkCol component = gameObject.GetComponent<EnemyLancerAtkCol>();
 					component.SetCharaInfo(m_enemy);
-					UnityEngine.Vector3 position2 = base.gameObject.transform.position;
+					UnityEngine.Vector3 hitPosition = base.gameObject.transform.position;
 					// The collider is placed 0.75 to the side the enemy faces and 0.5 up, in front
 					// of the spear.
 					if (m_enemy.GetDirection() == BattleCharacter.EDir.eLEFT)
 					{
-						position2.x -= 0.75f;
+						hitPosition.x -= 0.75f;
 					}
 					else
 					{
-						position2.x += 0.75f;
+						hitPosition.x += 0.75f;
 					}
-					position2.y += 0.5f;
-					gameObject.transform.position = position2;
+					hitPosition.y += 0.5f;
+					gameObject.transform.position = hitPosition;
 				}
 				// This runs even when the target was lost, so a swing that has no target still
 				// ends in eWAIT.

@@ -234,8 +234,7 @@ public class EnemySpawn : UnityEngine.MonoBehaviour
 		// The max label shows the wave count, and the defeated label shows the 1-based current
 		// wave, not enemy counts.
 		m_enemyMaxText.text = m_waveNum.ToString();
-		int num = m_waveId + 1;
-		m_defeatedEnemyText.text = num.ToString();
+		m_defeatedEnemyText.text = (m_waveId + 1).ToString();
 	}
 
 	private void Update()
@@ -649,17 +648,16 @@ public class EnemySpawn : UnityEngine.MonoBehaviour
 		m_spawnedEnemy = 0;
 		m_waveId++;
 		m_wait = 0f;
-		int num = m_waveId + 1;
-		m_defeatedEnemyText.text = num.ToString();
+		m_defeatedEnemyText.text = (m_waveId + 1).ToString();
 		// Reaching the last wave switches to boss music, plus an entry voice when the lead
 		// character id is 1 or more.
 		if (m_waveId == m_waveNum - 1)
 		{
 			Sound_Manager.BGM.Play(EBGMKind.eBGM_BATTLE_BOSS, 0.5f);
-			int num2 = m_battleMain.m_playerArray[0].m_param.m_charaId;
-			if (num2 >= 1)
+			int leadCharaId = m_battleMain.m_playerArray[0].m_param.m_charaId;
+			if (leadCharaId >= 1)
 			{
-				Sound_Manager.VO.PlayBattleVoice(EVoiceBattleKind.eBOSS_ENTRY, num2);
+				Sound_Manager.VO.PlayBattleVoice(EVoiceBattleKind.eBOSS_ENTRY, leadCharaId);
 			}
 		}
 	}
