@@ -53,7 +53,7 @@ public class BattleCurtain : MonoBehaviour
 		gameObject.SetActive(true);
 		// The close clip is played backwards from its last frame, so it works as an opening.
 		m_curtainAnim[scAnimationName[(int)EAnimType.eOUT]].speed = -1;
-		m_curtainAnim[scAnimationName[(int)EAnimType.eOUT]].time = m_curtainAnim[scAnimationName[1]].length;
+		m_curtainAnim[scAnimationName[(int)EAnimType.eOUT]].time = m_curtainAnim[scAnimationName[(int)EAnimType.eOUT]].length;
 		m_curtainAnim.Play(scAnimationName[(int)EAnimType.eOUT]);
 		Sound_Manager.SE.PlaySE(ESEBattleKind.eCURTAIN_FOREST, false);
 

@@ -129,18 +129,18 @@ public class EquipMenuManager : MonoBehaviour
 		// フリック操作記載のある装備品の有無
 		bool isExists = false;
 		// The hint counts only when some item has an up or left flick value above zero that is not
-		// 9000; items with no flick data are skipped.
+		// the unacquired marker (scFlickUnacquired); items with no flick data are skipped.
 		foreach( UserEquipItem item in UserEquipItemList.CreateList() )
 		{
 			if( item.m_masterData.flick == null ){ continue; }
 
-			if( item.m_masterData.flick.up > 0 && item.m_masterData.flick.up != 9000 ) 
+			if( item.m_masterData.flick.up > 0 && item.m_masterData.flick.up != BattleDefine.scFlickUnacquired ) 
 			{
 				isExists = true;
 				break;
 			}
 			
-			if( item.m_masterData.flick.left > 0 && item.m_masterData.flick.left != 9000 )
+			if( item.m_masterData.flick.left > 0 && item.m_masterData.flick.left != BattleDefine.scFlickUnacquired )
 			{
 				isExists = true;
 				break;
