@@ -513,8 +513,8 @@ public class BattleMain : MonoBehaviour
 		{
 			// Item 12 is the heal item and item 13 is the refresh item. The counts are capped at
 			// 99 to fit the label.
-			HealItem = Mathf.Clamp( GameStateManager.Inventory.GetItemCount(12), 0, 99 );
-			RefreshItem = Mathf.Clamp( GameStateManager.Inventory.GetItemCount(13), 0, 99 );
+			HealItem = Mathf.Clamp( GameStateManager.Inventory.GetItemCount((int)EItem.eHP_HEAL), 0, 99 );
+			RefreshItem = Mathf.Clamp( GameStateManager.Inventory.GetItemCount((int)EItem.eSTATUS_HEAL), 0, 99 );
 		}
 		else
 		{
@@ -1014,7 +1014,7 @@ public class BattleMain : MonoBehaviour
 		if (m_healItemNow > 0)
 		{
 			UseInfo.Item item = new UseInfo.Item();
-			item.item_cn = 12;
+			item.item_cn = (int)EItem.eHP_HEAL;
 			item.item_count = healItemUseNum;
 			info.item.Add( item );
 			useItem = true;
@@ -1023,7 +1023,7 @@ public class BattleMain : MonoBehaviour
 		if (m_refreshItemNow > 0)
 		{
 			UseInfo.Item item = new UseInfo.Item();
-			item.item_cn = 13;
+			item.item_cn = (int)EItem.eSTATUS_HEAL;
 			item.item_count = refreshItemUseNum;
 			info.item.Add( item );
 			useItem = true;
@@ -1041,7 +1041,7 @@ public class BattleMain : MonoBehaviour
 		if (m_battleStats.GolgNum > 0)
 		{
 			DropItemInfo dropItem = new DropItemInfo();
-			dropItem.cn = 8;
+			dropItem.cn = (int)EItem.eGOLG;
 			dropItem.total_count = m_battleStats.GolgNum;
 			dropItems.Add( dropItem );
 		}
@@ -1049,7 +1049,7 @@ public class BattleMain : MonoBehaviour
 		if (m_battleStats.AlchemyNum > 0)
 		{
 			DropItemInfo dropItem = new DropItemInfo();
-			dropItem.cn = 7;
+			dropItem.cn = (int)EItem.eALCHEMY_POINT;
 			dropItem.total_count = m_battleStats.AlchemyNum;
 			dropItems.Add( dropItem );
 		}

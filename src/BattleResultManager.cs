@@ -201,7 +201,7 @@ public class BattleResultManager : MonoBehaviour
 		}
 		if (get.item != null) {
 			foreach (ResponseGet.GetItemInfo item in get.item) {
-				if (item.cn != 7 && item.cn != 8) {
+				if (item.cn != (int)EItem.eALCHEMY_POINT && item.cn != (int)EItem.eGOLG) {
 					m_dropItem.Add(new BattleResultItemBox.BoxInfo(item, GetBoxGrade()));
 				}
 			}

@@ -76,7 +76,7 @@ public class CreatorManager : MonoBehaviour
 			}
 			// Only the price entry with id 7 is charged, the same id the inventory checks use, so
 			// other entries never reach the cost.
-			priceItem = priceInfo.item.FirstOrDefault((Master.PriceItem x) => x.cn == 7);
+			priceItem = priceInfo.item.FirstOrDefault((Master.PriceItem x) => x.cn == (int)EItem.eALCHEMY_POINT);
 			if (priceItem != null)
 			{
 				m_cost.SetCost(priceItem.count);
@@ -108,7 +108,7 @@ public class CreatorManager : MonoBehaviour
 
 	private void OnRenkinAddFinish()
 	{
-		int	total = GameStateManager.GetInventoryItemNum(7);
+		int	total = GameStateManager.GetInventoryItemNum((int)EItem.eALCHEMY_POINT);
 		if(m_needCost <= total)
 		{
 			//	錬金できる状態になったのでそのまま錬金
@@ -120,7 +120,7 @@ public class CreatorManager : MonoBehaviour
 
 	public void OnConfirm()
 	{
-		int	total = GameStateManager.GetInventoryItemNum(7);
+		int	total = GameStateManager.GetInventoryItemNum((int)EItem.eALCHEMY_POINT);
 		if(m_needCost > total)
 		{
 			//	錬金材料が足りなかったら追加発生ダイアログを呼び出す

@@ -28,7 +28,7 @@ public class EquipEvolCost : MonoBehaviour {
  /// </summary>
  private void Init() {
   m_possNum = 0;
-  var item = GameStateManager.Inventory.GetItem(7);
+  var item = GameStateManager.Inventory.GetItem((int)EItem.eALCHEMY_POINT);
   if(item !=null) {
    m_possNum = item.count;
   }

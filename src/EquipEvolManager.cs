@@ -144,7 +144,7 @@ public class EquipEvolManager : MonoBehaviour {
    PriceItem priceItem = null;
    if(priceInfo != null) {
     // Only the price entry for item 7 counts as cost; with no such entry the cost is 0.
-    priceItem = priceInfo.item.Where(x => x.cn == 7).FirstOrDefault();
+    priceItem = priceInfo.item.Where(x => x.cn == (int)EItem.eALCHEMY_POINT).FirstOrDefault();
    }
    if(priceItem != null) {
     cost = priceItem.count;
@@ -167,7 +167,7 @@ public class EquipEvolManager : MonoBehaviour {
  private void OnRenkinAddFinish() {
   // Goes straight to confirmation only if the purchase covered the cost; the label is refreshed
   // either way.
-  int hasNum = GameStateManager.GetInventoryItemNum(7);
+  int hasNum = GameStateManager.GetInventoryItemNum((int)EItem.eALCHEMY_POINT);
   if(m_needCost <= hasNum) {
    OpenExecConfirm();
   }
@@ -189,7 +189,7 @@ public class EquipEvolManager : MonoBehaviour {
    case EquipEvolutionStat.eOK:
    case EquipEvolutionStat.eUSE_MONEY:
    case EquipEvolutionStat.eNG_MONEY_NOT_ENOUGH:
-    int hasNum = GameStateManager.GetInventoryItemNum(7);
+    int hasNum = GameStateManager.GetInventoryItemNum((int)EItem.eALCHEMY_POINT);
     // Cost is checked against the local inventory before confirming, and a missing amount opens
     // the purchase popup for the difference.
     if(m_needCost > hasNum) {

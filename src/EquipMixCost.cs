@@ -28,7 +28,7 @@ public class EquipMixCost : MonoBehaviour {
       return;
     }
 
-    InventoryItemInfo dust = GameStateManager.Inventory.GetItem( 7 );
+    InventoryItemInfo dust = GameStateManager.Inventory.GetItem( (int)EItem.eALCHEMY_POINT );
     if( dust != null ) {
       m_possNum = dust.count;
     }

@@ -46,7 +46,7 @@ public class EquipMixManager : MonoBehaviour
 
 	private static readonly decimal TYPE_EQUAL_BONUS_RATE = 1.5m;
 
-	private const int RENKIN_ITEM_ID = 7;				// 炎錬のアイテムID
+	private const int RENKIN_ITEM_ID = (int)EItem.eALCHEMY_POINT;				// 炎錬のアイテムID
 	private const int COST_PER_BASE_LEVEL = 100;		// 素材1個あたり、ベースのレベル1につき必要な炎錬数
 	private const int CATEGORY_WEAPON = 1;
 	private const int CATEGORY_TALISMAN = 5;

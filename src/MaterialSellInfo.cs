@@ -89,7 +89,7 @@ public class MaterialSellInfo : MonoBehaviour
         m_vendMax = 0;
         m_materialId = 0;
 
-        int nowPoint = GameStateManager.Inventory.GetItemCount( 7 );
+        int nowPoint = GameStateManager.Inventory.GetItemCount( (int)EItem.eALCHEMY_POINT );
         SetParams( 0, 0, 0, nowPoint,0);
     }
 
@@ -104,7 +104,7 @@ public class MaterialSellInfo : MonoBehaviour
         var vendData = MasterData.Vend.Find( materialData.vend_cn );
         if( vendData == null || vendData.item == null ) { return; }
 
-        var vendPoint = vendData.FindItem( 7 );
+        var vendPoint = vendData.FindItem( (int)EItem.eALCHEMY_POINT );
         if( vendPoint == null ) { return; }
         m_price = vendPoint.count;
 

@@ -73,10 +73,10 @@ public class UserParamUI : MonoBehaviour {
 		}
 		if( null != m_sRecoverItem ) {
 			// Item ids 12 and 13 are passed straight to GetItemCount.
-			m_sRecoverItem.text	= GameStateManager.Inventory.GetItemCount(12).ToString();
+			m_sRecoverItem.text	= GameStateManager.Inventory.GetItemCount((int)EItem.eHP_HEAL).ToString();
 		}
 		if( null != m_sRefleshItem ) {
-			m_sRefleshItem.text	= GameStateManager.Inventory.GetItemCount(13).ToString();
+			m_sRefleshItem.text	= GameStateManager.Inventory.GetItemCount((int)EItem.eSTATUS_HEAL).ToString();
 		}
 
 		BoostInit();
