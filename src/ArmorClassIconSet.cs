@@ -27,7 +27,7 @@ public class ArmorClassIconSet : MonoBehaviour
 		}
 		// Drops types with no master entry or a category other than 1, so icon i shows the i-th
 		// surviving type, not equip[i].
-		int[] array = (from x in chara.equip.Select((Master.WeaponType x) => MasterData.Equip.FindType(x.type)).Where((Master.EquipType x) => x != null && x.category == 1)
+		int[] array = (from x in chara.equip.Select((Master.WeaponType x) => MasterData.Equip.FindType(x.type)).Where((Master.EquipType x) => x != null && x.category == (int)EEquipCategory.eWEAPON)
 			select x.type).ToArray();
 		m_shownTypes = array;
 		if (array.Length > 0)

@@ -279,7 +279,7 @@ public class BattleMain : MonoBehaviour
 			GameStateManager.m_battleCharaParam[1].SetParam(2);
 			GameStateManager.m_battleCharaParam[2].SetParam(3);
 		}
-		else if (QuestManager.Battle.type == 8 || QuestManager.Battle.type == 9 || QuestManager.Battle.type == 10)
+		else if (QuestManager.Battle.type == (int)EBattleType.eTUTORIAL_3 || QuestManager.Battle.type == (int)EBattleType.eTUTORIAL_4 || QuestManager.Battle.type == (int)EBattleType.eTUTORIAL_5)
 		{
 			GameStateManager.m_battleCharaParam[1].SetTutorialParam(1);
 			GameStateManager.m_battleCharaParam[2].SetTutorialParam(2);
@@ -365,7 +365,7 @@ public class BattleMain : MonoBehaviour
 		
 		if (QuestManager.Battle != null)
 		{
-			if (QuestManager.Battle.type == 2)
+			if (QuestManager.Battle.type == (int)EBattleType.eTIME_ATTACK)
 			{
 				// Type 2 is the time-attack rule. A limit of zero or less falls back to 120
 				// seconds.

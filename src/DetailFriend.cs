@@ -105,7 +105,7 @@ public class DetailFriend : MonoBehaviour {
 		Master.CharaInfo charaMaster	= MasterData.Chara.Find( friend.chara.cn );
 		m_sName.text			= charaMaster.name;
 		// Character cn 1 shows the player's own name instead of the master name.
-		if( friend.chara.cn == 1 )
+		if( friend.chara.cn == Master.MasterChara.HERO_CN )
 		{
 			m_sName.text			= friend.name;
 		}

@@ -213,7 +213,7 @@ public class EnemySpawn : UnityEngine.MonoBehaviour
 			int type = 0;
 
 			// Wave type 2 shows icon 1. Every other type shows icon 0.
-			if( sWaveData.type == 2 )
+			if( sWaveData.type == (int)EWaveType.eBOSS )
 			{
 				type = 1;
 			}

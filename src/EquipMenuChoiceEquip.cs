@@ -263,7 +263,7 @@ public class EquipMenuChoiceEquip : MonoBehaviour {
 			}
 			
 			// 武器タイプのみの場合は弾く
-			if( typeInfo.category != 1 && !IsEnableEquip( permitType, equipInfo.type ) ){
+			if( typeInfo.category != (int)EEquipCategory.eWEAPON && !IsEnableEquip( permitType, equipInfo.type ) ){
 				continue;
 			}
 			
@@ -285,7 +285,7 @@ public class EquipMenuChoiceEquip : MonoBehaviour {
 	
 	// メインウェポンか？
 	private bool IsMainWeapon( Master.EquipInfo equip, Master.EquipType type ){
-		return type.category == 1;
+		return type.category == (int)EEquipCategory.eWEAPON;
 	}
 	
 	// サブウェポンか？(立場上サブなだけで種類はメインの場合がある）
@@ -296,14 +296,14 @@ public class EquipMenuChoiceEquip : MonoBehaviour {
 	
 	// 頭か
 	private bool IsHead( Master.EquipInfo equip, Master.EquipType type ){
-		return type.category == 3;
+		return type.category == (int)EEquipCategory.eHEAD;
 	}
 	
 	private bool IsBody( Master.EquipInfo equip, Master.EquipType type ){
-		return type.category == 4;
+		return type.category == (int)EEquipCategory.eBODY;
 	}
 	
 	private bool IsAccessory( Master.EquipInfo equip, Master.EquipType type ){
-		return type.category == 5;
+		return type.category == (int)EEquipCategory.eACCESSORY;
 	}	
 }

@@ -302,7 +302,7 @@ public abstract class FieldMap_ObjectBase : MonoBehaviour
                 }
 
                 // 次へアイコン付加判定
-                if (isNextIcon == false && q.type == 101)
+                if (isNextIcon == false && q.type == (int)QuestManager.EQuestType.eMain)
                 {
                     isNextIcon = true;
                 }

@@ -91,7 +91,7 @@ public class FieldTutorialManager : MonoBehaviour
 		int ret = 0;
 		int chapter = 1;
 
-		Master.QuestList quest = MasterData.Quest.list.FirstOrDefault(x => x.type == 101 && x.section == section && x.chapter == chapter);
+		Master.QuestList quest = MasterData.Quest.list.FirstOrDefault(x => x.type == (int)QuestManager.EQuestType.eMain && x.section == section && x.chapter == chapter);
 		if (quest == null)
 		{
 			return 0;

@@ -19,7 +19,7 @@ public class GachaEffect_Rare : MonoBehaviour
 		// non-playable ones unless only one character is owned or none of them
 		// qualify.
 		if (0 >= charaID) {
-			bool anyQualifies = GameStateManager.CharaList.list.Any(c => c.cn != 1 && MasterData.Chara.Find(c.cn).IsPlayable());
+			bool anyQualifies = GameStateManager.CharaList.list.Any(c => c.cn != Master.MasterChara.HERO_CN && MasterData.Chara.Find(c.cn).IsPlayable());
 			// キャラIDは今のプレイヤーのキャラリストからランダム
 			do {
 				CharaInfo info = GameStateManager.CharaList.list[UnityEngine.Random.Range(0, GameStateManager.CharaList.list.Count)];
@@ -28,7 +28,7 @@ public class GachaEffect_Rare : MonoBehaviour
 				if( GameStateManager.CharaList.list.Count == 1 || !anyQualifies ) {
 					charaID = info.cn;
 				}
-				if( info.cn != 1 && cinfo.IsPlayable() ) {
+				if( info.cn != Master.MasterChara.HERO_CN && cinfo.IsPlayable() ) {
 					charaID = info.cn;
 				}
 			}

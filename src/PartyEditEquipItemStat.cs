@@ -44,12 +44,12 @@ public class PartyEditEquipItemStat : MonoBehaviour
 			m_iCost				= equip.cost;
 			// Category 1 is a weapon: only weapons change the icon and show attack elements; other
 			// gear shows resistances.
-			if(type.category==1 )
+			if(type.category==(int)EEquipCategory.eWEAPON )
 			{
 				m_sIcon.spriteName	= GameStateManager.GetWeaponSpriteName( type.attribute, (0<equip.hands));
 			}
 			
-			Master.EquipElement[] kEffect = type.category == 1? equip.affe : equip.regi;
+			Master.EquipElement[] kEffect = type.category == (int)EEquipCategory.eWEAPON? equip.affe : equip.regi;
 			if( m_sElement != null )
 			{
 				m_sElement.Init(kEffect);

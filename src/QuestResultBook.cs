@@ -80,7 +80,7 @@ public class QuestResultBook : QuestResultBase {
 			{
 				continue;
 			}
-			if (quest.type == 104)
+			if (quest.type == (int)QuestManager.EQuestType.eKizuna)
 			{
 				questList.Add(quest);
 			}

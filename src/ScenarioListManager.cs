@@ -322,7 +322,7 @@ public class ScenarioListManager : MonoBehaviour
 			QuestList	master = MasterData.Quest.Find(GameStateManager.Quest.list[j].cn);
 
 			if( master == null )	continue;
-			if( master.type != 101 )	continue;
+			if( master.type != (int)QuestManager.EQuestType.eMain )	continue;
 
 			if( !list.Contains(master.chapter) )
 			{
@@ -354,7 +354,7 @@ public class ScenarioListManager : MonoBehaviour
 			QuestList	master = MasterData.Quest.list[i];
 
 			if( master == null )	continue;
-			if( master.type != 101 )	continue;	// メイン以外は表示しない
+			if( master.type != (int)QuestManager.EQuestType.eMain )	continue;	// メイン以外は表示しない
 			if( Chapter != master.chapter )	continue;	// 章違い
 			
 			QuestInfo	info = GameStateManager.Quest.Find( master.cn );
@@ -405,7 +405,7 @@ public class ScenarioListManager : MonoBehaviour
 			QuestList	master = MasterData.Quest.Find(GameStateManager.Quest.list[j].cn);
 
 			if( master == null )	continue;
-			if( master.type != 102 )	continue; // サブ以外は弾く
+			if( master.type != (int)QuestManager.EQuestType.eSide )	continue; // サブ以外は弾く
 			if( Area.cn != MasterData.World.FindAreaNo( master.cn ) )	continue;
 
 			if( !chapters.Contains(master.chapter) )
@@ -442,7 +442,7 @@ public class ScenarioListManager : MonoBehaviour
 		{
 			QuestList	master = MasterData.Quest.list[i];
 			
-			if( master.type != 102 ) continue; // サブ以外は弾く
+			if( master.type != (int)QuestManager.EQuestType.eSide ) continue; // サブ以外は弾く
 			
 			if( Area.cn != MasterData.World.FindAreaNo( master.cn ) )
 			{
