@@ -128,7 +128,7 @@ public class BattleBossParts : BattleEnemy
 		SDamageInfo info = (SDamageInfo)value;
 
 		bool critical = false;
-		int damage = CalcDamage( (SDamageInfo)info, out critical );
+		int damage = CalcDamage( info, out critical );
 
 		EElementCompatible compatible = BattleDefine.GetElementCompatible( info.element[0].m_element, GetDefElement( EElementPriority.eMAIN ) );
 		BattleEleDamageNumber.Spawn( gameObject, -damage, critical, info.element[0].m_element, compatible );

@@ -29,7 +29,7 @@ public class BattleBossPartsRedDragon : BattleEnemy
 
 		// ダメージ表示
 		bool critical = false;
-		int damage = CalcDamage( (SDamageInfo)info, out critical );
+		int damage = CalcDamage( info, out critical );
 		BattleEleDamageNumber.Spawn( this.gameObject, -damage, critical );
 		if( m_lifeGauge )
 		{

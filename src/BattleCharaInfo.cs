@@ -73,7 +73,7 @@ public class BattleCharaInfo : MonoBehaviour
 				// the target. For example, 250 draining to 80 gives 2 - 0 = 2, so the main fill
 				// stays empty until the counter reaches the target's charge.
 				int tmp3 = ((int)tmp) - ((int)tmp2);
-				if((int)tmp3 > 0)
+				if(tmp3 > 0)
 				{
 					m_skillGaugeSprite.fillAmount = 0.0f;
 				}

@@ -136,12 +136,12 @@ public class CorrelationView : MonoBehaviour
 			{
 				// Drag speed scales with the distance to the camera, for example a target z of 200
 				// with a camera at z -1000 gives 1 + 0.2 = 1.2.
-				float len = ((float)1.0f - (m_zoomTween.to.z * m_zoomTween.transform.lossyScale.z) / m_camera.transform.position.z);
+				float len = (1.0f - (m_zoomTween.to.z * m_zoomTween.transform.lossyScale.z) / m_camera.transform.position.z);
 				m_scrollView.customMovement = new Vector2(len, len);
 			}
 			else
 			{
-				float len = ((float)1.0f - (m_zoomTween.from.z * m_zoomTween.transform.lossyScale.z) / m_camera.transform.position.z);
+				float len = (1.0f - (m_zoomTween.from.z * m_zoomTween.transform.lossyScale.z) / m_camera.transform.position.z);
 				m_scrollView.customMovement = new Vector2(len, len);
 			}
 		}

@@ -167,7 +167,7 @@ public class PartyEditEquipElementTable : MonoBehaviour
 		if( kMain != null && GameStateManager.CheckGoodEquipTypeFromCn( kMain.cn, charaID ) )
 		{
 			// The good-type bonus truncates: 137 attack becomes (int)164.4 = 164.
-			iATK = (int)((float)iATK*1.20f);
+			iATK = (int)(iATK*1.20f);
 		}
 
 		if( kMain != null )

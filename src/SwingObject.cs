@@ -108,7 +108,7 @@ public class SwingObject : MonoBehaviour {
 
     // Init(0.5f, 2, 10, obj) gives 0.5 / (2*4+2) = 0.05 s per leg; the run ends after 8 legs,
     // about 0.4 s. A count of 0 gives one left-and-back at time/2 per leg.
-    m_fTime = (float)time / ((float)count * 4f + 2f);
+    m_fTime = time / ((float)count * 4f + 2f);
     m_fMove = move;
     m_goTarget = target;
 
