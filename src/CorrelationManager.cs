@@ -740,11 +740,11 @@ public class CorrelationManager : MonoBehaviour
 		}
 	}
 
-	public void SetTouchDisable(bool enable)
+	public void SetTouchDisable(bool disable)
 	{
 		// The touch blocker and gestures are always in opposite states.
-		m_gestureManager.gameObject.SetActive( ! enable );
-		m_touchDisable.SetActive( enable );
+		m_gestureManager.gameObject.SetActive( ! disable );
+		m_touchDisable.SetActive( disable );
 	}
 
 	public void SetActionActive(bool enable)

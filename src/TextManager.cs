@@ -40,7 +40,7 @@ public class TextManager : MonoBehaviour
 	{
 		get
 		{
-			return m_avTest.Length;
+			return m_avText.Length;
 		}
 	}
 
@@ -54,7 +54,7 @@ public class TextManager : MonoBehaviour
 	/// <summary>
 	/// One table per ETextType value; an entry stays null until that type loads.
 	/// </summary>
-	private Dictionary<int, string>[] m_avTest = new Dictionary<int, string>[Enum.GetNames(typeof(ETextType)).Length];
+	private Dictionary<int, string>[] m_avText = new Dictionary<int, string>[Enum.GetNames(typeof(ETextType)).Length];
 
 	bool _Load(ETextType textType)
 	{
@@ -69,13 +69,13 @@ public class TextManager : MonoBehaviour
 
 		string strTable = FileManager.LoadFromLocal(filePath, string.Empty);
 
-		if(null == m_avTest[index])
+		if(null == m_avText[index])
 		{
-			m_avTest[index] = new Dictionary<int, string>();
+			m_avText[index] = new Dictionary<int, string>();
 		}
 		else
 		{
-			m_avTest[index].Clear();
+			m_avText[index].Clear();
 		}
 
 		// Only CRLF separates lines; a file using bare LF becomes one line.
@@ -92,7 +92,7 @@ public class TextManager : MonoBehaviour
 					// Turns the literal text \\n in the file into a real line break.
 					string sentence = pairList[1].Replace("\\\\n", "\r\n");
 					// A duplicate id overwrites the earlier line.
-					m_avTest[index][num] = sentence;
+					m_avText[index][num] = sentence;
 				}
 				else
 				{
@@ -134,14 +134,14 @@ public class TextManager : MonoBehaviour
 
 	public string _Get(ETextType type, int id)
 	{
-		if(null == m_avTest[(int)type])
+		if(null == m_avText[(int)type])
 		{
 			Debug.LogWarning("指定のテキストデータがありません");
 			return string.Empty;
 		}
 
 		string sentence = string.Empty;
-		if(m_avTest[(int)type].TryGetValue(id, out sentence))
+		if(m_avText[(int)type].TryGetValue(id, out sentence))
 		{
 			return sentence;
 		}
@@ -152,12 +152,12 @@ public class TextManager : MonoBehaviour
 
 	public int _Count(ETextType type)
 	{
-		if (null == m_avTest[(int)type])
+		if (null == m_avText[(int)type])
 		{
 			Debug.LogWarning("指定のテキストデータがありません");
 			return 0;
 		}
-		return m_avTest[(int)type].Count;
+		return m_avText[(int)type].Count;
 	}
 
 	bool m_bLoaded = false;
