@@ -1163,12 +1163,12 @@ public class CharaModel : MonoBehaviour {
                 // Marks that a fade-out happened, which allows a later fade-in to restore the
                 // colour.
                 m_bFade = true;
-                Color test = Color.Lerp( m_defaultColor, m_targetColor, m_currentTime / m_fadeTime );
+                Color fadeColor = Color.Lerp( m_defaultColor, m_targetColor, m_currentTime / m_fadeTime );
                 foreach( Material mat in m_material ) {
-                    if( mat ) mat.SetColor( "_Color", test );
+                    if( mat ) mat.SetColor( "_Color", fadeColor );
                 }
                 // 同じになったら.
-                if( test == m_targetColor ) {
+                if( fadeColor == m_targetColor ) {
                     m_fadeType = EFade.eNONE;
                 }
                 break;

@@ -418,15 +418,15 @@ public static class QuestManager
 
 
 		//マスター情報から、引数のクエストと章を取得
-		Master.QuestList testInfo = MasterData.Quest.Find(quest);
-		m_sInfo = testInfo;
+		Master.QuestList questInfo = MasterData.Quest.Find(quest);
+		m_sInfo = questInfo;
 		//クエストの種別をマスター情報からセット
-		EQuestType eQuestType = (EQuestType)testInfo.type;
+		EQuestType eQuestType = (EQuestType)questInfo.type;
 		//引数をそのまま代入
 		m_iQuestID = quest;
 		m_iSection = 1;
 		//章情報から、バトルIDセット
-		m_iBattleID = testInfo.FindScenario(1).battle;
+		m_iBattleID = questInfo.FindScenario(1).battle;
 		//AssistIDを初期化
 		m_iAssistUserID = 0;
 		//クエスト種別をセット

@@ -197,8 +197,8 @@ namespace ADV
 					case EEmotion.eDEFAULT:
 					{
 						//ジェラりの際は、頻度を下げる。
-						int test = UnityEngine.Random.Range(0,5);
-						if( 0 == test)
+						int roll = UnityEngine.Random.Range(0,5);
+						if( 0 == roll)
 						{
 							SetEmotion( EEmotion.eDEFAULT2 );
 						}
