@@ -309,27 +309,26 @@ public class EnemySpawn : UnityEngine.MonoBehaviour
 			// parts, so the wave needs at least 3 entries.
 			Master.EnemyInfo enemyInfo = MasterData.Enemy.Find(m_waveArray[0][0].m_enemyId);
 			MasterBossDetailDatainfo masterBossDetailDatainfo = MasterBossDetailData.Find(enemyInfo.model);
-			string path = "model/enemy/" + masterBossDetailDatainfo.m_model;
-			UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate(AssetBundleManager.Get(path)[0] as UnityEngine.GameObject) as UnityEngine.GameObject;
-			BattleBoss component = gameObject.GetComponent<BattleBoss>();
-			BossModel component2 = gameObject.GetComponent<BossModel>();
-			if (component != null)
+			string modelPath = "model/enemy/" + masterBossDetailDatainfo.m_model;
+			UnityEngine.GameObject bossObject = UnityEngine.Object.Instantiate(AssetBundleManager.Get(modelPath)[0] as UnityEngine.GameObject) as UnityEngine.GameObject;
+			BattleBoss boss = bossObject.GetComponent<BattleBoss>();
+			BossModel bossModel = bossObject.GetComponent<BossModel>();
+			if (boss != null)
 			{
-				component.SetParamFromWave(m_waveArray[0][0]);
-				component.SetPartsParamFromWave(0, m_waveArray[0][0]);
-				component.SetPartsParamFromWave(1, m_waveArray[0][1]);
-				component.SetPartsParamFromWave(2, m_waveArray[0][2]);
+				boss.SetParamFromWave(m_waveArray[0][0]);
+				boss.SetPartsParamFromWave(0, m_waveArray[0][0]);
+				boss.SetPartsParamFromWave(1, m_waveArray[0][1]);
+				boss.SetPartsParamFromWave(2, m_waveArray[0][2]);
 			}
-			string path2 = "battle/boss/" + masterBossDetailDatainfo.m_info;
-			UnityEngine.GameObject gameObject2 = UnityEngine.Object.Instantiate(AssetBundleManager.Get(path2)[0] as UnityEngine.GameObject) as UnityEngine.GameObject;
-			component.SetBossInfo(gameObject2.GetComponent<BossEnemyInfo>());
-			component2.SetupBody();
-			component2.SetupMotion(masterBossDetailDatainfo.m_motion);
-			BattleBossParts[] componentsInChildren = gameObject.GetComponentsInChildren<BattleBossParts>(true);
+			string infoPath = "battle/boss/" + masterBossDetailDatainfo.m_info;
+			UnityEngine.GameObject infoObject = UnityEngine.Object.Instantiate(AssetBundleManager.Get(infoPath)[0] as UnityEngine.GameObject) as UnityEngine.GameObject;
+			boss.SetBossInfo(infoObject.GetComponent<BossEnemyInfo>());
+			bossModel.SetupBody();
+			bossModel.SetupMotion(masterBossDetailDatainfo.m_motion);
+			BattleBossParts[] componentsInChildren = bossObject.GetComponentsInChildren<BattleBossParts>(true);
 			if (componentsInChildren != null)
 			{
-				BattleBossParts[] array = componentsInChildren;
-				foreach (BattleBossParts battleBossParts in array)
+				foreach (BattleBossParts battleBossParts in componentsInChildren)
 				{
 					battleBossParts.Setup();
 				}
@@ -451,26 +450,26 @@ public class EnemySpawn : UnityEngine.MonoBehaviour
 
 	private BattleEnemy CreateEnemy(SWaveEnemy info)
 	{
-		UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Battle/Enemy")) as UnityEngine.GameObject;
-		gameObject.transform.parent = m_enemyRoot.transform;
+		UnityEngine.GameObject enemyObject = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Battle/Enemy")) as UnityEngine.GameObject;
+		enemyObject.transform.parent = m_enemyRoot.transform;
 		// m_nextPos is never changed here, so every enemy spawns at the same respawn point until
 		// it is set from outside.
-		gameObject.transform.position = m_respawnPos[m_nextPos].transform.position;
-		BattleEnemy component = gameObject.GetComponent<BattleEnemy>();
-		component.m_battleMain = m_battleMain;
-		component.name += m_spawnedEnemy;
-		component.SetParam(SettingParam(info));
-		component.SetWaveInfo(info);
-		component.Init();
-		m_battleMain.m_enemyArray.Add(component);
-		UnityEngine.GameObject gameObject2 = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Battle/hp_gage")) as UnityEngine.GameObject;
-		BattleLifeGauge component2 = gameObject2.GetComponent<BattleLifeGauge>();
-		component2.Init(component.m_param.m_hp, component.m_param.m_hp , component.m_param.m_lv);
-		component.SetLifeGauge(component2);
+		enemyObject.transform.position = m_respawnPos[m_nextPos].transform.position;
+		BattleEnemy enemy = enemyObject.GetComponent<BattleEnemy>();
+		enemy.m_battleMain = m_battleMain;
+		enemy.name += m_spawnedEnemy;
+		enemy.SetParam(SettingParam(info));
+		enemy.SetWaveInfo(info);
+		enemy.Init();
+		m_battleMain.m_enemyArray.Add(enemy);
+		UnityEngine.GameObject gaugeObject = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Battle/hp_gage")) as UnityEngine.GameObject;
+		BattleLifeGauge gauge = gaugeObject.GetComponent<BattleLifeGauge>();
+		gauge.Init(enemy.m_param.m_hp, enemy.m_param.m_hp , enemy.m_param.m_lv);
+		enemy.SetLifeGauge(gauge);
 
 		// The gauge offset is stepped down 0.05 per spawn and cycles through 8 steps (0..7), so
 		// nearby gauges overlap less.
-		FollowUIManager.Regist(gameObject, gameObject2, new UnityEngine.Vector3(0f, 1f - 0.05f * m_offset, 0f));
+		FollowUIManager.Regist(enemyObject, gaugeObject, new UnityEngine.Vector3(0f, 1f - 0.05f * m_offset, 0f));
         m_offset++;
         if(m_offset > 7)
         {
@@ -480,7 +479,7 @@ public class EnemySpawn : UnityEngine.MonoBehaviour
 		// This is the single place the spawn index advances for spawned enemies. Callers depend on
 		// it.
 		m_spawnedEnemy++;
-		return component;
+		return enemy;
 	}
 
 	public void SetLastEnemyUI(BattleEnemy enemy)
