@@ -8,7 +8,7 @@ using UnityEngine;
 public class BattleResultCharaStatus : MonoBehaviour
 {
 	private const float GAUGE_SEC = 1.0f;
-	private const int FRIENDLY_MAX = 1000;
+	private const int FRIENDLY_MAX = GameDefine.FRIENDLY_MAX;
 
 	public GameObject m_root;
 	public UITexture m_face;		// 顔アイコン

@@ -137,7 +137,7 @@ public class BattleResultEXP : BattleResultBase
                 int preFriendly = preCharaInfo != null ? preCharaInfo.friendly : 0;
                 // Friendly is clamped to 0..1000 before the ability levels are compared, so 1200
                 // compares as 1000.
-                int nowFriendly = Mathf.Min(Mathf.Max(memberChara.m_userData.friendly, 0), 1000);
+                int nowFriendly = Mathf.Min(Mathf.Max(memberChara.m_userData.friendly, 0), GameDefine.FRIENDLY_MAX);
                 int addFriendly = nowFriendly - preFriendly;
 
                 charaElement.Value.InitParam(memberChara, preCharaInfo);

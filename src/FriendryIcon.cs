@@ -8,8 +8,8 @@ public class FriendryIcon : MonoBehaviour {
     public void SetFriendry(int friendry)
     {
         // 1000 is full; 500 gives a half gauge, and values above 1000 also show the max effect.
-        m_gauge.value = friendry / 1000f;
-        if (friendry >= 1000)
+        m_gauge.value = friendry / (float)GameDefine.FRIENDLY_MAX;
+        if (friendry >= GameDefine.FRIENDLY_MAX)
         {
             m_maxEffect.SetActive(true);
         }

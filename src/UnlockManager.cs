@@ -129,7 +129,7 @@ public class UnlockManager
 				}
 				if( chara.friendly > 0 )
 				{
-					text += (text == data.name ? "の" : "\r\n")+ string.Format( "好感度が{0}％以上", 100 * chara.friendly / 1000 );
+					text += (text == data.name ? "の" : "\r\n")+ string.Format( "好感度が{0}％以上", 100 * chara.friendly / GameDefine.FRIENDLY_MAX );
 				}
 				if( text == data.name )
 				{
