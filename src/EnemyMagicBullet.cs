@@ -80,8 +80,8 @@ public class EnemyMagicBullet : UnityEngine.MonoBehaviour
 		// applying damage twice.
 		if (!m_bHit && other.CompareTag("BattleChara"))
 		{
-			BattlePlayer component = other.gameObject.GetComponent<BattlePlayer>();
-			if (component != null && !component.IsDead())
+			BattlePlayer player = other.gameObject.GetComponent<BattlePlayer>();
+			if (player != null && !player.IsDead())
 			{
 				if (m_bMiss)
 				{
@@ -96,9 +96,9 @@ public class EnemyMagicBullet : UnityEngine.MonoBehaviour
 					sDamageInfo.stan = 10;
 					sDamageInfo.knockBack = false;
 					sDamageInfo.effectType = EHitEffectType.eMAGIC;
-					if (component != null)
+					if (player != null)
 					{
-						m_chara.SendDamage(component, sDamageInfo);
+						m_chara.SendDamage(player, sDamageInfo);
 					}
 					UnityEngine.Object.Destroy(base.gameObject);
 					m_bHit = true;

@@ -41,14 +41,14 @@ public class EnemyMagicianStateAttack : BattleEnemyStateBase
 			{
 				// Targets are searched again at release time. If none is in range, the state stays
 				// eATTACKING and checks again every frame.
-				BattlePlayer battlePlayer2 = SearchNearestEnemy(m_enemy.m_attackRange);
-				if (battlePlayer2 != null)
+				BattlePlayer target = SearchNearestEnemy(m_enemy.m_attackRange);
+				if (target != null)
 				{
-					UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Battle/EnemyMagicBullet")) as UnityEngine.GameObject;
-					EnemyMagicBullet component = gameObject.GetComponent<EnemyMagicBullet>();
+					UnityEngine.GameObject bulletObject = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Battle/EnemyMagicBullet")) as UnityEngine.GameObject;
+					EnemyMagicBullet bullet = bulletObject.GetComponent<EnemyMagicBullet>();
 					// The bullet spawns 0.25 above the caster's pivot.
-					component.transform.position = new UnityEngine.Vector3(base.transform.position.x, base.transform.position.y + 0.25f, base.transform.position.z);
-					component.Init(m_enemy, battlePlayer2);
+					bullet.transform.position = new UnityEngine.Vector3(base.transform.position.x, base.transform.position.y + 0.25f, base.transform.position.z);
+					bullet.Init(m_enemy, target);
 					m_enemy.m_attackDamageFrame = 0f;
 					m_enemy.m_attackState = BattleCharacter.EAttackState.eNONE;
 				}
