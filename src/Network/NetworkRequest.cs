@@ -137,15 +137,7 @@ namespace Network {
 						break;
 					}	else if ( !w.isDone || string.IsNullOrEmpty( w.text ) ) {
 						if ( m_iRetry == 0 ) {
-							if ( dt == null ) {
-								dt = new ResponseData();
-							}
-
-							dt.AddPopup( "サーバに接続できませんでした",
-									"サーバに接続できませんでした\r\nタイトルに戻ります\r\n\r\nサーバ管理者に確認してください",
-									(int)EDispPopupIcon.eWARNING,
-									(int)API.ERROR_CODE.P31_EXT_NETWORK_ERROR
-								);
+							dt = AddNoResponsePopup( dt );
 
 							break;
 						} else {
@@ -177,12 +169,7 @@ namespace Network {
 
 						// A response that could not be parsed is handled like an empty one.
 						if ( dt == null ) {
-							dt = new ResponseData();
-							dt.AddPopup( "サーバに接続できませんでした",
-									"サーバに接続できませんでした\r\nタイトルに戻ります\r\n\r\nサーバ管理者に確認してください",
-									(int)EDispPopupIcon.eWARNING,
-									(int)API.ERROR_CODE.P31_EXT_NETWORK_ERROR
-								);
+							dt = AddNoResponsePopup( dt );
 							break;
 						}
 
@@ -246,6 +233,23 @@ namespace Network {
 			return strHash;
 		}
 
+
+		/// <summary>
+		/// The popup for a server that gave no usable answer, added to the response (made when
+		/// there is none yet).
+		/// </summary>
+		private static ResponseData AddNoResponsePopup( ResponseData dt ) {
+			if ( dt == null ) {
+				dt = new ResponseData();
+			}
+
+			dt.AddPopup( "サーバに接続できませんでした",
+					"サーバに接続できませんでした\r\nタイトルに戻ります\r\n\r\nサーバ管理者に確認してください",
+					(int)EDispPopupIcon.eWARNING,
+					(int)API.ERROR_CODE.P31_EXT_NETWORK_ERROR
+				);
+			return dt;
+		}
 
 		/// <summary>
 		/// Callback for NetworkAnalysisJson. It stores the parsed result globally.
