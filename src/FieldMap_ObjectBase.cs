@@ -227,14 +227,6 @@ public abstract class FieldMap_ObjectBase : MonoBehaviour
 
 
         // 未開始のシナリオがあるか
-        int countClear = 0;
-        for (int i = 0; i < questInfo.scenario.Length; ++i)
-        {
-            if (0 >= questInfo.scenario[i].clear)
-            {
-                ++countClear;
-            }
-        }
         for (int index = 0; index < questInfo.scenario.Length; ++index)
         {
             if (0 >= questInfo.scenario[index].clear
