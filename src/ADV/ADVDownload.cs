@@ -361,12 +361,13 @@ namespace ADV
 						}
 						if (loadAll)
 						{
-							// The component is destroyed only when the scene request is accepted.
+							// The component is destroyed, and the step ends, only when the scene request is accepted;
+							// a refused request is made again on the next frame.
 							if (SceneChanger.Request(ESceneID.eADV) == true)
 							{
 								UnityEngine.Object.Destroy(this);
+								m_eStep = EStep.eEND;
 							}
-							m_eStep = EStep.eEND;
 						}
 						else
 						{
