@@ -96,11 +96,11 @@ public class BattleFreezeModel : MonoBehaviour
     /// <param name="active"></param>
     public void SetFreeze(bool active)
     {
-        // The motion starts before the object is activated.
+        // The object is activated before the motion starts, as an inactive object plays none.
         if (active)
         {
-            SetMotion(EMotion.eIN);
             gameObject.SetActive(true);
+            SetMotion(EMotion.eIN);
         }
         else
         {
