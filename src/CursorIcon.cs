@@ -68,8 +68,11 @@ public class CursorIcon : MonoBehaviour {
     /// </summary>
 	void Awake()
     {
-        // The most recent Awake wins. A second CursorIcon replaces the stored instance and keeps
-        // its own object.
+        // The most recent Awake wins. A second CursorIcon replaces the stored instance, and the
+        // earlier one, kept across scene loads, is destroyed.
+        if (null != sInstance && this != sInstance) {
+            Destroy(sInstance.gameObject);
+        }
         sInstance = this;
 
 		sInstance.name = this.GetType().FullName;
@@ -92,7 +95,11 @@ public class CursorIcon : MonoBehaviour {
 	/// <param name="state">State.</param>
 	void SetDispCursor( EState state ){
         // The EState value indexes m_goCursor. The array must list NORMAL, CLICK, DRAG and DRAGEND
-        // in that order and hold at least four entries.
+        // in that order and hold at least four entries. A cursor that Instance made has none, and
+        // shows nothing.
+        if (0 == m_goCursor.Length) {
+            return;
+        }
         m_eState = state;                          // ステート更新
 
         // 自クラスの場合は変更しない
