@@ -2,13 +2,15 @@ using UnityEngine;
 
 /// <summary>
 /// 敵の槍の当たり判定 (EnemyLancerStateAttack puts it in front of the lancer): after HIT_DELAY
-/// seconds it hits every party member inside it once, with the lancer's attack, then goes away.
+/// seconds it hits every party member inside it once, with the damage the lancer's swing gives it, then
+/// goes away.
 /// </summary>
 public class EnemyLancerAtkCol : MonoBehaviour
 {
 	private const float HIT_DELAY = 0.05f;
 
 	private BattleEnemy m_chara;
+	private BattleCharacter.SDamageInfo m_info;
 	private float m_time;
 	private bool m_hitEnable;
 	private System.Collections.Generic.List<BattlePlayer> m_hitList = new System.Collections.Generic.List<BattlePlayer>();
@@ -16,6 +18,11 @@ public class EnemyLancerAtkCol : MonoBehaviour
 	public void SetCharaInfo(BattleEnemy chara)
 	{
 		m_chara = chara;
+	}
+
+	public void SetDamageInfo(BattleCharacter.SDamageInfo info)
+	{
+		m_info = info;
 	}
 
 	void Update()
@@ -40,9 +47,6 @@ public class EnemyLancerAtkCol : MonoBehaviour
 			return;
 		}
 		m_hitList.Add(player);
-		BattleCharacter.SDamageInfo info = new BattleCharacter.SDamageInfo();
-		m_chara.SetBaseDamageInfo(info);
-		info.effectType = BattlePlayer.scWeaponInfo[(int)EEquipmentType.eRANCE].effectType;
-		m_chara.SendDamage(player, info);
+		m_chara.SendDamage(player, m_info);
 	}
 }

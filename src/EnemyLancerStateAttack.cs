@@ -83,6 +83,7 @@ public class EnemyLancerStateAttack : BattleEnemyStateBase
 					UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Battle/EnemyAtkCol_Rance_000")) as UnityEngine.GameObject;
 					EnemyLancerAtkCol component = gameObject.GetComponent<EnemyLancerAtkCol>();
 					component.SetCharaInfo(m_enemy);
+					component.SetDamageInfo(sDamageInfo);
 					UnityEngine.Vector3 hitPosition = base.gameObject.transform.position;
 					// The collider is placed 0.75 to the side the enemy faces and 0.5 up, in front
 					// of the spear.
