@@ -125,6 +125,7 @@ public static partial class Scenes
 	static void EquipSell(EquipSellManager sell)
 	{
 		sell.m_equipWindow.m_FilterProtect = true;
+		sell.m_equipWindow.m_FilterEquipping = true;
 		EquipList(sell.m_equipWindow, sell, "OnSelectEquip", EquipSort.ESaveGroup.eEQUIP_LIST);
 		SellReady(sell, sell.m_sellReady, sell.m_btnReady);
 	}

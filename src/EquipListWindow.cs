@@ -68,7 +68,7 @@ public class EquipListWindow : EquipListWindowBase<EquipListIcon>
 		}
 
 		// 装備中
-		if (!isDisable && m_FilterProtect)
+		if (!isDisable && m_FilterEquipping)
 		{
 			isDisable = item.m_equip.m_isEquip;
 		}
