@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// 敵の槍の当たり判定 (EnemyLancerStateAttack puts it in front of the lancer): after HIT_DELAY
-/// seconds it hits every party member inside it once, with the damage the lancer's swing gives it, then
-/// goes away.
+/// seconds it hits every party member inside it once, with the damage the lancer's swing gives it,
+/// then goes away.
 /// </summary>
 public class EnemyLancerAtkCol : MonoBehaviour
 {

@@ -361,8 +361,8 @@ namespace ADV
 						}
 						if (loadAll)
 						{
-							// The component is destroyed, and the step ends, only when the scene request is accepted;
-							// a refused request is made again on the next frame.
+							// The component is destroyed, and the step ends, only when the scene
+							// request is accepted; a refused request is made again on the next frame.
 							if (SceneChanger.Request(ESceneID.eADV) == true)
 							{
 								UnityEngine.Object.Destroy(this);
